@@ -1,0 +1,31 @@
+using System;
+using GARDETOR.Data.Financial;
+
+namespace GARDETOR.Model.Financial
+{
+    public class ConnectFactory
+    {
+        public ConnectFactory()
+        {
+        }
+
+        /// <summary>
+        /// Price and Volume indicators get their own connector; every other indicator type shares
+        /// the generic one.
+        /// </summary>
+        public static IConnect Create(IndicatorInfo indicator)
+        {
+            IndicatorType type = indicator.Type;
+            IConnect connect = null;
+
+            if (type == IndicatorType.Price)
+                connect = new Priceconnect();
+            else if (type == IndicatorType.Volume)
+                connect = new Volumeconnect();
+            else
+                connect = new Genericconnect();
+
+            return connect;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+using GARDETOR.Controls;
+
+namespace GARDETOR.UI.Financial
+{
+    /// <summary>
+    /// Values run from Date as zero to Volume as five; Date is the default.
+    /// </summary>
+    public enum TickerDataType
+    {
+        Date,
+        Open,
+        High,
+        Low,
+        Close,
+        Volume
+    }
+}

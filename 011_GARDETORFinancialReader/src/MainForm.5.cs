@@ -1,0 +1,38 @@
+using System.Windows.Forms;
+
+using GARDETOR.Controls.StockChart;
+using GARDETOR.Data.Financial;
+using GARDETOR.Systems.Threading;
+using GARDETOR.Systems.NamedParams;
+using GARDETOR.Proxy.Financial;
+using GARDETOR.UI.Metabase.TreeCells;
+using GARDETOR.UI.Controls.Dialogs;
+using GARDETOR.UI.Financial;
+using GARDETOR.UI.Financial.StockChart;
+using GARDETOR.UI.Financial.Cells;
+using GARDETOR.UI.Financial.Wizards.Screener;
+using GARDETOR.UI.Financial.MessageBoxes;
+
+using GARDETOR.UI;
+
+namespace GARDETOR.Financial.Reader {
+  public partial class MainForm : BaseUIForm {
+    
+    /// <summary>
+    /// Byte-backed, so members stay within 0 to 255; members after dsCursor number consecutively,
+    /// so inserting one shifts every later value.
+    /// </summary>
+    private enum DrawStyle:byte {
+      /// <summary>
+      /// Zero makes the cursor the default value of an unset DrawStyle.
+      /// </summary>
+      dsCursor = 0,
+      dsTrendLine,
+      dsConstHorizLine,
+      dsCrosshair,
+      dsDragIndicator,
+      dsFibonacciRet,
+      dsFibonacciExt
+    }
+  }
+}

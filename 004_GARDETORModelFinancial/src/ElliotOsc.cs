@@ -1,5 +1,4 @@
 using GARDETOR.Data.Financial;
-using GARDETOR.Data.Information;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

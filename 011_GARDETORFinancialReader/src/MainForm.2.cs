@@ -13,7 +13,6 @@ using GARDETOR.Chart;
 using GARDETOR.Systems;
 using GARDETOR.Systems.COM;
 using GARDETOR.Systems.System32;
-using GARDETOR.Systems.IO;
 using GARDETOR.Proxy.Financial;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Model.Financial;
@@ -23,7 +22,6 @@ using GARDETOR.UI.Financial;
 using GARDETOR.UI.Component;
 using GARDETOR.UI.Component.CustomEx;
 
-using GARDETOR.Collections.Generic;
 
 #endregion
 

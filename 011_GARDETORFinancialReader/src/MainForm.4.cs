@@ -1,13 +1,6 @@
 using System.Drawing.Printing;
-using GARDETOR.Financial.Reader.Indicator;
 using GARDETOR.UI.Component;
 using GARDETOR.UI.Component.CustomEx;
-using GARDETOR.UI.Component.Other;
-using GARDETOR.UI.Component.Summary;
-using GARDETOR.UI.Component.Systems;
-using GARDETOR.UI.Formation.Chart.Draw;
-using GARDETOR.UI.Formation.Chart.Draw.Fibonacci;
-using GARDETOR.UI.Formation.Chart.Indicator;
 using GARDETOR.UI.Financial;
 #pragma warning disable 0219
 using GARDETOR.Data.Financial;
@@ -167,6 +160,8 @@ namespace GARDETOR.Financial.Reader
 			this.NotesPanel = new System.Windows.Forms.Panel();
 			this.LeftPanel = new System.Windows.Forms.Panel();
 			this.LMainPanel = new System.Windows.Forms.Panel();
+			this.LRightPanel = new System.Windows.Forms.Panel();
+			this.CheckUpgradeMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.BottomPanel.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.UserInfoBarPanel)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.PackageBarPanel)).BeginInit();
@@ -379,10 +374,12 @@ namespace GARDETOR.Financial.Reader
             this.MenuEodDownload.Name = "MenuEodDownload";
             this.MenuEodDownload.Size = new System.Drawing.Size(219, 22);
             this.MenuEodDownload.Text = "End day data download...";
+            this.MenuEodDownload.Click += new System.EventHandler(this.MenuEodDownload_Click);
             this.MenuEodImport.Name = "MenuEodImport";
             this.MenuEodImport.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.I)));
             this.MenuEodImport.Size = new System.Drawing.Size(219, 22);
             this.MenuEodImport.Text = "End day data import...";
+            this.MenuEodImport.Click += new System.EventHandler(this.MenuEodImport_Click);
             this.FileSep1MenuItem.Name = "FileSep1MenuItem";
             this.FileSep1MenuItem.Size = new System.Drawing.Size(216, 6);
             this.ClosePageMenuItem.Name = "ClosePageMenuItem";
@@ -661,6 +658,7 @@ namespace GARDETOR.Financial.Reader
 			this.LicenseMenuItem,
 			this.QuicktipMenuItem,
 			this.FAQMenuItem,
+			this.CheckUpgradeMenuItem,
 			this.MenuBuyNow,
 			this.AboutMenuItem});
             this.HelpMenuItem.Name = "HelpMenuItem";
@@ -699,6 +697,10 @@ namespace GARDETOR.Financial.Reader
             this.FAQMenuItem.Size = new System.Drawing.Size(239, 22);
             this.FAQMenuItem.Text = "FAQ's";
             this.FAQMenuItem.Click += new System.EventHandler(this.FAQMenuItem_Click);
+            this.CheckUpgradeMenuItem.Name = "CheckUpgradeMenuItem";
+            this.CheckUpgradeMenuItem.Size = new System.Drawing.Size(239, 22);
+            this.CheckUpgradeMenuItem.Text = "Check for version &upgrade...";
+            this.CheckUpgradeMenuItem.Click += new System.EventHandler(this.CheckUpgradeMenuItem_Click);
             this.MenuBuyNow.Name = "MenuBuyNow";
             this.MenuBuyNow.Size = new System.Drawing.Size(239, 22);
             this.MenuBuyNow.Text = "Buy now";
@@ -960,6 +962,7 @@ namespace GARDETOR.Financial.Reader
             this.NotesPanel.Size = new System.Drawing.Size(684, 123);
             this.NotesPanel.TabIndex = 20;
             this.LeftPanel.Controls.Add(this.LMainPanel);
+            this.LeftPanel.Controls.Add(this.LRightPanel);
             this.LeftPanel.Dock = System.Windows.Forms.DockStyle.Left;
             this.LeftPanel.Location = new System.Drawing.Point(0, 0);
             this.LeftPanel.Name = "LeftPanel";
@@ -970,6 +973,14 @@ namespace GARDETOR.Financial.Reader
             this.LMainPanel.Name = "LMainPanel";
             this.LMainPanel.Size = new System.Drawing.Size(210, 535);
             this.LMainPanel.TabIndex = 17;
+            this.LRightPanel.BackColor = System.Drawing.SystemColors.Info;
+            this.LRightPanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            this.LRightPanel.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.LRightPanel.Dock = System.Windows.Forms.DockStyle.Right;
+            this.LRightPanel.Location = new System.Drawing.Point(207, 0);
+            this.LRightPanel.Name = "LRightPanel";
+            this.LRightPanel.Size = new System.Drawing.Size(3, 535);
+            this.LRightPanel.TabIndex = 16;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.ClientSize = new System.Drawing.Size(894, 612);
             this.Controls.Add(this.ChartToolStrip);

@@ -1,19 +1,9 @@
 using System.Windows.Forms;
 
-using GARDETOR.Controls.StockChart;
 using GARDETOR.Data.Financial;
-using GARDETOR.Systems.Threading;
-using GARDETOR.Systems.NamedParams;
 using GARDETOR.Proxy.Financial;
-using GARDETOR.UI.Metabase.TreeCells;
-using GARDETOR.UI.Controls.Dialogs;
 using GARDETOR.UI.Financial;
-using GARDETOR.UI.Financial.StockChart;
-using GARDETOR.UI.Financial.Cells;
-using GARDETOR.UI.Financial.Wizards.Screener;
-using GARDETOR.UI.Financial.MessageBoxes;
 
-using GARDETOR.UI;
 
 namespace GARDETOR.Financial.Reader {
   public partial class MainForm : BaseUIForm {

@@ -2,9 +2,9 @@ using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Model.Financial;
 using GARDETOR.Proxy.Metabase;
-using GI.Systems;
-using GI.Systems.Security;
-using GI.Systems.System32;
+using GARDETOR.Systems;
+using GARDETOR.Systems.Security;
+using GARDETOR.Systems.System32;
 using GARDETOR.UI.Component;
 using GARDETOR.UI.Component.CustomEx;
 using GARDETOR.UI.Financial;
@@ -130,6 +130,7 @@ namespace GARDETOR.Financial.Reader
         private ToolStripSeparator OptionSep1MenuItem;
         private ToolStripSeparator WindowSep1MenuItem;
         private ToolStripMenuItem FAQMenuItem;
+        private ToolStripMenuItem CheckUpgradeMenuItem;
         private ToolStrip ZoomToolStrip;
         private ToolStripButton ZoomInStripButton;
         private ToolStripButton ZoomOutStripButton;
@@ -169,6 +170,7 @@ namespace GARDETOR.Financial.Reader
         private ToolStripMenuItem FiboExtMenuItem;
         private Panel LeftPanel;
         private Panel LMainPanel;
+        private Panel LRightPanel;
         private SplitContainer ChartSplitContainer;
         private Panel NotesPanel;
         private TabControlEx MainTabControl;

@@ -10,7 +10,6 @@ using GARDETOR.Proxy.Metabase;
 using GARDETOR.Proxy.Financial;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Data.Financial;
-using GARDETOR.Chart.Component;
 
 namespace GARDETOR.Financial.Reader
 {

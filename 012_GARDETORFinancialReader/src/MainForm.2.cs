@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Controls;
-using GARDETOR.Controls.ChartExt.PropListEditor;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Metabase;
@@ -17,7 +17,7 @@ using GARDETOR.UI.Component.CustomEx;
 
 namespace GARDETOR.Financial.Reader
 {
-    public partial class MainForm : Form
+    public partial class MainForm
     {
         #region Chart Event Implementation
 
@@ -69,7 +69,7 @@ namespace GARDETOR.Financial.Reader
                 if (isFundInfo)
                 {
                     cfundinfo = exchcache_[Ticker];
-                    if (config.general.FundIsSearch)
+                    if (Config.general.FundIsSearch)
                     {
                         CurrentSearch(cfundinfo);
                     }
@@ -104,8 +104,8 @@ namespace GARDETOR.Financial.Reader
             //
             // filter builtin toolbars
             //
-            DrawToolStrip.Visible = config.chart.ToolBarDraw;
-            ChartToolStrip.Visible = config.chart.ToolBarChart;
+            DrawToolStrip.Visible = Config.chart.ToolBarDraw;
+            ChartToolStrip.Visible = Config.chart.ToolBarChart;
         }
 
         /// <summary>
@@ -117,21 +117,21 @@ namespace GARDETOR.Financial.Reader
             //
             // filter menu item events
             //
-            ZoomToolStrip.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            ChartToolStrip.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            DrawToolStrip.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            ChartPropStripButton.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            CrosshairStripButton.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            DragIndicatorButton.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
+            ZoomToolStrip.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            ChartToolStrip.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            DrawToolStrip.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            ChartPropStripButton.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            CrosshairStripButton.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            DragIndicatorButton.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
             // Crosshair mode is restored from config only when the button is usable; drawMode_ is
             // set here and later pushed to each chart as it loads.
-            if (CrosshairStripButton.Enabled && config.chart.isCrosshair)
+            if (CrosshairStripButton.Enabled && Config.chart.isCrosshair)
             {
                 CrosshairStripButton.Checked = true;
                 drawMode_ = DrawStyle.dsCrosshair;
             }
-            ChartInfoStripButton.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
-            PreviewStripButton.Enabled = (isConnect || config.prop.isOfflineData) ? true : false;
+            ChartInfoStripButton.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
+            PreviewStripButton.Enabled = (isConnect || Config.prop.isOfflineData) ? true : false;
             //
             // init toolbar event
             //
@@ -238,9 +238,9 @@ namespace GARDETOR.Financial.Reader
                 // show the pop-up window
                 chartInfoWindow.ShowMe();
             }
-            config.chart.ChartInfoHide = !ChartInfoStripButton.Checked;
+            Config.chart.ChartInfoHide = !ChartInfoStripButton.Checked;
             // chartInfoWindow is never null here, because the branch above always assigns it.
-            if (!config.chart.ChartInfoHide) { chartInfoWindow.ShowMe(); }
+            if (!Config.chart.ChartInfoHide) { chartInfoWindow.ShowMe(); }
             else { chartInfoWindow.Hide(); }
         }
 
@@ -306,7 +306,7 @@ namespace GARDETOR.Financial.Reader
             //
             //save profile
             //
-            config.general.PageVwOrder = tickerview_.PageVwOrder;
+            Config.general.PageVwOrder = tickerview_.PageVwOrder;
             IChartWin chart = controller_.Get(ParentId);
             if (chart == null)
             {
@@ -338,38 +338,38 @@ namespace GARDETOR.Financial.Reader
                 sinfo.pageNameString = tickerview_.TabNameString;
                 sinfo.pageTextString = tickerview_.TabTextString;
                 sinfo.HistoryVwValue = tickerview_.HistoryView.ViewToString();
-                if (settings.Execute((GARDETOR.Data.Financial.UserType)us.UserType, ref sinfo))
+                if (settings.Execute(UIUserType, ref sinfo))
                 {
-                    config.Reload();
-                    AdvScanMenuItem.Visible = config.general.isStockScan;
-                    OptionSep1MenuItem.Visible = config.general.isStockScan;
-                    PortfolioMenuItem.Visible = config.general.isPortfolio;
-                    DrawToolStrip.Visible = config.chart.ToolBarDraw;
-                    ChartToolStrip.Visible = config.chart.ToolBarChart;
-                    ChartSplitContainer.Panel2Collapsed = !config.chart.NotesIsMinimize;
-                    EditNotesMenuItem.Enabled = config.chart.NotesIsSupport;
-                    NotesTPanel.Visible = config.chart.NotesIsSupport;
-                    MultiChartMenuItem.Checked = config.chart.isMulti;
-                    if (config.chart.NotesIsSupport == false)
+                    Config.Reload();
+                    AdvScanMenuItem.Visible = Config.general.isStockScan;
+                    OptionSep1MenuItem.Visible = Config.general.isStockScan;
+                    PortfolioMenuItem.Visible = Config.general.isPortfolio;
+                    DrawToolStrip.Visible = Config.chart.ToolBarDraw;
+                    ChartToolStrip.Visible = Config.chart.ToolBarChart;
+                    ChartSplitContainer.Panel2Collapsed = !Config.chart.NotesIsMinimize;
+                    EditNotesMenuItem.Enabled = Config.chart.NotesIsSupport;
+                    NotesTPanel.Visible = Config.chart.NotesIsSupport;
+                    MultiChartMenuItem.Checked = Config.chart.isMulti;
+                    if (Config.chart.NotesIsSupport == false)
                     {
                         // When notes are not supported the panel is forced to collapse, and
                         // NotesIsMinimize becomes false so it is not restored as minimized.
                         ChartSplitContainer.Panel2Collapsed = true;
-                        config.chart.NotesIsMinimize = config.chart.NotesIsSupport;
+                        Config.chart.NotesIsMinimize = Config.chart.NotesIsSupport;
                     }
                     if (tickerview_ != null)
                     {
-                        tickerview_.IsHistoryVw = config.general.isHistoryVw;
+                        tickerview_.IsHistoryVw = Config.general.isHistoryVw;
                         // History is cleared when the user asks for it, or when history view is
                         // now off.
                         if ((sinfo.isClearHistory) || !tickerview_.IsHistoryVw)
                         {
                             tickerview_.HistoryView.Clear();
                         }
-                        tickerview_.IsPortfolio = config.general.isPortfolio;
-                        tickerview_.IsStockScan = config.general.isStockScan;
-                        tickerview_.InitMenu(us);
-                        tickerview_.PageVwOrder = config.general.PageVwOrder;
+                        tickerview_.IsPortfolio = Config.general.isPortfolio;
+                        tickerview_.IsStockScan = Config.general.isStockScan;
+                        tickerview_.InitMenu(session_);
+                        tickerview_.PageVwOrder = Config.general.PageVwOrder;
                     }
                     if (chartInfoWindow != null && chartInfoWindow.Visible == true)
                     {
@@ -390,7 +390,7 @@ namespace GARDETOR.Financial.Reader
                     {
                         foreach (TabPageEx page in MainTabControl.TabPages)
                         {
-                            page.BackColor = Color.FromArgb(config.chart.ColorBg);
+                            page.BackColor = Color.FromArgb(Config.chart.ColorBg);
                             //
                             // set back-color, grid and size of the charts on the other pages
                             //
@@ -400,22 +400,22 @@ namespace GARDETOR.Financial.Reader
                                 {
                                     if (c is ChartWin)
                                     {
-                                        ((c as ChartWin) as Control).BackColor = Color.FromArgb(config.chart.ColorBg);
-                                        ((c as ChartWin)).isGrid = config.chart.isGrid;
-                                        ((c as ChartWin)).HeightPrice = config.chart.PrcHeight;
-                                        ((c as ChartWin)).HeightIndicator = config.chart.IndHeight;
-                                        ((c as ChartWin)).isDrawFixedLabel = config.chart.DrawFixedLabel;
+                                        ((c as ChartWin) as Control).BackColor = Color.FromArgb(Config.chart.ColorBg);
+                                        ((c as ChartWin)).isGrid = Config.chart.isGrid;
+                                        ((c as ChartWin)).HeightPrice = Config.chart.PrcHeight;
+                                        ((c as ChartWin)).HeightIndicator = Config.chart.IndHeight;
+                                        ((c as ChartWin)).isDrawFixedLabel = Config.chart.DrawFixedLabel;
                                         ((c as ChartWin)).ApplyChanges();
                                     }
                                 }
                             }
                         }
                     }
-                    chart.BackColor = Color.FromArgb(config.chart.ColorBg);
-                    chart.isGrid = config.chart.isGrid;
-                    chart.HeightPrice = config.chart.PrcHeight;
-                    chart.HeightIndicator = config.chart.IndHeight;
-                    chart.isDrawFixedLabel = config.chart.DrawFixedLabel;
+                    chart.BackColor = Color.FromArgb(Config.chart.ColorBg);
+                    chart.isGrid = Config.chart.isGrid;
+                    chart.HeightPrice = Config.chart.PrcHeight;
+                    chart.HeightIndicator = Config.chart.IndHeight;
+                    chart.isDrawFixedLabel = Config.chart.DrawFixedLabel;
                     chart.ApplyChanges();
                 }
             }
@@ -529,7 +529,7 @@ namespace GARDETOR.Financial.Reader
             CompareTicker comp = new CompareTicker();
             try
             {
-                isgood = comp.Execute((GARDETOR.Data.Financial.UserType)us.UserType, chart.CounterInfo.Counter, cache_, cache_.TickersByTable, ref clist);
+                isgood = comp.Execute(UIUserType, chart.CounterInfo.Counter, cache_, cache_.TickersByTable, ref clist);
             }
             finally
             {
@@ -825,106 +825,13 @@ namespace GARDETOR.Financial.Reader
             }
         }
 
+        private void CheckUpgradeMenuItem_Click(object sender, EventArgs e)
+        {
+            string dotnetversion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            string caller = Config.general.HttpUrl + "/portfolio/opened/checkupdate.aspx?id=1&ver=" + dotnetversion;
+            System.Diagnostics.Process.Start(caller);
+        }
+
         #endregion
-
-        /// <summary>
-        /// The selected tab's Name serves as the chart id for controller_. It is empty when no tab
-        /// is selected, and the setter then does nothing.
-        /// </summary>
-        private string ParentId
-        {
-            get
-            {
-                int index = MainTabControl.SelectedIndex;
-                if (index >= 0)
-                {
-                    return MainTabControl.TabPages[index].Name;
-                }
-                return string.Empty;
-            }
-            set
-            {
-                int index = MainTabControl.SelectedIndex;
-                if (index >= 0)
-                {
-                    MainTabControl.TabPages[index].Name = value;
-                }
-            }
-        }
-
-        private void verbose_(string Message, MessageBoxIcon icon)
-        {
-            MessageBox.Show(Message, LocalConfig.ProductName, MessageBoxButtons.OK, icon);
-        }
-
-        /// <summary>
-        /// Gives an empty CounterInfo for a page with no controls and a folder 0, empty ticker info
-        /// for a search page. SelectedTab must not be null, or this throws.
-        /// </summary>
-        private CounterInfo UICounterInfo
-        {
-            get
-            {
-                CounterInfo cinfo = new CounterInfo();
-                if (MainTabControl.SelectedTab.Controls.Count == 0)
-                {
-                    return cinfo;
-                }
-                TabPageEx pinfo = MainTabControl.SelectedTab as TabPageEx;
-                if (pinfo.IsSearchPage)
-                {
-                    return new CounterInfo(0, string.Empty);
-                }
-                else
-                {
-                    cinfo = new CounterInfo(pinfo.FolderId, pinfo.Ticker);
-                    if (string.IsNullOrEmpty(cinfo.Counter))
-                    {
-                        verbose_("Invalid counter/stock no.", MessageBoxIcon.Asterisk);
-                        return cinfo;
-                    }
-                    return cinfo;
-                }
-            }
-        }
-
-        private void initUIAppTitle_(string ticker, string exchShortName)
-        {
-            string ProfileName = string.Empty;
-            //
-            // update associated profile [client side; only; not saved]
-            //
-            IChartWin chart = controller_.Get(ParentId);
-            if (chart != null)
-            {
-                ProfileName = chart.ProfileInfo.Description;
-            }
-            // The title shows "none" when no chart or profile description is set; the profile name
-            // appears only in the window title and is not saved.
-            this.Text = getCounterText_(exchShortName, ticker) +
-                               " [" + (ProfileName == string.Empty ? "none" : ProfileName) + "]" + " - " + title;
-        }
-
-        private bool UICompressed
-        {
-            get { return CompressStripButton.Checked; }
-            set
-            {
-                // Sets both the button and the menu item so they agree; the chart itself is not
-                // touched.
-                CompressStripButton.CheckState = value ? CheckState.Checked : CheckState.Unchecked;
-                CompressViewMenuItem.Checked = value;
-            }
-        }
-
-        private bool UILogarithm
-        {
-            get { return LogarithmStripButton.Checked; }
-            set
-            {
-                LogarithmStripButton.CheckState = value ? CheckState.Checked : CheckState.Unchecked;
-                LogarithmMenuItem.Checked = value;
-            }
-        }
     }
 }

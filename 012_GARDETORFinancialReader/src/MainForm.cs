@@ -10,39 +10,24 @@ using GARDETOR.Systems.COM;
 using GARDETOR.Controls;
 
 using GARDETOR.Data.Financial;
-using GARDETOR.Data.Financial.COM;
 
 using GARDETOR.Proxy.Financial;
 using GARDETOR.Proxy.Metabase;
 
 using GARDETOR.UI.Component;
 using GARDETOR.UI.Component.CustomEx;
-using GARDETOR.UI.Financial.Component.CustomEx;
-using GARDETOR.UI.Financial.Component.Simulate.Trade;
-using GARDETOR.UI.Financial.Component.Simulate.Portfolio;
-using GARDETOR.UI.Financial.Component.Personal.Transaction;
 
 using GARDETOR.Model.Financial;
-using GARDETOR.Model.Financial.Price;
-using GARDETOR.Model.Financial.Draw;
-using GARDETOR.Model.Financial.Indicator;
 
-using GARDETOR.Routine.Financial;
-using GARDETOR.Routine.Financial.Metastock;
-using GARDETOR.Routine.Financial.Ezychart;
 
-using GARDETOR.Service.Financial;
 
-using GARDETOR.IO.Financial.MetastockData;
 
 using GARDETOR.Chart;
-using GARDETOR.Chart.Renderer;
 
-using Settings = GARDETOR.UI.Component.Plugin.Watchlist.Settings;
 
 namespace GARDETOR.Financial.Reader
 {
-	public partial class MainForm : System.Windows.Forms.Form
+	public partial class MainForm
 	{
 		#region INIT MENU
 
@@ -53,44 +38,27 @@ namespace GARDETOR.Financial.Reader
 		/// </summary>
 		private void initMenu_( bool isConnect )
 		{
-			string text = String.Empty;
-
-			switch ( ( UserType ) us.UserType )
-			{
-				case UserType.utTrial:
-					StringEx.Add( "(Trial - Expires on ", us.Expiry.ToShortDateString(), ")" ); break;
-				case UserType.utFree:
-					break;
-				case UserType.utBasic:
-					break;
-				case UserType.utStandard:
-				case UserType.utProfessional:
-				case UserType.utReviewer:
-				case UserType.utCustomer:
-					break;
-			}
-
 			BasicScanMenuItem.Enabled = isConnect;
 
 			// Drawing and view tools also work offline when offline data is turned on in the
 			// configuration. Scan, upgrade and dashboard need a live connection.
-			PropertyMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			LogarithmMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			PointerMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			TrendlineMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			ConstHorizLineMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			DragIndicatorMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			FiboRetMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			CrosshairMenuItem.Enabled = isConnect || config.prop.isOfflineData;
+			PropertyMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			LogarithmMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			PointerMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			TrendlineMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			ConstHorizLineMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			DragIndicatorMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			FiboRetMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			CrosshairMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
 			// The crosshair check state is restored only when the item is enabled, so a disabled
 			// item is never left checked.
 			if ( CrosshairMenuItem.Enabled )
-				CrosshairMenuItem.Checked = config.chart.isCrosshair;
-			ClearLineMenuItem.Enabled = isConnect || config.prop.isOfflineData;
+				CrosshairMenuItem.Checked = Config.chart.isCrosshair;
+			ClearLineMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
 			
-			ZoomInMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			ZoomOutMenuItem.Enabled = isConnect || config.prop.isOfflineData;
-			PreviewMenuItem.Enabled = isConnect || config.prop.isOfflineData;
+			ZoomInMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			ZoomOutMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
+			PreviewMenuItem.Enabled = isConnect || Config.prop.isOfflineData;
 
 			CheckUpgradeMenuItem.Enabled = isConnect;
 			MenuDashboard.Enabled        = isConnect;
@@ -99,21 +67,21 @@ namespace GARDETOR.Financial.Reader
 
 			if ( isConnect )
 			{
-				periodmenu_ = new PeriodMenu( ( UserType ) us.UserType );
+				periodmenu_ = new PeriodMenu( UIUserType );
 				periodmenu_.PeriodMenuClick += new PeriodMenu.PeriodMenuClickDelegate( PeriodMenuClick_ );
 				controller_.Add( "Period", periodmenu_ );
 
-				periodrangemenu_ = new PeriodRangeMenu( ( UserType ) us.UserType );
+				periodrangemenu_ = new PeriodRangeMenu( UIUserType );
 				periodrangemenu_.PeriodRangeMenuClick += new PeriodRangeMenu.PeriodRangeMenuClickDelegate( PeriodRangeMenuClick_ );
 				controller_.Add( "Range", periodrangemenu_ );
 
-				charttypemenu_ = new ChartTypeMenu( ( UserType ) us.UserType );
+				charttypemenu_ = new ChartTypeMenu( UIUserType );
 				charttypemenu_.ChartTypeMenuClick += new ChartTypeMenu.ChartTypeMenuClickDelegate( ChartTypeMenuClick_ );
 				controller_.Add( "Chart type", charttypemenu_ );
 				
 				Profiler pf = new Profiler();
-				string profileDesc = pf.GetDescription( config.chart.DefaProfile );
-				profilemenu_ = new ProfileMenu( ( UserType ) us.UserType, profileDesc );
+				string profileDesc = pf.GetDescription( Config.chart.DefaProfile );
+				profilemenu_ = new ProfileMenu( UIUserType, profileDesc );
 				profilemenu_.ProfileMenuClick += new ProfileMenu.ProfileMenuClickDelegate( ProfileMenuClick_ );
 				controller_.Add( "Profiles", profilemenu_ );
 
@@ -121,22 +89,22 @@ namespace GARDETOR.Financial.Reader
 				// match the profile that will be loaded.
 				initIndicatorMenu_( profileDesc );
 				
-				editindmenu_ = new QuickMenu( ( UserType ) us.UserType, "EditInd", "Edit {0}" );
+				editindmenu_ = new QuickMenu( UIUserType, "EditInd", "Edit {0}" );
 				editindmenu_.QuickMenuClick += new QuickMenu.QuickMenuClickDelegate( QuickMenuClick_ );
 				controller_.Add( editindmenu_.Menu.Name, editindmenu_ );
 
-				closeindmenu_ = new QuickMenu( ( UserType ) us.UserType, "CloseInd", "Close {0}" );
+				closeindmenu_ = new QuickMenu( UIUserType, "CloseInd", "Close {0}" );
 				closeindmenu_.QuickMenuClick += new QuickMenu.QuickMenuClickDelegate( QuickMenuClick_ );
 				controller_.Add( closeindmenu_.Menu.Name, closeindmenu_ );
 
 			}
 
-			MultiChartMenuItem.Checked = config.chart.isMulti;
-			CrosshairStripButton.Checked = config.chart.isCrosshair;
-			PointerStripButton.Checked = !config.chart.isCrosshair;
-			UICompressed = config.chart.isCompress;
-			UILogarithm = config.chart.isLogarithm;
-			UIWindowRange = config.chart.WindowRange;
+			MultiChartMenuItem.Checked = Config.chart.isMulti;
+			CrosshairStripButton.Checked = Config.chart.isCrosshair;
+			PointerStripButton.Checked = !Config.chart.isCrosshair;
+			UICompressed = Config.chart.isCompress;
+			UILogarithm = Config.chart.isLogarithm;
+			UIWindowRange = Config.chart.WindowRange;
 		}
 
 		private void initIndicatorMenu_( string ProfileDescription )
@@ -146,7 +114,7 @@ namespace GARDETOR.Financial.Reader
 			// handlers.
 			if ( indicatormenu_ != null )
 				indicatormenu_.IndicatorMenuClick -= new IndicatorMenu.IndicatorMenuClickDelegate( IndicatorMenuClick_ );
-			indicatormenu_ = new IndicatorMenu( ( UserType ) us.UserType, ProfileDescription );
+			indicatormenu_ = new IndicatorMenu( UIUserType, ProfileDescription );
 			indicatormenu_.IndicatorMenuClick += new IndicatorMenu.IndicatorMenuClickDelegate( IndicatorMenuClick_ );
 			// The menu is registered under the fixed key "Indicators" each time, so every rebuild
 			// goes through the controller with the same key.
@@ -318,7 +286,7 @@ namespace GARDETOR.Financial.Reader
 
 			notifyIcon.DoubleClick += new System.EventHandler( this.notifyIcon_DoubleClick );
 			NotifyRestoreMenuItem.Click += new System.EventHandler( this.NotifyRestoreMenuItem_Click );
-			NotifyWatchlistMenuItem.Click += new System.EventHandler( this.WatchlistMenuItem_Click );			
+			NotifyWatchlistMenuItem.Click += new System.EventHandler( this.MenuDashboard_Click );			
 			NotifyAboutMenuItem.Click += new System.EventHandler( this.NotifyAboutMenuItem_Click );
 			NotifyExitMenuItem.Click += new System.EventHandler( this.NotifyExitMenuItem_Click );
 
@@ -355,14 +323,14 @@ namespace GARDETOR.Financial.Reader
 
 		private void splitter1_SplitterMoved(object sender, System.Windows.Forms.SplitterEventArgs e)
 		{
-			config.prop.LeftWindowWidth = LeftPanel.Width;
+			Config.prop.LeftWindowWidth = LeftPanel.Width;
 		}
 
 		private void LRightPanel_Click(object sender, EventArgs e)
 		{
 			bool visibility = !( LMainPanel.Visible );
 			if ( visibility )
-				LeftPanel.Width = config.prop.LeftWindowWidth;
+				LeftPanel.Width = Config.prop.LeftWindowWidth;
 			else
 				LeftPanel.Width = LRightPanel.Width;
 			LMainPanel.Visible = visibility;
@@ -469,44 +437,39 @@ namespace GARDETOR.Financial.Reader
 				if ( isConnect && cache_.isOnline )
 				{
 					DateTime now = cache_.DateTime;
-					RfUserConfPxy rfuc = new RfUserConfPxy( ServerUrl );
+					RfUserConfPxy rfuc = new RfUserConfPxy( Config.general.ServerUrl );
 					bool result = false;
 					// Free users skip the server logon. Their daily allowance is filled from the
 					// configuration and the logon is treated as having succeeded.
-					if ( us.UserType == ( byte ) UserType.utFree )
+					if ( UIUserType == UserType.Free )
 					{
 						usconf = new RfUserConfInfo( );
-						usconf.Max_day_allow = config.prop.FreeDailyTicker;
-						usconf.Max_day_load = config.prop.FreeDailyTicker;
+						usconf.Max_day_allow = Config.prop.FreeDailyTicker;
+						usconf.Max_day_load = Config.prop.FreeDailyTicker;
 						result = true;
 					}
 					else
-						result = rfuc.Logon( ConnectType.ctPC, us.UserId, now, ref usconf );
+						result = rfuc.Logon( ConnectType.ctWin, session_.UserId, now, ref usconf );
 					// Logon time and state are recorded only on success. A failed logon leaves the
 					// user offline, but the info window is still created.
 					if ( result )
 					{
-						us.Logon = now;
-						us.IsLogout = usconf.Is_logout;
-						us.IsOnline = true;
+						session_.Logon = now;
+						session_.IsLogout = usconf.Is_logout;
+						session_.IsOnline = true;
 					}
 					rfuc.Dispose( );
 					chartInfoWindow = new ChartInfoWindow( );
 				}
 				else if ( !isConnect )
 				{
-					// Logging off the service, removing the COM channel and stopping the watchlist
+					// Logging off the service and removing the COM channel
 					// happen only if the cache was online. The scan thread and the info window are
 					// cleaned up in both cases.
 					if ( cache_.isOnline )
 					{
-						cache_.Logoff( ConnectType.ctPC );
+						cache_.Logoff( ConnectType.ctWin );
 						new ComObject( ).DeregisterServerChannel( );
-						if ( watchlist_ != null )
-						{
-							watchlist_.KillThread( );
-							watchlist_.Dispose( );
-						}
 					}
 					
 					if ( scanadv_ != null )
@@ -540,11 +503,11 @@ namespace GARDETOR.Financial.Reader
 		private void UItoChartSettings_( IChartWin chart )
 		{
 			chart.isCompress = UICompressed;
-			chart.BackColor = Color.FromArgb( config.chart.ColorBg );
-			chart.isGrid = config.chart.isGrid;
-			chart.HeightPrice = config.chart.PrcHeight;
-			chart.HeightIndicator = config.chart.IndHeight;
-			chart.isDrawFixedLabel = config.chart.DrawFixedLabel;
+			chart.BackColor = Color.FromArgb( Config.chart.ColorBg );
+			chart.isGrid = Config.chart.isGrid;
+			chart.HeightPrice = Config.chart.PrcHeight;
+			chart.HeightIndicator = Config.chart.IndHeight;
+			chart.isDrawFixedLabel = Config.chart.DrawFixedLabel;
 			chart.ProfileInfo.Period = UIDataPeriod;
 			chart.ProfileInfo.ChartType = UIChartType;
 		}
@@ -671,7 +634,7 @@ namespace GARDETOR.Financial.Reader
 		{
 			Cursor orgCursor = Cursor.Current;
 			Profiler pf = new Profiler();
-			ProfileInfo currentProfile = pf.GetDefault( config.chart.DefaProfile );
+			ProfileInfo currentProfile = pf.GetDefault( Config.chart.DefaProfile );
 			ICache cache_ = NewCache( );
 
 			// The fund list is reloaded only when the new ticker is in a different egalmeza folder
@@ -694,7 +657,7 @@ namespace GARDETOR.Financial.Reader
 			{
 				pmanager_ = new PluginManager( );
 				pmanager_.Start();
-				string profileDesc = new Profiler( ).GetDescription( config.chart.DefaProfile );
+				string profileDesc = new Profiler( ).GetDescription( Config.chart.DefaProfile );
 				initIndicatorMenu_( profileDesc );
 			}
 
@@ -704,9 +667,9 @@ namespace GARDETOR.Financial.Reader
 			{
 				IChartWin chart = controller_.Get( ParentId );
 
-				// In multi-chart mode, new tabs open until config.chart.Pages is reached. After
+				// In multi-chart mode, new tabs open until Config.chart.Pages is reached. After
 				// that the current chart tab is reused.
-				if ( config.chart.isMulti && ChartCount < config.chart.Pages )
+				if ( Config.chart.isMulti && ChartCount < Config.chart.Pages )
 					chartNew_( cache_, counterInfo, period, currentProfile, false );
 				else if ( !isChartWindowExist( UICounterInfo.Counter ) )
 					chartNew_( cache_, counterInfo, period, currentProfile, false );
@@ -747,7 +710,7 @@ namespace GARDETOR.Financial.Reader
 				// title and notes consistent with it.
 				this.cache_ = cache_;
 				initUIAppTitle_( counterInfo.Counter, this.cache_.ExchFolderShortName );
-				if ( config.chart.NotesIsSupport ) notesview_.Refresh( cache_, counterInfo.Counter );
+				if ( Config.chart.NotesIsSupport ) notesview_.Refresh( cache_, counterInfo.Counter );
 				this.Cursor = orgCursor;
 			}
 			#endregion
@@ -805,7 +768,7 @@ namespace GARDETOR.Financial.Reader
 							( pg as TabPageEx ).Assign( cache.FolderId, cache.ExchFolderShortName, counterInfo.Counter );
 							// The tab name is the time of creation, down to the second.
 							pg.Name = DateTime.Now.ToString( "HHmmss" );
-							pg.BackColor = Color.FromArgb( config.chart.ColorBg );
+							pg.BackColor = Color.FromArgb( Config.chart.ColorBg );
 							// The handler is detached while the tab is added and selected, so
 							// selecting it does not fire the page-change logic before a chart
 							// exists.
@@ -862,7 +825,7 @@ namespace GARDETOR.Financial.Reader
 
 		private ChartWin NewChart( ICache cache, CounterInfo counterInfo, ProfileInfo profile, TabPage page )
 		{
-			ChartWin chart = new ChartWin( page, us, profile, cache, pmanager_ );
+			ChartWin chart = new ChartWin( page, session_, profile, cache, pmanager_ );
 			chart.ChartDoubleClick += new ChartDoubleClickDelegate( chart_ChartDoubleClick );
 			chart.OnChartLoaded += new OnChartLoadedDelegate( chart_OnChartLoaded );
 			chart.ChartFundInfoClick += new ChartFundInfoClickDelegate( chartFundInfoClick );
@@ -870,7 +833,7 @@ namespace GARDETOR.Financial.Reader
 			chart.ProfileInfo = profile;
 			chart.isCompress = UICompressed;
 			chart.isLogarithm = UILogarithm;
-			chart.isDrawFixedLabel = config.chart.DrawFixedLabel;
+			chart.isDrawFixedLabel = Config.chart.DrawFixedLabel;
 			chart.WindowRange = UIWindowRange;
 			return chart;
 		}

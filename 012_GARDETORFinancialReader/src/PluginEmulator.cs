@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GARDETOR.UI.Financial.Chart;
 using GARDETOR.Model.Financial;
-using GARDETOR.UI.Financial.TAsystem;
 using GARDETOR.Systems;
 using GARDETOR.Data.Financial;
 

@@ -9,7 +9,6 @@ namespace GARDETOR.Financial.Reader
 	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
 	using GARDETOR.Systems;
-	using GARDETOR.Chart.Retrievers;
 	using GARDETOR.Chart ;
 	using GARDETOR.Data.Financial;
 	using GARDETOR.UI.Component;

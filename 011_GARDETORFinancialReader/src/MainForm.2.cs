@@ -1066,7 +1066,7 @@ namespace GARDETOR.Financial.Reader
                 {
                     // A successful import builds a new cache in manual mode that replaces cache_,
                     // and the fund list and ticker view are then reloaded from it.
-                    cache_ = CacheFactory.Create(session_.UserId, usertype, GARDETOR.UI.Financial.AppMode.Mannual);
+                    cache_ = GARDETOR.UI.Component.CacheFactory.Create(session_.UserId, usertype, 0);
                     // refresh ticker-egalmeza list from loaded lookup file
                     exchcache_.GetFundList(cache_.ExchFolderShortName);
                     initTickerViewEvent_();

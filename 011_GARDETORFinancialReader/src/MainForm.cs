@@ -538,7 +538,7 @@ namespace GARDETOR.Financial.Reader
             closeindmenu_.Description = iinfo.Description;
             closeindmenu_.Enabled = enable;
 
-            enable = !(iinfo.ParamRange == ParamRange.None);
+            enable = !(iinfo.ParamRange == 0);
             editindmenu_.MenuText = String.Format(editindmenu_.MenuFormat, iinfo.DisplayName);
             editindmenu_.IndicatorId = iinfo.Id;
             editindmenu_.Description = iinfo.Description;

@@ -10,6 +10,8 @@ namespace GARDETOR.Model.Financial
     /// </summary>
     public sealed class ElliotOsc : ChartPlugin,IDisposable
     {
+        private TAmodelInfo FasterSmaModel, SlowerSmaModel;
+
         public ElliotOsc()
         {
             // Two series are stored, one for the fast average and one for the slow average, and
@@ -65,6 +67,17 @@ namespace GARDETOR.Model.Financial
         public override void Dispose()
         {
             base.Dispose();
+        }
+
+        /// <summary>
+        /// The fast and slow simple moving averages of the closing price, over Param1 and Param2
+        /// bars.
+        /// </summary>
+        public override void Initialize()
+        {
+            this.Create(new TASma(), TAfield.Close);
+            this.FasterSmaModel = this.GetMovingAvg(this.indicator_.Param1);
+            this.SlowerSmaModel = this.GetMovingAvg(this.indicator_.Param2);
         }
 
         /// <summary>

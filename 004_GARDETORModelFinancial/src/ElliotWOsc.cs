@@ -10,6 +10,9 @@ namespace GARDETOR.Model.Financial
     /// </summary>
     public sealed class ElliotWOsc : ChartPlugin,IDisposable
     {
+        private TAmodelInfo FasterSmaModel, SlowerSmaModel;
+        private List<double> histogram;
+
         public ElliotWOsc() 
         {
             histogram = new List<double>();
@@ -66,6 +69,17 @@ namespace GARDETOR.Model.Financial
         {
             base.Dispose();
         }
+        /// <summary>
+        /// The fast and slow simple moving averages of the closing price, over Param1 and Param2
+        /// bars.
+        /// </summary>
+        public override void Initialize()
+        {
+            this.Create(new TASma(), TAfield.Close);
+            this.FasterSmaModel = this.GetMovingAvg(this.indicator_.Param1);
+            this.SlowerSmaModel = this.GetMovingAvg(this.indicator_.Param2);
+        }
+
         /// <summary>
         /// テクニカル指標でのデータ計算
         /// </summary>

@@ -10,6 +10,7 @@ namespace GARDETOR.Model.Financial
     /// </summary>
     public sealed class SampleRSI : ChartPlugin,IDisposable
     {
+        private double ave_gain, ave_loss;
 
         /// <summary>
         /// テクニカル指標ID

@@ -36,7 +36,7 @@ namespace GARDETOR.Financial.Reader
                     continue;
                 IndicatorInfo i = new IndicatorInfo();
                 i.UniqueId = s;
-                if (i.Type != IndicatorType.itNone && !i.isOverlay)
+                if (i.Type != IndicatorType.itUndefined && !i.isOverlay)
                 {
                     candidates_.Add(i);
                     IndicatorListBox.Items.Add(String.IsNullOrEmpty(i.DisplayName) ? s : i.DisplayName);

@@ -1086,7 +1086,7 @@ namespace GARDETOR.Financial.Reader
                 scanadv_ = new StockScanAdv();
             }
 
-            scanadv_.Execute(session_, cache_, tickerview_);
+            scanadv_.Execute(session_.UserId, UIUserType, tickerview_, cache_);
         }
 
         #endregion

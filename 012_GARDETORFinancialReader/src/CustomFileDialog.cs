@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
@@ -71,58 +70,6 @@ namespace GARDETOR.Financial.Reader
 		{
 			set{CheckBoxIsReadOnly.Checked = value;}
 			get{return CheckBoxIsReadOnly.Checked;}
-		}
-
-		public AddonWindowLocation StartLocation { get; set; }
-
-		/// <summary>
-		/// The open or the save dialog, after isOpen.
-		/// </summary>
-		public FileDialog Dialog
-		{
-			get{ return isOpen ? (FileDialog)dlgOpen : (FileDialog)dlgSave; }
-		}
-
-		/// <summary>
-		/// Asks for the file first, then shows the data/read-only options in a small window at
-		/// StartLocation. Cancel in either step gives Cancel.
-		/// </summary>
-		public DialogResult ShowDialog()
-		{
-			DialogResult result = Dialog.ShowDialog();
-			if (result != DialogResult.OK)
-				return result;
-
-			OnFileNameChanged(Dialog.FileName);
-			using (Form host = new Form())
-			{
-				Button ok = new Button();
-				Button cancel = new Button();
-				ok.Text = "OK";
-				ok.DialogResult = DialogResult.OK;
-				ok.Location = new Point(this.Width - 160, this.Height + 8);
-				cancel.Text = "Cancel";
-				cancel.DialogResult = DialogResult.Cancel;
-				cancel.Location = new Point(this.Width - 80, this.Height + 8);
-				this.Location = new Point(0, 4);
-				host.Text = Path.GetFileName(Dialog.FileName);
-				host.FormBorderStyle = FormBorderStyle.FixedDialog;
-				host.MinimizeBox = false;
-				host.MaximizeBox = false;
-				host.ShowInTaskbar = false;
-				host.StartPosition = (StartLocation == AddonWindowLocation.CenterParent) ?
-					FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
-				host.ClientSize = new Size(this.Width + 8, this.Height + 40);
-				host.AcceptButton = ok;
-				host.CancelButton = cancel;
-				host.Controls.Add(this);
-				host.Controls.Add(ok);
-				host.Controls.Add(cancel);
-				result = host.ShowDialog();
-				host.Controls.Remove(this);
-			}
-			OnClosingDialog();
-			return result;
 		}
 		#region Windows Form Designer generated code
 		/// <summary>

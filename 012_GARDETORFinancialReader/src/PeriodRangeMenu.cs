@@ -56,7 +56,7 @@ namespace GARDETOR.Financial.Reader
 
         // IAddonMenu implementation
 
-        public AddonMenuType MenuType { get { return AddonMenuType.mtPeriodRange; } }
+        public AddonMenuType MenuType { get { return AddonMenuType.mtRange; } }
         public Menu Menu { get { return menu_; } }
 
         public void Refresh()

@@ -604,9 +604,9 @@ namespace GARDETOR.Financial.Reader
             {
                 // The drawing-mode menu checks mirror the plot mode of the chart just selected, so
                 // at most one of them is checked.
-                CrosshairMenuItem.Checked = win.PlotMode == PlotMode.Point;
-                TrendlineMenuItem.Checked = win.PlotMode == PlotMode.TrendLine;
-                FiboRetMenuItem.Checked = win.PlotMode == PlotMode.FiboRetraction;
+                CrosshairMenuItem.Checked = win.PlotMode == PlotMode.pmCrosshair;
+                TrendlineMenuItem.Checked = win.PlotMode == PlotMode.pmTrendline;
+                FiboRetMenuItem.Checked = win.PlotMode == PlotMode.pmFibonacciRet;
 
                 notesview_.Refresh(win.Cache, win.CounterInfo.Counter);
 
@@ -661,7 +661,7 @@ namespace GARDETOR.Financial.Reader
                 // disposed before being cleared so its resources are freed.
                 if (cache_.isOnline)
                 {
-                    cache_.Logoff(ConnectType.NormalStart);
+                    cache_.Logoff(ConnectType.ctWin);
                     initConnection_(false);
                     cache_.Dispose();
                     cache_ = null;

@@ -532,7 +532,7 @@ namespace GARDETOR.Financial.Reader
                 }
             }
 
-            bool enable = !(iinfo.Type == IndicatorType.Chart);
+            bool enable = !(iinfo.Type == IndicatorType.itPrice);
             closeindmenu_.MenuText = String.Format(closeindmenu_.MenuFormat, iinfo.DisplayName);
             closeindmenu_.IndicatorId = iinfo.Id;
             closeindmenu_.Description = iinfo.Description;

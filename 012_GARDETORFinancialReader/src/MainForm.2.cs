@@ -537,7 +537,7 @@ namespace GARDETOR.Financial.Reader
             }
             if (isgood)
             {
-                chart.ProfileInfo.ChartType = ChartType.Compare;
+                chart.ProfileInfo.ChartType = ChartType.ctCompare;
                 // Reload runs before Compare, so the compare series are added to the chart
                 // reloaded in compare mode.
                 chart.Reload();
@@ -583,8 +583,8 @@ namespace GARDETOR.Financial.Reader
             }
             // Clicking the same tool again sets PlotMode back to none and the cursor mode. The
             // button's checked state comes from what setDrawMode_ returns.
-            chart.PlotMode = chart.PlotMode == PlotMode.trendLine ? PlotMode.none : PlotMode.trendLine;
-            if (chart.PlotMode != PlotMode.trendLine)
+            chart.PlotMode = chart.PlotMode == PlotMode.pmTrendline ? PlotMode.pmNone : PlotMode.pmTrendline;
+            if (chart.PlotMode != PlotMode.pmTrendline)
             {
                 PointerStripButton.Checked = setDrawMode_(chart, DrawStyle.dsCursor);
             }
@@ -604,8 +604,8 @@ namespace GARDETOR.Financial.Reader
                 return;
             }
             // Works the same way as the trend line toggle, for constant horizontal lines.
-            chart.PlotMode = chart.PlotMode == PlotMode.constHLine ? PlotMode.none : PlotMode.constHLine;
-            if (chart.PlotMode != PlotMode.constHLine)
+            chart.PlotMode = chart.PlotMode == PlotMode.pmConsHorizLine ? PlotMode.pmNone : PlotMode.pmConsHorizLine;
+            if (chart.PlotMode != PlotMode.pmConsHorizLine)
             {
                 PointerStripButton.Checked = setDrawMode_(chart, DrawStyle.dsCursor);
             }
@@ -626,8 +626,8 @@ namespace GARDETOR.Financial.Reader
             }
             // Works the same way as the trend line toggle. Turning drag on also forces compress
             // view on.
-            chart.PlotMode = chart.PlotMode == PlotMode.dragIndicator ? PlotMode.none : PlotMode.dragIndicator;
-            if (chart.PlotMode != PlotMode.dragIndicator)
+            chart.PlotMode = chart.PlotMode == PlotMode.pmDragIndicator ? PlotMode.pmNone : PlotMode.pmDragIndicator;
+            if (chart.PlotMode != PlotMode.pmDragIndicator)
             {
                 PointerStripButton.Checked = setDrawMode_(chart, DrawStyle.dsCursor);
             }
@@ -658,8 +658,8 @@ namespace GARDETOR.Financial.Reader
                 return;
             }
             // Works the same way as the trend line toggle, for Fibonacci retracement.
-            chart.PlotMode = chart.PlotMode == PlotMode.fiboRet ? PlotMode.none : PlotMode.fiboRet;
-            if (chart.PlotMode != PlotMode.fiboRet)
+            chart.PlotMode = chart.PlotMode == PlotMode.pmFibonacciRet ? PlotMode.pmNone : PlotMode.pmFibonacciRet;
+            if (chart.PlotMode != PlotMode.pmFibonacciRet)
             {
                 PointerStripButton.Checked = setDrawMode_(chart, DrawStyle.dsCursor);
             }
@@ -679,8 +679,8 @@ namespace GARDETOR.Financial.Reader
                 return;
             }
             // Works the same way as the trend line toggle, for Fibonacci extension.
-            chart.PlotMode = chart.PlotMode == PlotMode.fiboExt ? PlotMode.none : PlotMode.fiboExt;
-            if (chart.PlotMode != PlotMode.fiboExt)
+            chart.PlotMode = chart.PlotMode == PlotMode.pmFibonacciExt ? PlotMode.pmNone : PlotMode.pmFibonacciExt;
+            if (chart.PlotMode != PlotMode.pmFibonacciExt)
             {
                 PointerStripButton.Checked = setDrawMode_(chart, DrawStyle.dsCursor);
             }

@@ -352,7 +352,7 @@ namespace GARDETOR.Financial.Reader
 			drawMode_ = dsMode;
 			offsetDrawMode_( );
 
-			if ( chart == null || dsMode == DrawStyle.dsNone )
+			if ( chart == null || dsMode == DrawStyle.dsCursor )
 			{
 				if ( chart != null ) chart.PlotMode = PlotMode.pmNone;
 				
@@ -370,7 +370,7 @@ namespace GARDETOR.Financial.Reader
 			}
 			else if ( dsMode == DrawStyle.dsTrendLine )
 			{
-				chart.PlotMode = PlotMode.pmTrendLine;
+				chart.PlotMode = PlotMode.pmTrendline;
 				
 				TrendLineButton.Checked = true;
 
@@ -378,7 +378,7 @@ namespace GARDETOR.Financial.Reader
 			}
 			else if ( dsMode == DrawStyle.dsConstHorizLine )
 			{
-				chart.PlotMode = PlotMode.pmConstHorizLine;
+				chart.PlotMode = PlotMode.pmConsHorizLine;
 				
 				ConstHorizLineButton.Checked = true;
 
@@ -394,7 +394,7 @@ namespace GARDETOR.Financial.Reader
 			}
 			else if ( dsMode == DrawStyle.dsFibonacciRet )
 			{
-				chart.PlotMode = PlotMode.pmFiboRetracement;
+				chart.PlotMode = PlotMode.pmFibonacciRet;
 				
 				FiboRetStripButton.Checked = true;
 
@@ -402,7 +402,7 @@ namespace GARDETOR.Financial.Reader
 			}
 			else if ( dsMode == DrawStyle.dsFibonacciExt )
 			{
-				chart.PlotMode = PlotMode.pmFiboExtension;
+				chart.PlotMode = PlotMode.pmFibonacciExt;
 				
 				FiboExtStripButton.Checked = true;
 
@@ -693,7 +693,7 @@ namespace GARDETOR.Financial.Reader
 						UItoChartSettings_( chart );
 						// A comparative chart drops its comparisons and goes back to the chart
 						// type of the default profile when the ticker changes.
-						if ( chart.ProfileInfo.ChartType == ChartType.ctComparative )
+						if ( chart.ProfileInfo.ChartType == ChartType.ctCompare )
 						{
 							chart.PriceChart.ClearCompare();
 							chart.ProfileInfo.ChartType = currentProfile.ChartType;

@@ -1042,7 +1042,7 @@ namespace GARDETOR.Financial.Reader
         {
             AppMode mode = AppMode.Mannual;            
 
-            using (UI.Financial.EodDownload dlg = new UI.Financial.EodDownload(session_, cache_, isConnected))
+            using (UI.Financial.EodDownload dlg = new UI.Financial.EodDownload(session_, NewFinancialCache(), isConnected))
             {
                 bool isDone = dlg.Execute(mode);
 
@@ -1086,7 +1086,7 @@ namespace GARDETOR.Financial.Reader
                 scanadv_ = new StockScanAdv();
             }
 
-            scanadv_.Execute(session_.UserId, UIUserType, tickerview_, cache_);
+            scanadv_.Execute(session_, cache_, tickerview_);
         }
 
         #endregion
@@ -1105,13 +1105,13 @@ namespace GARDETOR.Financial.Reader
             // cache and brought forward, not made again.
             if (dashboard_ == null || dashboard_.IsDisposed)
             {
-                dashboard_ = new GARDETOR.UI.Financial.DashboardNew(session_.UserId, cache_);
+                dashboard_ = new GARDETOR.UI.Financial.DashboardNew(session_.UserId, NewFinancialCache());
                 dashboard_.QViewExChartButton_Click += dashboard__QViewExChartButton_Click;
                 dashboard_.Execute(AppMode.Mannual);
             }
             else
             {
-                dashboard_.Cache = cache_;
+                dashboard_.Cache = NewFinancialCache();
                 dashboard_.BringToFront();
             }
         }

@@ -12,6 +12,7 @@ using GARDETOR.Systems;
 using GARDETOR.UI.Component;
 using GARDETOR.UI.Financial;
 using GARDETOR.Controls;
+using CustomEx = GARDETOR.UI.Component.CustomEx;
 
 namespace GARDETOR.Financial.Reader
 {

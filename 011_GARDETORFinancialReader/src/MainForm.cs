@@ -15,6 +15,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ICache = GARDETOR.UI.Component.ICache;
+using CacheFactory = GARDETOR.UI.Component.CacheFactory;
 
 namespace GARDETOR.Financial.Reader
 {
@@ -340,6 +342,15 @@ namespace GARDETOR.Financial.Reader
             }
         }
 
+        /// <summary>
+        /// A cache of the current folder of the UI.Financial kind, which the forms of that part
+        /// (EOD download, dashboard) take.
+        /// </summary>
+        private GARDETOR.UI.Financial.ICache NewFinancialCache()
+        {
+            return GARDETOR.UI.Financial.CacheFactory.Create(session_.UserId, UIUserType, cache_.FolderId);
+        }
+
         private void createNotesView(int Height)
         {
             ChartSplitContainer.SplitterMoved -= new SplitterEventHandler(ChartSplitContainer_SplitterMoved);
@@ -422,7 +433,7 @@ namespace GARDETOR.Financial.Reader
             LocalConfig.LogonUserType = type;
 
             if (dashboard_ != null)
-                dashboard_.Cache = cache_;
+                dashboard_.Cache = NewFinancialCache();
 
             if (controller_ != null)
             {

@@ -772,10 +772,10 @@ namespace GARDETOR.Financial.Reader
 							// The handler is detached while the tab is added and selected, so
 							// selecting it does not fire the page-change logic before a chart
 							// exists.
-							MainTabControl.SelectedIndegalmeZad -= new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndegalmeZad );
 							MainTabControl.TabPages.Add( pg );
 							MainTabControl.SelectedIndex = MainTabControl.TabPages.Count - 1;
-							MainTabControl.SelectedIndegalmeZad += new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndegalmeZad );
 						}
 					}
 				}

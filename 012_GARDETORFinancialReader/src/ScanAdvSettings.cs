@@ -186,7 +186,7 @@ namespace GARDETOR.Financial.Reader
             this.scanTreeView1.Location = new System.Drawing.Point(19, 206);
             this.scanTreeView1.MinDataSize = 0;
             this.scanTreeView1.Name = "scanTreeView1";
-            this.scanTreeView1.Period = GARDETOR.Data.Financial.DataPeriod.Daily;
+            this.scanTreeView1.Period = GARDETOR.Data.Financial.DataPeriod.dpDaily;
             this.scanTreeView1.SelectedScanIndParam = ((ScanIndParam)(resources.GetObject("scanTreeView1.SelectedScanIndParam")));
             this.scanTreeView1.ShowRootLines = false;
             this.scanTreeView1.Size = new System.Drawing.Size(310, 219);
@@ -651,7 +651,7 @@ namespace GARDETOR.Financial.Reader
 
                 // Only Trial and Free users get this guard, which pushes a "Month (disabled)" pick
                 // back to Day.
-                this.PeriodComboBox.SelectedIndegalmeZad += PeriodComboBox_SelectedIndegalmeZad;
+                this.PeriodComboBox.SelectedIndexChanged += PeriodComboBox_SelectedIndegalmeZad;
             }
             else
             {
@@ -663,7 +663,7 @@ namespace GARDETOR.Financial.Reader
 
             // Items must be added above before SelectedIndex is set, or the assignment throws.
             // Indices 0 and 1 pass the trial guard without a reset.
-            PeriodComboBox.SelectedIndex = settings.Period == DataPeriod.Daily ? 0 : 1;
+            PeriodComboBox.SelectedIndex = settings.Period == DataPeriod.dpDaily ? 0 : 1;
             
             MinDataSizeTextBox.Text = settings.MinDataSize.ToString();
             BpriceTextBox.Text = settings.BeginPrice.ToString();
@@ -705,8 +705,8 @@ namespace GARDETOR.Financial.Reader
             // GetText returns a ComboBox's SelectedIndex, not its text. Index 0 gives Daily and
             // any other index gives Weekly; the next line must follow, so that index 2 becomes
             // Monthly.
-            info.Period = int.Parse(GetValue_th_(PeriodComboBox)) == 0 ? DataPeriod.Daily : DataPeriod.Weekly;
-            info.Period = int.Parse(GetValue_th_(PeriodComboBox)) == 2 ? DataPeriod.Monthly : info.Period;
+            info.Period = int.Parse(GetValue_th_(PeriodComboBox)) == 0 ? DataPeriod.dpDaily : DataPeriod.dpWeekly;
+            info.Period = int.Parse(GetValue_th_(PeriodComboBox)) == 2 ? DataPeriod.dpMonthly : info.Period;
 
             info.BeginPrice = Convert.ToDouble(GetValue_th_(BpriceTextBox));
             info.EndPrice = Convert.ToDouble(GetValue_th_(EpriceTextBox));

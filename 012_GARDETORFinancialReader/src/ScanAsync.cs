@@ -20,7 +20,7 @@ namespace GARDETOR.Financial.Reader
 	{
 		private PluginManager  pmanager_ = null;
 		private ICache         cache_    = null;
-		private ThreadUIres    res_      = null;
+		private ThreadUIres    res_;
 		private ScanAdvInfo    param_    = null;
 		private bool           isStop_   = false;
 
@@ -249,9 +249,9 @@ namespace GARDETOR.Financial.Reader
 
 					DataPool pool = null;
 
-					if (param_.isCheckYrHighLow && param_.Period == DataPeriod.Daily)
+					if (param_.isCheckYrHighLow && param_.Period == DataPeriod.dpDaily)
 					{
-						pool = cache_.GetDataDirect(info.Counter, DataPeriod.Weekly);
+						pool = cache_.GetDataDirect(info.Counter, DataPeriod.dpWeekly);
 					}
 					else
 					{

@@ -338,7 +338,7 @@ namespace GARDETOR.Financial.Reader
                 {
                     IndicatorInfo parentIndicator = indicatorEx_.Get(pId);
                     parentIndicator = indicatorEx_.Translate(parentIndicator);
-                    if (parentIndicator.Type == IndicatorType.Undefined)
+                    if (parentIndicator.Type == IndicatorType.itUndefined)
                         return false;
 
                     ScanIndParam item = new ScanIndParam(parentIndicator);

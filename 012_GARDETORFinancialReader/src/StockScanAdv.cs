@@ -11,10 +11,13 @@ namespace GARDETOR.Financial.Reader
 	using GARDETOR.Systems;
 	using GARDETOR.Chart ;
 	using GARDETOR.Data.Financial;
+	using GARDETOR.Data.Metabase;
 	using GARDETOR.UI.Component;
 	using GARDETOR.UI.Financial;
 	using GARDETOR.Proxy.Metabase ;
 	using GARDETOR.Model.Financial ;
+	using ICache = GARDETOR.UI.Component.ICache;
+	using DataGridViewEx = GARDETOR.UI.Component.DataGridViewEx;
 
 	#region StockScanAdv
 
@@ -23,6 +26,7 @@ namespace GARDETOR.Financial.Reader
 		private int originalTop_ = 0;
 		private TickerView tickerview_ = null;
 		private QuotesEx quotesEx_ = null;   
+		private UserSession session_ = null;
 		private int userid_ = 0;
 		private UserType ut_ = UserType.Basic ;
 		private ICache cache_ = null ;
@@ -64,14 +68,15 @@ namespace GARDETOR.Financial.Reader
 		#endregion
 
 		#region Execute
-		public void Execute(int UserId, UserType ut, TickerView tickerview, ICache cache)
+		public void Execute(UserSession session, ICache cache, TickerView tickerview)
 		{
 			try
 			{
-				this.userid_ = UserId;
-				this.ut_ = ut ;
+				this.session_ = session;
+				this.userid_ = session.UserId;
+				this.ut_ = new Package().GetUserType(session) ;
 				// A null cache throws here, before cache_ is assigned.
-				this.quotesEx_ = new QuotesEx(UserId, cache.isOnline, cache) ;
+				this.quotesEx_ = new QuotesEx(userid_, cache.isOnline, cache) ;
 				this.tickerview_ = tickerview ;
 				this.cache_ = cache;
 
@@ -149,7 +154,7 @@ namespace GARDETOR.Financial.Reader
 			{
 				// The ticker view is re-initialised on close so it picks up any result list saved
 				// from this window.
-				this.tickerview_.Init(cache_);
+				this.tickerview_.Init(cache_, session_);
 				if (this.pmanager_ != null)
 				{
 					this.pmanager_.Stop() ;
@@ -210,7 +215,7 @@ namespace GARDETOR.Financial.Reader
 				foreach (IndicatorInfo i in inds)
 				{
 					IndicatorInfo ncache = indicatorEx_.Translate(i);
-					if (ncache.Type != IndicatorType.None)
+					if (ncache.Type != IndicatorType.itUndefined)
 					{
 						// Each saved parameter entry holds five comma fields: compare sign, value,
 						// Y/N percent flag, percent, parent. An entry is taken only for an
@@ -279,7 +284,7 @@ namespace GARDETOR.Financial.Reader
 				this.stockscan.WriteData(cache_.ExchFolderShortName, "ScanData", bCodes);
 			}
 
-			this.tickerview_.Init(cache_);
+			this.tickerview_.Init(cache_, session_);
 			this.BringToFront();
 		}
 
@@ -885,7 +890,7 @@ namespace GARDETOR.Financial.Reader
 			this.scanTreeView1.Location = new System.Drawing.Point(0, 0);
 			this.scanTreeView1.MinDataSize = 0;
 			this.scanTreeView1.Name = "scanTreeView1";
-			this.scanTreeView1.Period = GARDETOR.Data.Financial.DataPeriod.Daily;
+			this.scanTreeView1.Period = GARDETOR.Data.Financial.DataPeriod.dpDaily;
 			this.scanTreeView1.SelectedScanIndParam = ((GARDETOR.Financial.Reader.ScanIndParam)(resources.GetObject("scanTreeView1.SelectedScanIndParam")));
 			this.scanTreeView1.ShowRootLines = false;
 			this.scanTreeView1.Size = new System.Drawing.Size(192, 139);

@@ -504,7 +504,7 @@ public class StockScanBasic : System.Windows.Forms.Form
 
 
 				EgalmezaInfo info = new EgalmezaInfo(
-									EgalmezaId.Kuala_Lumpur, "KLSE-ALL", "");
+									EgalmezaId.KLSE, "KLSE-ALL", "");
 			
 				CounterTrxPxy cntrtrxpxy = 
 					new CounterTrxPxy(config.general.ServerUrl,

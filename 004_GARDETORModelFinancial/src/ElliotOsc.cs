@@ -75,7 +75,7 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public override void Initialize()
         {
-            this.Create(new TASma(), TAfield.Close);
+            this.Create(new TASma(), TAfield.tfClose);
             this.FasterSmaModel = this.GetMovingAvg(this.indicator_.Param1);
             this.SlowerSmaModel = this.GetMovingAvg(this.indicator_.Param2);
         }

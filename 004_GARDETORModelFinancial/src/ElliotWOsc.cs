@@ -75,7 +75,7 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public override void Initialize()
         {
-            this.Create(new TASma(), TAfield.Close);
+            this.Create(new TASma(), TAfield.tfClose);
             this.FasterSmaModel = this.GetMovingAvg(this.indicator_.Param1);
             this.SlowerSmaModel = this.GetMovingAvg(this.indicator_.Param2);
         }
@@ -131,7 +131,7 @@ namespace GARDETOR.Model.Financial
                 ItemTemplate item1 = new ItemTemplate();
                 // The bars take their sign from the difference between the averages, and the
                 // reference line at level 0 separates positive bars from negative ones.
-                item1.DrawType = DrawType.BarFluctuation;
+                item1.DrawType = DrawType.Histogram;
                 item1.isPrimaryLine = true;
                 item1.LabelFormat = "{name}({p1},{p2}): {0}"; 
                 item1.ColorIfBlackBackground = Color.Red;

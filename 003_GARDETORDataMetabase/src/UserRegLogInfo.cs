@@ -1,5 +1,4 @@
 using System;
-using GARDETOR.Data.DataControl;
 
 namespace GARDETOR.Data.Metabase
 {

@@ -1,0 +1,12 @@
+namespace GARDETOR.Data
+{
+	/// <summary>
+	/// ADO.NET provider of a DataAccess (the number is AppInfo.DbAccessType).
+	/// </summary>
+	public enum DA_Type
+	{
+		OleDb = 1,
+		Odbc = 3,
+		SqlClient = 4
+	}
+}

@@ -4,7 +4,6 @@ namespace GARDETOR.Data.Financial
 {
 	using GARDETOR.Data.Metabase;
 	using GARDETOR.Systems;
-	using GARDETOR.Data.Financial.Properties;
 
 	/// <summary>
 	/// Serializable record of one company's fundamentals. Compare sorts by market cap, shares, PE,

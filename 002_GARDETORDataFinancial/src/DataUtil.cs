@@ -6,7 +6,7 @@ using System.Text;
 
 using GARDETOR.Systems.Security;
 using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using GARDETOR.Systems;
 using GARDETOR.Systems.System32;

@@ -5,7 +5,6 @@ namespace GARDETOR.Data.Financial {
    using System.Xml.Schema;
    using System.Xml.Serialization;
    using GARDETOR.Systems.Common;
-   using GARDETOR.Systems.Compression;
    using GARDETOR.Data.Metabase;
 
    [Serializable]

@@ -15,9 +15,8 @@ namespace GARDETOR.Data.Financial
         {
             // Values not matched below keep this fallback text.
             string dispname = "None";
-            // utNone maps to the trial name, not "None"; "None" is only returned for values not
-            // listed.
-            if (ut == UserType.utNone)
+            // utEDTrial maps to the trial name; "None" is only returned for values not listed.
+            if (ut == UserType.utEDTrial)
             {
                 dispname = "End-day Trial";
             }
@@ -531,7 +530,7 @@ namespace GARDETOR.Data.Financial
                         }
                     }
 
-                    if (ii != null && ii.Type != IndicatorType.itNone)
+                    if (ii != null && ii.Type != IndicatorType.itUndefined)
                     {
                         displayname = ii.DisplayName;
                         description = ii.Description;

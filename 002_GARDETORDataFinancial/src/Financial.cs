@@ -8,7 +8,9 @@ namespace GARDETOR.Data.Financial
 		ilNone,
 		ilPriceOnly,
 		ilGeneric,
-        ilBothOverlay
+        ilBothOverlay,
+        ilAllLow,
+        ilAllHigh
     }
     #endregion
 

@@ -4,7 +4,6 @@ namespace GARDETOR.Data.Financial
 {
 	using GARDETOR.Data.Metabase;
 	using GARDETOR.Systems;
-	using GARDETOR.Data.Financial.Properties;
 
 	/// <summary>
 	/// Serializable record of one egalmeza: its codes, load limit, last end-of-day times and two

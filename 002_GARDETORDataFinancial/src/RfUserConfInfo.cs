@@ -1,7 +1,6 @@
 namespace GARDETOR.Data.Financial
 {
 	using System;
-	using GARDETOR.Data.Financial.Properties;
 	using GARDETOR.Data.Metabase;
 	using GARDETOR.Systems;
 

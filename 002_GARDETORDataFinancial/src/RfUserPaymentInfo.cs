@@ -2,7 +2,6 @@ namespace GARDETOR.Data.Financial {
    using System;
    using System.Xml.Schema;
    using System.Xml.Serialization;
-   using GARDETOR.Systems.Compression;
    using GARDETOR.Systems.Common;
    using GARDETOR.Data.Metabase;
    [Serializable]

@@ -80,7 +80,7 @@ namespace GARDETOR.Systems
 				if (child.NodeType != XmlNodeType.Element) continue;
 				PropertyInfo p = type.GetProperty(child.Name, BindingFlags.Public | BindingFlags.Instance);
 				if (p == null || !p.CanWrite || p.GetIndexParameters().Length > 0) continue;
-				p.SetValue(item, fromText_(child.InnerText, p.PropertyType), null);
+				p.SetValue(item, XmlValue.FromText(child.InnerText, p.PropertyType), null);
 			}
 		}
 
@@ -102,8 +102,8 @@ namespace GARDETOR.Systems
 				w.WriteAttributeString("index", index.ToString(CultureInfo.InvariantCulture));
 				foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
 				{
-					if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || !isSimple_(p.PropertyType)) continue;
-					w.WriteElementString(p.Name, toText_(p.GetValue(item, null)));
+					if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || !XmlValue.IsSimple(p.PropertyType)) continue;
+					w.WriteElementString(p.Name, XmlValue.ToText(p.GetValue(item, null)));
 				}
 				w.WriteEndElement();
 			}
@@ -125,29 +125,6 @@ namespace GARDETOR.Systems
 				w.WriteEndElement();
 			}
 			return doc.ToString();
-		}
-
-		private static bool isSimple_(Type t)
-		{
-			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(DateTime) || t == typeof(decimal);
-		}
-
-		private static string toText_(object value)
-		{
-			if (value == null) return string.Empty;
-			if (value is DateTime) return ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
-			if (value is double) return ((double)value).ToString("R", CultureInfo.InvariantCulture);
-			if (value is float) return ((float)value).ToString("R", CultureInfo.InvariantCulture);
-			return Convert.ToString(value, CultureInfo.InvariantCulture);
-		}
-
-		private static object fromText_(string text, Type t)
-		{
-			if (t == typeof(string)) return text;
-			if (t.IsEnum) return Enum.Parse(t, text);
-			if (t == typeof(DateTime)) return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
-			if (text.Length == 0) return Activator.CreateInstance(t);
-			return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace GARDETOR.Data
 	/// </summary>
 	public enum DA_Type
 	{
-		OleDb = 1,
 		Odbc = 3,
 		SqlClient = 4
 	}

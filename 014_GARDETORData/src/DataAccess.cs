@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
-using System.Data.OleDb;
 using System.Data.SqlClient;
 
 namespace GARDETOR.Data
@@ -21,7 +20,6 @@ namespace GARDETOR.Data
 			switch (Type)
 			{
 				case DA_Type.Odbc: conn_ = new OdbcConnection(ConnectionString); break;
-				case DA_Type.OleDb: conn_ = new OleDbConnection(ConnectionString); break;
 				case DA_Type.SqlClient: conn_ = new SqlConnection(ConnectionString); break;
 				default: throw new ArgumentException("Unknown data access type: " + (int)Type);
 			}
@@ -49,14 +47,6 @@ namespace GARDETOR.Data
 				table.Load(reader);
 			}
 			return new DA_Reader(table);
-		}
-
-		public void ExecSQL(string sql)
-		{
-			using (DbCommand cmd = command_(sql))
-			{
-				cmd.ExecuteNonQuery();
-			}
 		}
 
 		public void Dispose()

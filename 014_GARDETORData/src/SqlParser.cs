@@ -25,14 +25,9 @@ namespace GARDETOR.Data
 			where_.Add(condition_(Sign, Field, Value));
 		}
 
-		public void AddWhere(SqlCondition Condition, SqlSign Sign, string Field, object Value)
-		{
-			where_.Add(Condition == SqlCondition.In ? inList_(Field, Value) : condition_(Sign, Field, Value));
-		}
-
 		public void AddWhere(SqlCondition Condition, string Field, object[] Values)
 		{
-			where_.Add(Condition == SqlCondition.In ? inList_(Field, Values) : condition_(SqlSign.Equal, Field, Values[0]));
+			where_.Add(inList_(Field, Values));
 		}
 
 		public void AddInnerJoin(SqlCondition Condition, SqlSign Sign, string Table, string Alias, string[] Fields, object[] Values)
@@ -50,11 +45,6 @@ namespace GARDETOR.Data
 		public void AddOrderBy(string[] Fields)
 		{
 			orderby_.AddRange(Fields);
-		}
-
-		public string Select(string Table, string Field)
-		{
-			return build_(Field, Table);
 		}
 
 		public string Select(string Table, string[] Fields)
@@ -81,7 +71,7 @@ namespace GARDETOR.Data
 		{
 			switch (sign)
 			{
-				case SqlSign.Equal: return "=";
+				case SqlSign.Eq: return "=";
 				default: throw new ArgumentException("Unknown sign: " + sign);
 			}
 		}

@@ -3,14 +3,12 @@ namespace GARDETOR.Data
 	/// <summary>Comparison of a condition.</summary>
 	public enum SqlSign
 	{
-		Equal,
-		Eq = Equal
+		Eq
 	}
 
-	/// <summary>How a condition joins the ones before it (In: the value is a list).</summary>
+	/// <summary>Kind of condition (In: the field is in a list of values).</summary>
 	public enum SqlCondition
 	{
-		And,
 		In
 	}
 }

@@ -331,8 +331,8 @@ namespace GARDETOR.Financial.Reader
         {
             UserType type = UIUserType;
 
-            if (isConnected && new Package(session_.PackageList).isFound(UserType.Realtime))
-                return CacheFactory.Create(session_.UserId, UserType.Realtime);
+            if (isConnected && new Package(session_.PackageList).isFound(UserType.utOnlineNFR))
+                return CacheFactory.Create(session_.UserId, UserType.utOnlineNFR);
             else
             {
                 if (cache_ == null)
@@ -456,18 +456,18 @@ namespace GARDETOR.Financial.Reader
             {
                 session_ = new UserSession(0, Config.prop.RegisteredId, "Registered", "user", 0);
                 session_.PackageList = new CustomUserExpiryInfo[1];
-                session_.PackageList[0] = new CustomUserExpiryInfo((int)UserType.Full, DateTime.Now.AddDays(1));
+                session_.PackageList[0] = new CustomUserExpiryInfo((int)UserType.utFRstandard, DateTime.Now.AddDays(1));
 
-                LocalConfig.LogonUserType = UserType.Full;
+                LocalConfig.LogonUserType = UserType.utFRstandard;
                 MenuBuyNow.Visible = false;
             }
             else
             {
                 session_ = new UserSession(0, Config.prop.RegisteredId, "Free", "user", 0);
                 session_.PackageList = new CustomUserExpiryInfo[1];
-                session_.PackageList[0] = new CustomUserExpiryInfo((int)UserType.Free, DateTime.Now.AddDays(1));
+                session_.PackageList[0] = new CustomUserExpiryInfo((int)UserType.utEDFree, DateTime.Now.AddDays(1));
 
-                LocalConfig.LogonUserType = UserType.Free;
+                LocalConfig.LogonUserType = UserType.utEDFree;
                 if (!String.IsNullOrEmpty(Config.prop.AppRegisterKey))
                 {
                     MessageBox.Show("Logon using different account causes previous registered license being reset.\nYour previous license has been backup to setting file.",
@@ -478,7 +478,7 @@ namespace GARDETOR.Financial.Reader
                 MenuBuyNow.Visible = true;
             }
 
-            MenuBuyNow.Visible = UIUserType == UserType.Free;
+            MenuBuyNow.Visible = UIUserType == UserType.utEDFree;
         }
 
         private void initTickerViewEvent_()
@@ -574,13 +574,13 @@ namespace GARDETOR.Financial.Reader
                 string isTrial = String.Empty;
                 if (type == UserType.Unknown)
                     isTrial = StringEx.Append("(Trial - Expires on ", uspackage.Current.Serviceexpiry.ToShortDateString(), ")");
-                else if (type == UserType.Free)
+                else if (type == UserType.utEDFree)
                     isTrial = "(Free version)";
 
                 string RemaingDays = (lifespan.Days > 1) ? StringEx.Add(" Days left: ", lifespan.Days) : String.Empty;
                 string id = Config.general.UserEmail;
                 statusBar1.Panels[0].Text = StringEx.Add("ID: ", String.IsNullOrEmpty(id) ? "[empty email]" : id);
-                if (type == UserType.Free)
+                if (type == UserType.utEDFree)
                     statusBar1.Panels[1].Text = isTrial;
                 else
                     statusBar1.Panels[1].Text = StringEx.Add("Expiry: ", uspackage.Current.Serviceexpiry.ToShortDateString(),

@@ -441,7 +441,7 @@ namespace GARDETOR.Financial.Reader
 					bool result = false;
 					// Free users skip the server logon. Their daily allowance is filled from the
 					// configuration and the logon is treated as having succeeded.
-					if ( UIUserType == UserType.Free )
+					if ( UIUserType == UserType.utEDFree )
 					{
 						usconf = new RfUserConfInfo( );
 						usconf.Max_day_allow = Config.prop.FreeDailyTicker;

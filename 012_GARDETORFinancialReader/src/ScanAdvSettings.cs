@@ -642,7 +642,7 @@ namespace GARDETOR.Financial.Reader
         private void initSettings_(ScanAdvInfo settings)
         {
 
-            if (ut_ == UserType.Trial || ut_ == UserType.Free)
+            if (ut_ == UserType.utEDTrial || ut_ == UserType.utEDFree)
             {
                 this.PeriodComboBox.Items.AddRange(new object[] {
                     "Day",
@@ -681,7 +681,7 @@ namespace GARDETOR.Financial.Reader
         {
             ComboBox comboBox = sender as ComboBox;
 
-            if (ut_ == UserType.Trial || ut_ == UserType.Free)
+            if (ut_ == UserType.utEDTrial || ut_ == UserType.utEDFree)
                 if (comboBox.SelectedIndex == 0 ||
                     comboBox.SelectedIndex == 1)
                 {

@@ -7,7 +7,6 @@ using System.Security.Principal;
 using GARDETOR.Systems;
 using GARDETOR.Systems.Profile;
 using GARDETOR.Systems.Security;
-using GARDETOR.Systems.Data;
 using GARDETOR.Data.Financial;
 
 namespace GARDETOR.Proxy.Metabase
@@ -161,8 +160,8 @@ namespace GARDETOR.Proxy.Metabase
             get
             {
                 string PGrade = "Standard";
-                if (ut_ == UserType.Freeware) PGrade = "Freeware";
-                else if (ut_ == UserType.Trial) PGrade = "Standard (Trial)";
+                if (ut_ == UserType.utEDFree) PGrade = "Freeware";
+                else if (ut_ == UserType.utEDTrial) PGrade = "Standard (Trial)";
                 else PGrade = "Paid copy";
                 return PGrade;
             }
@@ -204,7 +203,7 @@ namespace GARDETOR.Proxy.Metabase
             public bool isConvertRawMenu(out string Message)
             {
                 bool cnvt = false;
-                if (ut_ == UserType.Trial || ut_ == UserType.Sync || ut_ == UserType.Demo)
+                if (ut_ == UserType.utEDTrial || ut_ == UserType.Sync || ut_ == UserType.Demo)
                 {
                     int s = rawFilesCount_;
                     if (s > 0) { Message = "Convert Raw Data"; cnvt = true; }
@@ -253,7 +252,7 @@ namespace GARDETOR.Proxy.Metabase
             public bool isOfflineData
             {
                 get {
-                    if (ut_ == UserType.Trial || ut_ == UserType.Sync || ut_ == UserType.Demo)
+                    if (ut_ == UserType.utEDTrial || ut_ == UserType.Sync || ut_ == UserType.Demo)
                     {
                         int s = offlineFilesCount_;
                         return s > 0;

@@ -8,7 +8,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IChatBoard.
 	/// </summary>
-	public interface IChatBoard
+	public interface IChatBoard : System.IDisposable
 	{
 		bool Add(ChatBoardInfo info);
 

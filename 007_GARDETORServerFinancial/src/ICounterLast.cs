@@ -7,7 +7,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for ICounterLast.
 	/// </summary>
-	public interface ICounterLast
+	public interface ICounterLast : System.IDisposable
 	{
 		/// <summary>
 		/// Contract implemented by CounterLastSvr; remoting clients bind to this, so a signature

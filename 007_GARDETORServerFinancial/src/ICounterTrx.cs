@@ -9,7 +9,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for ICounterTrx.
 	/// </summary>
-	public interface ICounterTrx
+	public interface ICounterTrx : System.IDisposable
 	{
 		/// <summary>
 		/// The four ref parameters return the high and low dates and values to the caller.

@@ -7,7 +7,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IDataSync.
 	/// </summary>
-	public interface IDataSync
+	public interface IDataSync : System.IDisposable
 	{
 		string[] GetCounterUpdates(int UserId);
 		string[] GetDownloadFredFiles(int UserId);

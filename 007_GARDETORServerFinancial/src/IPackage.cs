@@ -5,7 +5,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IPackage.
 	/// </summary>
-	public interface IPackage
+	public interface IPackage : System.IDisposable
 	{
 		/// <summary>
 		/// Both Get overloads return one package; GetList returns all packages or those for a

@@ -7,7 +7,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IQuotes.
 	/// </summary>
-	public interface IQuotes
+	public interface IQuotes : System.IDisposable
 	{
 		ArrayList Get(string Cntr_code_like);
 		ArrayList Get(string Board_cat, string Market_cat);

@@ -7,7 +7,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IRfUserConf.
 	/// </summary>
-	public interface IRfUserConf
+	public interface IRfUserConf : System.IDisposable
 	{
 		/// <summary>
 		/// info is passed by ref so Logon can replace it; RfUserConfSvr leaves it unchanged.

@@ -7,7 +7,7 @@ namespace GARDETOR.Server.Financial
 	/// <summary>
 	/// Summary description for IWatchList.
 	/// </summary>
-	public interface IWatchList
+	public interface IWatchList : System.IDisposable
 	{
 		ArrayList GetWatchList(int UserId, bool isShowChart);
 

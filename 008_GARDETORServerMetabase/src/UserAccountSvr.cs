@@ -48,7 +48,7 @@ namespace GARDETOR.Server.Metabase
 		public ActivateStatus Activate(string Activate_code)
 		{
 			// Always Invalid, so every activation code is rejected.
-			ActivateStatus status = ActivateStatus.Invalid;
+			ActivateStatus status = ActivateStatus.asInvalidCode;
 
 			return status;
 		}

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
+using GARDETOR.Chart.Windows;
 
 namespace GARDETOR.Chart
 {

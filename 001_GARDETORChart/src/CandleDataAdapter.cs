@@ -60,9 +60,9 @@ namespace GARDETOR.Chart
 		public Axis SuggestYAxis() {
 			double min, max;
 			// The range runs from the lowest Low to the highest High.
-			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.Low, out min, out max);
+			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.ctLow, out min, out max);
 			double tmpMin, tmpMax;
-			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.High, out tmpMin, out tmpMax);
+			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.ctHigh, out tmpMin, out tmpMax);
 			Axis retVal = new LinearAxis(min, tmpMax);
 			retVal.IncreaseRange(0.08);
 			return retVal;			

@@ -5,13 +5,14 @@ namespace GARDETOR.Chart
 	using System.Windows.Forms;
 	using System.Collections.Generic;
 	using System.Text;
+	using GARDETOR.Chart.Windows;
 	
 	/// <summary>
 	/// A horizontal line at one Y value that always spans the whole X axis and can only be moved up
 	/// or down. Its position is held twice: in pixels in p1_, p2_ and the shadow points, and in
 	/// chart values in line1_.
 	/// </summary>
-	public sealed class ConsHorizontalLine:AbstractShape,IShape
+	public sealed class ConsHorizontalLine:AbstractShape,IShape,IDrawable
 	{ 
 		#region Fields
 	

@@ -5,12 +5,13 @@ namespace GARDETOR.Chart
 	using System.Windows.Forms;
 	using System.Collections.Generic;
 	using System.Text;
+	using GARDETOR.Chart.Windows;
 	
 	/// <summary>
 	/// A free line between two points. Either end can be dragged or the whole line moved, and it is
 	/// kept in pixels and in chart values.
 	/// </summary>
-	public sealed class DiagonalLine:AbstractShape,IShape
+	public sealed class DiagonalLine:AbstractShape,IShape,IDrawable
 	{ 
 		#region Fields
 	

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using System.Windows.Forms;
+using GARDETOR.Chart.Windows;
 
 namespace GARDETOR.Chart
 {

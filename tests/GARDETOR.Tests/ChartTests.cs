@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using GARDETOR.Chart;
+using GARDETOR.Chart.Windows;
+using GARDETOR.Data.Financial;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    public class ChartTests
+    {
+        // Ten bars "open,high,low,close,volume,change,oi"; even bars rise, odd bars fall.
+        private static List<string> records_()
+        {
+            List<string> list = new List<string>();
+            for (int i = 0; i < 10; i++)
+            {
+                double o = 10 + i, c = i % 2 == 0 ? o + 1 : o - 1;
+                list.Add(string.Format("{0},{1},{2},{3},5t,,", o, o + 2, o - 2, c));
+            }
+            return list;
+        }
+
+        private static FiChart2D priceChart_(out CandlePlot candle)
+        {
+            FiChart2D chart = new FiChart2D();
+            chart.Width = 400;
+            chart.Height = 300;
+            chart.Name = "itPrice";
+            chart.BaseId = "0";
+            List<short> x = new List<short>();
+            for (short i = 0; i < 10; i++) x.Add(i);
+            chart.AbscissaData = x;
+            chart["0"] = records_();
+            candle = new CandlePlot();
+            candle.HLOCId = "0";
+            candle.Centered = false;
+            candle.BullishColor = Color.Lime;
+            candle.BearishColor = Color.Red;
+            chart.Add(candle);
+            return chart;
+        }
+
+        [Fact]
+        public void CandlesTakeTheSuggestedAxesAndAreDrawnWherePhysicalAxisSays()
+        {
+            CandlePlot candle;
+            using (FiChart2D chart = priceChart_(out candle))
+            using (Bitmap bmp = new Bitmap(400, 300))
+            {
+                // X pads half a bar at each end; Y runs from the lowest low to the highest high, widened 8%.
+                Assert.Equal(-0.5, chart.XAxis1.WorldMin, 6);
+                Assert.Equal(9.5, chart.XAxis1.WorldMax, 6);
+                Assert.Equal(8 - 0.08 * 13, chart.YAxis1.WorldMin, 6);
+                Assert.Equal(21 + 0.08 * 13, chart.YAxis1.WorldMax, 6);
+
+                using (Graphics g = Graphics.FromImage(bmp))
+                    chart.Draw(g, new Rectangle(0, 0, 400, 300));
+                foreach (int i in new int[] { 2, 3 })
+                {
+                    int x = (int)chart.PhysicalXAxis1Cache.WorldToPhysical(i, false).X;
+                    int y = (int)chart.PhysicalYAxis1Cache.WorldToPhysical(10 + i + (i % 2 == 0 ? 0.5 : -0.5), false).Y;
+                    Assert.Equal((i % 2 == 0 ? Color.Lime : Color.Red).ToArgb(), bmp.GetPixel(x, y).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void AutoScaleFitsTheBarsInViewAndPointInfoReportsTheBar()
+        {
+            CandlePlot candle;
+            using (FiChart2D chart = priceChart_(out candle))
+            {
+                chart.XAxis1.WorldMin = 5;
+                chart.XAxis1.WorldMax = 7;
+                chart.AutoScaleYAxis();
+                // Bars 5..7: lows 13..15, highs 17..19.
+                Assert.Equal(13 - 0.08 * 6, chart.YAxis2.WorldMin, 6);
+                Assert.Equal(19 + 0.08 * 6, chart.YAxis1.WorldMax, 6);
+
+                chart.GetPointInfo(2.8, 0);
+                Assert.True(chart.Legends["itPrice"].isCurrent);
+                Assert.Contains("C: " + 12.ToString(Formatter.PriceFormat), chart.Legends["itPrice"].Label);
+                chart.GetPointInfo(12, 0);
+                Assert.False(chart.Legends["itPrice"].isCurrent);
+            }
+        }
+
+        [Fact]
+        public void CompareLinePlotsPercentChangeAndIsRemoved()
+        {
+            CandlePlot candle;
+            using (FiChart2D chart = priceChart_(out candle))
+            {
+                FiLinePricePlot line = new FiLinePricePlot();
+                line.HLOCId = "XYZ";
+                chart["XYZ"] = new List<string> { "1,1,1,20,,,", "1,1,1,25,,,", "1,1,1,15,,," };
+                chart.Add(line);
+                line.PriceType = ChartType.ctRangeChg;
+                line.SetOrdinateData();
+                Assert.Equal(new List<double> { 0, 25, -25 }, (List<double>)line.OrdinateData);
+                Assert.True(chart.HasTicker("XYZ"));
+
+                chart.RemoveCompare("XYZ");
+                Assert.Empty(chart.CompareList);
+                Assert.Null(chart["XYZ"]);
+                Assert.Single(chart.Drawables);
+            }
+        }
+
+        [Fact]
+        public void TrendLineIsHitAtItsEndsAndBodyAndMovesByTheDrag()
+        {
+            CandlePlot candle;
+            using (FiChart2D chart = priceChart_(out candle))
+            {
+                chart.CreateControl();
+                DiagonalLine line = new DiagonalLine(chart, chart, new XYvalue(2, 12), new XYvalue(6, 18));
+                Point p1 = line.ShadowPoint1, p2 = line.ShadowPoint2;
+                Point mid = new Point((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2);
+
+                Assert.True(line.isCollide(p2));
+                Assert.Equal(ShapeAction.DragP2, line.Action);
+                Assert.False(line.isCollide(new Point(mid.X, mid.Y + 40)));
+                Assert.True(line.isCollide(mid));
+                Assert.Equal(ShapeAction.Move, line.Action);
+
+                line.DrawShadow(new MouseEventArgs(MouseButtons.Left, 1, mid.X + 10, mid.Y - 20, 0));
+                line.Flush();
+                Assert.Equal(new Point(p1.X + 10, p1.Y - 20), line.ShadowPoint1);
+                double y = chart.PhysicalYAxis2Cache.PhysicalToWorld(new PointF(0, p1.Y - 20), false);
+                Assert.Equal(y, line.Line1.P1.Yvalue, 6);
+            }
+        }
+
+        [Fact]
+        public void SavedFibonacciIsRestoredWithItsKindAndPoints()
+        {
+            CandlePlot candle;
+            using (FiChart2D chart = priceChart_(out candle))
+            {
+                chart.CreateControl();
+                chart.Add(typeof(Fibonacci), new List<XYvalue> { new XYvalue(1, 10), new XYvalue(8, 20) }, (int)FibonacciType.Extension, 3);
+                DrawItemInfo item = Assert.Single(chart.DrawItems);
+                Assert.Equal(typeof(Fibonacci).ToString(), item.Type);
+                Assert.Equal((int)FibonacciType.Extension, item.EnumId);
+                Assert.Equal(3, item.zOrder);
+                // Points come back through pixels, so within a pixel's worth of value.
+                Assert.Equal(8, item.XYvalues[1].Xvalue, 0);
+                Assert.InRange(item.XYvalues[1].Yvalue, 19.9, 20.1);
+
+                Assert.True(chart.HasDraw);
+                chart.UndoLastDraw();
+                Assert.False(chart.HasDraw);
+            }
+        }
+    }
+}

@@ -70,7 +70,8 @@ namespace GARDETOR.Charting
 		{
 			SequenceAdapter cd = Adapter();
 			if (index < 0 || index >= cd.Count || !isShown(cd[index].Y)) return string.Empty;
-			return Format(LabelFormat, cd[index].Y.ToString(Formatter.PriceFormat));
+			string format = this is VolumePlot ? ((VolumePlot)this).OrdinateFormat : Formatter.PriceFormat;
+			return Format(LabelFormat, cd[index].Y.ToString(format));
 		}
 
 		internal static string Format(string format, params object[] args)

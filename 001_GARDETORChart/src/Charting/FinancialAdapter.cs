@@ -14,22 +14,33 @@ namespace GARDETOR.Charting
 		{
 		}
 
+		/// <summary>
+		/// Needs only the bar positions, so it works before the values are set.
+		/// </summary>
 		public Axis SuggestXAxis()
 		{
-			if (Count == 0)
-				return new LinearAxis(0, 1);
-			double min = this[0].X, max = min, spacing = double.MaxValue;
-			for (int i = 1; i < Count; i++)
+			int n = abscissa_ != null ? abscissa_.Count : Count;
+			if (n == 0)
+				return new LinearAxis(double.NaN, double.NaN);
+			double min = x_(0), max = min, spacing = double.MaxValue;
+			for (int i = 1; i < n; i++)
 			{
-				double x = this[i].X;
-				spacing = Math.Min(spacing, Math.Abs(x - this[i - 1].X));
+				double x = x_(i);
+				spacing = Math.Min(spacing, Math.Abs(x - x_(i - 1)));
 				min = Math.Min(min, x);
 				max = Math.Max(max, x);
 			}
 			if (spacing == double.MaxValue) spacing = 1;
-			if (abscissa_ != null && abscissa_.Count > 0 && abscissa_[0] is DateTime)
+			if (abscissa_ != null && abscissa_[0] is DateTime)
 				return new DateTimeAxis(min - spacing / 2.0, max + spacing / 2.0);
 			return new LinearAxis(min - spacing / 2.0, max + spacing / 2.0);
+		}
+
+		private double x_(int i)
+		{
+			if (abscissa_ == null) return i;
+			object o = abscissa_[i];
+			return o is DateTime ? ((DateTime)o).Ticks : Convert.ToDouble(o);
 		}
 	}
 }

@@ -57,7 +57,8 @@ namespace GARDETOR.Charting
 		}
 
 		/// <summary>
-		/// The range of the values whose X lies between WorldMin and WorldMax, widened by 8%.
+		/// The range of the values whose X lies between WorldMin and WorldMax, widened by 8%;
+		/// without values the range is NaN, which the chart does not take in.
 		/// </summary>
 		public Axis SuggestYAxis(double WorldMin, double WorldMax)
 		{
@@ -68,11 +69,6 @@ namespace GARDETOR.Charting
 				if (p.X < WorldMin || p.X > WorldMax || double.IsNaN(p.Y)) continue;
 				if (double.IsNaN(min) || p.Y < min) min = p.Y;
 				if (double.IsNaN(max) || p.Y > max) max = p.Y;
-			}
-			if (double.IsNaN(min))
-			{
-				min = 0;
-				max = 1;
 			}
 			Axis a = new LinearAxis(min, max);
 			a.IncreaseRange(0.08);

@@ -45,7 +45,7 @@ namespace GARDETOR.Chart
 	/// <summary>
 	/// A legend placed against the corner of the plot area given by AttachTo. Placement
 	/// Inside keeps it within the plot area at that edge, Outside puts it beyond the edge, and
-	/// Far puts it inside against the opposite edge. The offsets move it further in.
+	/// Far puts it inside against the opposite edge.
 	/// </summary>
 	public class Legend : LegendBase
 	{
@@ -73,7 +73,7 @@ namespace GARDETOR.Chart
 			yattach_ = yp;
 		}
 
-		internal void Draw(Graphics g, Rectangle plotArea, List<IPlot> plots, List<string> texts)
+		internal void Draw(Graphics g, Rectangle bounds, Rectangle plotArea, List<IPlot> plots, List<string> texts)
 		{
 			if (plots.Count == 0) return;
 			int columns = plots.Count;
@@ -92,24 +92,29 @@ namespace GARDETOR.Chart
 			int itemwidth = textwidth + 24, itemheight = textheight + 2;
 			Size box = new Size(columns * itemwidth + 4, rows * itemheight + 2);
 
-			int x;
-			bool left = yattach_ == FiChart2D.YAxisPosition.Left;
-			if (horizontal_ == Placement.Outside)
-				x = left ? plotArea.Left - box.Width - xoffset_ : plotArea.Right + xoffset_;
-			else if ((horizontal_ == Placement.Far) == left)
-				x = plotArea.Right - box.Width - xoffset_;
-			else
-				x = plotArea.Left + xoffset_;
-
-			int y;
+			// Horizontal placement is against the X axis edge, vertical against the Y axis edge;
+			// the offsets always move the box away from the edge it is placed against.
 			bool top = xattach_ == FiChart2D.XAxisPosition.Top;
-			if (vertical_ == Placement.Outside)
+			int y;
+			if (horizontal_ == Placement.Outside)
 				y = top ? plotArea.Top - box.Height - yoffset_ : plotArea.Bottom + yoffset_;
-			else if ((vertical_ == Placement.Far) == top)
+			else if ((horizontal_ == Placement.Far) == top)
 				y = plotArea.Bottom - box.Height - yoffset_;
 			else
 				y = plotArea.Top + yoffset_;
 
+			bool left = yattach_ != FiChart2D.YAxisPosition.Right;
+			int x;
+			if (vertical_ == Placement.Outside)
+				x = left ? plotArea.Left - box.Width - xoffset_ : plotArea.Right + xoffset_;
+			else if ((vertical_ == Placement.Far) == left)
+				x = plotArea.Right - box.Width - xoffset_;
+			else
+				x = plotArea.Left + xoffset_;
+
+			// Outside placement is kept within the pane.
+			x = Math.Max(bounds.Left, Math.Min(x, bounds.Right - box.Width));
+			y = Math.Max(bounds.Top, Math.Min(y, bounds.Bottom - box.Height));
 			DrawItems(g, new Rectangle(new Point(x, y), box), plots, texts, columns, itemwidth, itemheight);
 		}
 	}

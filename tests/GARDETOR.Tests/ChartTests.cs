@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Data.Financial;
+using GARDETOR.Systems.Common;
 using Xunit;
 
 namespace GARDETOR.Tests
@@ -136,24 +137,36 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void SavedFibonacciIsRestoredWithItsKindAndPoints()
+        public void DrawingSavedToTheChartFileIsRestoredWithItsKindAndPoints()
         {
             CandlePlot candle;
             using (FiChart2D chart = priceChart_(out candle))
+            using (FiChart2D restored = priceChart_(out candle))
             {
                 chart.CreateControl();
-                chart.Add(typeof(Fibonacci), new List<XYvalue> { new XYvalue(1, 10), new XYvalue(8, 20) }, (int)FibonacciType.Extension, 3);
-                DrawItemInfo item = Assert.Single(chart.DrawItems);
-                Assert.Equal(typeof(Fibonacci).ToString(), item.Type);
-                Assert.Equal((int)FibonacciType.Extension, item.EnumId);
-                Assert.Equal(3, item.zOrder);
-                // Points come back through pixels, so within a pixel's worth of value.
-                Assert.Equal(8, item.XYvalues[1].Xvalue, 0);
-                Assert.InRange(item.XYvalues[1].Yvalue, 19.9, 20.1);
+                restored.CreateControl();
+                chart.Add(typeof(Fibonacci), "1,10;8,20", (int)FibonacciType.Extension, 3);
 
-                Assert.True(chart.HasDraw);
-                chart.UndoLastDraw();
-                Assert.False(chart.HasDraw);
+                // Written and read back as the chart file does it.
+                XmlInfoBase file = new XmlInfoBase();
+                file.ToXmlValue(chart.DrawItems[0], typeof(DrawItemInfo));
+                file.Finalize(string.Empty);
+                XmlInfoBase read = new XmlInfoBase(file.Value);
+                DrawItemInfo item = new DrawItemInfo();
+                read.SetPropertiesValue(read.ToLoadInfoList()[0], item);
+                restored.Add(Type.GetType(item.Type + ", GARDETOR.Chart"), item.XYvalues, item.EnumId, item.zOrder);
+
+                DrawItemInfo back = Assert.Single(restored.DrawItems);
+                Assert.Equal((int)FibonacciType.Extension, back.EnumId);
+                Assert.Equal(3, back.zOrder);
+                // Points come back through pixels, so within a pixel's worth of value.
+                string[] p2 = back.XYvalues.Split(';')[1].Split(',');
+                Assert.Equal(8, double.Parse(p2[0], System.Globalization.CultureInfo.InvariantCulture), 0);
+                Assert.InRange(double.Parse(p2[1], System.Globalization.CultureInfo.InvariantCulture), 19.9, 20.1);
+
+                Assert.True(restored.HasDraw);
+                restored.UndoLastDraw();
+                Assert.False(restored.HasDraw);
             }
         }
     }

@@ -473,7 +473,7 @@ namespace GARDETOR.Chart.Windows
 				{
 					DrawItemInfo d = new DrawItemInfo();
 					d.Type = shapes_[i].GetType().ToString();
-					d.XYvalues = shapes_[i].XYvalues;
+					d.XYvalues = DrawItemInfo.ToText(shapes_[i].XYvalues);
 					d.EnumId = shapes_[i] is Fibonacci ? (int)((Fibonacci)shapes_[i]).FibonacciType : 0;
 					d.zOrder = shapezorders_[i];
 					d.ParentName = Name;
@@ -484,11 +484,13 @@ namespace GARDETOR.Chart.Windows
 		}
 
 		/// <summary>
-		/// Puts back a saved shape from its type and points in chart values.
+		/// Puts back a saved shape from its type and its points as saved (DrawItemInfo.XYvalues).
 		/// </summary>
 		public void Add(Type shapeType, object xyValues, object enumId, object zOrder)
 		{
-			List<XYvalue> v = (List<XYvalue>)xyValues;
+			List<XYvalue> v = DrawItemInfo.FromText(Convert.ToString(xyValues));
+			if (v.Count == 0)
+				throw new ChartException("No points saved for shape " + shapeType);
 			IShape shape;
 			if (shapeType == typeof(DiagonalLine))
 				shape = new DiagonalLine(this, this, v[0], v[1]);

@@ -12,6 +12,17 @@ namespace GARDETOR.Tests
 {
     public class ChartTests
     {
+        private class MouseChart : FiChart2D
+        {
+            public void Mouse(int what, int x, int y)
+            {
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                if (what == 0) OnMouseDown(e);
+                else if (what == 1) OnMouseMove(e);
+                else OnMouseUp(e);
+            }
+        }
+
         // Ten bars "open,high,low,close,volume,change,oi"; even bars rise, odd bars fall.
         private static List<string> records_()
         {
@@ -26,7 +37,7 @@ namespace GARDETOR.Tests
 
         private static FiChart2D priceChart_(out CandlePlot candle)
         {
-            FiChart2D chart = new FiChart2D();
+            FiChart2D chart = new MouseChart();
             chart.Width = 400;
             chart.Height = 300;
             chart.Name = "itPrice";
@@ -167,6 +178,38 @@ namespace GARDETOR.Tests
                 Assert.True(restored.HasDraw);
                 restored.UndoLastDraw();
                 Assert.False(restored.HasDraw);
+            }
+        }
+
+        [Fact]
+        public void TrendLineDrawnWithTheMouseIsKeptAndSelectedByAClick()
+        {
+            CandlePlot candle;
+            using (MouseChart chart = (MouseChart)priceChart_(out candle))
+            {
+                chart.CreateControl();
+                int completed = 0;
+                IShape selected = null;
+                DateTime moved = DateTime.MinValue;
+                chart.DrawCompleted += delegate (FiChart2D c) { completed++; };
+                chart.ShapeSelected += delegate (FiChart2D c, IShape s) { selected = s; };
+                chart.GetDate = delegate (int i) { return new DateTime(2020, 1, 1).AddDays(i); };
+                chart.MouseMoved += delegate (double x, double y, string name, string hint, DateTime dt) { moved = dt; };
+
+                chart.PlotMode = PlotMode.pmTrendline;
+                chart.Mouse(0, 100, 100);
+                chart.Mouse(1, 200, 150);
+                chart.Mouse(2, 200, 150);
+                Assert.Equal(1, completed);
+                Assert.True(chart.HasDraw);
+                int bar = (int)Math.Round(chart.PhysicalXAxis1Cache.PhysicalToWorld(new PointF(200, 150), true));
+                Assert.Equal(new DateTime(2020, 1, 1).AddDays(bar), moved);
+
+                chart.PlotMode = PlotMode.pmNone;
+                chart.Mouse(0, 150, 125);
+                Assert.IsType<DiagonalLine>(selected);
+                Assert.True(chart.DeleteShape(selected));
+                Assert.False(chart.HasDraw);
             }
         }
     }

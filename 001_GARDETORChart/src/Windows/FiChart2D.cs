@@ -848,6 +848,9 @@ namespace GARDETOR.Chart.Windows
 						break;
 					case PlotMode.pmConsHorizLine:
 						drawing_ = new ConsHorizontalLine(this, this, e.Location);
+						// The new line starts in Move, which measures from the point isCollide
+						// records, here the press point.
+						drawing_.isCollide(e.Location);
 						break;
 					case PlotMode.pmFibonacciRet:
 						drawing_ = new Fibonacci(this, this, e.Location, FibonacciType.Retracement);
@@ -888,6 +891,7 @@ namespace GARDETOR.Chart.Windows
 				}
 			}
 			mouse_ = e.Location;
+			ensureLayout_();
 			if (plotarea_.Contains(e.Location) && xaxis1_ != null)
 			{
 				double worldx = PhysicalXAxis1Cache.PhysicalToWorld(e.Location, true);

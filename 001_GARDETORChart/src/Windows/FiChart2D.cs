@@ -405,7 +405,19 @@ namespace GARDETOR.Chart.Windows
 		/// </summary>
 		public bool AutoScaleTitle { get { return autoscaletitle_; } set { autoscaletitle_ = value; } }
 		public bool isGrid { get { return isgrid_; } set { isgrid_ = value; Invalidate(); } }
-		public bool isDrawFixedLabel { get { return isdrawfixedlabel_; } set { isdrawfixedlabel_ = value; Invalidate(); } }
+		/// <summary>
+		/// When set, shapes always show their values; otherwise only the selected shape does.
+		/// </summary>
+		public bool isDrawFixedLabel
+		{
+			get { return isdrawfixedlabel_; }
+			set
+			{
+				isdrawfixedlabel_ = value;
+				foreach (IShape s in shapes_) fixLabel_(s);
+				Invalidate();
+			}
+		}
 		public bool DateToolTip { get { return datetooltip_; } set { datetooltip_ = value; } }
 		/// <summary>
 		/// Room in pixels kept free around the plot area and its axes.
@@ -500,9 +512,21 @@ namespace GARDETOR.Chart.Windows
 				shape = new Fibonacci(this, this, (FibonacciType)Convert.ToByte(enumId), v[0], v[1]);
 			else
 				throw new ChartException("Unknown shape type " + shapeType);
+			fixLabel_(shape);
 			shapes_.Add(shape);
 			shapezorders_.Add(Convert.ToInt32(zOrder));
 			Invalidate();
+		}
+
+		/// <summary>
+		/// A shape learns the fixed-label setting, which its own drawing then follows, only
+		/// through DrawPoints; it is drawn here on a scratch bitmap for that.
+		/// </summary>
+		private void fixLabel_(IShape shape)
+		{
+			using (Bitmap b = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(b))
+				shape.DrawPoints(g, isdrawfixedlabel_);
 		}
 
 		public bool HasDraw
@@ -917,6 +941,7 @@ namespace GARDETOR.Chart.Windows
 			if (drawing_ != null)
 			{
 				drawing_.Flush();
+				fixLabel_(drawing_);
 				shapes_.Add(drawing_);
 				shapezorders_.Add(0);
 				drawing_ = null;

@@ -212,5 +212,27 @@ namespace GARDETOR.Tests
                 Assert.False(chart.HasDraw);
             }
         }
+
+        [Fact]
+        public void ReusedIndicatorPaneTakesNewValuesByPlotName()
+        {
+            using (FiChart2D chart = new FiChart2D())
+            {
+                FiLinePlot line = new FiLinePlot();
+                line.Name = "RSI$0";
+                line.OrdinateData = new List<double> { 1, 2 };
+                chart.AbscissaData = new List<short> { 0, 1 };
+                chart.Add(line);
+                Axis completed = null;
+                chart.AssignDataCompleted += delegate (FiChart2D c, Axis x) { completed = x; };
+
+                List<double> values = new List<double> { 5, 6, 7 };
+                chart.Assign("0", new PriceMemInfo[] { new PriceMemInfo("RSI$0", values, new List<short> { 0, 1, 2 }) },
+                    (byte)IndicatorType.itRSI, "RSI: {0}", null, null);
+                Assert.Same(values, line.OrdinateData);
+                Assert.Equal(3, chart.AbscissaData.Count);
+                Assert.Same(chart.XAxis1, completed);
+            }
+        }
     }
 }

@@ -152,16 +152,17 @@ namespace GARDETOR.Chart.Windows
 		}
 
 		/// <summary>
-		/// Hands the pane new data for its plots. Price records are kept under id and the price
-		/// lines reading them recomputed; indicator values go to the plots of the same name.
-		/// The label becomes the title, its placeholders filled with the plot values.
+		/// Hands the pane new data for its plots: its own series, or a compared ticker's when id
+		/// is one. Price records are kept under id and the price lines reading them recomputed;
+		/// indicator values go to the plots of the same name. For its own series the label
+		/// becomes the title, its placeholders filled with the plot values.
 		/// </summary>
 		public void Assign(string id, PriceMemInfo[] data, byte type, string label, GetDateDelegate getDate, GetDateListDelegate getDateList)
 		{
 			getdate_ = getDate;
 			getdatelist_ = getDateList;
 			if (data == null || data.Length == 0) return;
-			if (id == baseid_)
+			if (!HasTicker(id))
 			{
 				if (data[0].AbscissaData != null) abscissa_ = data[0].AbscissaData;
 				chartdatadimension_ = data.Length;

@@ -142,7 +142,7 @@ namespace GARDETOR.Chart
 			return ticks;
 		}
 
-		public virtual string TickText(double world)
+		internal virtual string TickText(double world)
 		{
 			return world.ToString(string.IsNullOrEmpty(numberformat_) ? "#,0.###" : numberformat_);
 		}
@@ -178,7 +178,7 @@ namespace GARDETOR.Chart
 			return a;
 		}
 
-		public override string TickText(double world)
+		internal override string TickText(double world)
 		{
 			long ticks = (long)Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, world));
 			return new DateTime(ticks).ToString(string.IsNullOrEmpty(NumberFormat) ? "d" : NumberFormat);

@@ -11,10 +11,6 @@ namespace GARDETOR.Chart
 		private double xvalue_;
 		private double yvalue_;
 
-		public XYvalue()
-		{
-		}
-
 		public XYvalue(double Xvalue, double Yvalue)
 		{
 			xvalue_ = Xvalue;

@@ -201,7 +201,9 @@ namespace GARDETOR.Data.Financial
         utEodFOREX = 0x05,
         utEDYrAdvance = 0x06,
         utMetaEod = 0x07,
-        utEodSyncForex = 0x08
+        utEodSyncForex = 0x08,
+        Sync = 0x09,
+        Demo = 0x0A
     }
     #endregion
 

@@ -106,6 +106,11 @@ namespace GARDETOR.Tests
             {
                 Assert.Equal(180, proxy.GetMaxDaysAllow(1));
             }
+            // SystemsSvr marks a COM+ context (ContextUtil) on this path; in-process there is none.
+            using (SystemsPxy proxy = new SystemsPxy("localhost"))
+            {
+                Assert.Equal(AppInfo.AppReaderRelease, proxy.AppReaderRelease);
+            }
         }
 
         [Fact]

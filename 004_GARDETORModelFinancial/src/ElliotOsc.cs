@@ -124,7 +124,7 @@ namespace GARDETOR.Model.Financial
                 ItemTemplate item1 = new ItemTemplate();
                 // Item order matches the order in Finalize_: the first template draws series 0
                 // (fast) and the second draws series 1 (slow).
-                item1.DrawType = DrawType.Draw0Line;
+                item1.DrawType = DrawType.Line;
                 item1.isPrimaryLine = true;
                 item1.LabelFormat = "{name}({p1}): {0}"; 
                 item1.ColorIfBlackBackground = Color.Yellow;
@@ -134,7 +134,7 @@ namespace GARDETOR.Model.Financial
                 master.ItemTemplates.Add(item1);
 
                 ItemTemplate item2 = new ItemTemplate();
-                item2.DrawType = DrawType.Draw0Line;
+                item2.DrawType = DrawType.Line;
                 item2.isPrimaryLine = false;
                 // Only the first item is primary, so this label leaves out the name and shows only
                 // p2.

@@ -165,7 +165,7 @@ namespace GARDETOR.Model.Financial
                 MasterDrawTemplate master = new MasterDrawTemplate(); 
 
                 ItemTemplate item1 = new ItemTemplate();
-                item1.DrawType = DrawType.Draw0Line;
+                item1.DrawType = DrawType.Line;
                 item1.isPrimaryLine = true;
                 item1.LabelFormat = "{name}({p1}): {0}"; 
                 item1.ColorIfBlackBackground = Color.Magenta;

@@ -231,7 +231,7 @@ namespace GARDETOR.Financial.Reader
 
 			this.activated_ = true;
 			string updver;
-			this.isUpgradeAvailable(AppMode.FundReader, this.isconnected_, out updver);
+			this.isUpgradeAvailable(AppMode.NFR, this.isconnected_, out updver);
 
 			// The current version is followed by whatever text the check put in updver.
 			this.VersionLabel.Text = this.CurrentVersion + " " + updver;

@@ -10,7 +10,9 @@ namespace GARDETOR.Data.Financial
 		ilGeneric,
         ilBothOverlay,
         ilAllLow,
-        ilAllHigh
+        ilAllHigh,
+        otComparative,
+        PriceVolumeHistogram
     }
     #endregion
 
@@ -71,7 +73,9 @@ namespace GARDETOR.Data.Financial
         igGeneral,
         igMomentum,
         igVolatile,
-        igTrend
+        igTrend,
+        Favorite,
+        Popular
     }
     #endregion
 
@@ -203,7 +207,11 @@ namespace GARDETOR.Data.Financial
         utMetaEod = 0x07,
         utEodSyncForex = 0x08,
         Sync = 0x09,
-        Demo = 0x0A
+        Demo = 0x0A,
+        Basic = 0x20,
+        utPublic = 0x21,
+        utPrivate = 0x22,
+        Unknown = 0xFF
     }
     #endregion
 
@@ -249,7 +257,8 @@ namespace GARDETOR.Data.Financial
     #region public enum ConnectType : byte
     public enum ConnectType : byte {
         ctWeb,
-		ctWin        
+		ctWin,
+		RefCode
 	}
 	#endregion
 

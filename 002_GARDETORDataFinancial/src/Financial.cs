@@ -210,8 +210,7 @@ namespace GARDETOR.Data.Financial
         Demo = 0x0A,
         Basic = 0x20,
         utPublic = 0x21,
-        utPrivate = 0x22,
-        Unknown = 0xFF
+        utPrivate = 0x22
     }
     #endregion
 

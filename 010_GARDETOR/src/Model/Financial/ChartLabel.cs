@@ -1,7 +1,6 @@
 namespace GARDETOR.Model.Financial
 {
     using System;
-    using GARDETOR.Chart.Renderer2D;
     using GARDETOR.Chart.Windows;
     using GARDETOR.Data.Financial;
     using GARDETOR.Systems;

@@ -4,7 +4,6 @@ using System.Drawing;
 
 using GARDETOR.Data.Metabase;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Maths;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Data.Financial;
 using GARDETOR.Systems;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using GARDETOR.Controls;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Maths;
 using GARDETOR.Systems;
 using GARDETOR.Data.Financial;
 using GARDETOR.UI.Financial;

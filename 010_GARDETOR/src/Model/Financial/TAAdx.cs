@@ -3,8 +3,6 @@ namespace GARDETOR.Model.Financial
     using System;
     using System.Collections.Generic;
     using GARDETOR.Chart;
-    using GARDETOR.Chart.Renderer2D;
-    using GARDETOR.Chart.Renderer2D.Elements;
     using GARDETOR.Chart.Windows;
     using GARDETOR.Data.Financial;
     using GARDETOR.Systems;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Web.Services.Protocols;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Data.Financial;
-using GARDETOR.Controls;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Systems;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Constants;
 using GARDETOR.Data.Financial;
 
 namespace GARDETOR.Model.Financial

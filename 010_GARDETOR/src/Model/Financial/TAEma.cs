@@ -10,7 +10,7 @@ namespace GARDETOR.Model.Financial
     /// <summary>
     /// Exponential movng average
     /// </summary>
-    public sealed class TAEma : MAvgModel
+    public sealed class TAEma : MAvgModel, IMAvgModel
     {
         /// <summary>
         /// Previous EMA value, carried from one bar to the next.

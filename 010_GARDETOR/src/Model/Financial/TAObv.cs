@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Constants;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Data.Financial;
 

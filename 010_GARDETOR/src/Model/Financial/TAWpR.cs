@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Proxy.Financial;
-using GARDETOR.Controls;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
 

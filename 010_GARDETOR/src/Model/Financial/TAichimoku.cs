@@ -4,8 +4,6 @@ namespace GARDETOR.Model.Financial
     using System.Collections.Generic;
     using System.Drawing;
     using GARDETOR.Chart;
-    using GARDETOR.Chart.Renderer2D;
-    using GARDETOR.Chart.Renderer2D.Elements;
     using GARDETOR.Data.Financial;
     using GARDETOR.Systems;
     using GARDETOR.Chart.Windows;

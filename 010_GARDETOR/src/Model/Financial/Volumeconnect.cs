@@ -5,11 +5,6 @@ using GARDETOR.Chart;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Data.Financial;
-using Currency = GARDETOR.Data.Financial.Currency;
-using Egalmeza = GARDETOR.Data.Financial.Egalmeza;
-using Group = GARDETOR.Data.Financial.Group;
-using Status = GARDETOR.Data.Financial.Status;
-using Subgroup = GARDETOR.Data.Financial.Subgroup;
 
 namespace GARDETOR.Model.Financial
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using GARDETOR.Systems;
-using GARDETOR.Controls;
 using GARDETOR.Chart;
 using GARDETOR.Data;
 using GARDETOR.Data.Metabase;

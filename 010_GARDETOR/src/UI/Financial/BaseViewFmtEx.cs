@@ -1,6 +1,5 @@
 namespace GARDETOR.UI.Financial
 {
-    using GARDETOR.Controls;
     using GARDETOR.Data.Financial;
     using GARDETOR.Proxy.Metabase;
     using GARDETOR.Systems;

@@ -9,9 +9,7 @@ using GARDETOR.Data.Financial;
 using GARDETOR.Chart;
 using GARDETOR.Systems;
 using GARDETOR.Systems.System32;
-using GARDETOR.Systems.Windows;
 using GARDETOR.Proxy.Financial;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using GARDETOR.Data.Financial;
-using GARDETOR.Charter.Data;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Systems;
 using GARDETOR.Chart;

@@ -4,9 +4,7 @@ using System.IO;
 
 using GARDETOR.Data.Metabase;
 using GARDETOR.Data.Financial;
-using GARDETOR.Controls.Windows;
 using GARDETOR.Systems;
-using GARDETOR.Systems.Windows;
 using GARDETOR.Systems.System32;
 
 namespace GARDETOR.UI.Financial

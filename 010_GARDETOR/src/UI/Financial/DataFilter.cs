@@ -9,7 +9,6 @@ namespace GARDETOR.UI.Financial
     using GARDETOR.Systems;
     using GARDETOR.Systems.System32;
     using GARDETOR.Data.Metabase;
-    using GARDETOR.Data.Financial.LocalStorage;
     
     /// <summary>
     /// Merges daily bars into one bar per week ending on Friday, or one per calendar month. Input

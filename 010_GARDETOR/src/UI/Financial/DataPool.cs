@@ -5,7 +5,6 @@ namespace GARDETOR.UI.Financial {
 
   using GARDETOR.Data.Financial;
   using GARDETOR.Systems.System32;
-  using GARDETOR.Controls;
 
   // 가격 데이터풀 ----------------------------------------------------------
   [Serializable]

@@ -6,7 +6,6 @@ using GARDETOR.Systems.Common;
 using GARDETOR.Data.Financial;
 using GARDETOR.Systems;
 using GARDETOR.Data.Metabase;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {

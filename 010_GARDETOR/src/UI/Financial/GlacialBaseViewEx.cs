@@ -6,9 +6,6 @@ using GlacialComponents.Controls;
 using GARDETOR.Systems;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
-using GARDETOR.Controls;
-using GARDETOR.Controls.Financial;
-using GARDETOR.ChartLab.Analysis;
 
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Proxy.Financial;

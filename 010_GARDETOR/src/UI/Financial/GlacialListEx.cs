@@ -7,7 +7,6 @@ using System.ComponentModel;
 
 using GARDETOR.Data.Financial;
 using GARDETOR.Systems;
-using GARDETOR.Controls;
 using GARDETOR.Chart;
 
 using GlacialComponents.Controls;

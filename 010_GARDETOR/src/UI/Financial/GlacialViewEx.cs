@@ -7,7 +7,6 @@ using GARDETOR.Proxy.Metabase;
 using GARDETOR.Server.Metabase;
 using GARDETOR.Server.Financial;
 using GARDETOR.Data.Financial;
-using GARDETOR.Controls;
 using GARDETOR.Systems.Common;
 
 namespace GARDETOR.UI.Financial

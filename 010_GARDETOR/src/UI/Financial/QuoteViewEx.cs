@@ -9,7 +9,6 @@ using GlacialComponents.Controls;
 using GARDETOR.Data.Financial;
 using GARDETOR.Systems.Common;
 using GARDETOR.Proxy.Metabase;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {

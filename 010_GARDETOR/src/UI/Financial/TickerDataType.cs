@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {

@@ -11,7 +11,6 @@ using GARDETOR.Proxy.Metabase;
 using GARDETOR.Systems;
 using GARDETOR.Systems.Common;
 using GARDETOR.Systems.System32;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {

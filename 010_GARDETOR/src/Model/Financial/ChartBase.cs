@@ -102,7 +102,7 @@ namespace GARDETOR.Model.Financial
             PriceMemInfo[] result = current;
             IConnect c = ConnectFactory.Create(indicator);
 
-            if (indicator.Type == IndicatorType.Price)
+            if (indicator.Type == IndicatorType.itPrice)
             {
                 ((Priceconnect)c).ChartType = ct;
             }
@@ -133,7 +133,7 @@ namespace GARDETOR.Model.Financial
 
             bgcolor_ = BgColor;
 
-            if (IndInfo.Type == IndicatorType.Price)
+            if (IndInfo.Type == IndicatorType.itPrice)
             {
                 Priceconnect pr = new Priceconnect();
                 pr.ChartType = ct_;
@@ -162,7 +162,7 @@ namespace GARDETOR.Model.Financial
             chart.ChartDataDimension = arr_pinfo_.Length;
             chart.AbscissaData = data.Count;
 
-            if (IndInfo.Type == IndicatorType.Price || IndInfo.Type==IndicatorType.Volume)
+            if (IndInfo.Type == IndicatorType.itPrice || IndInfo.Type==IndicatorType.itVolume)
             {
                 // Price and volume panes register their bars under BaseId. An empty id shows a
                 // desktop message box instead of registering.
@@ -196,7 +196,7 @@ namespace GARDETOR.Model.Financial
 
             //HLOC data are  here
 
-            if (IndInfo.Type == IndicatorType.Price)
+            if (IndInfo.Type == IndicatorType.itPrice)
             {
                 Priceconnect pr = new Priceconnect();
                 pr.ChartType = ct_;
@@ -245,7 +245,7 @@ namespace GARDETOR.Model.Financial
             {
                 IndicatorInfo ovl = overlays[ind];
 
-                if (ovl.Type != IndicatorType.Price && ovl.isOverlay)
+                if (ovl.Type != IndicatorType.itPrice && ovl.isOverlay)
                 {
                     // Requires strictly more bars than the period, while the other checks accept
                     // an equal count.
@@ -390,8 +390,8 @@ namespace GARDETOR.Model.Financial
         {
             // Oscillators bounded by 0 to 100 get fixed axes from 0 to 100 instead of scaling to
             // their data.
-            if (chart.Name == IndicatorType.StochIndex.ToString() || chart.Name == IndicatorType.RSI.ToString()
-                || chart.Name == IndicatorType.WillmanPctR.ToString())
+            if (chart.Name == IndicatorType.itSTO.ToString() || chart.Name == IndicatorType.itRSI.ToString()
+                || chart.Name == IndicatorType.itWpR.ToString())
             {
                 chart.YAxis1 = new LinearAxis(0, 100);
                 chart.YAxis2 = new LinearAxis(0, 100);

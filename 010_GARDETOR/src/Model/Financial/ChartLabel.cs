@@ -19,17 +19,17 @@ namespace GARDETOR.Model.Financial
             string label = StringEx.Add(indicator.DisplayName, ": {0}");
             switch (indicator.Type)
             {
-                case IndicatorType.Sma:
-                case IndicatorType.Ema:
+                case IndicatorType.itSMA:
+                case IndicatorType.itEMA:
                 case IndicatorType.Lra:
                 case IndicatorType.Wma:
-                case IndicatorType.Adx:
-                case IndicatorType.Cci:
-                case IndicatorType.Mom:
+                case IndicatorType.itADX:
+                case IndicatorType.itCCI:
+                case IndicatorType.itMomentum:
                 case IndicatorType.FuelGauge:
-                case IndicatorType.Wpr:
+                case IndicatorType.itWpR:
                 case IndicatorType.Vma:
-                case IndicatorType.PSAR:
+                case IndicatorType.itSAR:
                 case IndicatorType.Vstop:
                 case IndicatorType.Svm:
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1, "): {0}"); break;
@@ -37,19 +37,19 @@ namespace GARDETOR.Model.Financial
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1, "): Up {0}"); break;
                 case IndicatorType.Hl2:
                     label = StringEx.Add(indicator.DisplayName, ": {0}"); break;
-                case IndicatorType.Roc:
+                case IndicatorType.itROC:
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1.ToString(), "," , indicator.Param2.ToString(), "): {0}"); break;
                 case IndicatorType.Vr:
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1.ToString(), "): {0}|{1}"); break;
-                case IndicatorType.Stoch:
+                case IndicatorType.itSTO:
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1.ToString(), "," , indicator.Param2.ToString(), "): {0}|{1}|{2} "); break;
-                case IndicatorType.Mfi:
+                case IndicatorType.itMFI:
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1.ToString(), "): {0}|{1}|{2} "); break;
-                case IndicatorType.Macd:
+                case IndicatorType.itMACD:
                 case IndicatorType.MacdHG:
                 case IndicatorType.CMF:
-                case IndicatorType.Aroom:
-                case IndicatorType.Ichimoku:
+                case IndicatorType.itAroon:
+                case IndicatorType.itIchimoku:
                     // Ichimoku gets one placeholder here. The other lines of that indicator use
                     // their own formats.
                     label = StringEx.Add(indicator.DisplayName, "(", indicator.Param1, ",", indicator.Param2, ",", indicator.Param3, "): "); label += "{0}"; break;

@@ -34,7 +34,7 @@ namespace GARDETOR.Model.Financial
 		/// </summary>
 		protected GARDETOR.Data.Financial.TAmodelInfo GetMovingAvg(float Param1)
 		{
-			if(mavgmodel_!=null){return ((IChartBase)mavgmodel_).GetModelInfo(data_, (int)Param1, 0, 0, System.DateTime.Now, 0, GARDETOR.Data.Financial.DataPeriod.Daily, false);}
+			if(mavgmodel_!=null){return ((IChartBase)mavgmodel_).GetModelInfo(data_, (int)Param1, 0, 0, System.DateTime.Now, 0, GARDETOR.Data.Financial.DataPeriod.dpDaily, false);}
 			return new GARDETOR.Data.Financial.TAmodelInfo();
 		}
 

@@ -18,9 +18,9 @@ namespace GARDETOR.Model.Financial
             IndicatorType type = indicator.Type;
             IConnect connect = null;
 
-            if (type == IndicatorType.Price)
+            if (type == IndicatorType.itPrice)
                 connect = new Priceconnect();
-            else if (type == IndicatorType.Volume)
+            else if (type == IndicatorType.itVolume)
                 connect = new Volumeconnect();
             else
                 connect = new Genericconnect();

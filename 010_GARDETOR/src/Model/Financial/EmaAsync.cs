@@ -42,19 +42,19 @@ namespace GARDETOR.Model.Financial {
             for (j = 0; (j < day); j = (j + 1)) {
                 _HLOCInfo hinfo = list[j];
                 switch (field) {
-                    case TAfield.Open:
+                    case TAfield.tfOpen:
                         sum = (sum + hinfo.Open);
                         break;
-                    case TAfield.High:
+                    case TAfield.tfHigh:
                         sum = (sum + hinfo.High);
                         break;
-                    case TAfield.Low:
+                    case TAfield.tfLow:
                         sum = (sum + hinfo.Low);
                         break;
-                    case TAfield.Close:
+                    case TAfield.tfClose:
                         sum = (sum + hinfo.Close);
                         break;
-                    case TAfield.Typical:
+                    case TAfield.tfHiLoAvg:
                         // Typical here is the rounded midpoint of High and Low, the same formula
                         // used in the main loop below.
                         sum = (sum + Math.Round(((hinfo.High + hinfo.Low) / 2), TAFactory.Decimal));
@@ -77,19 +77,19 @@ namespace GARDETOR.Model.Financial {
                 _HLOCInfo hinfo2 = list[j];
                 double value = 0;
                 switch (field) {
-                    case TAfield.Open:
+                    case TAfield.tfOpen:
                         value = hinfo2.Open;
                         break;
-                    case TAfield.High:
+                    case TAfield.tfHigh:
                         value = hinfo2.High;
                         break;
-                    case TAfield.Low:
+                    case TAfield.tfLow:
                         value = hinfo2.Low;
                         break;
-                    case TAfield.Close:
+                    case TAfield.tfClose:
                         value = hinfo2.Close;
                         break;
-                    case TAfield.Typical:
+                    case TAfield.tfHiLoAvg:
                         value = Math.Round(((hinfo2.High + hinfo2.Low) / 2), TAFactory.Decimal);
                         break;
                     default:

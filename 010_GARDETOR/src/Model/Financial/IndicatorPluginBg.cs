@@ -123,7 +123,7 @@ namespace GARDETOR.Model.Financial
     }
     public IndicatorType Indicator
     {
-      get {return IndicatorType.Plugin; }
+      get {return IndicatorType.itCustom; }
     }
     public IndicatorInfo IndicatorInfo
     {

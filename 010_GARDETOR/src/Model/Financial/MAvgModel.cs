@@ -65,13 +65,13 @@ namespace GARDETOR.Model.Financial
                     return 0;
             }
             GARDETOR.Data.Financial._HLOCInfo hlocinfo_ = data_[i];
-			if(field_==GARDETOR.Data.Financial.TAfield.Open) 
+			if(field_==GARDETOR.Data.Financial.TAfield.tfOpen) 
                 return hlocinfo_.Open;
-			if(field_==GARDETOR.Data.Financial.TAfield.High) 
+			if(field_==GARDETOR.Data.Financial.TAfield.tfHigh) 
                 return hlocinfo_.High;
-			if(field_==GARDETOR.Data.Financial.TAfield.Low) 
+			if(field_==GARDETOR.Data.Financial.TAfield.tfLow) 
                 return hlocinfo_.Low;
-			if(field_==GARDETOR.Data.Financial.TAfield.Close) 
+			if(field_==GARDETOR.Data.Financial.TAfield.tfClose) 
                 return hlocinfo_.Close;
 			// Any field other than Open, High, Low or Close falls back to Volume.
 			return hlocinfo_.Volume;

@@ -10,8 +10,8 @@ namespace GARDETOR.Model.Financial
 	/// </summary>
 	public class Priceconnect : IConnect
 	{
-		private string chartname_ = IndicatorType.Price.ToString();
-		ChartType ct_ = ChartType.Close;
+		private string chartname_ = IndicatorType.itPrice.ToString();
+		ChartType ct_ = ChartType.ctClose;
 
 		public Priceconnect() {
 		}
@@ -24,16 +24,16 @@ namespace GARDETOR.Model.Financial
 			get {
 				string tmp = string.Empty;
 				switch (ct_) {
-					case ChartType.Close:
+					case ChartType.ctClose:
 						tmp = StringEx.Add(new string[] { chartname_, "$close" });
 						break;
-					case ChartType.Open:
+					case ChartType.ctOpen:
 						tmp = StringEx.Add(new string[] { chartname_, "$open" });
 						break;
-					case ChartType.High:
+					case ChartType.ctHigh:
 						tmp = StringEx.Add(new string[] { chartname_, "$high" });
 						break;
-					case ChartType.Low:
+					case ChartType.ctLow:
 						tmp = StringEx.Add(new string[] { chartname_, "$low" });
 						break;
 					default:

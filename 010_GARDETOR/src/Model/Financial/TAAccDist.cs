@@ -15,7 +15,7 @@ namespace GARDETOR.Model.Financial
     {
         public TAAccDist()
         {
-            this.indicatortype_ = IndicatorType.TAAccDist;
+            this.indicatortype_ = IndicatorType.itAccDist;
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         private TAmodelInfo get_(List<_HLOCInfo> list, int day, bool generate, DateTime Dateend, int Period_range, DataPeriod dp, bool isZoom)
         {
-            if (dp == DataPeriod.Daily)
+            if (dp == DataPeriod.dpDaily)
             {
                 Dateend.AddDays((double)-Period_range);
             }
@@ -149,7 +149,7 @@ namespace GARDETOR.Model.Financial
             {
                 DateTime now = DateTime.Now;
                 // Period_range is passed here but has no effect on the result.
-                endValue = this.get_(HLOCInfoList, (int)Param1, false, now, (int)Param1, DataPeriod.Daily, false).EndValue;
+                endValue = this.get_(HLOCInfoList, (int)Param1, false, now, (int)Param1, DataPeriod.dpDaily, false).EndValue;
             }
             catch (Exception exception)
             {

@@ -21,7 +21,7 @@ namespace GARDETOR.Model.Financial
         private TAmodelInfo DMneg = new TAmodelInfo();
         private TAmodelInfo TrueRange = new TAmodelInfo();
 
-        public TAAdx() { indicatortype_ = IndicatorType.Adx; modelinfo_ = new TAmodelInfo(3); }
+        public TAAdx() { indicatortype_ = IndicatorType.itADX; modelinfo_ = new TAmodelInfo(3); }
 
         /// <summary> Initialize </summary>
         public override void Initialize() {
@@ -83,7 +83,7 @@ namespace GARDETOR.Model.Financial
             int n = (int)indicator_.Param1;
             int N = data_.Count;
             IMAvgModel model = new TAEma();
-            model.Field = TAfield.Close;
+            model.Field = TAfield.tfClose;
             // All three raw series are smoothed with the same EMA of length n, then padded back to
             // N values with zeros.
             DMpos = model.GetModelInfo(DMpos.Values[0].List, n);

@@ -16,7 +16,7 @@ namespace GARDETOR.Model.Financial
         private List<double> uplist = new List<double>(), downlist = new List<double>();
         public TAAroon()
         {
-            indicatortype_ = IndicatorType.ARN;
+            indicatortype_ = IndicatorType.itAroon;
             this.modelinfo_ = new TAmodelInfo(2);
         }
 

@@ -111,7 +111,7 @@ namespace GARDETOR.Model.Financial
 
         public TAAroonOsc()
         {
-            indicatortype_ = IndicatorType.AroonOscillator;
+            indicatortype_ = IndicatorType.itAroonOsc;
         }
 
         #endregion

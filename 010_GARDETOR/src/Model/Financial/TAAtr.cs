@@ -130,7 +130,7 @@ namespace GARDETOR.Model.Financial
 
         public TAAtr()
         {
-            indicatortype_ = IndicatorType.Atr;
+            indicatortype_ = IndicatorType.itATR;
         }
 
         #endregion

@@ -15,7 +15,7 @@ namespace GARDETOR.Model.Financial {
         private List<double> bottomlist = new List<double>();
 
         public TABollinger() {
-            this.indicatortype_ = IndicatorType.Bollinger;
+            this.indicatortype_ = IndicatorType.itBollinger;
             this.modelinfo_ = new TAmodelInfo(3);
         }
 

@@ -32,7 +32,7 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public TAChaikinOsc()
         {
-            indicatortype_ = IndicatorType.TSTREND_CHAIKINOSC;
+            indicatortype_ = IndicatorType.itChaikinOsc;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace GARDETOR.Model.Financial
             // Close is set on the helper, but the EMAs below run over the
             // accumulation/distribution list, not over prices.
             ema_ = new TAEma();
-            ema_.Field = TAfield.Close;
+            ema_.Field = TAfield.tfClose;
             #endregion
 
             #region calculate Chaikin Osilator (Fast ema and slow ema)
@@ -54,7 +54,7 @@ namespace GARDETOR.Model.Financial
 
                 // The accumulation/distribution line is built with Param3 as its own parameter.
                 // The fast and slow EMAs are then taken over that line, not over prices.
-                TAmodelInfo AccDistModel =  dist.GetModelInfo(data_, indicator_.Param3, 0, 0, DateTime.Now, 0, DataPeriod.Daily, false);
+                TAmodelInfo AccDistModel =  dist.GetModelInfo(data_, indicator_.Param3, 0, 0, DateTime.Now, 0, DataPeriod.dpDaily, false);
                 
                 FasterEmaModel = ema_.GetModelInfo(AccDistModel.Values[0].List, (int)indicator_.Param1);
                 // Fill pads the EMA series to one entry per bar, with 0 as the pad, so Calculate

@@ -24,7 +24,7 @@ namespace GARDETOR.Model.Financial
         #region Constructor
         public TAChannel()
         {
-            indicatortype_ = IndicatorType.CD_Channel;
+            indicatortype_ = IndicatorType.itChannel;
             this.modelinfo_= new TAmodelInfo(3);
         }
         #endregion

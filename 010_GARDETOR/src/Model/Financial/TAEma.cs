@@ -20,8 +20,8 @@ namespace GARDETOR.Model.Financial
         public TAEma()
             : base()
         {
-            this.field_ = TAfield.Close;
-            this.indicatortype_ = IndicatorType.EMA;
+            this.field_ = TAfield.tfClose;
+            this.indicatortype_ = IndicatorType.itEMA;
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace GARDETOR.Model.Financial
                 TAmodelInfo modelinfo = new TAmodelInfo();
                 EmaAsync cbA = new EmaAsync();
                 GetDelegate2 fi = new GetDelegate2(cbA.Get);
-                IAsyncResult ar = fi.BeginInvoke(this.field_, HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.Daily, false, null, null);
+                IAsyncResult ar = fi.BeginInvoke(this.field_, HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.dpDaily, false, null, null);
 
                 ar.AsyncWaitHandle.WaitOne();
                 if (ar.IsCompleted)

@@ -41,7 +41,7 @@ namespace GARDETOR.Model.Financial
         {
             IChartModel model = null;
             IndicatorType it = (IndicatorType)indicator.Type;
-            if (it == IndicatorType.CUSTOMIZED)
+            if (it == IndicatorType.itCustom)
             {
                 model = indicatorEx_.GetModel(indicator.Id);
             }
@@ -49,16 +49,16 @@ namespace GARDETOR.Model.Financial
             {
                 switch (it)
                 {
-                    case IndicatorType.VOLUME: model = new TAVolume(); break;
-                    case IndicatorType.PRICE: model = new TAPrice(); break;
-                    case IndicatorType.OBV: model = new TAObv(); break;
-                    case IndicatorType.MOMENTUM: model = new TAMomentum(); break;
-                    case IndicatorType.BOLLINGER: model = new TABollinger(); break;
-                    case IndicatorType.CHANNEL: model = new TAChannel(); break;
-                    case IndicatorType.ROC: model = new TARoc(); break;
-                    case IndicatorType.ATR: model = new TAAtr(); break;
+                    case IndicatorType.itVolume: model = new TAVolume(); break;
+                    case IndicatorType.itPrice: model = new TAPrice(); break;
+                    case IndicatorType.itOBV: model = new TAObv(); break;
+                    case IndicatorType.itMomentum: model = new TAMomentum(); break;
+                    case IndicatorType.itBollinger: model = new TABollinger(); break;
+                    case IndicatorType.itChannel: model = new TAChannel(); break;
+                    case IndicatorType.itROC: model = new TARoc(); break;
+                    case IndicatorType.itATR: model = new TAAtr(); break;
 
-                    case IndicatorType.SMA:
+                    case IndicatorType.itSMA:
                         model = new TASma();
                         // ChildId picks the price field for the average. 5 and any value above 4
                         // other than 6 select Median, and 0 keeps the model's default field.
@@ -66,51 +66,51 @@ namespace GARDETOR.Model.Financial
                         {
                             switch (indicator.ChildId)
                             {
-                                case 1: ((IMAvgModel)model).Field = TAfield.Open; break;
-                                case 2: ((IMAvgModel)model).Field = TAfield.High; break;
-                                case 3: ((IMAvgModel)model).Field = TAfield.Low; break;
-                                case 4: ((IMAvgModel)model).Field = TAfield.Close; break;
+                                case 1: ((IMAvgModel)model).Field = TAfield.tfOpen; break;
+                                case 2: ((IMAvgModel)model).Field = TAfield.tfHigh; break;
+                                case 3: ((IMAvgModel)model).Field = TAfield.tfLow; break;
+                                case 4: ((IMAvgModel)model).Field = TAfield.tfClose; break;
                                 case 6: ((IMAvgModel)model).Field = TAfield.OCO; break;
-                                default: ((IMAvgModel)model).Field = TAfield.Median; break;
+                                default: ((IMAvgModel)model).Field = TAfield.tfHiLoAvg; break;
                             }
                         }
                         ((IMAvgModel)model).Assign(tamodel, indicator.ParentId);
                         break;
 
-                    case IndicatorType.EMA:
+                    case IndicatorType.itEMA:
                         model = new TAEma();
                         if (indicator.ChildId > 0)
                         {
                             switch (indicator.ChildId)
                             {
-                                case 1: ((IMAvgModel)model).Field = TAfield.Open; break;
-                                case 2: ((IMAvgModel)model).Field = TAfield.High; break;
-                                case 3: ((IMAvgModel)model).Field = TAfield.Low; break;
-                                case 4: ((IMAvgModel)model).Field = TAfield.Close; break;
+                                case 1: ((IMAvgModel)model).Field = TAfield.tfOpen; break;
+                                case 2: ((IMAvgModel)model).Field = TAfield.tfHigh; break;
+                                case 3: ((IMAvgModel)model).Field = TAfield.tfLow; break;
+                                case 4: ((IMAvgModel)model).Field = TAfield.tfClose; break;
                                 case 6: ((IMAvgModel)model).Field = TAfield.OCO; break;
-                                default: ((IMAvgModel)model).Field = TAfield.Median; break;
+                                default: ((IMAvgModel)model).Field = TAfield.tfHiLoAvg; break;
                             }
                         }
                         ((IMAvgModel)model).Assign(tamodel, indicator.ParentId);
                         break;
 
-                    case IndicatorType.RSI: model = new TARsi(); break;
-                    case IndicatorType.MFI: model = new TAMfi(); break;
-                    case IndicatorType.STO: model = new TASto(); break;
-                    case IndicatorType.MACD: model = new TAMacd(); break;
-                    case IndicatorType.PPO: model = new TAPpo(); break;
-                    case IndicatorType.PVO: model = new TAPvo(); break;
-                    case IndicatorType.ADX: model = new TAAdx(); break;
-                    case IndicatorType.CCI: model = new TACci(); break;
-                    case IndicatorType.SAR: model = new TASar(); break;
-                    case IndicatorType.ENV: model = new TASDenv(); break;
-                    case IndicatorType.QSTICK: model = new TAqstick(); break;
-                    case IndicatorType.w_R: model = new TAWpR(); break;
-                    case IndicatorType.ACCDIST: model = new TAAccDist(); break;
-                    case IndicatorType.CHAIKNOSC: model = new TAChaikinOsc(); break;
-                    case IndicatorType.AROON: model = new TAAroon(); break;
-                    case IndicatorType.AROONOSC: model = new TAAroonOsc(); break;
-                    case IndicatorType.ICHIMOKU: model = new TAIchimoku(); break;
+                    case IndicatorType.itRSI: model = new TARsi(); break;
+                    case IndicatorType.itMFI: model = new TAMfi(); break;
+                    case IndicatorType.itSTO: model = new TASto(); break;
+                    case IndicatorType.itMACD: model = new TAMacd(); break;
+                    case IndicatorType.itPPO: model = new TAPpo(); break;
+                    case IndicatorType.itPVO: model = new TAPvo(); break;
+                    case IndicatorType.itADX: model = new TAAdx(); break;
+                    case IndicatorType.itCCI: model = new TACci(); break;
+                    case IndicatorType.itSAR: model = new TASar(); break;
+                    case IndicatorType.itSDenv: model = new TASDenv(); break;
+                    case IndicatorType.itQstick: model = new TAqstick(); break;
+                    case IndicatorType.itWpR: model = new TAWpR(); break;
+                    case IndicatorType.itAccDist: model = new TAAccDist(); break;
+                    case IndicatorType.itChaikinOsc: model = new TAChaikinOsc(); break;
+                    case IndicatorType.itAroon: model = new TAAroon(); break;
+                    case IndicatorType.itAroonOsc: model = new TAAroonOsc(); break;
+                    case IndicatorType.itIchimoku: model = new TAIchimoku(); break;
 
                     default: model = new TAVolume(); break;
                 }

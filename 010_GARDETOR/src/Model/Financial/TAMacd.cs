@@ -23,7 +23,7 @@ namespace GARDETOR.Model.Financial
         public TAMacd()
             : base()
         {
-            this.indicatortype_ = IndicatorType.MACD;
+            this.indicatortype_ = IndicatorType.itMACD;
             // Room for three outputs: oscillation, trigger and histogram.
             this.modelinfo_ = new TAmodelInfo(3);
         }
@@ -31,14 +31,14 @@ namespace GARDETOR.Model.Financial
         public override void Initialize()
         {
             this.ema_ = new TAEma();
-            this.ema_.Field = TAfield.Close;
+            this.ema_.Field = TAfield.tfClose;
 
             // Param1 and Param2 are the fast and slow EMA periods; both are computed on closing
             // prices.
             this.FasterEmaModel = ((IChartBase)this.ema_).GetModelInfo(data_,
-                indicator_.Param1, 0, 0, DateTime.Now, 0, DataPeriod.Daily, false);
+                indicator_.Param1, 0, 0, DateTime.Now, 0, DataPeriod.dpDaily, false);
             this.SlowerEmaModel = ((IChartBase)this.ema_).GetModelInfo(data_,
-                indicator_.Param2, 0, 0, DateTime.Now, 0, DataPeriod.Daily, false);
+                indicator_.Param2, 0, 0, DateTime.Now, 0, DataPeriod.dpDaily, false);
         }
 
         /// <summary>

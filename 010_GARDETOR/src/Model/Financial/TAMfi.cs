@@ -110,7 +110,7 @@ namespace GARDETOR.Model.Financial
             {
                 // The date, period and zoom arguments only matter when generate is true, so fixed
                 // values are passed here.
-                tempvalue = get_(HLOCInfoList, (int)Param1, false, System.DateTime.Now, 0, DataPeriod.Daily, false).EndValue;
+                tempvalue = get_(HLOCInfoList, (int)Param1, false, System.DateTime.Now, 0, DataPeriod.dpDaily, false).EndValue;
             }
             catch (Exception exp)
             {
@@ -157,7 +157,7 @@ namespace GARDETOR.Model.Financial
         {
             // from is worked out but not used further in this method.
             DateTime from = DateTime.MinValue;
-            if (dp == DataPeriod.Daily)
+            if (dp == DataPeriod.dpDaily)
                 from = Dateend.AddDays(-Period_range);
             else
                 from = TAmodelEx.GetDate(list);
@@ -234,7 +234,7 @@ namespace GARDETOR.Model.Financial
 
         public TAMfi()
 		{
-            indicatortype_ = IndicatorType.MFI;
+            indicatortype_ = IndicatorType.itMFI;
         }
 
         #endregion

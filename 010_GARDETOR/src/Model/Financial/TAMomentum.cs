@@ -16,7 +16,7 @@ namespace GARDETOR.Model.Financial
 
         public TAMomentum()
         {
-            this.indicatortype_ = IndicatorType.TAMomentum;
+            this.indicatortype_ = IndicatorType.itMomentum;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace GARDETOR.Model.Financial
             // Zoom window start: Period_range days before Dateend for daily data, otherwise a date
             // taken from the list itself.
             DateTime datePlot;
-            if (dp == DataPeriod.Daily)
+            if (dp == DataPeriod.dpDaily)
             {
                 datePlot = Dateend.AddDays((double)-Period_range);
             }
@@ -141,7 +141,7 @@ namespace GARDETOR.Model.Financial
             {
                 DateTime now = DateTime.Now;
                 // Only the latest value is needed, so no series is generated and zoom is off.
-                endValue = this.get_(HLOCInfoList, (int)Param1, false, now, 0, DataPeriod.Daily, false).EndValue;
+                endValue = this.get_(HLOCInfoList, (int)Param1, false, now, 0, DataPeriod.dpDaily, false).EndValue;
             }
             catch (Exception exception)
             {

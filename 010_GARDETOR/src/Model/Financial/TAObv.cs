@@ -20,7 +20,7 @@ namespace GARDETOR.Model.Financial
         #region Constructor
         public TAObv()
         {
-            indicatortype_ = IndicatorType.TA_OBV;
+            indicatortype_ = IndicatorType.itOBV;
         }
         #endregion
 

@@ -16,7 +16,7 @@ namespace GARDETOR.Model.Financial
 
         public TAPlugin()
         {
-            this.indicatortype_ = IndicatorType.TAPlugin;
+            this.indicatortype_ = IndicatorType.itCustom;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace GARDETOR.Model.Financial
                 labelFormat = labelFormat.Replace("{p1}", indicator.Param1.ToString());
                 labelFormat = labelFormat.Replace("{p2}", indicator.Param2.ToString());
                 labelFormat = labelFormat.Replace("{p3}", indicator.Param3.ToString());
-                if (template.DrawType == DrawType.LineGraph)
+                if (template.DrawType == DrawType.Line)
                 {
                     GARDETOR.Chart.FiLinePlot plot = base.CreateLine(i, indicator, BgColor, template.ColorIfBlackBackground, template.ColorIfWhiteBackground);
                     plot.isPrimary = template.isPrimaryLine;

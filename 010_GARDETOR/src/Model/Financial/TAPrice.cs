@@ -13,7 +13,7 @@ namespace GARDETOR.Model.Financial
     {
         public TAPrice()
         {
-            indicatortype_ = IndicatorType.PriceInfo;
+            indicatortype_ = IndicatorType.itPrice;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace GARDETOR.Model.Financial
         private TAmodelInfo get_(List<_HLOCInfo> list, bool generate, DateTime Dateend, int Period_range, DataPeriod dp, bool isZoom)
         {
             DateTime dt;
-            if (dp == DataPeriod.Daily)
+            if (dp == DataPeriod.dpDaily)
             {
                 dt = Dateend.AddDays(-Period_range);
             }
@@ -93,7 +93,7 @@ namespace GARDETOR.Model.Financial
             double[] value = new double[0];
             // generate is false, so only the end value is computed and the date arguments do
             // nothing.
-            try { value = get_(HLOCInfoList, false, DateTime.Now, 0, DataPeriod.Daily, false).EndValue; }
+            try { value = get_(HLOCInfoList, false, DateTime.Now, 0, DataPeriod.dpDaily, false).EndValue; }
             catch (Exception ex) { EventSystem.Log(AppInfo.LogEventName, GetType(), EventType.Error, "User(0)\nMessage: " + ex.Message); }
             return value;
         }
@@ -112,12 +112,12 @@ namespace GARDETOR.Model.Financial
                 ChartType = ct;
                 // Initialize must run first because it creates the chart that the later lines
                 // configure.
-                Initialize("0", data, IndicatorProp.Get(IndicatorType.PriceInfo), Width, Height, BgColor, isGrid);
+                Initialize("0", data, IndicatorProp.Get(IndicatorType.itPrice), Width, Height, BgColor, isGrid);
                 chart.isAutoScaleYAxis = true;
 
                 chart.Top = 50;
 
-                if (ct == ChartType.Candle || ct == ChartType.Bar)
+                if (ct == ChartType.ctCandle || ct == ChartType.Bar)
                 {
                     CandlePlot candle = new CandlePlot();
                     candle.HLOCId = "0";
@@ -127,7 +127,7 @@ namespace GARDETOR.Model.Financial
                     candle.BullishColor = Color.LawnGreen;
                     candle.BearishColor = Color.Red;
                     candle.Color = Color.LightSlateGray;
-                    if (ct == ChartType.Candle)
+                    if (ct == ChartType.ctCandle)
                     {
                         candle.Style = CandlePlot.Styles.Candle;
                         candle.BullishColor = Color.LawnGreen;
@@ -243,15 +243,15 @@ namespace GARDETOR.Model.Financial
                     str = "%Change";
                     color = Color.DeepSkyBlue;
                     break;
-                case ChartType.Open:
+                case ChartType.ctOpen:
                     str = "Open Price";
                     color = (isblackbg) ? Color.White : Color.DarkGray;
                     break;
-                case ChartType.High:
+                case ChartType.ctHigh:
                     str = "High Price";
                     color = Color.SkyBlue;
                     break;
-                case ChartType.Low:
+                case ChartType.ctLow:
                     str = "Low Price";
                     color = Color.Pink;
                     break;

@@ -13,7 +13,7 @@ namespace GARDETOR.Model.Financial
     public sealed class TARoc : ChartModel
     {
         double last_mo;
-        public TARoc() { indicatortype_ = IndicatorType.ROC; }
+        public TARoc() { indicatortype_ = IndicatorType.itROC; }
 
         public override void Initialize()
         {

@@ -21,7 +21,7 @@ namespace GARDETOR.Model.Financial {
         private double ave_loss;
 
         public TARsi() {
-            indicatortype_ = IndicatorType.Rsi;
+            indicatortype_ = IndicatorType.itRSI;
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace GARDETOR.Model.Financial {
                 }
             }
             catch (Exception e) {
-                EventSystem.Log(AppInfo.LogEventName, this.GetType(), EventType.ERROR, StringEx.Add("User(0)\nMessage: ", e.Message));
+                EventSystem.Log(AppInfo.LogEventName, this.GetType(), EventType.Error, StringEx.Add("User(0)\nMessage: ", e.Message));
             }
 
             return modelinfo;
@@ -140,7 +140,7 @@ namespace GARDETOR.Model.Financial {
 
                 // generate is false, so only EndValue is computed and the date arguments never
                 // filter anything.
-                IAsyncResult result = getDelegate.BeginInvoke(HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.Daily, false, null, null);
+                IAsyncResult result = getDelegate.BeginInvoke(HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.dpDaily, false, null, null);
                 result.AsyncWaitHandle.WaitOne();
                 if (result.IsCompleted) {
                     modelinfo = getDelegate.EndInvoke(result);
@@ -150,7 +150,7 @@ namespace GARDETOR.Model.Financial {
                 }
             }
             catch (Exception e) {
-                EventSystem.Log(AppInfo.LogEventName, this.GetType(), EventType.ERROR, StringEx.Add("User(0)\nMessage: ", e.Message));
+                EventSystem.Log(AppInfo.LogEventName, this.GetType(), EventType.Error, StringEx.Add("User(0)\nMessage: ", e.Message));
             }
 
             return endvalue;
@@ -186,7 +186,7 @@ namespace GARDETOR.Model.Financial {
         /// </summary>
         public TAmodelInfo Get(List<_HLOCInfo> list, int day, bool generate, DateTime Dateend, int Period_range, DataPeriod dp, bool isZoom) {
             DateTime dDateend;
-            if (dp == DataPeriod.Daily) {
+            if (dp == DataPeriod.dpDaily) {
                 // Daily data: the zoom window starts Period_range days before Dateend; other
                 // periods take the start from the data.
                 dDateend = Dateend.AddDays(-Period_range);

@@ -16,7 +16,7 @@ namespace GARDETOR.Model.Financial
 
         public TASar()
         {
-            indicatortype_ = IndicatorType.Sar;
+            indicatortype_ = IndicatorType.itSAR;
         }
 
         /// <summary>

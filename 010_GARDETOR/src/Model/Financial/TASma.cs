@@ -21,8 +21,8 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public TASma()
         {            
-            field_ = TAfield.Close;
-            indicatortype_ = IndicatorType.TSTREND_SMA;
+            field_ = TAfield.tfClose;
+            indicatortype_ = IndicatorType.itSMA;
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace GARDETOR.Model.Financial
 
                 // Passing generate = false computes only the last average. Because isZoom is
                 // false, the date, period range and data period have no effect on the result.
-                IAsyncResult iar = del.BeginInvoke(field_, HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.Daily, false, null, null);
+                IAsyncResult iar = del.BeginInvoke(field_, HLOCInfoList, (int)Param1, false, DateTime.Now, 0, DataPeriod.dpDaily, false, null, null);
                 iar.AsyncWaitHandle.WaitOne();
                 if (iar.IsCompleted)
                 {
@@ -323,7 +323,7 @@ namespace GARDETOR.Model.Financial
             // Daily data takes the zoom start as Period_range calendar days before Dateend.
             // Example: with Dateend on the 31st and Period_range = 30, the range starts on the
             // 1st. Other periods take the start from the list itself.
-            if (dp == DataPeriod.Daily)
+            if (dp == DataPeriod.dpDaily)
                 Datebegin = Dateend.AddDays(-Period_range);
             else
                 Datebegin = TAmodelEx.GetDate(list);
@@ -340,19 +340,19 @@ namespace GARDETOR.Model.Financial
 
                     switch (field)
                     {
-                        case TAfield.Open:
+                        case TAfield.tfOpen:
                             total += hloc.Open;
                             break;
-                        case TAfield.High:
+                        case TAfield.tfHigh:
                             total += hloc.High;
                             break;
-                        case TAfield.Low:
+                        case TAfield.tfLow:
                             total += hloc.Low;
                             break;
-                        case TAfield.Close:
+                        case TAfield.tfClose:
                             total += hloc.Close;
                             break;
-                        case TAfield.Median:
+                        case TAfield.tfHiLoAvg:
                             // The median is rounded per bar before it is summed, so the result can
                             // differ slightly from rounding the final average.
                             total += Math.Round(((hloc.High + hloc.Low) / (double)2), TAFactory.Decimal);                            
@@ -397,19 +397,19 @@ namespace GARDETOR.Model.Financial
 
                         switch (field)
                         {
-                            case TAfield.Open:
+                            case TAfield.tfOpen:
                                 total += hloc.Open;
                                 break;
-                            case TAfield.High:
+                            case TAfield.tfHigh:
                                 total += hloc.High;
                                 break;
-                            case TAfield.Low:
+                            case TAfield.tfLow:
                                 total += hloc.Low;
                                 break;
-                            case TAfield.Close:
+                            case TAfield.tfClose:
                                 total += hloc.Close;
                                 break;
-                            case TAfield.Median:
+                            case TAfield.tfHiLoAvg:
                                 total += Math.Round(((hloc.High + hloc.Low) / (double)2), TAFactory.Decimal);
                                 break;
                             default:

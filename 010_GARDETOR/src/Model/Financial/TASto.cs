@@ -22,7 +22,7 @@ namespace GARDETOR.Model.Financial
 		
 		public TASto()
 		{
-			indicatortype_ = IndicatorType.STO;			
+			indicatortype_ = IndicatorType.itSTO;			
 			this.modelinfo_ = new TAmodelInfo(2);
 		}
 
@@ -81,7 +81,7 @@ namespace GARDETOR.Model.Financial
 			IMAvgModel mod = new TASma();			
 			try
 			{
-				mod.Field = TAfield.CLOSE;
+				mod.Field = TAfield.tfClose;
 				// First moving average over Param2 bars gives the smoothed line; the second pass
 				// averages that line again to give the trigger.
 				TAmodelInfo mod_ = mod.GetModelInfo(valuelist, (int)indicator_.Param2);

@@ -17,7 +17,7 @@ namespace GARDETOR.Model.Financial
 		private bool isdivide_;
 
 		public TAVolume() {
-			indicatortype_ = IndicatorType.Volume;
+			indicatortype_ = IndicatorType.itVolume;
 		}
 
 		/// <summary>
@@ -26,7 +26,7 @@ namespace GARDETOR.Model.Financial
 		/// </summary>
 		private TAmodelInfo get_ (List<_HLOCInfo> list, bool generate, DateTime Dateend, int Period_range, DataPeriod dp, bool isZoom) {
 			DateTime datestart;
-			if (dp == DataPeriod.Daily) { datestart = Dateend.AddDays(-Period_range); }
+			if (dp == DataPeriod.dpDaily) { datestart = Dateend.AddDays(-Period_range); }
 			else { datestart = TAmodelEx.GetDate(list); }
 
 			TAmodelInfo modelinfo = new TAmodelInfo();
@@ -91,7 +91,7 @@ namespace GARDETOR.Model.Financial
 				modelinfo = get_(HLOCInfoList, true, Dateend, Period_range, dp, isZoom);
 				modelinfo_ = modelinfo;
 			} catch (Exception e) {
-				EventSystem.Log(AppInfo.LogEventName, GetType(), EventType.Info, StringEx.Add(new string[] { "User(0)" + "\n" + "Message: ", e.Message }));
+				EventSystem.Log(AppInfo.LogEventName, GetType(), EventType.Information, StringEx.Add(new string[] { "User(0)" + "\n" + "Message: ", e.Message }));
 			}
 			return modelinfo;
 		}
@@ -100,9 +100,9 @@ namespace GARDETOR.Model.Financial
 			double[] modelinfo = new double[0];
 			try {
 				// generate=false skips filling Values; only the last volume is needed here.
-				modelinfo = get_(HLOCInfoList, false, DateTime.Now, 0, DataPeriod.Daily, false).EndValue;
+				modelinfo = get_(HLOCInfoList, false, DateTime.Now, 0, DataPeriod.dpDaily, false).EndValue;
 			} catch (Exception e) {
-				EventSystem.Log(AppInfo.LogEventName, GetType(), EventType.Info, StringEx.Add(new string[] { "User(0)" + "\n" + "Message: ", e.Message }));
+				EventSystem.Log(AppInfo.LogEventName, GetType(), EventType.Information, StringEx.Add(new string[] { "User(0)" + "\n" + "Message: ", e.Message }));
 			}
 			return modelinfo;
 		}

@@ -16,7 +16,7 @@ namespace GARDETOR.Model.Financial {
     /// </summary>
     public sealed class TAWpR : ChartModel, IChartModel {
         public TAWpR() {
-            indicatortype_ = IndicatorType.WmsR;
+            indicatortype_ = IndicatorType.itWpR;
         }
 
         public override void Initialize() {

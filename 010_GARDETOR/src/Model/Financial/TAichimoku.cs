@@ -20,7 +20,7 @@ namespace GARDETOR.Model.Financial
         private const byte _LSA_ = 3;
         private const byte _LSB_ = 4;
 
-        public TAIchimoku() { indicatortype_ = IndicatorType.Ichimoku; modelinfo_ = new TAmodelInfo(5); }
+        public TAIchimoku() { indicatortype_ = IndicatorType.itIchimoku; modelinfo_ = new TAmodelInfo(5); }
 
         /// <summary> Initialize </summary>
         public override void Initialize() {

@@ -23,7 +23,7 @@ namespace GARDETOR.Model.Financial
     public static DateTime GetDateForward(List<_HLOCInfo> raw, DateTime Dateend, int Period_range, DataPeriod dp)
     {
       DateTime Dateforward = Dateend;
-      if (dp == DataPeriod.Day)
+      if (dp == DataPeriod.dpDaily)
       {
         for (int i = 0; i < raw.Count; i++)
         {

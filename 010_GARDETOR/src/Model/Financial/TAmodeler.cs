@@ -91,8 +91,8 @@ namespace GARDETOR.Model.Financial
             IChartModel iml = null;
             foreach (IndicatorInfo info in indicators)
             {
-                if (info.Type != IndicatorType.None 
-                    && (info.Type != IndicatorType.PLUGIN 
+                if (info.Type != IndicatorType.itUndefined 
+                    && (info.Type != IndicatorType.itCustom 
                          || this.indicatorEx_.isValidPlugin(info.Id))
                     )
                 {
@@ -330,13 +330,13 @@ namespace GARDETOR.Model.Financial
         
         public TAPvo()
         {
-            this.indicatortype_ = IndicatorType.TAPVO;
+            this.indicatortype_ = IndicatorType.itPVO;
             this.modelinfo_ = new TAmodelInfo(3);
         }
         public override void Initialize()
         {
             this.ema_ = new TAEma();
-            this.ema_.Field = TAfield.Volume;
+            this.ema_.Field = TAfield.tfVolume;
             this.FasterEmaModel = ((IChartBase)this.ema_).GetModelInfo
             (
                 this.data_
@@ -345,7 +345,7 @@ namespace GARDETOR.Model.Financial
                 , 0f
                 , DateTime.Now
                 , 0
-                , DataPeriod.D
+                , DataPeriod.dpDaily
                 , false
             );
             this.SlowerEmaModel = ((IChartBase)this.ema_).GetModelInfo
@@ -356,7 +356,7 @@ namespace GARDETOR.Model.Financial
                 , 0f
                 , DateTime.Now
                 , 0
-                , DataPeriod.D
+                , DataPeriod.dpDaily
                 , false
             );
         }
@@ -543,7 +543,7 @@ namespace GARDETOR.Model.Financial
 
         public TACci()
         {
-            this.indicatortype_ = IndicatorType.TACCI;
+            this.indicatortype_ = IndicatorType.itCCI;
         }
         
         private double getMeanDeviation_

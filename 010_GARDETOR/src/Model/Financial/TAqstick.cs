@@ -18,7 +18,7 @@ namespace GARDETOR.Model.Financial
 
         public TAqstick()
         {
-            indicatortype_ = IndicatorType.QST;
+            indicatortype_ = IndicatorType.itQstick;
         }
 
         #region IXChart Implementation
@@ -31,7 +31,7 @@ namespace GARDETOR.Model.Financial
 
             modelinfo_.EndValue[0] = 0;
             sma_ = new TASma();
-            sma_.Field = TAfield.CLOSE;
+            sma_.Field = TAfield.tfClose;
         }
 
         public override void Calculate(int i, _HLOCInfo previous, _HLOCInfo current, _HLOCInfo next)

@@ -14,7 +14,7 @@ namespace GARDETOR.Model.Financial
     public class Volumeconnect : IConnect
     {
         #region Private Members
-        private string PlotKey = IndicatorType.TA_Volume + "$0";
+        private string PlotKey = IndicatorType.itVolume + "$0";
         #endregion
 
         #region Constructor

@@ -37,31 +37,31 @@ namespace GARDETOR.Model.Financial
         {
             ITrendModel trendPlot;
 
-            if (indicator.Type == IndicatorType.Bollinger)
+            if (indicator.Type == IndicatorType.itBollinger)
             {
                 trendPlot = new TABollinger();
             }
-            else if (indicator.Type == IndicatorType.Channel)
+            else if (indicator.Type == IndicatorType.itChannel)
             {
                 trendPlot = new TAChannel();
             }
-            else if (indicator.Type == IndicatorType.Sma)
+            else if (indicator.Type == IndicatorType.itSMA)
             {
                 trendPlot = new TASma();
             }
-            else if (indicator.Type == IndicatorType.Ema)
+            else if (indicator.Type == IndicatorType.itEMA)
             {
                 trendPlot = new TAEma();
             }
-            else if (indicator.Type == IndicatorType.Sdenv)
+            else if (indicator.Type == IndicatorType.itSDenv)
             {
                 trendPlot = new TASDenv();
             }
-            else if (indicator.Type == IndicatorType.SAR)
+            else if (indicator.Type == IndicatorType.itSAR)
             {
                 trendPlot = new TASar();
             }
-            else if (indicator.Type == IndicatorType.Ichimoku)
+            else if (indicator.Type == IndicatorType.itIchimoku)
             {
                 trendPlot = new TAIchimoku();
             }

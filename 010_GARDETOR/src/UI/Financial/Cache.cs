@@ -60,7 +60,7 @@ namespace GARDETOR.UI.Financial
 		List<CounterInfo> Tickers { get; }
         DataTable TickersTable { get; }
         /// <summary>
-        /// Ticker list used as the watchlist for EgalmezaSummary.Watchlist.
+        /// Ticker list used as the watchlist for EgalmezaSummary.esWatchlist.
         /// </summary>
         String[] Favorites { get; }
         

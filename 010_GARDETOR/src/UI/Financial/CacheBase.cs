@@ -207,8 +207,8 @@ namespace GARDETOR.UI.Financial {
                 }
             }
 
-            if (dp == DataPeriod.dpDay) return list;
-            if (dp == DataPeriod.dpWeek) return WeekData_;
+            if (dp == DataPeriod.dpDaily) return list;
+            if (dp == DataPeriod.dpWeekly) return WeekData_;
 
             return MonthData_;
         }
@@ -318,7 +318,7 @@ namespace GARDETOR.UI.Financial {
                         }
 
                         temp.Add(info);
-                        if (dp == DataPeriod.dpWeek || dp == DataPeriod.dpMonth) {
+                        if (dp == DataPeriod.dpWeekly || dp == DataPeriod.dpMonthly) {
                             addDataFilter_(info);
                         }
 
@@ -328,25 +328,25 @@ namespace GARDETOR.UI.Financial {
                     }
                 }
             } finally {
-                dp_temp[uniqueid, DataPeriod.dpDay] = temp;
-                dp_temp[uniqueid, DataPeriod.dpWeek] = WeekData_;
+                dp_temp[uniqueid, DataPeriod.dpDaily] = temp;
+                dp_temp[uniqueid, DataPeriod.dpWeekly] = WeekData_;
                 dp_temp.AssignLog(uniqueid, pricelog);
                 dp_temp.AssignWeekHiLo(uniqueid, Config.chart.WeekHiLoUser);
 
-                if (dp == DataPeriod.dpMonth) {
-                    dp_temp[uniqueid, DataPeriod.dpMonth] = MonthData_;
+                if (dp == DataPeriod.dpMonthly) {
+                    dp_temp[uniqueid, DataPeriod.dpMonthly] = MonthData_;
                 }
 
                 //add to offinestore or cache...
                 if (isCache) {
                     datapool[uniqueid] = dp_temp[uniqueid];
                     datapool.AssignLog(uniqueid, pricelog);
-                    datapool[uniqueid, DataPeriod.dpDay] = dp_temp[uniqueid, DataPeriod.dpDay];
-                    if (dp == DataPeriod.dpWeek || dp == DataPeriod.dpMonth) {
-                        datapool[uniqueid, DataPeriod.dpWeek] = dp_temp[uniqueid, DataPeriod.dpWeek];
+                    datapool[uniqueid, DataPeriod.dpDaily] = dp_temp[uniqueid, DataPeriod.dpDaily];
+                    if (dp == DataPeriod.dpWeekly || dp == DataPeriod.dpMonthly) {
+                        datapool[uniqueid, DataPeriod.dpWeekly] = dp_temp[uniqueid, DataPeriod.dpWeekly];
                     }
-                    if (dp == DataPeriod.dpMonth) {
-                        datapool[uniqueid, DataPeriod.dpMonth] = dp_temp[uniqueid, DataPeriod.dpMonth];
+                    if (dp == DataPeriod.dpMonthly) {
+                        datapool[uniqueid, DataPeriod.dpMonthly] = dp_temp[uniqueid, DataPeriod.dpMonthly];
                     }
                 }
             }

@@ -389,7 +389,7 @@ namespace GARDETOR.UI.Financial
             ICounterLast _counter = new CounterLastSvr();
             // The company lookup is always made against KLSE1, whatever egalmeza the symbol comes
             // from.
-            CounterInfo context = _counter.GetCounterInfo(EgalmezaId.KLSE1, symformat.Cntr_code);
+            CounterInfo context = _counter.GetCounterInfo(EgalmezaId.KLSE, symformat.Cntr_code);
             ((IDisposable)_counter).Dispose();
 
             string CompanyName = context.Description;
@@ -423,7 +423,7 @@ namespace GARDETOR.UI.Financial
             // tspan stays zero and no notice is shown.
             if (us.PackageList.Length>0)
             {
-                if (o.isFound(UserType.trial) == true)
+                if (o.isFound(UserType.utEDTrial) == true)
                 {
                     tspan = o.Current.Serviceexpiry - System.DateTime.Now;
                 }
@@ -435,7 +435,7 @@ namespace GARDETOR.UI.Financial
 
             // The trial notice also depends on o.Current being a trial package, so it relies on
             // the state that isFound leaves behind.
-            if (us.PackageList.Length > 0 && (byte)o.Current.Usertype == (byte)UserType.trial && tspan.Days > 0)
+            if (us.PackageList.Length > 0 && (byte)o.Current.Usertype == (byte)UserType.utEDTrial && tspan.Days > 0)
             {
                 notice = "<tr><td colspan='2' bgcolor='orange' height='20' style='color: white'><b>Your trial account will be expired in " + tspan.Days + " day(s)." +
                     " Download N Financial Reader for desktop charting.<br>Subscribe now for full features.</b><td><tr>";

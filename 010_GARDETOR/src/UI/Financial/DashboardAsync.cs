@@ -32,7 +32,7 @@ namespace GARDETOR.UI.Financial
             {
                 foreach(EgalmezaSummary es in eslist)
                 {
-                    if(es == EgalmezaSummary.Advance)
+                    if(es == EgalmezaSummary.esAdvances)
                     {
                         // Stocks that traded and rose. The sort is expected to put the strongest
                         // gainers last, because parselist_ takes items from the tail.
@@ -40,14 +40,14 @@ namespace GARDETOR.UI.Financial
                         ADlist.Sort(CounterStatInfo.SortAdvances);
                         list.AddRange(parselist_(es, ADlist, ListLimit));
                     }
-                    if(es == EgalmezaSummary.Decline)
+                    if(es == EgalmezaSummary.esDeclines)
                     {
                         List<CounterStatInfo> DTlist = get_(es, CounterList, WeekHiLo);
                         DTlist.Sort(CounterStatInfo.SortDeclines);
                         list.AddRange(parselist_(es, DTlist, ListLimit));
                     }
                     
-                    if(es == EgalmezaSummary.Active)
+                    if(es == EgalmezaSummary.esActive)
                     {
                         List<CounterStatInfo> ACTlist = get_(es, CounterList, WeekHiLo);
                         // This assigns rather than appends, so anything gathered for earlier
@@ -57,7 +57,7 @@ namespace GARDETOR.UI.Financial
                         list.Sort(CounterStatInfo.SortActive);
 
                     }
-                    else if(es == EgalmezaSummary.Unchanged)
+                    else if(es == EgalmezaSummary.esUnchanged)
                     {
                         List<CounterStatInfo> UClist = get_(es, CounterList, WeekHiLo);
                         // Unchanged is not cut to ListLimit. Every matching stock is added.
@@ -75,7 +75,7 @@ namespace GARDETOR.UI.Financial
 
                         list.Sort(CounterStatInfo.SortTicker);
                     }
-                    else if(es == EgalmezaSummary.Watchlist)
+                    else if(es == EgalmezaSummary.esWatchlist)
                     {
                         // Watchlist entries keep the order of FTickers until the sort below.
                         List<CounterStatInfo> WLlist = getWatchlist_(FTickers, CounterList, WeekHiLo);
@@ -85,7 +85,7 @@ namespace GARDETOR.UI.Financial
                         list.Sort(CounterStatInfo.SortTicker);
                     }
                     
-                    if(es == EgalmezaSummary.WeekHigh)
+                    if(es == EgalmezaSummary.es52WeekHigh)
                     {
                         // These lists skip GetPercOff_WeekHiLo. PercOff_WeekHiLo is only set on
                         // these stocks if an earlier filter or search already set it.
@@ -93,19 +93,19 @@ namespace GARDETOR.UI.Financial
                         HIlist.Sort(CounterStatInfo.Sort52WeekHigh);
                         list.AddRange(parselist_(es, HIlist, ListLimit));
                     }
-                    if(es == EgalmezaSummary.WeekHighCustom)
+                    if(es == EgalmezaSummary.esCustomWeekHigh)
                     {
                         List<CounterStatInfo> HICUSTlist = getWeekHiLo_(es, CounterList, WeekHiLo);
                         HICUSTlist.Sort(CounterStatInfo.SortCustomWeekHigh);
                         list.AddRange(parselist_(es, HICUSTlist, ListLimit));
                     }
-                    if(es == EgalmezaSummary.WeekLow)
+                    if(es == EgalmezaSummary.es52WeekLow)
                     {
                         List<CounterStatInfo> LOlist = getWeekHiLo_(es, CounterList, WeekHiLo);
                         LOlist.Sort(CounterStatInfo.Sort52WeekLow);
                         list.AddRange(parselist_(es, LOlist, ListLimit));
                     }
-                    if(es == EgalmezaSummary.WeekLowCustom)
+                    if(es == EgalmezaSummary.esCustomWeekLow)
                     {
                         List<CounterStatInfo> LOCUSTlist = getWeekHiLo_(es, CounterList, WeekHiLo);
                         LOCUSTlist.Sort(CounterStatInfo.SortCustomWeekLow);
@@ -131,12 +131,12 @@ namespace GARDETOR.UI.Financial
             List<CounterStatInfo> tlist = new List<CounterStatInfo>();
             
             int limit = ListLimit;
-            if(es == EgalmezaSummary.Advance ||
-               es == EgalmezaSummary.Decline ||
-               es == EgalmezaSummary.WeekHigh ||
-               es == EgalmezaSummary.WeekLow ||
-               es == EgalmezaSummary.WeekHighCustom ||
-               es == EgalmezaSummary.WeekLowCustom)
+            if(es == EgalmezaSummary.esAdvances ||
+               es == EgalmezaSummary.esDeclines ||
+               es == EgalmezaSummary.es52WeekHigh ||
+               es == EgalmezaSummary.es52WeekLow ||
+               es == EgalmezaSummary.esCustomWeekHigh ||
+               es == EgalmezaSummary.esCustomWeekLow)
             {
                 // Directional lists get half the limit, with integer division, so a ListLimit of
                 // 10 gives 5 and a ListLimit of 1 gives 0.
@@ -144,12 +144,12 @@ namespace GARDETOR.UI.Financial
             }
 
             int ctr = 0;
-            if(es == EgalmezaSummary.Advance ||
-               es == EgalmezaSummary.Decline ||
-               es == EgalmezaSummary.WeekLow ||
-               es == EgalmezaSummary.WeekLowCustom ||
-               es == EgalmezaSummary.WeekHigh ||
-               es == EgalmezaSummary.WeekHighCustom)
+            if(es == EgalmezaSummary.esAdvances ||
+               es == EgalmezaSummary.esDeclines ||
+               es == EgalmezaSummary.es52WeekLow ||
+               es == EgalmezaSummary.esCustomWeekLow ||
+               es == EgalmezaSummary.es52WeekHigh ||
+               es == EgalmezaSummary.esCustomWeekHigh)
             {
                 // Directional lists are read from the tail backward, so the best-ranked items come
                 // last in the sorted input and first in the output. With Count=10 and limit=5,
@@ -306,19 +306,19 @@ namespace GARDETOR.UI.Financial
         /// </summary>
         private bool isCondition1_(EgalmezaSummary es, CounterStatInfo cinfo)
         {
-            if(es == EgalmezaSummary.Active)
+            if(es == EgalmezaSummary.esActive)
             {
                 return cinfo.Volume_val > 0;
             }
-            else if(es == EgalmezaSummary.Advance)
+            else if(es == EgalmezaSummary.esAdvances)
             {
                 return cinfo.Volume_val > 0 && cinfo.Change_val > 0;
             }
-            else if(es == EgalmezaSummary.Decline)
+            else if(es == EgalmezaSummary.esDeclines)
             {
                 return cinfo.Volume_val > 0 && cinfo.Change_val < 0;
             }
-            else if(es == EgalmezaSummary.Unchanged)
+            else if(es == EgalmezaSummary.esUnchanged)
             {
                 return (cinfo.Volume_val == 0 && cinfo.Change_val == 0);
             }
@@ -357,20 +357,20 @@ namespace GARDETOR.UI.Financial
         }
         private bool isCondition2_(EgalmezaSummary es, CounterStatInfo cinfo)
         {
-            if(es == EgalmezaSummary.WeekHigh)
+            if(es == EgalmezaSummary.es52WeekHigh)
             {
                 // A price at or above the stored high counts as a new high, so ties are included.
                 return cinfo.Last_val >= cinfo.WeekHi;
             }
-            else if(es == EgalmezaSummary.WeekLow)
+            else if(es == EgalmezaSummary.es52WeekLow)
             {
                 return cinfo.Last_val <= cinfo.WeekLo;
             }
-            else if(es == EgalmezaSummary.WeekHighCustom)
+            else if(es == EgalmezaSummary.esCustomWeekHigh)
             {
                 return cinfo.Last_val >= cinfo.CustomWeekHi;
             }
-            else if(es == EgalmezaSummary.WeekLowCustom)
+            else if(es == EgalmezaSummary.esCustomWeekLow)
             {
                 return cinfo.Last_val <= cinfo.CustomWeekLo;
             }

@@ -63,7 +63,7 @@ namespace GARDETOR.UI.Financial
         private DateTime getDate_(DateTime date)
         {
             DateTime d = date;
-            if (dfperiod_ == DataFilterPeriod.Week)
+            if (dfperiod_ == DataFilterPeriod.dfWeek)
             {
                 // Moves the date forward to that week's Friday. A Saturday gives -1 and maps back
                 // to Friday, while a Sunday gives +5 and maps to the next Friday.

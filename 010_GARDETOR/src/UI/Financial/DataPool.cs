@@ -299,7 +299,7 @@ namespace GARDETOR.UI.Financial {
           }
         }
       } catch (Exception e) {
-        DebugSystem.Log(typeof(DataPool), "AssignWeekHiLo", e.Message, EventType.WARNING);
+        DebugSystem.Log(typeof(DataPool), "AssignWeekHiLo", e.Message, EventType.Warning);
       } finally {
         // check for out of range ...
         if (count == 1) {

@@ -46,7 +46,7 @@ namespace GARDETOR.UI.Financial
             bool result = false;
             using (RfUserConfPxy prox = new RfUserConfPxy(serverurl_))
             {
-                result = prox.Logoff(ConnectType.WebForm, userid_, DateTime.Now);
+                result = prox.Logoff(ConnectType.ctWeb, userid_, DateTime.Now);
             }
             signoff_();
             return result;
@@ -353,7 +353,7 @@ namespace GARDETOR.UI.Financial
 
                     // Today's bar changes during the session, so the cached last bar is swapped
                     // for the server's latest quote.
-                    if (dp == DataPeriod.Day)//exist, last update today intraday
+                    if (dp == DataPeriod.dpDaily)//exist, last update today intraday
                     {
                         _HLOCInfo last = new _HLOCInfo();
                         using (CounterLastPxy prox = new CounterLastPxy(serverurl_))
@@ -375,8 +375,8 @@ namespace GARDETOR.UI.Financial
             if (islogarithm_)
             {
                 if (logtemp.PriceAction != PriceAction.None)
-                    if (dp == DataPeriod.Day)
-                        list = getLogarithm_(logtemp, dp, datapool[key, DataPeriod.Day]);
+                    if (dp == DataPeriod.dpDaily)
+                        list = getLogarithm_(logtemp, dp, datapool[key, DataPeriod.dpDaily]);
             }
             return list;
         }
@@ -474,7 +474,7 @@ namespace GARDETOR.UI.Financial
             {
                 list = datapool[key, dp];
 
-                if (dp == DataPeriod.Day)//exist, last update today intraday
+                if (dp == DataPeriod.dpDaily)//exist, last update today intraday
                 {
                     if (LocalConfig.isValidated)
                     {

@@ -288,7 +288,7 @@ namespace GARDETOR.UI.Financial
 
         public override List<_HLOCInfo> GetDataRaw(string Ticker)
         {
-            return this.GetData(Ticker, DataPeriod.Daily);
+            return this.GetData(Ticker, DataPeriod.dpDaily);
         }
 
         public override void Flush()

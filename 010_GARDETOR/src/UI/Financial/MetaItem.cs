@@ -17,7 +17,7 @@ namespace GARDETOR.UI.Financial
         private DateTime lastmodified = Converter.BADDATE;
         private bool loaded = false;
 
-        internal Periodicity period = Periodicity.Daily;
+        internal Periodicity period = Periodicity.Day;
         internal DateTime startdate = DateTime.Now;
         internal DateTime lastdate = Converter.BADDATE;
 
@@ -226,9 +226,9 @@ namespace GARDETOR.UI.Financial
             br.ReadBytes(12);
             switch (br.ReadChar())
             {
-                case 'W': si.period = Periodicity.Weekly; break;
-                case 'D': si.period = Periodicity.Daily; break;
-                default: si.period = Periodicity.Monthly; break;
+                case 'W': si.period = Periodicity.Week; break;
+                case 'D': si.period = Periodicity.Day; break;
+                default: si.period = Periodicity.Month; break;
             }
             br.ReadBytes(3);
 
@@ -255,9 +255,9 @@ namespace GARDETOR.UI.Financial
             si.name = Encoding.ASCII.GetString(br.ReadBytes(46)).Split(MetaItem.WHITE_SPACE_CHARS)[0];
             switch (br.ReadChar())
             {
-                case 'W': si.period = Periodicity.Weekly; break;
-                case 'D': si.period = Periodicity.Daily; break;
-                default: si.period = Periodicity.Monthly; break;
+                case 'W': si.period = Periodicity.Week; break;
+                case 'D': si.period = Periodicity.Day; break;
+                default: si.period = Periodicity.Month; break;
             }
             br.ReadUInt16();
             si.fileid = br.ReadUInt16();

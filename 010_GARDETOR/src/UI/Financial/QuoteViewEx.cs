@@ -772,9 +772,9 @@ namespace GARDETOR.UI.Financial
                     List<_HLOCInfo> hlocw;
                     List<_HLOCInfo> hlocm;
 
-                    hlocd = Cache.GetData(counter, DataPeriod.Daily);
-                    hlocw = Cache.GetData(counter, DataPeriod.Weekly);
-                    hlocm = Cache.GetData(counter, DataPeriod.Monthly);
+                    hlocd = Cache.GetData(counter, DataPeriod.dpDaily);
+                    hlocw = Cache.GetData(counter, DataPeriod.dpWeekly);
+                    hlocm = Cache.GetData(counter, DataPeriod.dpMonthly);
 
                     info.Execute(UserId, counter, string.Empty, hlocd, hlocw, hlocm);
                 }

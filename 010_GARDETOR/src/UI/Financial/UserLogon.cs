@@ -39,8 +39,8 @@ namespace GARDETOR.UI.Financial
                     (byte)GARDETOR.Data.Financial.UserType.Pin,
                     (byte)GARDETOR.Data.Financial.UserType.Investor,
                     (byte)GARDETOR.Data.Financial.UserType.MetaICE,
-                    (byte)GARDETOR.Data.Financial.UserType.MetaEOD,
-                    (byte)GARDETOR.Data.Financial.UserType.FR
+                    (byte)GARDETOR.Data.Financial.UserType.utMetaEod,
+                    (byte)GARDETOR.Data.Financial.UserType.utFRstandard
 
                 };
             }
@@ -60,7 +60,7 @@ namespace GARDETOR.UI.Financial
         }
         public static byte[] FRstandard
         {
-            get { return new byte[] { (byte)GARDETOR.Data.Financial.UserType.FR }; }
+            get { return new byte[] { (byte)GARDETOR.Data.Financial.UserType.utFRstandard }; }
         }
         public static byte[] MetaEod
         {
@@ -68,7 +68,7 @@ namespace GARDETOR.UI.Financial
             {
                 return new byte[] {
                     (byte)GARDETOR.Data.Financial.UserType.MetaICE,
-                    (byte)GARDETOR.Data.Financial.UserType.MetaEOD
+                    (byte)GARDETOR.Data.Financial.UserType.utMetaEod
                 };
             }
         }
@@ -173,12 +173,12 @@ namespace GARDETOR.UI.Financial
                 } else if (isFound(GARDETOR.Data.Financial.UserType.MetaICE))
                 {
                     ut = GARDETOR.Data.Financial.UserType.MetaICE;
-                } else if (isFound(GARDETOR.Data.Financial.UserType.MetaEOD))
+                } else if (isFound(GARDETOR.Data.Financial.UserType.utMetaEod))
                 {
-                    ut = GARDETOR.Data.Financial.UserType.MetaEOD;
-                } else if (isFound(GARDETOR.Data.Financial.UserType.FR))
+                    ut = GARDETOR.Data.Financial.UserType.utMetaEod;
+                } else if (isFound(GARDETOR.Data.Financial.UserType.utFRstandard))
                 {
-                    ut = GARDETOR.Data.Financial.UserType.FR;
+                    ut = GARDETOR.Data.Financial.UserType.utFRstandard;
                 }
             }
             return ut;
@@ -186,6 +186,7 @@ namespace GARDETOR.UI.Financial
 
     }
     
+#if WEBFORMS // page access checks of the ASP.NET version; left out of the desktop build
     [Serializable]
     public sealed  class UserLogon
     {
@@ -254,4 +255,5 @@ namespace GARDETOR.UI.Financial
         }
 
     }
+#endif
 }

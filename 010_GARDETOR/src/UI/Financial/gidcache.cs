@@ -545,7 +545,7 @@ namespace GARDETOR.UI.Financial
 				// The log series is built from the pool's Daily data for the key, not from the
 				// pool just loaded.
 				List<_HLOCInfo>
-					list = getLogarithm_(_log, dp, datapool[key, DataPeriod.Daily]);
+					list = getLogarithm_(_log, dp, datapool[key, DataPeriod.dpDaily]);
 	
 				// change to Log format
 				dpool[key, dp] = list;
@@ -561,10 +561,10 @@ namespace GARDETOR.UI.Financial
 				key = GetKey_(Ticker);
 
 			DataPool
-				dpool = get_(Ticker, DataPeriod.Daily, false); // cannot cache
+				dpool = get_(Ticker, DataPeriod.dpDaily, false); // cannot cache
 
 			// Takes the first series in the freshly loaded pool by index, not by key.
-			return dpool[0, DataPeriod.Daily];
+			return dpool[0, DataPeriod.dpDaily];
 		}
 
 		public DataPool 
@@ -631,11 +631,11 @@ namespace GARDETOR.UI.Financial
 
 			// On a first Daily request the file is loaded through the Monthly path and cached; the
 			// Daily list is then taken from the returned pool.
-			if( ! datapool.ContainsKey(key) && dp == DataPeriod.Daily)
+			if( ! datapool.ContainsKey(key) && dp == DataPeriod.dpDaily)
 			{
 				// GetData using Monthly to make sure no empty Daily
 				DataPool
-					dpool = get_(Ticker, DataPeriod.Monthly, true);
+					dpool = get_(Ticker, DataPeriod.dpMonthly, true);
 
 				list = dpool[key, dp];
 
@@ -649,15 +649,15 @@ namespace GARDETOR.UI.Financial
 				//
 				if( ! datapool.ContainsKey(key))
 				{
-					get_(Ticker, DataPeriod.Weekly, true); // stored in cache
+					get_(Ticker, DataPeriod.dpWeekly, true); // stored in cache
 				}
 				list = datapool[key, dp];
 
 				// An empty Weekly list forces a reload from the .gid file into the cache.
-				if(list.Count == 0 && dp == DataPeriod.Weekly)
+				if(list.Count == 0 && dp == DataPeriod.dpWeekly)
 				{
 					// in case no .wd file, can only get data from .gid
-					get_(Ticker, DataPeriod.Weekly, true); // stored in cache
+					get_(Ticker, DataPeriod.dpWeekly, true); // stored in cache
 					list = datapool[key, dp];
 				}
 
@@ -673,7 +673,7 @@ namespace GARDETOR.UI.Financial
 			{
 				// The log series is always derived from the pool's Daily data, whatever period was
 				// asked for.
-				list = getLogarithm_(_log, dp, datapool[key, DataPeriod.Daily]);
+				list = getLogarithm_(_log, dp, datapool[key, DataPeriod.dpDaily]);
 			}
 
 			return list;
@@ -711,7 +711,7 @@ namespace GARDETOR.UI.Financial
 			if( ! datapool.ContainsKey(key))
 			{
 				// unable to get Ticker info with unique Id for cross user data
-				GetData(Ticker, DataPeriod.Daily);
+				GetData(Ticker, DataPeriod.dpDaily);
 				// not logarithm
 
 				// the correct UniqueId now returned

@@ -343,7 +343,7 @@ namespace GARDETOR.Model.Financial
         {
             Legend l = new Legend();
             l.NumberItemsHorizontally = 2;
-            l.AttachTo(GARDETOR.Chart.FiChart2D.XAxisPosition.Top, GARDETOR.Chart.FiChart2D.YAxisPosition.Right);
+            l.AttachTo(GARDETOR.Chart.Windows.FiChart2D.XAxisPosition.Top, GARDETOR.Chart.Windows.FiChart2D.YAxisPosition.Right);
             l.HorizontalEdgePlacement = Legend.Placement.Inside;
             l.VerticalEdgePlacement = Legend.Placement.Far;
             l.XOffset = 2;

@@ -34,7 +34,7 @@ namespace GARDETOR.Model.Financial
 
                     // Custom models use their display name so that different custom indicators get
                     // distinct keys.
-                    string name= indicator.Type==GARDETOR.Data.Financial.TAtype.CustomModel?indicator.DisplayName:indicator.Type.ToString();
+                    string name= indicator.Type==GARDETOR.Data.Financial.IndicatorType.itCustom?indicator.DisplayName:indicator.Type.ToString();
                     key= name + "$" + i;
                 }
 

@@ -117,7 +117,7 @@ namespace GARDETOR.Model.Financial
 
                 chart.Top = 50;
 
-                if (ct == ChartType.ctCandle || ct == ChartType.Bar)
+                if (ct == ChartType.ctCandle || ct == ChartType.ctStick)
                 {
                     CandlePlot candle = new CandlePlot();
                     candle.HLOCId = "0";
@@ -218,7 +218,7 @@ namespace GARDETOR.Model.Financial
                 chart[info.UniqueId] = HLOC;
                 chart.Add(line);
 
-                line.PriceType = PriceType.StrictOverlay;
+                line.PriceType = ChartType.StrictOverlay;
                 line.SetOrdinateData();
             }
             catch (Exception ex) { isSuccess = false; throw new UserException(string.Format("Error adding compare ticker {0}.\nState: {1}",
@@ -298,7 +298,7 @@ namespace GARDETOR.Model.Financial
         {
             Legend legend = new Legend();
             legend.NumberItemsVertically = 2;
-            legend.AttachTo(GARDETOR.Chart.FiChart2D.XAxisPosition.Bottom, GARDETOR.Chart.FiChart2D.YAxisPosition.Left);
+            legend.AttachTo(GARDETOR.Chart.Windows.FiChart2D.XAxisPosition.Bottom, GARDETOR.Chart.Windows.FiChart2D.YAxisPosition.Left);
             legend.HorizontalEdgePlacement = Legend.Placement.Outside;
             legend.VerticalEdgePlacement = Legend.Placement.Inside;
             legend.XOffset = 5;

@@ -85,7 +85,7 @@ namespace GARDETOR.UI.Financial
                 {
                     using (SystemsPxy prox = new SystemsPxy(Config.general.ServerUrl))
                     {
-                        serverversion = mode == AppMode.ClientReader ? prox.AppReaderRelease : prox.AppActiveSyncRelease;
+                        serverversion = mode == AppMode.NFR ? prox.AppReaderRelease : prox.AppActiveSyncRelease;
                     }
                 }
                 finally

@@ -60,7 +60,7 @@ namespace GARDETOR.UI.Financial
 			string[] values = new string[0]; ;
 			// All three form types share the single dashb.Position setting, so they overwrite each
 			// other's saved placement.
-			if (form is Dashboard)
+			if (form is DashboardNew)
 				values = Config.dashb.Position.Split(';');
             else if (form is DashboardNew)
                 values = Config.dashb.Position.Split(';');
@@ -83,7 +83,7 @@ namespace GARDETOR.UI.Financial
 			// Writes in the same "x;y;width;height" order GetLocation parses.
 			string value = StringEx.Add(form.Location.X, ";",form.Location.Y,
 				";", form.Width, ";", form.Height);
-			if (form is Dashboard)
+			if (form is DashboardNew)
                 Config.dashb.Position = value;
             else if (form is DashboardNew)
                 Config.dashb.Position = value;

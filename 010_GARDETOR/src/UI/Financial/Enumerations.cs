@@ -4,7 +4,7 @@ namespace GARDETOR.UI.Financial
 
     public enum AccessResult : byte {arOK=0, arFailed=1, arExpired=2};
 	
-	public enum AppMode : byte {NFR=0, NFSync=1};
+	public enum AppMode : byte {NFR=0, NFSync=1, GFSync=2, Mannual=3};
 
 	/// <summary>
 	/// The names follow the price grid's column order, so the int values are used as positions.

@@ -631,7 +631,7 @@ namespace GARDETOR.UI.Financial
                 {
                     verbose_("Please close Metastock application before synchronize data.");
                 }
-                else if (mode == AppMode.NFSync)
+                else if (mode == AppMode.GFSync)
                 {
                     r_ = this.ShowDialog();
 
@@ -701,7 +701,7 @@ namespace GARDETOR.UI.Financial
                                 // reloaded.
                                 gridView.Rows[row].Cells["datafolder"].Value = folder;
                                 Config.folder.MetaEodFolder = folder;
-                                Config.Reload(ConfigType.Default);
+                                Config.Reload(ConfigType.All);
                             }
                         }
                         else
@@ -795,7 +795,7 @@ namespace GARDETOR.UI.Financial
                 {
                     // && binds tighter than ||, so this reads (GFSync and a GFN type) or (NFSync
                     // and an MSN type). Any other mode lists no packages.
-                    if (mode == AppMode.NFSync && (pkg.Usertype == (Int16)UserType.GFN_EOD_US || pkg.Usertype == (Int16)UserType.GFN_FOREX)
+                    if (mode == AppMode.GFSync && (pkg.Usertype == (Int16)UserType.GFN_EOD_US || pkg.Usertype == (Int16)UserType.GFN_FOREX)
                         || mode == AppMode.NFSync && (pkg.Usertype == (Int16)UserType.MSN_EOD || pkg.Usertype == (Int16)UserType.MSN_FOREX))
                     {
                         String Egalmeza = getEgalmeza_(pkg.Usertype);

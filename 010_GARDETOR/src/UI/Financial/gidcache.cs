@@ -540,7 +540,7 @@ namespace GARDETOR.UI.Financial
 			PriceLogarithm
 				_log = dpool.GetLog(key);
 
-			if(islogarithm_ && _log.PriceAction != PriceActionType.None)
+			if(islogarithm_ && _log.PriceAction != PriceAction.None)
 			{
 				// The log series is built from the pool's Daily data for the key, not from the
 				// pool just loaded.
@@ -669,7 +669,7 @@ namespace GARDETOR.UI.Financial
 			// is logarithm already specified in class?
 			// is current log price the same as the raw daily format?
 			// log price is not None?
-			if(islogarithm_ && _log.PriceAction != PriceActionType.None)
+			if(islogarithm_ && _log.PriceAction != PriceAction.None)
 			{
 				// The log series is always derived from the pool's Daily data, whatever period was
 				// asked for.

@@ -485,7 +485,7 @@ namespace GARDETOR.UI.Financial
                 Directory.CreateDirectory(TickerFolder);
 
             String Ticker = data[0].Counter;
-            String Path0 = TickerFolder+Path.DirectorySeparatorChar+Ticker+".gid";
+            String Path0 = TickerFolder+Path.DirectorySeparatorChar+Ticker.ToLower()+".gid";
             CounterBin cbin2 = new CounterBin();
 
             try

@@ -10,7 +10,9 @@ namespace GARDETOR.Data.Financial
 		ilGeneric,
         ilBothOverlay,
         ilAllLow,
-        ilAllHigh
+        ilAllHigh,
+        Existing,
+        OnPriceChart
     }
     #endregion
 
@@ -43,7 +45,8 @@ namespace GARDETOR.Data.Financial
         es52WeekLow,
         esCustomWeekHigh,
         esCustomWeekLow,
-
+        All,
+        Update
     }
     #endregion
 
@@ -55,7 +58,9 @@ namespace GARDETOR.Data.Financial
         ctLow,
         ctCandle,
         ctStick,
-        ctRangeChg
+        ctRangeChg,
+        StrictOverlay,
+        Endofday
     }
     #endregion
 
@@ -109,6 +114,18 @@ namespace GARDETOR.Data.Financial
         itAroonOsc = 30,
         itPVO = 31,
         itIchimoku = 32,
+        Lra = 33,
+        Wma = 34,
+        FuelGauge = 35,
+        Vma = 36,
+        Vstop = 37,
+        Svm = 38,
+        Up = 39,
+        Hl2 = 40,
+        Vr = 41,
+        MacdHG = 42,
+        CMF = 43,
+        Fs = 44,
         itCustom = 256
     }
     #endregion
@@ -140,7 +157,10 @@ namespace GARDETOR.Data.Financial
         tfLow=3,
         tfClose=4,
         tfVolume=5,
-        tfHiLoAvg=6
+        tfHiLoAvg=6,
+        OCO=7,
+        Momentum=8,
+        TP=9
 }
     #endregion
 
@@ -203,7 +223,24 @@ namespace GARDETOR.Data.Financial
         utMetaEod = 0x07,
         utEodSyncForex = 0x08,
         Sync = 0x09,
-        Demo = 0x0A
+        Demo = 0x0A,
+        Unknown = 0x0B,
+        Analyst = 0x0C,
+        Pin = 0x0D,
+        Investor = 0x0E,
+        MetaICE = 0x0F,
+        Wellelio = 0x10,
+        GFN_FOREX = 0x11,
+        MSN_FOREX = 0x12,
+        GFN_EOD_US = 0x13,
+        MSN_EOD = 0x14,
+        LSEDailyMeta = 0x15,
+        LSEDailyGid = 0x16,
+        QUICK_FIN_SERVER = 0x17,
+        QUICK_RISK_SERVER = 0x18,
+        RTD = 0x19,
+        NormalUser = 0x1A,
+        EvalUser = 0x1B
     }
     #endregion
 
@@ -235,7 +272,11 @@ namespace GARDETOR.Data.Financial
     public enum EgalmezaId : byte {
         None = 0x00,
         KLSE = 0x01,
-        FOREX = 0x02
+        FOREX = 0x02,
+        amex = 0x03,
+        ams = 0x04,
+        MetaEod = 0x05,
+        MetaEodForex = 0x06
     }
     #endregion
 

@@ -157,7 +157,7 @@ namespace GARDETOR.Model.Financial
             //Only one plot allow each indicator
             chart = CreateWindows(Width, Height, BgColor, isGrid);
             chart.BaseId = BaseId;
-            chart.Name = indicator.Type == IndicatorType.Other ? indicator.DisplayName : indicator.Type.ToString();
+            chart.Name = indicator.Type == IndicatorType.itCustom ? indicator.DisplayName : indicator.Type.ToString();
             chart.IndicatorId = indicator.Id;
             chart.ChartDataDimension = arr_pinfo_.Length;
             chart.AbscissaData = data.Count;

@@ -11,8 +11,8 @@ namespace GARDETOR.Data.Financial
         ilBothOverlay,
         ilAllLow,
         ilAllHigh,
-        Existing,
-        OnPriceChart
+        Existing = 20,
+        OnPriceChart = 21
     }
     #endregion
 
@@ -45,8 +45,8 @@ namespace GARDETOR.Data.Financial
         es52WeekLow,
         esCustomWeekHigh,
         esCustomWeekLow,
-        All,
-        Update
+        All = 20,
+        Update = 21
     }
     #endregion
 
@@ -59,8 +59,8 @@ namespace GARDETOR.Data.Financial
         ctCandle,
         ctStick,
         ctRangeChg,
-        StrictOverlay,
-        Endofday
+        StrictOverlay = 20,
+        Endofday = 21
     }
     #endregion
 
@@ -114,18 +114,18 @@ namespace GARDETOR.Data.Financial
         itAroonOsc = 30,
         itPVO = 31,
         itIchimoku = 32,
-        Lra = 33,
-        Wma = 34,
-        FuelGauge = 35,
-        Vma = 36,
-        Vstop = 37,
-        Svm = 38,
-        Up = 39,
-        Hl2 = 40,
-        Vr = 41,
-        MacdHG = 42,
-        CMF = 43,
-        Fs = 44,
+        Lra = 40,
+        Wma = 41,
+        FuelGauge = 42,
+        Vma = 43,
+        Vstop = 44,
+        Svm = 45,
+        Up = 46,
+        Hl2 = 47,
+        Vr = 48,
+        MacdHG = 49,
+        CMF = 50,
+        Fs = 51,
         itCustom = 256
     }
     #endregion
@@ -224,23 +224,23 @@ namespace GARDETOR.Data.Financial
         utEodSyncForex = 0x08,
         Sync = 0x09,
         Demo = 0x0A,
-        Unknown = 0x0B,
-        Analyst = 0x0C,
-        Pin = 0x0D,
-        Investor = 0x0E,
-        MetaICE = 0x0F,
-        Wellelio = 0x10,
-        GFN_FOREX = 0x11,
-        MSN_FOREX = 0x12,
-        GFN_EOD_US = 0x13,
-        MSN_EOD = 0x14,
-        LSEDailyMeta = 0x15,
-        LSEDailyGid = 0x16,
-        QUICK_FIN_SERVER = 0x17,
-        QUICK_RISK_SERVER = 0x18,
-        RTD = 0x19,
-        NormalUser = 0x1A,
-        EvalUser = 0x1B
+        Analyst = 0x30,
+        Pin = 0x31,
+        Investor = 0x32,
+        MetaICE = 0x33,
+        Wellelio = 0x34,
+        GFN_FOREX = 0x35,
+        MSN_FOREX = 0x36,
+        GFN_EOD_US = 0x37,
+        MSN_EOD = 0x38,
+        LSEDailyMeta = 0x39,
+        LSEDailyGid = 0x3A,
+        QUICK_FIN_SERVER = 0x3B,
+        QUICK_RISK_SERVER = 0x3C,
+        RTD = 0x3D,
+        NormalUser = 0x3E,
+        EvalUser = 0x3F,
+        Unknown = 0xFF
     }
     #endregion
 

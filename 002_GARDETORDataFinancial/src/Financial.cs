@@ -224,6 +224,7 @@ namespace GARDETOR.Data.Financial
         utEodSyncForex = 0x08,
         Sync = 0x09,
         Demo = 0x0A,
+        Unknown = 0xFF,
         Analyst = 0x30,
         Pin = 0x31,
         Investor = 0x32,
@@ -239,8 +240,7 @@ namespace GARDETOR.Data.Financial
         QUICK_RISK_SERVER = 0x3C,
         RTD = 0x3D,
         NormalUser = 0x3E,
-        EvalUser = 0x3F,
-        Unknown = 0xFF
+        EvalUser = 0x3F
     }
     #endregion
 

@@ -496,7 +496,7 @@ namespace GlacialComponents.Controls
                 }
                 int column = columnAt_(e.X, lefts);
                 if (column >= 0 && SortType != SortTypes.None)
-                    SortColumn(column);
+                    sortColumn_(column);
                 return;
             }
 
@@ -616,7 +616,7 @@ namespace GlacialComponents.Controls
         /// Sorts the rows by a column's cell values (as numbers when the column says so), stable;
         /// sorting the same column again reverses the order.
         /// </summary>
-        public void SortColumn(int column)
+        private void sortColumn_(int column)
         {
             if (column < 0 || column >= columns_.Count) return;
             sortdescending_ = column == sortcolumn_ && !sortdescending_;

@@ -11,8 +11,10 @@ namespace GARDETOR.Data.Financial
         ilBothOverlay,
         ilAllLow,
         ilAllHigh,
-        otComparative,
-        PriceVolumeHistogram
+        Existing = 20,
+        OnPriceChart = 21,
+        otComparative = 30,
+        PriceVolumeHistogram = 31
     }
     #endregion
 
@@ -45,7 +47,8 @@ namespace GARDETOR.Data.Financial
         es52WeekLow,
         esCustomWeekHigh,
         esCustomWeekLow,
-
+        All = 20,
+        Update = 21
     }
     #endregion
 
@@ -57,7 +60,9 @@ namespace GARDETOR.Data.Financial
         ctLow,
         ctCandle,
         ctStick,
-        ctRangeChg
+        ctRangeChg,
+        StrictOverlay = 20,
+        Endofday = 21
     }
     #endregion
 
@@ -113,6 +118,18 @@ namespace GARDETOR.Data.Financial
         itAroonOsc = 30,
         itPVO = 31,
         itIchimoku = 32,
+        Lra = 40,
+        Wma = 41,
+        FuelGauge = 42,
+        Vma = 43,
+        Vstop = 44,
+        Svm = 45,
+        Up = 46,
+        Hl2 = 47,
+        Vr = 48,
+        MacdHG = 49,
+        CMF = 50,
+        Fs = 51,
         itCustom = 256
     }
     #endregion
@@ -144,7 +161,10 @@ namespace GARDETOR.Data.Financial
         tfLow=3,
         tfClose=4,
         tfVolume=5,
-        tfHiLoAvg=6
+        tfHiLoAvg=6,
+        OCO=7,
+        Momentum=8,
+        TP=9
 }
     #endregion
 
@@ -208,6 +228,23 @@ namespace GARDETOR.Data.Financial
         utEodSyncForex = 0x08,
         Sync = 0x09,
         Demo = 0x0A,
+        Unknown = 0xFF,
+        Analyst = 0x30,
+        Pin = 0x31,
+        Investor = 0x32,
+        MetaICE = 0x33,
+        Wellelio = 0x34,
+        GFN_FOREX = 0x35,
+        MSN_FOREX = 0x36,
+        GFN_EOD_US = 0x37,
+        MSN_EOD = 0x38,
+        LSEDailyMeta = 0x39,
+        LSEDailyGid = 0x3A,
+        QUICK_FIN_SERVER = 0x3B,
+        QUICK_RISK_SERVER = 0x3C,
+        RTD = 0x3D,
+        NormalUser = 0x3E,
+        EvalUser = 0x3F,
         Basic = 0x20,
         utPublic = 0x21,
         utPrivate = 0x22
@@ -242,7 +279,11 @@ namespace GARDETOR.Data.Financial
     public enum EgalmezaId : byte {
         None = 0x00,
         KLSE = 0x01,
-        FOREX = 0x02
+        FOREX = 0x02,
+        amex = 0x03,
+        ams = 0x04,
+        MetaEod = 0x05,
+        MetaEodForex = 0x06
     }
     #endregion
 
@@ -257,7 +298,7 @@ namespace GARDETOR.Data.Financial
     public enum ConnectType : byte {
         ctWeb,
 		ctWin,
-		RefCode
+		RefCode = 10
 	}
 	#endregion
 

@@ -102,7 +102,7 @@ namespace GARDETOR.Model.Financial
             PriceMemInfo[] result = current;
             IConnect c = ConnectFactory.Create(indicator);
 
-            if (indicator.Type == IndicatorType.Price)
+            if (indicator.Type == IndicatorType.itPrice)
             {
                 ((Priceconnect)c).ChartType = ct;
             }
@@ -133,7 +133,7 @@ namespace GARDETOR.Model.Financial
 
             bgcolor_ = BgColor;
 
-            if (IndInfo.Type == IndicatorType.Price)
+            if (IndInfo.Type == IndicatorType.itPrice)
             {
                 Priceconnect pr = new Priceconnect();
                 pr.ChartType = ct_;
@@ -157,12 +157,12 @@ namespace GARDETOR.Model.Financial
             //Only one plot allow each indicator
             chart = CreateWindows(Width, Height, BgColor, isGrid);
             chart.BaseId = BaseId;
-            chart.Name = indicator.Type == IndicatorType.Other ? indicator.DisplayName : indicator.Type.ToString();
+            chart.Name = indicator.Type == IndicatorType.itCustom ? indicator.DisplayName : indicator.Type.ToString();
             chart.IndicatorId = indicator.Id;
             chart.ChartDataDimension = arr_pinfo_.Length;
             chart.AbscissaData = data.Count;
 
-            if (IndInfo.Type == IndicatorType.Price || IndInfo.Type==IndicatorType.Volume)
+            if (IndInfo.Type == IndicatorType.itPrice || IndInfo.Type==IndicatorType.itVolume)
             {
                 // Price and volume panes register their bars under BaseId. An empty id shows a
                 // desktop message box instead of registering.
@@ -196,7 +196,7 @@ namespace GARDETOR.Model.Financial
 
             //HLOC data are  here
 
-            if (IndInfo.Type == IndicatorType.Price)
+            if (IndInfo.Type == IndicatorType.itPrice)
             {
                 Priceconnect pr = new Priceconnect();
                 pr.ChartType = ct_;
@@ -245,7 +245,7 @@ namespace GARDETOR.Model.Financial
             {
                 IndicatorInfo ovl = overlays[ind];
 
-                if (ovl.Type != IndicatorType.Price && ovl.isOverlay)
+                if (ovl.Type != IndicatorType.itPrice && ovl.isOverlay)
                 {
                     // Requires strictly more bars than the period, while the other checks accept
                     // an equal count.
@@ -343,7 +343,7 @@ namespace GARDETOR.Model.Financial
         {
             Legend l = new Legend();
             l.NumberItemsHorizontally = 2;
-            l.AttachTo(GARDETOR.Chart.FiChart2D.XAxisPosition.Top, GARDETOR.Chart.FiChart2D.YAxisPosition.Right);
+            l.AttachTo(GARDETOR.Chart.Windows.FiChart2D.XAxisPosition.Top, GARDETOR.Chart.Windows.FiChart2D.YAxisPosition.Right);
             l.HorizontalEdgePlacement = Legend.Placement.Inside;
             l.VerticalEdgePlacement = Legend.Placement.Far;
             l.XOffset = 2;
@@ -390,8 +390,8 @@ namespace GARDETOR.Model.Financial
         {
             // Oscillators bounded by 0 to 100 get fixed axes from 0 to 100 instead of scaling to
             // their data.
-            if (chart.Name == IndicatorType.StochIndex.ToString() || chart.Name == IndicatorType.RSI.ToString()
-                || chart.Name == IndicatorType.WillmanPctR.ToString())
+            if (chart.Name == IndicatorType.itSTO.ToString() || chart.Name == IndicatorType.itRSI.ToString()
+                || chart.Name == IndicatorType.itWpR.ToString())
             {
                 chart.YAxis1 = new LinearAxis(0, 100);
                 chart.YAxis2 = new LinearAxis(0, 100);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Constants;
 using GARDETOR.Chart.Windows;
 using GARDETOR.Data.Financial;
 
@@ -21,7 +20,7 @@ namespace GARDETOR.Model.Financial
         #region Constructor
         public TAObv()
         {
-            indicatortype_ = IndicatorType.TA_OBV;
+            indicatortype_ = IndicatorType.itOBV;
         }
         #endregion
 

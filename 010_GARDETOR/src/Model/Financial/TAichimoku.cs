@@ -4,8 +4,6 @@ namespace GARDETOR.Model.Financial
     using System.Collections.Generic;
     using System.Drawing;
     using GARDETOR.Chart;
-    using GARDETOR.Chart.Renderer2D;
-    using GARDETOR.Chart.Renderer2D.Elements;
     using GARDETOR.Data.Financial;
     using GARDETOR.Systems;
     using GARDETOR.Chart.Windows;
@@ -22,7 +20,7 @@ namespace GARDETOR.Model.Financial
         private const byte _LSA_ = 3;
         private const byte _LSB_ = 4;
 
-        public TAIchimoku() { indicatortype_ = IndicatorType.Ichimoku; modelinfo_ = new TAmodelInfo(5); }
+        public TAIchimoku() { indicatortype_ = IndicatorType.itIchimoku; modelinfo_ = new TAmodelInfo(5); }
 
         /// <summary> Initialize </summary>
         public override void Initialize() {

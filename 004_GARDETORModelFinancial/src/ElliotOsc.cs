@@ -32,7 +32,7 @@ namespace GARDETOR.Model.Financial
         /// <summary>
         /// テクニカル指標タイプ(主にオーバレイ表示またはサブグラフ表示)
         /// </summary>
-        public override OverlayType OverlayType { get { return OverlayType.Sub; } }
+        public override OverlayType OverlayType { get { return OverlayType.ilNone; } }
 
         /// <summary>
         /// 抽出メソッド名（レポートアイテム部の左横に表示される）

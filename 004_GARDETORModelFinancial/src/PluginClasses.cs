@@ -6,7 +6,7 @@ namespace GARDETOR.Model.Financial
     /// <summary>
     /// 描画用アイテム親クラス
     /// </summary>
-    public sealed class PluginClasses : MarshalByRefObject,IDisposable
+    public sealed class PluginClasses : MarshalByRefObject,IPluginClasses,IDisposable
     {
         /// <summary>
         /// 描画用一覧

@@ -196,7 +196,7 @@ namespace GARDETOR.Financial.Reader
             // 
             this.indicatorDropdown1.Location = new System.Drawing.Point(342, 211);
             this.indicatorDropdown1.Name = "indicatorDropdown1";
-            this.indicatorDropdown1.SelectedIndicator = ((GARDETOR.Data.Financial.IndicatorInfo)(resources.GetObject("indicatorDropdown1.SelectedIndicator")));
+            this.indicatorDropdown1.SelectedIndicator = new GARDETOR.Data.Financial.IndicatorInfo();
             this.indicatorDropdown1.SelectIndicatorEnable = true;
             this.indicatorDropdown1.Size = new System.Drawing.Size(345, 112);
             this.indicatorDropdown1.TabIndex = 111;

@@ -307,7 +307,7 @@ public class StockScanBasic : System.Windows.Forms.Form
 		// 
 		// imglist
 		// 
-		this.imglist.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imglist.ImageStream")));
+		this.imglist.Images.AddRange(new System.Drawing.Image[] { Properties.Resources.blank, Properties.Resources.blank, Properties.Resources.blank, Properties.Resources.blank });
 		this.imglist.TransparentColor = System.Drawing.Color.Transparent;
 		this.imglist.Images.SetKeyName(0, "");
 		this.imglist.Images.SetKeyName(1, "");

@@ -9,7 +9,7 @@ namespace GARDETOR.Financial.Reader.Properties
     /// </summary>
     internal static class Resources
     {
-        private static Image new_, edit_, save_, open_, horizontalline_, hand_;
+        private static Image new_, edit_, save_, open_, horizontalline_, hand_, blank_;
 
         private static Image draw_(Action<Graphics> paint)
         {
@@ -20,6 +20,18 @@ namespace GARDETOR.Financial.Reader.Properties
                 paint(g);
             }
             return bmp;
+        }
+
+        /// <summary>
+        /// Stands in for the images of an image list whose stream Mono cannot read.
+        /// </summary>
+        internal static Image blank
+        {
+            get
+            {
+                if (blank_ == null) blank_ = draw_(g => { });
+                return blank_;
+            }
         }
 
         internal static Image _new

@@ -9,7 +9,6 @@ using GlacialComponents.Controls;
 
 using GARDETOR.Systems;
 using GARDETOR.Systems.Common;
-using GARDETOR.Systems.Compression;
 
 using GARDETOR.Proxy.Metabase;
 

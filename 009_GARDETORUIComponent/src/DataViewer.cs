@@ -6,7 +6,6 @@ using System.Data;
 using System.Windows.Forms;
 
 using GARDETOR.Systems;
-using GARDETOR.Systems.Compression;
 using GARDETOR.Systems.Common;
 using GARDETOR.UI.Financial;
 using GARDETOR.Data.Financial;

@@ -8,7 +8,6 @@ using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Windows.Forms;
-using GARDETOR.Chart.Common;
 using GARDETOR.Controls;
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Financial;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 using GlacialComponents.Controls;
 using GARDETOR.Systems;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using GARDETOR.Systems;
-using GARDETOR.Systems.Compression;
 using GARDETOR.Proxy.Metabase;
 
 namespace GARDETOR.UI.Component {

@@ -61,7 +61,7 @@ namespace GARDETOR.UI.Component
             mi = new MenuItem("Month", menuitem_click);
             // Month is disabled for both Free and Paid accounts. Its text then becomes "Month
             // (disabled)", which get_ does not recognise.
-            if (ut_ == UserType.Free || ut_ == UserType.Paid)
+            if (ut_ == UserType.utEDFree || ut_ == UserType.Paid)
             {
                 mi.Text = "Month (disabled)";
                 mi.Enabled = false;
@@ -75,12 +75,12 @@ namespace GARDETOR.UI.Component
         /// </summary>
         private DataPeriod get_(string value)
         {
-            DataPeriod dp = DataPeriod.ptDay;
+            DataPeriod dp = DataPeriod.dpDaily;
 
             if (value == "Week")
-                dp = DataPeriod.ptWeek;
+                dp = DataPeriod.dpWeekly;
             else if (value == "Month")
-                dp = DataPeriod.ptMonth;
+                dp = DataPeriod.dpMonthly;
 
             return dp;
         }
@@ -144,9 +144,9 @@ namespace GARDETOR.UI.Component
             set
             {
 	            string s = "Day";
-                if (value == DataPeriod.ptWeek)
+                if (value == DataPeriod.dpWeekly)
                     s = "Week";
-                else if (value == DataPeriod.ptMonth)
+                else if (value == DataPeriod.dpMonthly)
                     s = "Month";
 
 	            // Checks the item whose text matches exactly and clears every other item. If
@@ -240,22 +240,22 @@ namespace GARDETOR.UI.Component
                     ctype = ChartType.ctStick;
                     break;
                 case "Line (Close)":
-                    ctype = ChartType.ctLineClose;
+                    ctype = ChartType.ctClose;
                     break;
                 case "Line (Open)":
-                    ctype = ChartType.ctLineOpen;
+                    ctype = ChartType.ctOpen;
                     break;
                 case "Line (High)":
-                    ctype = ChartType.ctLineHigh;
+                    ctype = ChartType.ctHigh;
                     break;
                 case "Line (Low)":
-                    ctype = ChartType.ctLineLow;
+                    ctype = ChartType.ctLow;
                     break;
                 case "Candle":
                     ctype = ChartType.ctCandle;
                     break;
                 default:
-                    ctype = ChartType.ctRange;
+                    ctype = ChartType.ctRangeChg;
                     break;
             }
             return ctype;
@@ -319,16 +319,16 @@ namespace GARDETOR.UI.Component
                     case ChartType.ctStick:
                         s = "Stick";
                         break;
-                    case ChartType.ctLineClose:
+                    case ChartType.ctClose:
                         s = "Line (Close)";
                         break;
-                    case ChartType.ctLineOpen:
+                    case ChartType.ctOpen:
                         s = "Line (Open)";
                         break;
-                    case ChartType.ctLineHigh:
+                    case ChartType.ctHigh:
                         s = "Line (High)";
                         break;
-                    case ChartType.ctLineLow:
+                    case ChartType.ctLow:
                         s = "Line (Low)";
                         break;
                     case ChartType.ctCandle:
@@ -393,14 +393,14 @@ namespace GARDETOR.UI.Component
             int i = 1;
             foreach (ListItem item in profiler.Items)
             {
-                string s = (ut_ == UserType.Free && i > config_.prop.FreeProfileSize) ? item.Text + " (disabled)" : item.Text;
+                string s = (ut_ == UserType.utEDFree && i > config_.prop.FreeProfileSize) ? item.Text + " (disabled)" : item.Text;
 
                  MenuItem mi = new MenuItem(
                     s,
                     menuitem_click,
                     Shortcut.None);
                 
-                mi.Enabled = (ut_ == UserType.Free && i > config_.prop.FreeProfileSize) ? false : true;
+                mi.Enabled = (ut_ == UserType.utEDFree && i > config_.prop.FreeProfileSize) ? false : true;
 
                 // Compares with the profile's plain text, so the check is applied whatever suffix
                 // is added.

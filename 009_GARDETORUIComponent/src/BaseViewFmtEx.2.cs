@@ -790,13 +790,13 @@ namespace GARDETOR.UI.Component
 
                 List<_HLOCInfo> daily_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdDaily);
+                    DataPeriod.dpDaily);
                 List<_HLOCInfo> weekly_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdWeekly);
+                    DataPeriod.dpWeekly);
                 List<_HLOCInfo> monthly_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdMonthly);
+                    DataPeriod.dpMonthly);
 
                 info.Execute(this.UserId, counter, string.Empty, daily_, weekly_, monthly_);
             }

@@ -469,7 +469,7 @@ namespace GARDETOR.UI.Component
                 SystemsPxy proxy = new SystemsPxy(this.serverurl_);
                 try
                 {
-                    day = proxy.Max_Day_Load(EgalmezaId.KLSE_STOCK);
+                    day = proxy.Max_Day_Load(EgalmezaId.KLSE);
                 }
                 finally { proxy.Dispose(); }
                 return day; 
@@ -509,7 +509,7 @@ namespace GARDETOR.UI.Component
                 CounterLastPxy proxy = new CounterLastPxy(this.serverurl_);
                 try
                 {
-                    dt = proxy.GetLastDate(EgalmezaId.KLSE_STOCK);
+                    dt = proxy.GetLastDate(EgalmezaId.KLSE);
                 }
                 finally { proxy.Dispose(); }
                 return dt;
@@ -588,7 +588,7 @@ namespace GARDETOR.UI.Component
                     // Trial users get the all-market entry twice: once marked disabled here and
                     // once again by the final else below, since that entry matches none of the
                     // package checks.
-                    if (this.ut_ == UserType.Trial && sitem[1].ToString() == "KLSE-ALL,")
+                    if (this.ut_ == UserType.utEDTrial && sitem[1].ToString() == "KLSE-ALL,")
                     {
                         fc.Add(sitem[0].ToString() + " (disabled);");
                     }
@@ -622,7 +622,7 @@ namespace GARDETOR.UI.Component
             if (LocalConfig.isValidated)
             {
                 // Casts the folder id back to an egalmeza id by removing the saferange_ offset.
-                EgalmezaInfo exch = new EgalmezaInfo((EgalmezaId)(byte)(this.folderid_ - LiveCacheKLSE.saferange_), EgalmezaId.KLSE_STOCK.ToString(), "INDEX");
+                EgalmezaInfo exch = new EgalmezaInfo((EgalmezaId)(byte)(this.folderid_ - LiveCacheKLSE.saferange_), EgalmezaId.KLSE.ToString(), "INDEX");
 
                 CounterTrxPxy proxy = new CounterTrxPxy(this.serverurl_);
                 ArrayList codelist = proxy.GetCounterList(this.userid_, exch, string.Empty);
@@ -678,7 +678,7 @@ namespace GARDETOR.UI.Component
                                 // characters is cut to 65 plus "...". This changes only the cached
                                 // copies. Duplicate counter codes throw on Add.
                                 excahnge.Sources = string.Empty;
-                                if (excahnge.Cntr_profile.Length > 65) excahnge.Cntr_profile = excahnge.Cntr_profile.Substring(0, 65) + "...";
+                                if (excahnge.Profile.Length > 65) excahnge.Profile = excahnge.Profile.Substring(0, 65) + "...";
                                 this.fundlist_.Add(excahnge.Cntr_code, excahnge);
                             }
                         }
@@ -738,7 +738,7 @@ namespace GARDETOR.UI.Component
                     CounterTrxPxy proxy = new CounterTrxPxy(this.serverurl_);
                     try
                     {
-                        codelist = proxy.GetCounterList(this.userid_, EgalmezaId.KLSE_STOCK, string.Empty);
+                        codelist = proxy.GetCounterList(this.userid_, EgalmezaId.KLSE, string.Empty);
                     }
                     finally { proxy.Dispose(); }
                     
@@ -771,7 +771,7 @@ namespace GARDETOR.UI.Component
                     CounterTrxPxy proxy = new CounterTrxPxy(this.serverurl_);
                     try
                     {
-                        codelist = proxy.GetCounterList(this.userid_, EgalmezaId.KLSE_STOCK, string.Empty);
+                        codelist = proxy.GetCounterList(this.userid_, EgalmezaId.KLSE, string.Empty);
                     }
                     finally { proxy.Dispose(); }
                     
@@ -893,7 +893,7 @@ namespace GARDETOR.UI.Component
                     proxy = new CounterTrxPxy(this.serverurl_);
                     try
                     {
-                        weekhilo = proxy.GetWeeksHighLow(EgalmezaId.KLSE_STOCK, Ticker);
+                        weekhilo = proxy.GetWeeksHighLow(EgalmezaId.KLSE, Ticker);
                     }
                     finally { proxy.Dispose(); }
 
@@ -998,7 +998,7 @@ namespace GARDETOR.UI.Component
                     CounterLastPxy proxy = new CounterLastPxy(this.serverurl_);
                     try
                     {
-                        info = proxy.GetCounterInfo(EgalmezaId.KLSE_STOCK, Ticker);
+                        info = proxy.GetCounterInfo(EgalmezaId.KLSE, Ticker);
                     }
                     finally { proxy.Dispose(); }
 
@@ -1020,21 +1020,21 @@ namespace GARDETOR.UI.Component
         /// 
         public List<CounterInfo> Get(EgalmezaSummary[] es, int WeekHiLo)
         {
-            CounterInfo[] list = new CounterInfo[0];
+            CounterStatInfo[] list = new CounterStatInfo[0];
 
-            DebugSystem.Log(typeof(LiveCacheKLSE), "Get", "UserId: " + this.userid_.ToString(), EventType.Info);
+            DebugSystem.Log(typeof(LiveCacheKLSE), "Get", "UserId: " + this.userid_.ToString(), EventType.Information);
             CounterLastPxy proxy = new CounterLastPxy(this.serverurl_);
             try
             {
-                list = proxy.GetCounterInfo(EgalmezaId.KLSE_STOCK, es, this.userid_);
+                list = proxy.GetCounterStatInfo(EgalmezaId.KLSE, es, this.userid_);
             }
             finally { proxy.Dispose(); }
-            DebugSystem.Log(typeof(LiveCacheKLSE), "Get", "DataCount: " + list.Length.ToString(), EventType.Info);
+            DebugSystem.Log(typeof(LiveCacheKLSE), "Get", "DataCount: " + list.Length.ToString(), EventType.Information);
 
             List<CounterInfo> _list = new List<CounterInfo>();
-            foreach (CounterInfo info in list)
+            foreach (CounterStatInfo info in list)
             {
-                _list.Add(info);
+                _list.Add(new CounterInfo(info.Counter, info.Date, info.Open_val, info.High_val, info.Low_val, info.Last_val, info.Volume_val, info.Change_val, info.Open_int, info.WeekHi, info.WeekLo, info.PercOff_WeekHiLo));
             }
 
             return _list;

@@ -10,6 +10,11 @@ namespace GARDETOR.UI.Component
     public sealed class CacheFactory
     {
         /// <summary>
+        /// Access of a cache opened for no particular user (passed as its user id).
+        /// </summary>
+        public enum TYPE { ACCESS0 = 0 }
+
+        /// <summary>
         /// Always returns a live cache, with folder argument 1, whatever the data folders hold.
         /// </summary>
         public static ICache Create(int UserId, GARDETOR.Data.Financial.UserType ut)

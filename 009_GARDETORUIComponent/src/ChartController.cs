@@ -15,7 +15,7 @@ namespace GARDETOR.UI.Component
 		private ContextMenu popup_ = null;
 		private List<ChartProfile> chartpool_ = new List<ChartProfile>();
 		private LocalConfig config = new LocalConfig();
-		private UserType ut_ = null;
+		private UserType ut_;
 		private IAddonMenu[] addonmenu_ = null;
 
 		private string parentid_ = string.Empty;

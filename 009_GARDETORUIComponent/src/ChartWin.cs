@@ -563,7 +563,7 @@ namespace GARDETOR.UI.Component
                 // chart from the file alone.
                 if (isWithData == true)
                 {
-                    info.HLOC = cache_.GetData(this.CounterInfo.Counter, DataPeriod.dtDaily);
+                    info.HLOC = cache_.GetData(this.CounterInfo.Counter, DataPeriod.dpDaily);
                 }
 
                 info.ToXmlValue();
@@ -603,7 +603,7 @@ namespace GARDETOR.UI.Component
                 // instead of fetching.
                 if (isWithData == true && info.HLOC.Count > 0)
                 {
-                    (cache_ as IGidCache).AssignData(info.Header.Ticker, DataPeriod.dtMonthly, info.HLOC);
+                    (cache_ as IGidCache).AssignData(info.Header.Ticker, DataPeriod.dpMonthly, info.HLOC);
                 }
                 this.Chart(this.CounterInfo, false, true);
                 this.Invalidate(true);
@@ -1380,7 +1380,7 @@ namespace GARDETOR.UI.Component
                 data = cache_.GetData(counterinfo.Counter, profile_.Period);
                 // The counter info is replaced by the cache's copy, which carries the URL and week
                 // high/low values used by createTitle_.
-                this.counterinfo_ = cache_.Get(counterinfo.Counter);
+                this.counterinfo_ = cache_.GetCounterInfo(counterinfo.Counter);
                 chartdata_.HLOC = data;
                 chartdata_.Model = new TAmodeler(pmanager_,  //plugin
                                                  this.getIndicatorList_(profile_.IndicatorList, IndicatorDisplay.idAll), //indexes
@@ -1644,7 +1644,7 @@ namespace GARDETOR.UI.Component
                     IndicatorInfo info = new IndicatorInfo();
                     info.UniqueId = uniqueid;
                     info = indicatorEx_.Translate(info);
-                    if (info.Type == IndicatorType.itEmpty) { continue; }
+                    if (info.Type == IndicatorType.itUndefined) { continue; }
                     if (info.isOverlay == true) { continue;}
                     retval = info;
                     break; //normal indicator
@@ -1827,7 +1827,7 @@ namespace GARDETOR.UI.Component
         private bool isDropIndicator_(string ChartName, int CurrentDim, int NewDim)
         {
             bool retval = false;
-            if (ChartName == IndicatorType.itDMI.ToString() || ChartName == IndicatorType.itMacd.ToString() || ChartName == IndicatorType.itStoch.ToString())
+            if (ChartName == IndicatorType.itADX.ToString() || ChartName == IndicatorType.itMACD.ToString() || ChartName == IndicatorType.itSTO.ToString())
             {//dimensional
                 if (CurrentDim != NewDim)
                 {
@@ -1901,7 +1901,7 @@ namespace GARDETOR.UI.Component
                 IndicatorInfo info = new IndicatorInfo();
                 info.UniqueId = uniqueid;
                 info = indicatorEx_.Translate(info);
-                if (info.Type == IndicatorType.itEmpty) { continue; }
+                if (info.Type == IndicatorType.itUndefined) { continue; }
                 if (id != IndicatorDisplay.idOverlay && info.Type == IndicatorType.itPrice)
                 {//only chart
                     indicators.Add(indicatorEx_.Get((int)IndicatorType.itPrice));
@@ -1933,7 +1933,7 @@ namespace GARDETOR.UI.Component
             IndicatorInfo retval = indicator;
             if (retval.isOverlay == true && retval.OverlayType == OverlayType.otEMA)
             {
-                if (retval.Type == IndicatorType.itBBand || retval.Type == IndicatorType.itParaSAR) 
+                if (retval.Type == IndicatorType.itBollinger || retval.Type == IndicatorType.itSAR) 
                 { //special case
                     if (retval.ParentId == -1)
                     { 
@@ -2239,8 +2239,8 @@ namespace GARDETOR.UI.Component
             try
             {
                 CounterDesc = counterinfo_.Counter;
-                string period = (dp == DataPeriod.dtDaily) ? "-day" : "-week";
-                period = (dp == DataPeriod.dtMonthly) ? "-month" : period;
+                string period = (dp == DataPeriod.dpDaily) ? "-day" : "-week";
+                period = (dp == DataPeriod.dpMonthly) ? "-month" : period;
                 string title = StringEx.Add(dBegin.ToShortDateString()," to ",
                                                       dEnd.ToShortDateString(), " (", (last+1).ToString(),
                                                       period, ") ", s);
@@ -2295,7 +2295,7 @@ namespace GARDETOR.UI.Component
                     }
                 }
 
-                if (dp == DataPeriod.dtDaily)
+                if (dp == DataPeriod.dpDaily)
                 {
                     today.AddDays(-Day_range);
                 }
@@ -2368,8 +2368,8 @@ namespace GARDETOR.UI.Component
             }
             Panel panel = this.ChartPanel;
 
-            string period = (profile_.Period == DataPeriod.dtDaily) ? "Day" : "Week";
-            period = (profile_.Period == DataPeriod.dtMonthly) ? "Month" : period;
+            string period = (profile_.Period == DataPeriod.dpDaily) ? "Day" : "Week";
+            period = (profile_.Period == DataPeriod.dpMonthly) ? "Month" : period;
             
             List<Dictionary<string, LegendInfo>> ilegends = new List<Dictionary<string, LegendInfo>>();
             panel.SuspendLayout();
@@ -3166,14 +3166,14 @@ namespace GARDETOR.UI.Component
                     IndicatorInfo ind = new IndicatorInfo();
                     ind.UniqueId = uniqueid;
                     ind = indicatorEx_.Translate(ind);
-                    if (ind.Type != IndicatorType.itEmpty)
+                    if (ind.Type != IndicatorType.itUndefined)
                     {
                         if (ind.isOverlay == true)
                         {
                             // For Bollinger and Parabolic SAR, an unset parent defaults to the
                             // price pane and an unset child (0) on price defaults to 4, the close
                             // series.
-                            if (ind.Type == IndicatorType.itBBand || ind.Type == IndicatorType.itParaSAR) 
+                            if (ind.Type == IndicatorType.itBollinger || ind.Type == IndicatorType.itSAR) 
                             { //special case
                                 if (ind.ParentId == -1)
                                 { 

@@ -68,7 +68,7 @@ namespace GARDETOR.UI.Component
         private DateTime getDate_(DateTime date)
         {
             DateTime dt = date;
-            if(dfperiod_==DataFilterPeriod.Weekly)
+            if(dfperiod_==DataFilterPeriod.dfWeek)
             {
                 // Moves the date to the Friday of its week (Sunday 0, Friday 5). Example:
                 // Wednesday gives delta 2; Saturday gives -1, back to that Friday.

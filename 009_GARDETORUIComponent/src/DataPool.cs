@@ -86,12 +86,12 @@ namespace GARDETOR.UI.Component
                     return list;
                 }
 
-                if (dp == DataPeriod.dpDay)
+                if (dp == DataPeriod.dpDaily)
                 {
                     // Read the data
                     list = index[UniqueId].DayData;
                 }
-                else if (dp == DataPeriod.dpWeek)
+                else if (dp == DataPeriod.dpWeekly)
                 {
                     list = index[UniqueId].WeekData;
                 }
@@ -110,7 +110,7 @@ namespace GARDETOR.UI.Component
                 }
 
                 // Set the data for the value
-                if (dp == DataPeriod.dpDay && value.Count > 0)
+                if (dp == DataPeriod.dpDaily && value.Count > 0)
                 {
                     List<_HLOCInfo> days = new List<_HLOCInfo>();
                     foreach (_HLOCInfo entry in value)
@@ -148,7 +148,7 @@ namespace GARDETOR.UI.Component
                     index[UniqueId].CounterInfo.Open_int = value[last].Open_int;
                     
                 }
-                else if (dp == DataPeriod.dpWeek)
+                else if (dp == DataPeriod.dpWeekly)
                 {
                     List<_HLOCInfo> weeks = new List<_HLOCInfo>();
                     foreach (_HLOCInfo entry in value)
@@ -198,12 +198,12 @@ namespace GARDETOR.UI.Component
 
                 if (!string.IsNullOrEmpty(result))
                 {
-                    if (dp == DataPeriod.dpDay)
+                    if (dp == DataPeriod.dpDaily)
                     {
                         // Read the data
                         list = index[result].DayData;
                     }
-                    else if (dp == DataPeriod.dpWeek)
+                    else if (dp == DataPeriod.dpWeekly)
                     {
                         list = index[result].WeekData;
                     }

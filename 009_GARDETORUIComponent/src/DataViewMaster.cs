@@ -20,6 +20,8 @@ namespace GARDETOR.UI.Component
         string LogFilename { get; }
         DataSet Data { get; }
         bool Save(DataTable table);
+        string UpdateBy { get; }
+        DateTime UpdateStamp { get; }
     }
     /// <summary>
     /// Shared helpers that copy between objects and DataRows by property name, using lower-cased

@@ -151,7 +151,7 @@ namespace GARDETOR.UI.Component
 		{
 			userid_ = userid;
 			cache_ = cache;
-			quotesEx_ = new GlacialViewEx(userid_, cache_.isOnline, cache_);
+			quotesEx_ = new GlacialViewEx(userid_, cache_.isOnline, GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype, cache_.FolderId));
 
             ArrayList zulu = cache.GetFilters();
             FilterComboBox.Items.Clear();
@@ -163,7 +163,7 @@ namespace GARDETOR.UI.Component
                 FilterComboBox.Items.Add(new ListItem(hn[0], hn[1]));
             }
 
-			this.FilterComboBox.SelectedIndegalmeZad += new System.EventHandler(this.ComboBox_SelectedIndegalmeZad);
+			this.FilterComboBox.SelectedIndexChanged += new System.EventHandler(this.ComboBox_SelectedIndegalmeZad);
 
             if (LocalConfig.isValidated)
             {
@@ -180,7 +180,7 @@ namespace GARDETOR.UI.Component
 
 			// These handlers are attached only after the first filter has been selected. Because
 			// of that, the initial counter list fills without raising Counter_Selected.
-			this.CounterComboBox.SelectedIndegalmeZad += new System.EventHandler(this.CounterComboBox_SelectedIndegalmeZad);
+			this.CounterComboBox.SelectedIndexChanged += new System.EventHandler(this.CounterComboBox_SelectedIndegalmeZad);
 			this.Stock_noTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Stock_noTextBox_KeyPress);
 			Stock_noTextBox.Focus();
 		}
@@ -223,12 +223,12 @@ namespace GARDETOR.UI.Component
 
 			try
 			{
-                // Board "S" lists index names from cache_.Indices instead of tickers. Only entries
+                // Board "S" lists index names from cache_.GetIndexes() instead of tickers. Only entries
                 // before the first name containing "--" are listed, then a separator, then the ';'
                 // separated custom entries from the scan settings.
                 if (Board_cat == "S")
                 {
-                    List<CounterStatInfo> stat_list = cache_.Indices;
+                    List<CounterInfo> stat_list = cache_.GetIndexes();
                     for (int i = 0; i < stat_list.Count; i++)
                     {
                         if (stat_list[i].Counter.IndexOf("--") >= 0)
@@ -369,7 +369,7 @@ namespace GARDETOR.UI.Component
 				if (stock_no != "")
 				{			
 					Stock_noTextBox.Text = string.Empty;
-                    ret = cache_.Get(stock_no);
+                    ret = cache_.GetCounterInfo(stock_no);
                     // An empty Counter marks a code the cache does not know.
                     if (string.IsNullOrEmpty(ret.Counter))
 					{
@@ -388,7 +388,7 @@ namespace GARDETOR.UI.Component
 					if (CounterComboBox.SelectedIndex >= 0)
                     {
 						stock_no = CounterComboBox.SelectedItem.ToString();
-                        ret = cache_.Get(stock_no);
+                        ret = cache_.GetCounterInfo(stock_no);
                     }
 
 					if (ret.Counter.IndexOf("--") >= 0)

@@ -86,10 +86,10 @@ namespace GARDETOR.UI.Component
 			// count bars.
 			if (isExist(Ticker) && new FileInfo(getFilename_(Ticker)).Length <= 2048)
 			{
-					var dh = get_(Ticker, DataPeriod.Daily, false);
+					var dh = get_(Ticker, DataPeriod.dpDaily, false);
 					// New means at most Config.chart.TickerNewPeriod daily bars; loaded without
 					// caching so the check leaves the pool untouched.
-					if (dh[0, DataPeriod.Daily].Count <= Config.chart.TickerNewPeriod)
+					if (dh[0, DataPeriod.dpDaily].Count <= Config.chart.TickerNewPeriod)
 						b = true;
 			}
 			return b;
@@ -408,7 +408,7 @@ namespace GARDETOR.UI.Component
 							{
 								cfi.Sources = String.Empty;
 								// Profiles over 65 characters are cut to 65 plus "...".
-								if (cfi.Cntr_profile.Length > 65) cfi.Cntr_profile = cfi.Cntr_profile.Substring(0, 65) + "...";
+								if (cfi.Profile.Length > 65) cfi.Profile = cfi.Profile.Substring(0, 65) + "...";
 								// First entry wins for a duplicated code.
 								if (!fundlist_.ContainsKey(cfi.Cntr_code))
 									fundlist_.Add(cfi.Cntr_code, cfi);
@@ -518,7 +518,7 @@ namespace GARDETOR.UI.Component
 						if (FundList.ContainsKey(c))
 						{
 							tdesc = FundList[c].Cntr_desc;
-							tcat = FundList[c].Cntr_category;
+							tcat = FundList[c].Market_cat;
 						}
 						dt.Rows.Add(c, tdesc, tcat);
 					}
@@ -558,7 +558,7 @@ namespace GARDETOR.UI.Component
 			// already.
 			if (islogarithm_ && pl.PriceAction != PriceAction.None)
 			{
-				List<_HLOCInfo> l = getLogarithm_(pl, dp, datapool[uniqueId, DataPeriod.Daily]);
+				List<_HLOCInfo> l = getLogarithm_(pl, dp, datapool[uniqueId, DataPeriod.dpDaily]);
 				dpl[uniqueId, dp] = l;
 			}
 			return dpl;
@@ -569,9 +569,9 @@ namespace GARDETOR.UI.Component
 		{
 			// Called for its side effect of registering the ticker key.
 			GetKey_(Ticker);		// must call for mini-scan directly.
-			DataPool dpl = get_(Ticker, DataPeriod.Daily, false);
+			DataPool dpl = get_(Ticker, DataPeriod.dpDaily, false);
 			// Reads key 0, the first entry in the freshly built pool.
-			return dpl[0, DataPeriod.Daily];
+			return dpl[0, DataPeriod.dpDaily];
 		}
 
 
@@ -628,7 +628,7 @@ namespace GARDETOR.UI.Component
 					int i = 0;
 					// Free users get only the last FreeDailyTicker bars, e.g. 1000 bars and a
 					// limit of 250 start at index 750.
-					if (ut_ == UserType.Free && s_count > Config.prop.FreeDailyTicker)			// Free users are limited to the most recent days
+					if (ut_ == UserType.utEDFree && s_count > Config.prop.FreeDailyTicker)			// Free users are limited to the most recent days
 					{
 						i = s_count - Config.prop.FreeDailyTicker;
 					}
@@ -669,7 +669,7 @@ namespace GARDETOR.UI.Component
 		
 						dheap.Add(hl1);
 
-						if ((dp == DataPeriod.Weekly) || (dp == DataPeriod.Monthly)) addDataFilter_(hl1);
+						if ((dp == DataPeriod.dpWeekly) || (dp == DataPeriod.dpMonthly)) addDataFilter_(hl1);
 
 						// Only bars with a close advance the reference, so runs of empty bars all
 						// copy the last valid close.
@@ -681,20 +681,20 @@ namespace GARDETOR.UI.Component
 			{
 				// Done in finally so the pool always gets entries, even empty ones, if loading
 				// throws.
-				dpl[uniqueid, DataPeriod.Daily] = dheap;
-				dpl[uniqueid, DataPeriod.Weekly] = WeekData_;
+				dpl[uniqueid, DataPeriod.dpDaily] = dheap;
+				dpl[uniqueid, DataPeriod.dpWeekly] = WeekData_;
 				dpl.AssignLog(uniqueid, pl);
 				dpl.AssignWeekHiLo(uniqueid, Config.chart.WeekHiLoUser);
 				// The weekly series is stored even for daily requests and may be empty then.
-				if (dp == DataPeriod.Monthly) dpl[uniqueid, DataPeriod.Monthly] = MonthData_;
+				if (dp == DataPeriod.dpMonthly) dpl[uniqueid, DataPeriod.dpMonthly] = MonthData_;
 
 				if (isCache)
 				{
 					datapool[uniqueid] = dpl[uniqueid];
 					datapool.AssignLog(uniqueid, pl);
-					datapool[uniqueid, DataPeriod.Daily] = dpl[uniqueid, DataPeriod.Daily];
-					if ((dp == DataPeriod.Weekly) || (dp == DataPeriod.Monthly)) datapool[uniqueid, DataPeriod.Weekly] = dpl[uniqueid, DataPeriod.Weekly];
-					if (dp == DataPeriod.Monthly) datapool[uniqueid, DataPeriod.Monthly] = dpl[uniqueid, DataPeriod.Monthly];
+					datapool[uniqueid, DataPeriod.dpDaily] = dpl[uniqueid, DataPeriod.dpDaily];
+					if ((dp == DataPeriod.dpWeekly) || (dp == DataPeriod.dpMonthly)) datapool[uniqueid, DataPeriod.dpWeekly] = dpl[uniqueid, DataPeriod.dpWeekly];
+					if (dp == DataPeriod.dpMonthly) datapool[uniqueid, DataPeriod.dpMonthly] = dpl[uniqueid, DataPeriod.dpMonthly];
 				}
 			}
 			return dpl;
@@ -713,32 +713,32 @@ namespace GARDETOR.UI.Component
 			PriceLogarithm pl = new PriceLogarithm();
 
 			string uniqueId = GetKey_(Ticker);
-			if (!datapool.ContainsKey(uniqueId) && dp == DataPeriod.Daily)
+			if (!datapool.ContainsKey(uniqueId) && dp == DataPeriod.dpDaily)
 			{
 				// A daily miss loads with weekly accumulation so one file read fills both daily
 				// and weekly cache.
-				DataPool dpx = get_(Ticker, DataPeriod.Weekly, true);
+				DataPool dpx = get_(Ticker, DataPeriod.dpWeekly, true);
 				RetVal = dpx[uniqueId, dp];
 				pl = dpx.GetLog(uniqueId);
 			}
 			else
 			{
 				// Loading as monthly fills all three periods at once.
-				if (!datapool.ContainsKey(uniqueId)) get_(Ticker, DataPeriod.Monthly, true);		// prime the pump
+				if (!datapool.ContainsKey(uniqueId)) get_(Ticker, DataPeriod.dpMonthly, true);		// prime the pump
 
 				RetVal = datapool[uniqueId, dp];
 				// An empty monthly series means the ticker was cached from a daily or weekly load;
 				// reload to build it.
-				if (RetVal.Count == 0 && dp == DataPeriod.Monthly)
+				if (RetVal.Count == 0 && dp == DataPeriod.dpMonthly)
 				{
-					get_(Ticker, DataPeriod.Monthly, true);
+					get_(Ticker, DataPeriod.dpMonthly, true);
 					RetVal = datapool[uniqueId, dp];
 				}
 				pl = datapool.GetLog(uniqueId);
 			}
 
 			if (islogarithm_ && pl.PriceAction != PriceAction.None)
-				RetVal = getLogarithm_(pl, dp, datapool[uniqueId, DataPeriod.Daily]);
+				RetVal = getLogarithm_(pl, dp, datapool[uniqueId, DataPeriod.dpDaily]);
 
 			return RetVal;
 		}
@@ -775,7 +775,7 @@ namespace GARDETOR.UI.Component
 			if (!datapool.ContainsKey(uniqueId))
 			{
 				// Loads and caches the ticker first so the pool lookup succeeds.
-				GetData(Ticker, DataPeriod.Daily);
+				GetData(Ticker, DataPeriod.dpDaily);
 				return datapool[uniqueId];
 			}
 			return datapool[uniqueId];

@@ -222,7 +222,7 @@ namespace GARDETOR.UI.Component
 			this.IndicatorsButton.Click += new EventHandler(IndicatorsButton_Click);
 			this.indicatormenu_.IndicatorMenuClick += 
 						new IndicatorMenu.IndicatorMenuClickDelegate(IndicatorMenuClick_);
-			this.ParentComboBox.SelectedIndegalmeZad += new EventHandler(ParentComboBox_SelectedIndegalmeZad);
+			this.ParentComboBox.SelectedIndexChanged += new EventHandler(ParentComboBox_SelectedIndegalmeZad);
 		}
 		#endregion
 		
@@ -328,7 +328,7 @@ namespace GARDETOR.UI.Component
 			foreach(IndicatorInfo i in parents)
 				this.ParentComboBox.Items.Add(new ListItem(i.Description,i.Id.ToString()));
 			
-			IndicatorInfo priceindicator = IndicatorProp.Get(IndicatorType.itPricePattern);
+			IndicatorInfo priceindicator = IndicatorProp.Get(IndicatorType.itPrice);
 			
 			// Independent overlays get one price entry at the top. Others get four, Open, High,
 			// Low and Close at indices 0 to 3, ahead of the candidate indicators.
@@ -361,7 +361,7 @@ namespace GARDETOR.UI.Component
 			{
 				// The price pattern, result overlays and independent overlays are never offered as
 				// parents. Price entries are added separately.
-				if(indlist_[i].Type != IndicatorType.itPricePattern
+				if(indlist_[i].Type != IndicatorType.itPrice
 				   && indlist_[i].OverlayType != OverlayType.otResult
 				   && indlist_[i].OverlayType != OverlayType.otIndependent)
 					l.Add(indlist_[i]);
@@ -489,7 +489,7 @@ namespace GARDETOR.UI.Component
 						IndicatorInfo i = new IndicatorInfo();
 						i.UniqueId = s;
 						i = translate_(i);
-						if(i.Type != IndicatorType.itNone && !i.isOverlay)
+						if(i.Type != IndicatorType.itUndefined && !i.isOverlay)
 							indlist_.Add(i);
 					}
 				}
@@ -541,7 +541,7 @@ namespace GARDETOR.UI.Component
 				// returned as is, with no validation.
 				if(i == null)
 					return new IndicatorInfo();
-				else if(i.Type == IndicatorType.itNone)
+				else if(i.Type == IndicatorType.itUndefined)
 					return i;
 				
 				// Parameter 1 must be numeric even when its box is hidden, while parameters 2 and

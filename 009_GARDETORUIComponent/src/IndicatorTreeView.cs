@@ -297,7 +297,7 @@ namespace GARDETOR.UI.Component
           {
             indicator = new IndicatorInfo();
             indicator.UniqueId = str;
-            if (indicator.Type != IndicatorType.None)
+            if (indicator.Type != IndicatorType.itUndefined)
             {
               if (indicator.isOverlay && indicator.OverlayType == OverlayType.Frequency)
               {
@@ -316,7 +316,7 @@ namespace GARDETOR.UI.Component
                 }
               }
               indicator = this.indicatorEx_.Translate(indicator);
-              if (indicator.Type != IndicatorType.None)
+              if (indicator.Type != IndicatorType.itUndefined)
               {
                 // Parents above 256 are kept only when the plugin manager accepts them.
                 if (indicator.ParentId <= 256 || this.indicatorEx_.isValidPlugin(indicator.ParentId))

@@ -120,7 +120,7 @@ namespace GARDETOR.UI.Component
             {
                 // The returned CounterInfo is used without a null check, so this relies on
                 // cache.Get always returning an object.
-                CounterInfo ci = cache.Get(p.Cntr_code);
+                CounterInfo ci = cache.GetCounterInfo(p.Cntr_code);
 
                 p.Last = ci.Last_val;
                 p.Volume = ci.Volume_val;
@@ -141,7 +141,7 @@ namespace GARDETOR.UI.Component
             {
                 if (cache != null)
                 {
-                    info = cache.Get(p.Cntr_code);
+                    info = cache.GetCounterInfo(p.Cntr_code);
 
                     p.Last = info.Last_val;
                     p.Volume = info.Volume_val;

@@ -175,7 +175,7 @@ namespace GARDETOR.UI.Component
                     MessageBox.Show(string.Format("Selected egalmeza [{0}] do not have local offline folder available.\n{1}", egalmeza, folder), GARDETOR.Proxy.Metabase.LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return 0;
                 }
-                this.tickertable_ = cache.TickersTable;
+                this.tickertable_ = cache.TickersByTable;
             }
             finally
             {
@@ -188,7 +188,7 @@ namespace GARDETOR.UI.Component
                 this.portfolioItemControl1.TickerDataSource = this.tickertable_;
                 this.portfolioItemControl1.TickerDisplayColumns = TickerDropDownColumns;
                 this.portfolioItemControl1.TickerValueMember = TickerDropDownValue;
-                this.portfolioItemControl1.AssignCurrent(this.handler_.CurrentPortMaster.MasterId, PortfolioItemControl.PortItemUIAction.New, this.config_.general.DaysInMonth);
+                this.portfolioItemControl1.AssignCurrent(this.handler_.CurrentPortMaster.MasterId, PortfolioItemControl.PortItemUIAction.Add, this.config_.general.DaysInMonth);
                 this.portfolioItemControl1.Focus();
             }
             return count;
@@ -323,7 +323,7 @@ namespace GARDETOR.UI.Component
             this.FormClosing += new FormClosingEventHandler(PortfolioCentral_FormClosing);
             this.MenuItemClose.Click += new EventHandler(MenuItemClose_Click);
 
-            this.tabControl1.SelectedIndegalmeZad += new EventHandler(tabControl1_SelectedIndegalmeZad);
+            this.tabControl1.SelectedIndexChanged += new EventHandler(tabControl1_SelectedIndegalmeZad);
 
             this.MenuItemNewPortfolio.Click += new EventHandler(NewPortfolio_Click);
             this.ButtonNewPortfolio.Click += new EventHandler(NewPortfolio_Click);
@@ -406,7 +406,7 @@ namespace GARDETOR.UI.Component
                 filterform.Mandatory = "id;ticker";
                 filterform.Exclude = "edit;masterid;itemid;key";
 
-                QuoteViewEx viewprop = new QuoteViewEx();
+                QuotesEx viewprop = new QuotesEx();
                 UserGridColumnList userlist = viewprop.GetActiveViewProps(this.dgItems, email, filterform.Exclude);
                 if (filterform.Execute(email, typeof(PortItem), viewprop.GetViewProps(this.dgItems, "edit"), true, ref userlist))
                 {
@@ -430,7 +430,7 @@ namespace GARDETOR.UI.Component
 
             try
             {
-                QuoteViewEx viewprop = new QuoteViewEx();
+                QuotesEx viewprop = new QuotesEx();
                 // This exclude list repeats the one in EditView_Click, and the two must stay the
                 // same so saved views agree.
                 UserGridColumnList userlist = viewprop.GetActiveViewProps(this.dgItems, this.config_.general.UserEmail, "edit;masterid;itemid;key");
@@ -651,7 +651,7 @@ namespace GARDETOR.UI.Component
             if (this.handler_.CurrentPortMaster == null) return;
             PortMaster master = this.handler_.CurrentPortMaster;
 
-            if (action == PortfolioItemControl.PortItemUIAction.New)
+            if (action == PortfolioItemControl.PortItemUIAction.Add)
             {
                 // The owning master id is set before the reference lookup and calculation.
                 p.MasterId = master.MasterId;
@@ -775,7 +775,7 @@ namespace GARDETOR.UI.Component
                 try
                 {
                     PortItem item = (PortItem)this.dgItems.CurrentTypedInstance(typeof(PortItem), new PortItem());
-                    if (pfitemadd.Execute(this.handler_.CurrentPortMaster.MasterId, PortfolioItemControl.PortItemUIAction.New, ref item))
+                    if (pfitemadd.Execute(this.handler_.CurrentPortMaster.MasterId, PortfolioItemControl.PortItemUIAction.Add, ref item))
                     {
                         item = this.GetReferenceItem_(item);
                         this.dgItems.Add(typeof(PortItem), item);
@@ -1103,10 +1103,10 @@ namespace GARDETOR.UI.Component
             this.PanelBase = new System.Windows.Forms.Panel();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.TabPageSummary = new System.Windows.Forms.TabPage();
-            this.DataGridSummary = new GARDETOR.UI.Financial.DataGridViewEx();
+            this.DataGridSummary = new DataGridViewEx();
             this.TabPageItems = new System.Windows.Forms.TabPage();
             this.PanelItemBase = new System.Windows.Forms.Panel();
-            this.dgItems = new GARDETOR.UI.Financial.DataGridViewEx();
+            this.dgItems = new DataGridViewEx();
             this.PanelItemsTop = new System.Windows.Forms.Panel();
             this.LinkSummary = new System.Windows.Forms.LinkLabel();
             this.LinkGainLoss = new System.Windows.Forms.LinkLabel();
@@ -1737,10 +1737,10 @@ namespace GARDETOR.UI.Component
         private System.Windows.Forms.Splitter splitter1;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage TabPageSummary;
-        private GARDETOR.UI.Financial.DataGridViewEx DataGridSummary;
+        private DataGridViewEx DataGridSummary;
         private System.Windows.Forms.TabPage TabPageItems;
         private System.Windows.Forms.Panel PanelItemBase;
-        private GARDETOR.UI.Financial.DataGridViewEx dgItems;
+        private DataGridViewEx dgItems;
         private System.Windows.Forms.Panel PanelItemsTop;
         private System.Windows.Forms.LinkLabel LinkGainLoss;
         private System.Windows.Forms.LinkLabel LinkDefault;

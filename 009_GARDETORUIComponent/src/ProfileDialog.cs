@@ -597,7 +597,7 @@ namespace GARDETOR.UI.Component
 				string[,] periods =ArrayUtil.SplittedList(PeriodList);
 				for(int i=0; i < periods.GetLength(0); i++)
 				{
-					if (ut == UserType.ut_Free || ut == UserType.ut_Trial)
+					if (ut == UserType.utEDFree || ut == UserType.utEDTrial)
 					{
 						if (periods[i,1] == DataPeriod.dpMonthly.ToString())
 						{
@@ -626,8 +626,8 @@ namespace GARDETOR.UI.Component
 				// ------------------------------
 				// Chart Preferences.
 				// ------------------------------
-				this.ComboBoxProfile.SelectedIndegalmeZad += new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
-				this.ComboxBoxPeriod.SelectedIndegalmeZad += new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 				
+				this.ComboBoxProfile.SelectedIndexChanged += new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
+				this.ComboxBoxPeriod.SelectedIndexChanged += new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 				
 				this.TextBoxDesc2.TextChanged +=new EventHandler(TextBoxDesc2_TextChanged);
 				
 				// ------------------------------
@@ -650,8 +650,8 @@ namespace GARDETOR.UI.Component
 				// ------------------------------
 				// Chart Preferences.
 				// ------------------------------
-				this.ComboBoxProfile.SelectedIndegalmeZad -= new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
-				this.ComboxBoxPeriod.SelectedIndegalmeZad -= new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 
+				this.ComboBoxProfile.SelectedIndexChanged -= new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
+				this.ComboxBoxPeriod.SelectedIndexChanged -= new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 
 				this.TextBoxDesc2.TextChanged -=new EventHandler(TextBoxDesc2_TextChanged);
 				
 				// ------------------------------
@@ -742,8 +742,8 @@ namespace GARDETOR.UI.Component
 		private void AddLinkLabel_Clicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			IndicatorInfo info = this.indicatorDropdown1.SelectedIndicator;
-			// IndicatorType.itNone means no indicator is chosen in the dropdown.
-			if (info.Type == IndicatorType.itNone)
+			// IndicatorType.itUndefined means no indicator is chosen in the dropdown.
+			if (info.Type == IndicatorType.itUndefined)
 			{
 				this.verbose_("Invalid indicator selected.");
 				return;
@@ -760,7 +760,7 @@ namespace GARDETOR.UI.Component
 		private void ModifyLinkLabel_Clicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			IndicatorInfo info = this.indicatorDropdown1.SelectedIndicator;
-			if (info.Type == IndicatorType.itNone)
+			if (info.Type == IndicatorType.itUndefined)
 			{
 				this.verbose_("Invalid indicator selected.");
 				return;
@@ -772,7 +772,7 @@ namespace GARDETOR.UI.Component
 		private void DeleteLinkLabel_Clicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{		
 			// The price chart must always stay in the tree.
-			if (this.treeViewEx1.SelectedIndicator.Type == IndicatorType.itPriceChart)
+			if (this.treeViewEx1.SelectedIndicator.Type == IndicatorType.itPrice)
 			{
 				this.verbose_("Can not delete price chart.");
 				return;
@@ -943,7 +943,7 @@ namespace GARDETOR.UI.Component
 			get
 			{
 				bool isTrue = true;
-				if (ut_ == UserType.ut_Free || ut_ == UserType.ut_Trial)
+				if (ut_ == UserType.utEDFree || ut_ == UserType.utEDTrial)
 				{
 					int index = ComboBoxProfile.SelectedIndex;
 					// Only the first freeprofilesize_ entries are usable. For example, with
@@ -1078,8 +1078,8 @@ namespace GARDETOR.UI.Component
 				// the displayed tree is reset to price and volume charts, and those reach storage
 				// on the next save.
 				this.treeViewEx1.Clear();
-				this.treeViewEx1.Add(new IndicatorInfo(IndicatorType.itPriceChart, false));				
-				this.treeViewEx1.Add(new IndicatorInfo(IndicatorType.itVolumeChart, false));
+				this.treeViewEx1.Add(new IndicatorInfo(IndicatorType.itPrice, false));				
+				this.treeViewEx1.Add(new IndicatorInfo(IndicatorType.itVolume, false));
 
 				MessageBox.Show(string.Format("New profile [{0}] added.",input),
 					LocalConfig.ProductName, 

@@ -33,7 +33,7 @@ namespace GARDETOR.UI.Component
         /// </summary>
         private GARDETOR.Data.Financial.DataPeriod dp_;
 
-        private GARDETOR.Data.Financial.ChartType ct_ = GARDETOR.Data.Financial.ChartType.Candlestick;
+        private GARDETOR.Data.Financial.ChartType ct_ = GARDETOR.Data.Financial.ChartType.ctCandle;
 
         /// <summary>
         /// The selected indicators.
@@ -78,7 +78,7 @@ namespace GARDETOR.UI.Component
             this.profile_ = ProfileInfo.defaultProfile_;
             this.description_ = "Default";
             this.description2_ = string.Empty;
-            this.ct_ = GARDETOR.Data.Financial.ChartType.Candlestick;
+            this.ct_ = GARDETOR.Data.Financial.ChartType.ctCandle;
             this.indicators_ = new string[] { };
 
             // A record with exactly 5 fields uses the older layout that has no second description;

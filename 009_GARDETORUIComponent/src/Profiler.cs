@@ -77,7 +77,7 @@ namespace GARDETOR.UI.Component
       string value = this.readConfig_(_PROFILEINDEX_, string.Empty, out found);
       if (string.IsNullOrEmpty(value))
       {
-        this.Add(new ProfileInfo(ProfileInfo.DefaultProfile, "Default", string.Empty, Data.Financial.DataPeriod.Daily, Data.Financial.ChartType.Candle, this.config.chart.IndOrder.Split(';')));
+        this.Add(new ProfileInfo(ProfileInfo.DefaultProfile, "Default", string.Empty, Data.Financial.DataPeriod.dpDaily, Data.Financial.ChartType.ctCandle, this.config.chart.IndOrder.Split(';')));
       }
     }
     public List<ListItem> Items

@@ -1203,7 +1203,7 @@ namespace GARDETOR.UI.Component
             // This runs after the constructor's history handler, so it overrides that handler's
             // enable state for this button.
             ButtonClearHistory.Enabled = !string.IsNullOrEmpty(info.HistoryVwValue);
-            bool isFreemium = (ut != UserType.FreeUser);
+            bool isFreemium = (ut != UserType.utEDFree);
             PasswordTextBox.Enabled = isFreemium;
             Password2TextBox.Enabled = isFreemium;
             LoginDownloadCheckBox.Enabled = isFreemium;

@@ -118,7 +118,7 @@ namespace GARDETOR.UI.Component
                 FRemoveButton.Click += new EventHandler(FRemoveButton_Click);
                 FRemoveAllButton.Click += new EventHandler(FRemoveAllButton_Click);
 
-                ComboBoxEgalmeza.SelectedIndegalmeZad += new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
+                ComboBoxEgalmeza.SelectedIndexChanged += new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
                 ChartButton.Click += new EventHandler(ChartButton_Click);
 
                 listAllMenuItem.Click += new EventHandler(TickerGroupMenuItem_Click);
@@ -148,7 +148,7 @@ namespace GARDETOR.UI.Component
                 FRemoveButton.Click -= new EventHandler(FRemoveButton_Click);
                 FRemoveAllButton.Click -= new EventHandler(FRemoveAllButton_Click);
 
-                ComboBoxEgalmeza.SelectedIndegalmeZad -= new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
+                ComboBoxEgalmeza.SelectedIndexChanged -= new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
                 ChartButton.Click -= new EventHandler(ChartButton_Click);
 
                 listAllMenuItem.Click -= new EventHandler(TickerGroupMenuItem_Click);
@@ -451,7 +451,7 @@ namespace GARDETOR.UI.Component
                         MessageBox.Show("Online egalmeza does not support export at the moment.", LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
-                    else if (cache_.Export(counter, counter, ExportFolderDialog.SelectedPath))
+                    else if (GARDETOR.UI.Financial.CacheFactory.Create(session_.UserId, package_.GetUserType(session_), cache_.ExchFolder).Export(counter, counter, ExportFolderDialog.SelectedPath))
                     {
                         MessageBox.Show(string.Format("Ticker [{0}] export to folder {1}", counter, ExportFolderDialog.SelectedPath), LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -582,9 +582,9 @@ namespace GARDETOR.UI.Component
             {
                 item = lv.Add(info.UniqueId, notes, tickerdisplay, string.Empty, tooltip);
             }
-            else if (cache_.isIndex(info.Counter))
+            else if (cache_.SummaryList.ContainsKey(info.Counter))
             {
-                CounterStatInfo cache = cache_[info.Counter];
+                CounterInfo cache = cache_.SummaryList[info.Counter];
                 item = lv.Add(info.UniqueId, notes, tickerdisplay, cache.Last_val, cache.Change_perc, cache.Volume_val, cache.Status, tooltip);
             }
             else
@@ -820,7 +820,7 @@ namespace GARDETOR.UI.Component
                 TickerListView.SuspendLayout();
                 try
                 {
-                    string counter; bool hasnotes; string notes;string tooltip;string tickerdisplay; CounterStatInfo cache;
+                    string counter; bool hasnotes; string notes;string tooltip;string tickerdisplay; CounterInfo cache;
                     foreach (CounterInfo info in list_)
                     {
                         counter = info.Counter;
@@ -835,9 +835,9 @@ namespace GARDETOR.UI.Component
                             tooltip = getFundToolTip_(info.Counter);
                             tickerdisplay = hasnotes ? info.Counter + "*" : info.Counter;
 
-                            if (cache_.isIndex(info.Counter))
+                            if (cache_.SummaryList.ContainsKey(info.Counter))
                             {
-                                cache = cache_[info.Counter];
+                                cache = cache_.SummaryList[info.Counter];
                                 pvw.Add(info.UniqueId,
                                     notes,
                                     tickerdisplay,
@@ -1008,7 +1008,7 @@ namespace GARDETOR.UI.Component
 
             // An online advanced session reads scan data under "default"; otherwise it is read per
             // egalmeza short name.
-            if (cache_.isOnline && package_.isFound(UserType.ADVANCED))
+            if (cache_.isOnline && package_.isFound(UserType.utEDYrAdvance))
             {
                 counters = stockscan.GetData("default", "ScanData").Split(';');
             }
@@ -1141,7 +1141,7 @@ namespace GARDETOR.UI.Component
                 pvw.HiliNoUpdate = config.general.TickerVwHiliNoUpdate;
 
                 bool hasnotes; string notes; string tickerdisplay; string tooltip; 
-                CounterStatInfo cache;
+                CounterInfo cache;
                 foreach (CounterInfo info in list_)
                 {
 
@@ -1158,9 +1158,9 @@ namespace GARDETOR.UI.Component
                     // list is narrowed.
                     if (isNotes && !hasnotes) continue;
 
-                    if (cache_.isIndex(info.Counter))
+                    if (cache_.SummaryList.ContainsKey(info.Counter))
                     {
-                        cache = cache_[info.Counter];
+                        cache = cache_.SummaryList[info.Counter];
                         pvw.Add(info.UniqueId,
                             notes,
                             tickerdisplay,
@@ -1229,7 +1229,7 @@ namespace GARDETOR.UI.Component
             lv.HiliNoUpdate = config.general.TickerVwHiliNoUpdate;
 
             bool hasnotes; string notes; string tickerdisplay; string tooltip;
-            CounterStatInfo cache;
+            CounterInfo cache;
             foreach (CounterInfo info in list)
             {
                 hasnotes = cache_.Notes.isExist(info.Counter);
@@ -1237,9 +1237,9 @@ namespace GARDETOR.UI.Component
                 tooltip = getFundToolTip_(info.Counter);
                 tickerdisplay = hasnotes ? info.Counter + "*" : info.Counter;
 
-                if (cache_.isIndex(info.Counter))
+                if (cache_.SummaryList.ContainsKey(info.Counter))
                 {
-                    cache = cache_[info.Counter];
+                    cache = cache_.SummaryList[info.Counter];
                     lv.Add(info.UniqueId,
                         notes,
                         tickerdisplay,
@@ -1325,7 +1325,7 @@ namespace GARDETOR.UI.Component
 
                 // An online session with the advanced package shows a single egalmeza entry, drops
                 // the extra popup items and hides the favourites buttons.
-                if (cache.isOnline && package_.isFound(UserType.ADVANCED))
+                if (cache.isOnline && package_.isFound(UserType.utEDYrAdvance))
                 {
                     list_.Clear();
                     attachPopupMenu_(false);

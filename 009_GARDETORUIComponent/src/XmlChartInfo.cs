@@ -110,7 +110,7 @@ namespace GARDETOR.UI.Component
 		string descr_ = string.Empty;
 		string descr2_ = string.Empty;
 		string indicators_ = string.Empty;
-		ChartType charttype_ = ChartType.Candleword;
+		ChartType charttype_ = ChartType.ctCandle;
 		public XmlHeaderInfo()
 		{
 		}

@@ -16,6 +16,7 @@ using GARDETOR.Data.Metabase;
 
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Financial;
+using GARDETOR.UI.Financial;
 
 namespace GARDETOR.UI.Component
 {

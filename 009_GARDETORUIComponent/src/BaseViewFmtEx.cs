@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using GARDETOR.Proxy.Metabase;
+using GARDETOR.Systems;
 using System.Drawing;
 
 namespace GARDETOR.UI.Component

@@ -10,7 +10,12 @@ namespace GARDETOR.Data.Financial
 		ilGeneric,
         ilBothOverlay,
         ilAllLow,
-        ilAllHigh
+        ilAllHigh,
+        otIndependent,
+        otResult,
+        otEMA,
+        otShapeLine,
+        Frequency
     }
     #endregion
 
@@ -55,7 +60,9 @@ namespace GARDETOR.Data.Financial
         ctLow,
         ctCandle,
         ctStick,
-        ctRangeChg
+        ctRangeChg,
+        ctCompare,
+        Volume
     }
     #endregion
 
@@ -109,7 +116,10 @@ namespace GARDETOR.Data.Financial
         itAroonOsc = 30,
         itPVO = 31,
         itIchimoku = 32,
-        itCustom = 256
+        itCustom = 256,
+        MABand = 33,
+        PctBand = 34,
+        Research = 35
     }
     #endregion
 
@@ -201,7 +211,12 @@ namespace GARDETOR.Data.Financial
         utEodFOREX = 0x05,
         utEDYrAdvance = 0x06,
         utMetaEod = 0x07,
-        utEodSyncForex = 0x08
+        utEodSyncForex = 0x08,
+        Paid = 0x09,
+        Member = 0x0A,
+        ICUser = 0x0B,
+        RF_CLIENT = 0x0C,
+        User = 0x0D
     }
     #endregion
 
@@ -247,7 +262,8 @@ namespace GARDETOR.Data.Financial
     #region public enum ConnectType : byte
     public enum ConnectType : byte {
         ctWeb,
-		ctWin        
+		ctWin,
+		Local
 	}
 	#endregion
 

@@ -516,15 +516,15 @@ namespace GARDETOR.UI.Component
                     {
                         FiChart2D chart = (FiChart2D)control;
                         chart.PlotMode = plotmode_;
-                        if (plotmode_ == PlotMode.pmShapeDrawLine || plotmode_ == PlotMode.pmShapeDrawRect || plotmode_ == PlotMode.pmShapeDrawCir)
+                        if (plotmode_ == PlotMode.pmTrendline || plotmode_ == PlotMode.pmConsHorizLine || plotmode_ == PlotMode.pmFibonacciRet || plotmode_ == PlotMode.pmFibonacciExt)
                         {
                             chart.ActiveCursor = Cursors.Cross;
                         }
-                        else if (plotmode_ == PlotMode.pmRead)
+                        else if (plotmode_ == PlotMode.pmCrosshair)
                         {
                             chart.ActiveCursor = Cursors.HSplit;
                         }
-                        else if (plotmode_ == PlotMode.pmModify)
+                        else if (plotmode_ == PlotMode.pmDragIndicator)
                         {
                             chart.ActiveCursor = Cursors.Hand;
                         }
@@ -2536,7 +2536,7 @@ namespace GARDETOR.UI.Component
         private void IndicatorDrag_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             selected_ = sender as FiChart2D;
-            if (e.Button == MouseButtons.Left && selected_.PlotMode == PlotMode.pmModify)
+            if (e.Button == MouseButtons.Left && selected_.PlotMode == PlotMode.pmDragIndicator)
             {
                 this.mdown_point_ = this.PointToScreen(new Point(e.X, e.Y));
                 this.Cursor = Cursors.Hand;

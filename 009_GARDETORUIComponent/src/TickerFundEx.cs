@@ -20,7 +20,7 @@ namespace GARDETOR.UI.Component
             if (!string.IsNullOrEmpty(Egalmeza))
             {
                 string sFolder = new GARDETOR.Proxy.Metabase.LocalConfig().folder.DataFolder + System.IO.Path.DirectorySeparatorChar + Egalmeza;
-                iCache = GIUF.CacheFactory.Create(GIDI.SelectType.All, GIDI.UserType.User, sFolder);
+                iCache = GIUF.CacheFactory.Create((int)CacheFactory.TYPE.ACCESS0, GIDI.UserType.User, sFolder);
                 if ((iCache != null) && (iCache.isExist(Ticker)))
                     R = iCache.Get(Ticker);
             }

@@ -149,7 +149,8 @@ namespace GARDETOR.UI.Component
             if (!Directory.Exists(TickerFolder))
                 Directory.CreateDirectory(TickerFolder);
 
-            string filename = TickerFolder + Path.DirectorySeparatorChar + data[0].Counter + ".gid";
+            // lower case, as GidCache names the files it reads
+            string filename = TickerFolder + Path.DirectorySeparatorChar + data[0].Counter.ToLower() + ".gid";
             CounterBin cbin = new CounterBin();
             try
             {

@@ -129,7 +129,19 @@ namespace GARDETOR.UI.Component
 
         private void menuitem_click(object sender, EventArgs e)
         {
+            // a click on a copy merged into the chart's menu is taken for its item here
             MenuItem mi = sender as MenuItem;
+            if (!items_.ContainsKey(mi))
+            {
+                foreach (MenuItem item in items_.Keys)
+                {
+                    if (item.Text == mi.Text)
+                    {
+                        mi = item;
+                        break;
+                    }
+                }
+            }
             bool isCheck = !mi.Checked;
 
             IndicatorInfo selected = new IndicatorInfo(items_[mi]);

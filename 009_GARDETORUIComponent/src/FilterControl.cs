@@ -151,7 +151,7 @@ namespace GARDETOR.UI.Component
 		{
 			userid_ = userid;
 			cache_ = cache;
-			quotesEx_ = new GlacialViewEx(userid_, cache_.isOnline, GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype, cache_.FolderId));
+			quotesEx_ = new GlacialViewEx(userid_, cache_.isOnline, cache_.isOnline ? GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype) : GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype, cache_.ExchFolder));
 
             ArrayList zulu = cache.GetFilters();
             FilterComboBox.Items.Clear();

@@ -82,7 +82,7 @@ namespace GARDETOR.UI.Component
 		public void Initialize(int UserId, int UserType, ICache Cache)
 		{
 			this.userid_ = UserId;
-			this.quotesEx_ = new GlacialViewEx(UserId, Cache.isOnline, GARDETOR.UI.Financial.CacheFactory.Create(UserId, (GARDETOR.Data.Financial.UserType)UserType, Cache.FolderId));
+			this.quotesEx_ = new GlacialViewEx(UserId, Cache.isOnline, Cache.isOnline ? GARDETOR.UI.Financial.CacheFactory.Create(UserId, (GARDETOR.Data.Financial.UserType)UserType) : GARDETOR.UI.Financial.CacheFactory.Create(UserId, (GARDETOR.Data.Financial.UserType)UserType, Cache.ExchFolder));
 
 			this.filterControl.Initialize(UserId, UserType, Cache);
 			this.filterControl.Filter_Selected += new FilterControl.Filter_SelectedDelegate(filterControl_Filter_Selected);

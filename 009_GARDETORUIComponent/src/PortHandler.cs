@@ -668,6 +668,9 @@ namespace GARDETOR.UI.Component
                     // AssignProps_ can set life_item to null; such a row is left out.
                     if (life_item != null)
                     {
+                        // MasterId is a calculated property that AssignProps_ skips; the rows are
+                        // the current portfolio's.
+                        ((PortItem)life_item).MasterId = CurrentPortMaster.MasterId;
                         itemlist.Add((PortItem)life_item);
 
                         subitemlist_.Add((PortItem)life_item);

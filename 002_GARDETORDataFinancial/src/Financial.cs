@@ -212,11 +212,13 @@ namespace GARDETOR.Data.Financial
         utEDYrAdvance = 0x06,
         utMetaEod = 0x07,
         utEodSyncForex = 0x08,
-        Paid = 0x09,
-        Member = 0x0A,
-        ICUser = 0x0B,
-        RF_CLIENT = 0x0C,
-        User = 0x0D
+        Sync = 0x09,
+        Demo = 0x0A,
+        Paid = 0x0B,
+        Member = 0x0C,
+        ICUser = 0x0D,
+        RF_CLIENT = 0x0E,
+        User = 0x0F
     }
     #endregion
 

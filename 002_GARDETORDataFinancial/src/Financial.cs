@@ -214,11 +214,11 @@ namespace GARDETOR.Data.Financial
         utEodSyncForex = 0x08,
         Sync = 0x09,
         Demo = 0x0A,
-        Paid = 0x0B,
-        Member = 0x0C,
-        ICUser = 0x0D,
-        RF_CLIENT = 0x0E,
-        User = 0x0F
+        Paid,
+        Member,
+        ICUser,
+        RF_CLIENT,
+        User
     }
     #endregion
 

@@ -265,7 +265,8 @@ namespace GARDETOR.UI.Component
             // are discarded on every call.
             masterindexes_ = new Dictionary<int, PortMaster>();
             string content = getcontent_(FilePortMaster);
-            List<PortMaster> list = new PortMasterList(ViewConfig.general.UserEmail, content).List;
+            // getcontent_ gives an empty string for a missing or invalid file: no portfolios then.
+            List<PortMaster> list = string.IsNullOrEmpty(content) ? new List<PortMaster>() : new PortMasterList(ViewConfig.general.UserEmail, content).List;
             foreach (PortMaster pm in list)
             {
                 // Dictionary.Add throws if the file holds two portfolios with the same MasterId.

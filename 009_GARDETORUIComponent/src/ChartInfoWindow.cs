@@ -77,7 +77,7 @@ namespace GARDETOR.UI.Component {
             // 
             // ImgList
             // 
-            this.ImgList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject ("ImgList.ImageStream")));
+            this.ImgList.Images.Add(Properties.Resources.marker);
             this.ImgList.TransparentColor = System.Drawing.Color.Transparent;
             this.ImgList.Images.SetKeyName (0, "");
             // 

@@ -217,7 +217,7 @@ namespace GARDETOR.UI.Component
 			// imglist
 			// 
 			this.imglist.ImageSize = new System.Drawing.Size(16, 16);
-			this.imglist.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imglist.ImageStream")));
+			this.imglist.Images.AddRange(new System.Drawing.Image[] { Properties.Resources.blank, Properties.Resources.search, Properties.Resources.left, Properties.Resources.right });
 			this.imglist.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// BottomPanel

@@ -87,7 +87,7 @@ namespace GARDETOR.UI.Component
             // 
             // imglist
             // 
-            this.imglist.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imglist.ImageStream")));
+            this.imglist.Images.AddRange(new System.Drawing.Image[] { Properties.Resources.blank, Properties.Resources.chart });
             this.imglist.TransparentColor = System.Drawing.Color.Transparent;
             this.imglist.Images.SetKeyName(0, "blank.gif");
             this.imglist.Images.SetKeyName(1, "chart.gif");

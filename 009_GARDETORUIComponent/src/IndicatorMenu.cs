@@ -34,7 +34,7 @@ namespace GARDETOR.UI.Component
     }
 
     /// <summary>
-    /// Drop-down of the indicators the plug-in manager knows, overlays and indicators apart. A
+    /// Drop-down of the indicators the plug-in manager knows, overlays and separate panes apart. A
     /// checked item is an indicator of the chart; IndicatorMenuClick reports a toggle with the
     /// indicator list it leads to.
     /// </summary>
@@ -96,7 +96,7 @@ namespace GARDETOR.UI.Component
 
             menu_ = new ContextMenu();
             MenuItem overlays = new MenuItem("Overlays");
-            MenuItem indicators = new MenuItem("Indicators");
+            MenuItem indicators = new MenuItem("Separate panes");
 
             foreach (IndicatorInfo info in list)
             {

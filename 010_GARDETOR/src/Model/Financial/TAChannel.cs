@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using GARDETOR.Chart;
-using GARDETOR.Chart.Constants;
 using GARDETOR.Data.Financial;
 
 namespace GARDETOR.Model.Financial
@@ -25,7 +24,7 @@ namespace GARDETOR.Model.Financial
         #region Constructor
         public TAChannel()
         {
-            indicatortype_ = IndicatorType.CD_Channel;
+            indicatortype_ = IndicatorType.itChannel;
             this.modelinfo_= new TAmodelInfo(3);
         }
         #endregion

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Proxy.Financial;
-using GARDETOR.Controls;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
 
@@ -17,7 +16,7 @@ namespace GARDETOR.Model.Financial {
     /// </summary>
     public sealed class TAWpR : ChartModel, IChartModel {
         public TAWpR() {
-            indicatortype_ = IndicatorType.WmsR;
+            indicatortype_ = IndicatorType.itWpR;
         }
 
         public override void Initialize() {

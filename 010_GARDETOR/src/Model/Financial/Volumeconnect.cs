@@ -5,11 +5,6 @@ using GARDETOR.Chart;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.Data.Financial;
-using Currency = GARDETOR.Data.Financial.Currency;
-using Egalmeza = GARDETOR.Data.Financial.Egalmeza;
-using Group = GARDETOR.Data.Financial.Group;
-using Status = GARDETOR.Data.Financial.Status;
-using Subgroup = GARDETOR.Data.Financial.Subgroup;
 
 namespace GARDETOR.Model.Financial
 {
@@ -19,7 +14,7 @@ namespace GARDETOR.Model.Financial
     public class Volumeconnect : IConnect
     {
         #region Private Members
-        private string PlotKey = IndicatorType.TA_Volume + "$0";
+        private string PlotKey = IndicatorType.itVolume + "$0";
         #endregion
 
         #region Constructor

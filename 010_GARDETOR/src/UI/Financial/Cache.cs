@@ -9,9 +9,7 @@ using GARDETOR.Data.Financial;
 using GARDETOR.Chart;
 using GARDETOR.Systems;
 using GARDETOR.Systems.System32;
-using GARDETOR.Systems.Windows;
 using GARDETOR.Proxy.Financial;
-using GARDETOR.Controls;
 
 namespace GARDETOR.UI.Financial
 {
@@ -62,7 +60,7 @@ namespace GARDETOR.UI.Financial
 		List<CounterInfo> Tickers { get; }
         DataTable TickersTable { get; }
         /// <summary>
-        /// Ticker list used as the watchlist for EgalmezaSummary.Watchlist.
+        /// Ticker list used as the watchlist for EgalmezaSummary.esWatchlist.
         /// </summary>
         String[] Favorites { get; }
         

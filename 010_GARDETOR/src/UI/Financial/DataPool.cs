@@ -5,7 +5,6 @@ namespace GARDETOR.UI.Financial {
 
   using GARDETOR.Data.Financial;
   using GARDETOR.Systems.System32;
-  using GARDETOR.Controls;
 
   // 가격 데이터풀 ----------------------------------------------------------
   [Serializable]
@@ -300,7 +299,7 @@ namespace GARDETOR.UI.Financial {
           }
         }
       } catch (Exception e) {
-        DebugSystem.Log(typeof(DataPool), "AssignWeekHiLo", e.Message, EventType.WARNING);
+        DebugSystem.Log(typeof(DataPool), "AssignWeekHiLo", e.Message, EventType.Warning);
       } finally {
         // check for out of range ...
         if (count == 1) {

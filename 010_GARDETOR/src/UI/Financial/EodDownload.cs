@@ -701,7 +701,7 @@ namespace GARDETOR.UI.Financial
                                 // reloaded.
                                 gridView.Rows[row].Cells["datafolder"].Value = folder;
                                 Config.folder.MetaEodFolder = folder;
-                                Config.Reload(ConfigType.Default);
+                                Config.Reload(ConfigType.All);
                             }
                         }
                         else

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using GARDETOR.Data.Financial;
+using GARDETOR.Data.Metabase;
+using GARDETOR.UI.Component;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    /// <summary>
+    /// 009: the local price cache, chart profiles and the portfolio. They read settings.xml and the
+    /// data folder of the working folder, so each test runs in a temporary folder of its own.
+    /// </summary>
+    [Collection("working folder")]
+    public class UIComponentTests : IDisposable
+    {
+        private readonly string home_ = Directory.GetCurrentDirectory();
+        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "gardetor-uic-" + Guid.NewGuid().ToString("N"));
+
+        public UIComponentTests()
+        {
+            Directory.CreateDirectory(dir_);
+            Directory.SetCurrentDirectory(dir_);
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(home_);
+            Directory.Delete(dir_, true);
+        }
+
+        // Two weeks of ABC, Mon 8 to Fri 19 January 2024; a 2-for-1 split on the 15th halves the close.
+        private string importAbc_()
+        {
+            string exch = Path.Combine(dir_, "data", "TEST");
+            Directory.CreateDirectory(exch);
+            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
+            List<ImportInfo> data = new List<ImportInfo>();
+            foreach (int day in new int[] { 8, 9, 10, 11, 12, 15, 16, 17, 18, 19 })
+            {
+                string close = day < 15 ? "20" : "10";
+                Assert.True(parser.isValid(string.Format("abc,202401{0:00},{1},{1},{1},{1},1000", day, close)));
+                data.Add(parser.ImportInfo);
+            }
+
+            GidCache cache = new GidCache(1, exch);
+            cache.InitImport();
+            Assert.True(cache.Import(data, 52));
+            cache.Flush();
+            return exch;
+        }
+
+        [Fact]
+        public void GidCache_imports_EOD_lines_into_the_ticker_file_and_reads_daily_weekly_and_split_adjusted_bars()
+        {
+            string exch = importAbc_();
+            Assert.True(File.Exists(Path.Combine(exch, "tickers", "abc.gid")));
+
+            GidCache cache = new GidCache(1, exch);
+            Assert.True(cache.isExist("ABC"));
+            List<_HLOCInfo> daily = cache.GetData("ABC", DataPeriod.dpDaily);
+            Assert.Equal(10, daily.Count);
+            Assert.Equal(20, daily[0].Close);
+            Assert.Equal(2, cache.GetData("ABC", DataPeriod.dpWeekly).Count);
+            Assert.Equal(10, cache.GetCounterInfo("ABC").Last_val);
+
+            cache.isLogarithm = true;
+            daily = cache.GetData("ABC", DataPeriod.dpDaily);
+            Assert.Equal(10, daily[0].Close);
+            Assert.Equal(2000, daily[0].Volume);
+            Assert.Equal(10, daily[9].Close);
+        }
+
+        [Fact]
+        public void Profiler_saves_a_new_profile_and_reads_it_back()
+        {
+            Profiler pf = new Profiler();
+            Assert.Single(pf.Items);   // the Default profile is seeded
+
+            ProfileInfo info = pf.Add(new ProfileInfo(string.Empty, "Swing", string.Empty, DataPeriod.dpWeekly, ChartType.ctStick, new string[] { "pchart", "4:20" }));
+            Assert.Equal("profile01", info.Profile);   // profile00 is the Default's
+
+            ProfileInfo back = new Profiler().GetProfile("Swing");
+            Assert.Equal(DataPeriod.dpWeekly, back.Period);
+            Assert.Equal(ChartType.ctStick, back.ChartType);
+            Assert.Equal("pchart;4:20", back.IndicatorToString());
+            Assert.Equal(2, new Profiler().Items.Count);
+        }
+
+        [Fact]
+        public void PortHandler_adds_a_trade_and_values_it_at_the_last_cached_price()
+        {
+            importAbc_();
+            UserSession us = new UserSession();
+            PortHandler handler = new PortHandler(us);
+            int id;
+            Assert.True(handler.Add("Growth", "TEST", "USD", string.Empty, out id));
+
+            DataTable trades = new DataTable();
+            trades.Columns.Add("cntr_code", typeof(string));
+            trades.Columns.Add("edate", typeof(DateTime));
+            trades.Columns.Add("eprice", typeof(double));
+            trades.Columns.Add("eunit", typeof(int));
+            trades.Rows.Add("ABC", new DateTime(2024, 1, 8), 8.0, 100);
+            Assert.True(handler.Save(trades));
+
+            PortMaster master = new PortHandler(us)[id];
+            Assert.Equal("Growth", master.Name);
+            Assert.Equal(1000, master.MarketValue);
+            Assert.Equal(200, master.TotalGainLoss);
+        }
+    }
+}

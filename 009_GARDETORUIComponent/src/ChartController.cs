@@ -41,23 +41,25 @@ namespace GARDETOR.UI.Component
 
 		public void Add(string Parent, IAddonMenu addon)
 		{
-			// Items added inside this loop also enlarge the collection being enumerated.
-			foreach (MenuItem m in popup_.MenuItems)
+			if (addon.MenuType == AddonMenuType.mtQuickMenu)
 			{
-				if (addon.MenuType == AddonMenuType.mtQuickMenu)
+				// Quick menus are appended once at the top level rather than merged under a named
+				// parent item.
+				if (popup_.MenuItems.Find(addon.Menu.Name, false).Length == 0)
+					popup_.MenuItems.Add((MenuItem)addon.Menu);
+			}
+			else
+			{
+				foreach (MenuItem m in popup_.MenuItems)
 				{
-					// Quick menus are appended at the top level rather than merged under a named
-					// parent item.
-					if (m.Name != addon.Menu.Name)
-						popup_.MenuItems.Add((MenuItem)addon.Menu);
-				}
-				else if (m.Text == Parent)
-				{
-					// Existing children of the parent item are cleared, so each merge replaces the
-					// previous addon menu under that heading.
-					m.MenuItems.Clear();
-					m.MergeType = MenuMerge.MergeItems;
-					m.MergeMenu(addon.Menu);
+					if (m.Text == Parent)
+					{
+						// Existing children of the parent item are cleared, so each merge replaces the
+						// previous addon menu under that heading.
+						m.MenuItems.Clear();
+						m.MergeType = MenuMerge.MergeItems;
+						m.MergeMenu(addon.Menu);
+					}
 				}
 			}
 

@@ -45,7 +45,7 @@ namespace GARDETOR.UI.Component
         ICache Cache { get; set; }
         CounterInfo CounterInfo { get; set; }
         FiChart2D[] Printables { get; }
-        FiChart2D PriceChart { get; set; }
+        FiChart2D PriceChart { get; }
         List<string> CompareList { get; }
         int SelectedIndicatorId { get; }
 

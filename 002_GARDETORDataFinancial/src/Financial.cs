@@ -11,6 +11,11 @@ namespace GARDETOR.Data.Financial
         ilBothOverlay,
         ilAllLow,
         ilAllHigh,
+        otIndependent,
+        otResult,
+        otEMA,
+        otShapeLine,
+        Frequency,
         Existing = 20,
         OnPriceChart = 21,
         otComparative = 30,
@@ -61,6 +66,8 @@ namespace GARDETOR.Data.Financial
         ctCandle,
         ctStick,
         ctRangeChg,
+        ctCompare,
+        Volume,
         StrictOverlay = 20,
         Endofday = 21
     }
@@ -118,6 +125,9 @@ namespace GARDETOR.Data.Financial
         itAroonOsc = 30,
         itPVO = 31,
         itIchimoku = 32,
+        MABand = 33,
+        PctBand = 34,
+        Research = 35,
         Lra = 40,
         Wma = 41,
         FuelGauge = 42,
@@ -245,6 +255,11 @@ namespace GARDETOR.Data.Financial
         RTD = 0x3D,
         NormalUser = 0x3E,
         EvalUser = 0x3F,
+        Paid,
+        Member,
+        ICUser,
+        RF_CLIENT,
+        User,
         Basic = 0x20,
         utPublic = 0x21,
         utPrivate = 0x22
@@ -298,6 +313,7 @@ namespace GARDETOR.Data.Financial
     public enum ConnectType : byte {
         ctWeb,
 		ctWin,
+		Local,
 		RefCode = 10
 	}
 	#endregion

@@ -9,7 +9,6 @@ using GlacialComponents.Controls;
 
 using GARDETOR.Systems;
 using GARDETOR.Systems.Common;
-using GARDETOR.Systems.Compression;
 
 using GARDETOR.Proxy.Metabase;
 
@@ -17,6 +16,7 @@ using GARDETOR.Data.Metabase;
 
 using GARDETOR.Data.Financial;
 using GARDETOR.Proxy.Financial;
+using GARDETOR.UI.Financial;
 
 namespace GARDETOR.UI.Component
 {
@@ -791,13 +791,13 @@ namespace GARDETOR.UI.Component
 
                 List<_HLOCInfo> daily_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdDaily);
+                    DataPeriod.dpDaily);
                 List<_HLOCInfo> weekly_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdWeekly);
+                    DataPeriod.dpWeekly);
                 List<_HLOCInfo> monthly_ = this.Cache.GetData(
                     counter, 
-                    DataPeriod.pdMonthly);
+                    DataPeriod.dpMonthly);
 
                 info.Execute(this.UserId, counter, string.Empty, daily_, weekly_, monthly_);
             }

@@ -120,7 +120,7 @@ namespace GARDETOR.UI.Component
             {
                 // The returned CounterInfo is used without a null check, so this relies on
                 // cache.Get always returning an object.
-                CounterInfo ci = cache.Get(p.Cntr_code);
+                CounterInfo ci = cache.GetCounterInfo(p.Cntr_code);
 
                 p.Last = ci.Last_val;
                 p.Volume = ci.Volume_val;
@@ -141,7 +141,7 @@ namespace GARDETOR.UI.Component
             {
                 if (cache != null)
                 {
-                    info = cache.Get(p.Cntr_code);
+                    info = cache.GetCounterInfo(p.Cntr_code);
 
                     p.Last = info.Last_val;
                     p.Volume = info.Volume_val;
@@ -265,7 +265,8 @@ namespace GARDETOR.UI.Component
             // are discarded on every call.
             masterindexes_ = new Dictionary<int, PortMaster>();
             string content = getcontent_(FilePortMaster);
-            List<PortMaster> list = new PortMasterList(ViewConfig.general.UserEmail, content).List;
+            // getcontent_ gives an empty string for a missing or invalid file: no portfolios then.
+            List<PortMaster> list = string.IsNullOrEmpty(content) ? new List<PortMaster>() : new PortMasterList(ViewConfig.general.UserEmail, content).List;
             foreach (PortMaster pm in list)
             {
                 // Dictionary.Add throws if the file holds two portfolios with the same MasterId.
@@ -668,6 +669,9 @@ namespace GARDETOR.UI.Component
                     // AssignProps_ can set life_item to null; such a row is left out.
                     if (life_item != null)
                     {
+                        // MasterId is a calculated property that AssignProps_ skips; the rows are
+                        // the current portfolio's.
+                        ((PortItem)life_item).MasterId = CurrentPortMaster.MasterId;
                         itemlist.Add((PortItem)life_item);
 
                         subitemlist_.Add((PortItem)life_item);

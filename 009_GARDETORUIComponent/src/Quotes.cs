@@ -82,7 +82,7 @@ namespace GARDETOR.UI.Component
 		public void Initialize(int UserId, int UserType, ICache Cache)
 		{
 			this.userid_ = UserId;
-			this.quotesEx_ = new GlacialViewEx(UserId, Cache.isOnline, Cache);
+			this.quotesEx_ = new GlacialViewEx(UserId, Cache.isOnline, Cache.isOnline ? GARDETOR.UI.Financial.CacheFactory.Create(UserId, (GARDETOR.Data.Financial.UserType)UserType) : GARDETOR.UI.Financial.CacheFactory.Create(UserId, (GARDETOR.Data.Financial.UserType)UserType, Cache.ExchFolder));
 
 			this.filterControl.Initialize(UserId, UserType, Cache);
 			this.filterControl.Filter_Selected += new FilterControl.Filter_SelectedDelegate(filterControl_Filter_Selected);
@@ -217,7 +217,7 @@ namespace GARDETOR.UI.Component
 			// imglist
 			// 
 			this.imglist.ImageSize = new System.Drawing.Size(16, 16);
-			this.imglist.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imglist.ImageStream")));
+			this.imglist.Images.AddRange(new System.Drawing.Image[] { Properties.Resources.blank, Properties.Resources.search, Properties.Resources.left, Properties.Resources.right });
 			this.imglist.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// BottomPanel

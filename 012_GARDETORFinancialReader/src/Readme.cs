@@ -3,8 +3,6 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 
-using GARDETOR.Proxy.Metabase;
-
 namespace GARDETOR.Financial.Reader
 {
     /// <summary>

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Financial.Reader;
+using GARDETOR.Model.Financial;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.UI.Component;
 using Xunit;
@@ -82,6 +84,39 @@ namespace GARDETOR.Tests
                 closer.Dispose();
             }
             Assert.False(LocalConfig.isValidated);
+        }
+
+        [Fact]
+        public void IndicatorPlugin_InThePluginFolder_IsLoadedAndComputesTheElliotWaveOscillator()
+        {
+            // the build puts the plug-in into the program's plug-in folder (bin/plugins)
+            string built = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin", "plugins", "GARDETOR.Plugin.Indicator.dll");
+            Directory.CreateDirectory("plugins");
+            File.Copy(built, new LocalConfig().folder.PluginIndicator);
+
+            PluginManager pmanager = new PluginManager(new LocalConfig().folder.PluginFolder, false);
+            pmanager.Start();
+            try
+            {
+                Assert.Equal(new[] { "EOsc", "EWOsc", "SRSI" },
+                    new IndicatorEx(pmanager).Get().Where(i => i.Id >= 256).Select(i => i.DisplayName).ToArray());
+
+                List<_HLOCInfo> data = new List<_HLOCInfo>();
+                for (int i = 0; i < 40; i++)
+                    data.Add(new _HLOCInfo(DateTime.Today.AddDays(i), i, i, i, i, 100, 0));
+                IndicatorPluginBg plugin = new IndicatorPluginBg(pmanager, "GARDETOR.Model.Financial.ElliotWOsc");
+                plugin.Data = data;
+                plugin.Initialize();
+                for (int i = 1; i < data.Count - 1; i++)
+                    plugin.Calculate(i, data[i - 1], data[i], data[i + 1]);
+                plugin.Finalize_();
+                // closes rising by 1 a bar: SMA(5) - SMA(35) is 15 wherever the slow average exists
+                Assert.Equal(15, plugin.EndValue[0], 3);
+            }
+            finally
+            {
+                pmanager.Stop();
+            }
         }
     }
 }

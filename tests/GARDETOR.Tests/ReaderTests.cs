@@ -14,8 +14,8 @@ using Xunit;
 namespace GARDETOR.Tests
 {
     /// <summary>
-    /// The program's start (AppStartup: DefaultSettings, then MainForm offline) in a temporary
-    /// working folder, under Xvfb.
+    /// The program's start (AppStartup: DefaultSettings, then MainForm offline) and the indicator
+    /// plug-in it loads, in a temporary working folder, under Xvfb.
     /// </summary>
     public class ReaderTests : IDisposable
     {
@@ -50,6 +50,13 @@ namespace GARDETOR.Tests
                 Assert.Equal(new[] { "&File", "&View", "&Tools", "&Options", "Plug-in", "&Windows", "&Help" },
                     menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
                 Assert.Equal("Status: Offline Mode", find_<StatusBar>(form, "statusBar1").Panels[2].Text);
+
+                // the chart pop-up: range menu merged under "Range", quick menus at the top level
+                Menu.MenuItemCollection popup = find_<Control>(form, "MainTabControl").ContextMenu.MenuItems;
+                Assert.Equal(new[] { "1 month", "3 months", "6 months", "1 year", "2 years", "All" },
+                    popup.Cast<MenuItem>().Single(m => m.Text == "Range").MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray());
+                Assert.Equal(new[] { "EditInd", "CloseInd" },
+                    popup.Cast<MenuItem>().Select(m => m.Name).Where(n => n == "EditInd" || n == "CloseInd").ToArray());
             }
             Assert.False(LocalConfig.isValidated);
         }

@@ -114,8 +114,9 @@ namespace GARDETOR.Financial.Reader
             config_.folder.ImportColSeparator = separator;
             config_.folder.ImportSuppressLog = SuppressCheckBox.Checked;
 
-            // The target is a folder of the data folder; a new name makes a new egalmeza.
-            string folder = Path.Combine(config_.folder.DataFolder, target);
+            // The target is a folder of the data folder; a new name makes a new egalmeza. The name is
+            // kept in lower case, as the program's folder list (CacheFactory.NamedFolders) reads it.
+            string folder = Path.Combine(config_.folder.DataFolder, target.ToLower());
             Directory.CreateDirectory(folder);
 
             ImportAsync import = new ImportAsync();

@@ -37,9 +37,10 @@ namespace GARDETOR.Financial.Reader
         public string Execute(ICache cache, List<string> CurrentTickers, string Ticker)
         {
             this.Text = String.IsNullOrEmpty(Ticker) ? "New note" : "Change ticker of note " + Ticker;
+            // Ticker files are named in lower case; tickers are shown and kept in upper case.
             foreach (CounterInfo info in cache.Tickers)
-                if (!CurrentTickers.Contains(info.Counter))
-                    TickerComboBox.Items.Add(info.Counter);
+                if (!CurrentTickers.Contains(info.Counter.ToUpper()))
+                    TickerComboBox.Items.Add(info.Counter.ToUpper());
             TickerComboBox.Text = Ticker;
 
             while (this.ShowDialog() == DialogResult.OK)

@@ -8,8 +8,8 @@ using GARDETOR.Data.Financial;
 namespace GARDETOR.Financial.Reader
 {
     /// <summary>
-    /// Asks which indicator of the chart an overlay is drawn on. The candidates come from the
-    /// chart's indicator list (unique ids); overlays and unknown ids are not offered.
+    /// Asks which indicator of the chart a comparative overlay is drawn against. The candidates
+    /// are the other indicators of the chart's list (unique ids); unknown ids are not offered.
     /// </summary>
     public sealed class IndicatorSelect : Form
     {
@@ -32,11 +32,12 @@ namespace GARDETOR.Financial.Reader
         {
             foreach (string s in IndicatorList)
             {
-                if (String.IsNullOrEmpty(s))
+                // the overlay itself is not offered
+                if (String.IsNullOrEmpty(s) || s == Indicator.UniqueId)
                     continue;
                 IndicatorInfo i = new IndicatorInfo();
                 i.UniqueId = s;
-                if (i.Type != IndicatorType.itUndefined && !i.isOverlay)
+                if (i.Type != IndicatorType.itUndefined)
                 {
                     candidates_.Add(i);
                     IndicatorListBox.Items.Add(String.IsNullOrEmpty(i.DisplayName) ? s : i.DisplayName);

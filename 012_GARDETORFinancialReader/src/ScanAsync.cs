@@ -299,7 +299,11 @@ namespace GARDETOR.Financial.Reader
 					
 					if (strs != null && strs.Count > 0)
 					{
-						res_.ResultGridView.Rows.Add(strs.ToArray());
+						// The row is filled before it is added: RowsAdded reads its values (Mono's
+						// Rows.Add(object[]) raises the event before it sets them).
+						DataGridViewRow row = new DataGridViewRow();
+						row.CreateCells(res_.ResultGridView, strs.ToArray());
+						res_.ResultGridView.Rows.Add(row);
 					}
 					
 					if (param_.Delay != 0)

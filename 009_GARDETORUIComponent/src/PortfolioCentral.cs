@@ -252,7 +252,7 @@ namespace GARDETOR.UI.Component
                     {
                         pitemref2 = this.handler_.GetReference(p, out ci, out cif);
                         this.dgItems.Add(typeof(PortItem), pitemref2);
-                        if (this.dgItems.CurrentRow.Cells[TickerDropDownValue] is DataGridViewTextBoxCell)
+                        if (this.dgItems.CurrentRow != null && this.dgItems.CurrentRow.Cells[TickerDropDownValue] is DataGridViewTextBoxCell)
                         {
                             string toolTip = string.Format("Name: {0}\nSector: {1}\nLast: {2} Vol.: {3}",
                                         cif.Cntr_desc, cif.Market_cat, ci.Last_val.ToString(GARDETOR.Data.Financial.AppInfo.PriceFormat),
@@ -686,7 +686,8 @@ namespace GARDETOR.UI.Component
                 this.formatHeader_(p);
                 this.updateMasterPortView_(this.selectedmasterlv_, p);
             }
-            if (this.dgItems.CurrentRow.Cells[TickerDropDownValue] is DataGridViewTextBoxCell)
+            // Mono's grid has no current row yet after the first trade is added to its table.
+            if (this.dgItems.CurrentRow != null && this.dgItems.CurrentRow.Cells[TickerDropDownValue] is DataGridViewTextBoxCell)
             {
                 string toolTip = string.Format("Name: {0}\nSector: {1}\nLast: {2} Vol.: {3}",
                             cif.Cntr_desc, cif.Market_cat, ci.Last_val.ToString(GARDETOR.Data.Financial.AppInfo.PriceFormat),

@@ -219,7 +219,9 @@ namespace GARDETOR.UI.Component.CustomEx
                     {
                         this.ResumeLayout();
                         // After reordering, the first tab is selected even if another tab was
-                        // selected before.
+                        // selected before. Deselecting first shows the page again on Mono, which
+                        // leaves a re-inserted selected page hidden.
+                        this.SelectedIndex = -1;
                         this.SelectedIndex = 0;
                     }
                 }

@@ -495,6 +495,7 @@ namespace GARDETOR.Financial.Reader
             {
                 if (chartInfoWindow == null || chartInfoWindow.IsDisposed) chartInfoWindow = new ChartInfoWindow();
                 chartInfoWindow.ShowMe();
+                ChartInfoStripButton.Checked = ChartDetailsMenuItem.Checked = true;
             }
         }
 

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GARDETOR.Data.Financial;
+using GARDETOR.Data.Metabase;
+using GARDETOR.Financial.Reader;
+using GARDETOR.Proxy.Metabase;
+using GARDETOR.UI.Component;
+using GARDETOR.UI.Component.CustomEx;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    /// <summary>
+    /// The chart jobs of the program, run as a user runs them in a temporary working folder with
+    /// one imported ticker. The licence gate stays closed, so each job is taken up to it.
+    /// </summary>
+    public class ChartJobsTests : IDisposable
+    {
+        private readonly string cwd_ = Directory.GetCurrentDirectory();
+        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "chartjobs" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> said_ = new List<string>();
+        private readonly Timer closer_ = new Timer { Interval = 100 };
+        private readonly MainForm form_;
+
+        public ChartJobsTests()
+        {
+            Directory.CreateDirectory(dir_);
+            Directory.SetCurrentDirectory(dir_);
+            new DefaultSettings().Create();
+            // the caches keep the settings of the first working folder of the process in a static
+            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
+
+            string exch = Path.Combine(dir_, "data", "test");
+            Directory.CreateDirectory(exch);
+            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
+            List<ImportInfo> data = new List<ImportInfo>();
+            for (int day = 8; day < 20; day++)
+            {
+                Assert.True(parser.isValid(string.Format("abc,202401{0:00},10,12,9,11,1000", day)));
+                data.Add(parser.ImportInfo);
+            }
+            GidCache cache = new GidCache(1, exch);
+            cache.InitImport();
+            Assert.True(cache.Import(data, 52));
+            cache.Flush();
+
+            // the program's message boxes are read and closed as they open
+            closer_.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    said_.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.Close();
+                }
+            };
+            closer_.Start();
+            form_ = new MainForm(new UserSession(), new RfUserConfInfo());
+            form_.Show();
+        }
+
+        public void Dispose()
+        {
+            form_.Dispose();
+            closer_.Dispose();
+            Directory.SetCurrentDirectory(cwd_);
+            Directory.Delete(dir_, true);
+        }
+
+        private object call_(string name, params object[] args)
+        {
+            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                args.Select(a => a.GetType()).ToArray(), null).Invoke(form_, args);
+        }
+
+        private T field_<T>(string name)
+        {
+            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form_);
+        }
+
+        [Fact]
+        public void OpenChart_FromTheTickerList_IsRefusedAtTheLicenceGate()
+        {
+            call_("tickerview__OnTicker_DoubleClick", "test", new CounterInfo(0, "abc"));
+            Application.DoEvents();
+
+            Assert.StartsWith("Component: ChartWin\nSource: Construct", said_[0]);
+            Assert.False(LocalConfig.isValidated);
+            Assert.False(new LocalConfig().prop.isOfflineData);
+            Assert.Empty(field_<TabControl>("MainTabControl").TabPages.Cast<TabPage>().SelectMany(p => p.Controls.OfType<ChartWin>()));
+        }
+
+        [Fact]
+        public void ChartDetails_ShownAtStart_IsHiddenByTheFirstClickAndShownByTheNext()
+        {
+            ToolStripMenuItem details = field_<ToolStripMenuItem>("ChartDetailsMenuItem");
+            Assert.True(details.Checked);
+            Assert.True(field_<ChartInfoWindow>("chartInfoWindow").Visible);
+
+            details.PerformClick();
+            Assert.False(details.Checked);
+            Assert.True(new LocalConfig().chart.ChartInfoHide);
+            Assert.False(field_<ChartInfoWindow>("chartInfoWindow").Visible);
+
+            details.PerformClick();
+            Assert.True(details.Checked);
+            Assert.False(new LocalConfig().chart.ChartInfoHide);
+            Assert.True(field_<ChartInfoWindow>("chartInfoWindow").Visible);
+        }
+
+        [Fact]
+        public void ChartCommands_WithTheChartRefused_TellTheUserThereIsNoChart()
+        {
+            // period, chart type and range follow the chart, so with none they leave it at that
+            field_<PeriodMenu>("periodmenu_").Menu.MenuItems[2].PerformClick();
+            Assert.Empty(said_);
+
+            MenuItem indicator = field_<IndicatorMenu>("indicatormenu_").Menu.MenuItems[0].MenuItems[0];
+            indicator.PerformClick();
+            Assert.False(indicator.Checked);
+            field_<ProfileMenu>("profilemenu_").Menu.MenuItems[0].PerformClick();
+            foreach (string item in new[] { "PropertyMenuItem", "TrendlineMenuItem", "ZoomInMenuItem", "PreviewMenuItem", "SaveChartMenuItem" })
+                field_<ToolStripMenuItem>(item).PerformClick();
+            field_<ToolStripButton>("ButtonCompare").PerformClick();
+            Assert.Equal(new[] {
+                "Can not add/edit indicator (no chart surface).",
+                "Can not switch profile (no chart surface).",
+                "No chart property to show.",
+                "Can not add trend line (no chart surface).",
+                "Can not zoom in non-chart surface.",
+                "No active chart available to perform this function.",
+                "No active chart available to perform this function.",
+                "Can not compare chart (no chart surface)." }, said_);
+
+            // save environment still keeps the order of the side panel pages
+            field_<ToolStripMenuItem>("SaveEnvMenuItem").PerformClick();
+            Assert.Equal("Views setting saved.", said_.Last());
+            Assert.NotEqual(string.Empty, new LocalConfig().general.PageVwOrder);
+        }
+
+        [Fact]
+        public void Tabs_MultiChartIsKept_CloseAllLeavesTheEmptyPage_FullScreenHidesTheSidePanel()
+        {
+            field_<ToolStripMenuItem>("MultiChartMenuItem").PerformClick();
+            Assert.True(new LocalConfig().chart.isMulti);
+
+            TabControl tabs = field_<TabControl>("MainTabControl");
+            tabs.TabPages.Add(new TabPageEx("abc.test"));
+            field_<ToolStripMenuItem>("CloseAllMenuItem").PerformClick();
+            Assert.Equal(new[] { "[Empty]" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text.Trim()).ToArray());
+
+            // full screen hides the side panel, and the second click shows it again
+            field_<ToolStripMenuItem>("FullScreenMenuItem").PerformClick();
+            Assert.False(field_<Control>("LMainPanel").Visible);
+            field_<ToolStripMenuItem>("FullScreenMenuItem").PerformClick();
+            Assert.True(field_<Control>("LMainPanel").Visible);
+            Assert.Empty(said_);
+        }
+    }
+}

@@ -731,7 +731,7 @@ namespace GARDETOR.UI.Component
 
         private void ChartButton_Click(object sender, EventArgs e)
         {
-            // Input is trimmed and upper-cased before an exact match, so " abc " looks up "ABC".
+            // Input and list are compared trimmed and upper-cased, so " abc " finds "abc".
             // The loop does not stop, so the last match in list_ wins.
             string counter = ComboBoxTicker.Text.Trim().ToUpper();
             bool isSupportedTicker = false;
@@ -740,7 +740,7 @@ namespace GARDETOR.UI.Component
             {
                 foreach (CounterInfo info in list_)
                 {
-                    if (info.Counter == counter)
+                    if (info.Counter.ToUpper() == counter)
                     {
                         ticker = info;
                         isSupportedTicker = true;

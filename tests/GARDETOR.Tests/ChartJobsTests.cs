@@ -71,21 +71,20 @@ namespace GARDETOR.Tests
             Directory.Delete(dir_, true);
         }
 
-        private object call_(string name, params object[] args)
-        {
-            return typeof(MainForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null,
-                args.Select(a => a.GetType()).ToArray(), null).Invoke(form_, args);
-        }
-
         private T field_<T>(string name)
         {
             return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form_);
         }
 
         [Fact]
-        public void OpenChart_FromTheTickerList_IsRefusedAtTheLicenceGate()
+        public void OpenChart_FromTheTickerBox_IsRefusedAtTheLicenceGate()
         {
-            call_("tickerview__OnTicker_DoubleClick", "test", new CounterInfo(0, "abc"));
+            // the ticker is typed as the list shows it, and Enter is pressed in the box
+            TickerView view = field_<TickerView>("tickerview_");
+            ComboBox box = (ComboBox)view.Controls.Find("ComboBoxTicker", true).Single();
+            box.Text = "Abc";
+            typeof(TickerView).GetMethod("ComboBoxTicker_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { box, new KeyEventArgs(Keys.Enter) });
             Application.DoEvents();
 
             Assert.StartsWith("Component: ChartWin\nSource: Construct", said_[0]);

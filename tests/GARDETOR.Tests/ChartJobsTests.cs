@@ -79,6 +79,9 @@ namespace GARDETOR.Tests
         [Fact]
         public void OpenChart_FromTheTickerBox_IsRefusedAtTheLicenceGate()
         {
+            // a flat offline file in the data folder opens the gate only for a trial user
+            File.WriteAllText(Path.Combine(dir_, "data", "abc.gid"), string.Empty);
+
             // the ticker is typed as the list shows it, and Enter is pressed in the box
             TickerView view = field_<TickerView>("tickerview_");
             ComboBox box = (ComboBox)view.Controls.Find("ComboBoxTicker", true).Single();
@@ -89,6 +92,7 @@ namespace GARDETOR.Tests
 
             Assert.StartsWith("Component: ChartWin\nSource: Construct", said_[0]);
             Assert.False(LocalConfig.isValidated);
+            Assert.NotEqual(UserType.utEDTrial, LocalConfig.LogonUserType);
             Assert.False(new LocalConfig().prop.isOfflineData);
             Assert.Empty(field_<TabControl>("MainTabControl").TabPages.Cast<TabPage>().SelectMany(p => p.Controls.OfType<ChartWin>()));
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 
 using GARDETOR.Data.Financial;
@@ -100,6 +101,19 @@ namespace GARDETOR.UI.Component.CustomEx
         {
             foreach (TabPageEx page in floatpages_)
                 page.FormVisible = false;
+        }
+
+        /// <summary>
+        /// The tabs are owner-drawn (DrawMode OwnerDrawFixed): each shows its page's caption.
+        /// </summary>
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            if (e.Index < 0 || e.Index >= this.TabPages.Count) return;
+            Rectangle bounds = e.Bounds;
+            bounds.Inflate(-4, 0);
+            TextRenderer.DrawText(e.Graphics, this.TabPages[e.Index].Text.Trim(), this.Font, bounds, SystemColors.ControlText,
+                TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
+            base.OnDrawItem(e);
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -162,6 +163,20 @@ namespace GARDETOR.Tests
             field_<ToolStripMenuItem>("FullScreenMenuItem").PerformClick();
             Assert.True(field_<Control>("LMainPanel").Visible);
             Assert.Empty(said_);
+        }
+
+        [Fact]
+        public void Tabs_AreOwnerDrawn_WithTheirCaptions()
+        {
+            TabControl tabs = field_<TabControl>("MainTabControl");
+            tabs.TabPages[0].Text = "abc.test";
+            Rectangle header = tabs.GetTabRect(0);
+            using (Bitmap image = new Bitmap(tabs.Width, tabs.Height))
+            {
+                tabs.DrawToBitmap(image, new Rectangle(Point.Empty, image.Size));
+                Assert.Contains(Enumerable.Range(header.Left, header.Width).SelectMany(x => Enumerable.Range(header.Top, header.Height).Select(y => image.GetPixel(x, y))),
+                    c => c.GetBrightness() < 0.2f);
+            }
         }
     }
 }

@@ -119,8 +119,11 @@ namespace GARDETOR.Tests
         [Fact]
         public void ChartCommands_WithTheChartRefused_TellTheUserThereIsNoChart()
         {
-            // period, chart type and range follow the chart, so with none they leave it at that
-            field_<PeriodMenu>("periodmenu_").Menu.MenuItems[2].PerformClick();
+            // a period picked with no chart is kept for the next chart
+            PeriodMenu period = field_<PeriodMenu>("periodmenu_");
+            Assert.Equal("Month", period.Menu.MenuItems[2].Text);
+            period.Menu.MenuItems[2].PerformClick();
+            Assert.Equal(DataPeriod.dpMonthly, period.Selected);
             Assert.Empty(said_);
 
             MenuItem indicator = field_<IndicatorMenu>("indicatormenu_").Menu.MenuItems[0].MenuItems[0];

@@ -111,10 +111,10 @@ namespace GARDETOR.UI.Component
                         case "cntr_desc":
                             colname = "Name";
                             break;
-                        case "cntr_category":
+                        case "market_cat":
                             colname = "Category";
                             break;
-                        case "cntr_profile":
+                        case "profile":
                             colname = "Profile";
                             break;
                         case "market_cap":

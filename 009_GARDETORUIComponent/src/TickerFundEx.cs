@@ -106,8 +106,8 @@ namespace GARDETOR.UI.Component
                 if (gCol.Contains("change_perc"))
                     gCol["change_perc"].DisplayIndex = i;
             }
-            // Like market_cap, cntr_profile is indexed without a check and must exist.
-            gCol["cntr_profile"].Width = 200;
+            // Like market_cap, the profile column (cntr_profile in the database) is indexed without a check and must exist.
+            gCol["profile"].Width = 200;
             
         }
 

@@ -167,8 +167,8 @@ namespace GARDETOR.Financial.Reader
             userid_ = UserId;
             useralias_ = UserAlias;
 
-            // Show returns at once without waiting for the dialog to close.
-            this.Show();
+            // Modal: the caller disposes the dialog as soon as Execute returns.
+            result_ = this.ShowDialog();
 
             return ( result_ == DialogResult.OK );
         }

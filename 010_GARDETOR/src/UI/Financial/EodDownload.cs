@@ -609,9 +609,9 @@ namespace GARDETOR.UI.Financial
 
         /// <summary>
         /// mode_ must be set before initializeView_, because Refresh and Download_Click reload with
-        /// mode_. CellClick is attached on each call. GFSync runs modal and returns true only when
-        /// the dialog result is OK; NFSync and the other modes show the window modeless and return
-        /// true. Any exception returns false.
+        /// mode_. CellClick is attached on each call. GFSync and Mannual (the menu's download, whose
+        /// caller disposes the dialog on return) run modal and return true only when the dialog result
+        /// is OK; NFSync shows the window modeless and returns true. Any exception returns false.
         /// </summary>
         public bool Execute(AppMode mode)
         {
@@ -631,7 +631,7 @@ namespace GARDETOR.UI.Financial
                 {
                     verbose_("Please close Metastock application before synchronize data.");
                 }
-                else if (mode == AppMode.GFSync)
+                else if (mode == AppMode.GFSync || mode == AppMode.Mannual)
                 {
                     r_ = this.ShowDialog();
 

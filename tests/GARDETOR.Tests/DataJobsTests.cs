@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GARDETOR.Data.Financial;
+using GARDETOR.Data.Metabase;
+using GARDETOR.Financial.Reader;
+using GARDETOR.Proxy.Metabase;
+using GARDETOR.UI.Component;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    /// <summary>
+    /// The data jobs of the reader (import, synchronise, download, convert, fundamental lists,
+    /// quotes, dashboard), run through the main form's own menu handlers in a temporary working
+    /// folder, under Xvfb, offline with the server classes in-process. Each dialog is worked and
+    /// closed from a timer as it opens.
+    /// </summary>
+    [Collection("working folder")]
+    public class DataJobsTests : IDisposable
+    {
+        private readonly string cwd_ = Directory.GetCurrentDirectory();
+        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "datajobs" + Guid.NewGuid().ToString("N"));
+
+        public DataJobsTests()
+        {
+            Directory.CreateDirectory(dir_);
+            Directory.SetCurrentDirectory(dir_);
+            new DefaultSettings().Create();
+            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>",
+                "<appSettings><add key=\"ServerUrl\" value=\"localhost\" />"));
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(cwd_);
+            Directory.Delete(dir_, true);
+        }
+
+        private static object call_(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        private static T field_<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static T find_<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Runs a menu handler of a new main form; each time a form of type T is open, work is
+        /// given it (and closes it when it returns true). Message boxes are answered.
+        /// </summary>
+        private void run_<T>(string handler, Func<T, bool> work, Action<MainForm> after = null) where T : Form
+        {
+            Timer timer = new Timer { Interval = 300 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f is T && work((T)f))
+                        f.Close();
+                    else if (f.GetType().Name == "MessageBoxForm")
+                        f.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                using (MainForm form = new MainForm(new UserSession(), new RfUserConfInfo()))
+                {
+                    call_(form, handler, null, EventArgs.Empty);
+                    if (after != null) after(form);
+                }
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private string fund_(string file, string xml)
+        {
+            string folder = Path.Combine(new LocalConfig().folder.DataFolder, AppInfo.Fund_DataFolder);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, file), xml);
+            return folder;
+        }
+
+        [Fact]
+        public void ImportData_ThroughTheWizard_WritesTheTickersAndTheSummaryOfTheNewEgalmeza()
+        {
+            File.WriteAllLines("eod.txt", new[] { "abc|20240108|10|11|9|10.5|1000", "abc|20240109|10.5|12|10|11|1200", "xyz|20240109|5|5|5|5|10" });
+            string log = null;
+            run_<ImportWiz>("MenuEodImport_Click", wiz =>
+            {
+                field_<ListBox>(wiz, "SourceListBox").Items.Add(Path.GetFullPath("eod.txt"));
+                field_<TextBox>(wiz, "SeparatorTextBox").Text = "|";
+                field_<ComboBox>(wiz, "TargetComboBox").Text = "Test";
+                field_<Button>(wiz, "ImportButton").PerformClick();
+                log = field_<TextBox>(wiz, "LogTextBox").Text;
+                return true;
+            });
+
+            Assert.Contains("Total line(s): 3 Invalid line(s): 0", log);
+            string exch = Path.Combine(new LocalConfig().folder.DataFolder, "test");
+            Assert.True(File.Exists(Path.Combine(exch, "tickers", "abc.gid")));
+            Assert.True(File.Exists(Path.Combine(exch, "tickers", "xyz.gid")));
+            GidCache cache = new GidCache(0, exch);
+            Assert.Equal(11, cache.SummaryList["ABC"].Last_val);
+            Assert.Equal(2, cache.GetData("ABC", DataPeriod.dpDaily).Count);
+            Assert.Equal("|", new LocalConfig().folder.ImportColSeparator);
+        }
+
+        [Fact]
+        public void FredSynchronise_OfflineServer_ReportsNoFilesAndEndsSynchronised()
+        {
+            string status = null;
+            int ticks = 0;
+            run_<FredDownload>("FredSyncMenuItem_Click", dlg =>
+            {
+                // the window manager's activation starts the synchronisation (Xvfb runs none)
+                call_(dlg, "FredDownload_Activated", dlg, EventArgs.Empty);
+                status = field_<Label>(dlg, "StatusLabel").Text;
+                return status != "<Synchronization status>" || ++ticks > 10;
+            });
+            Assert.Equal("End day data synchronized", status);
+        }
+
+        [Fact]
+        public void EodDownload_FromTheMenu_RunsAsADialogThatListsThePackagesOffline()
+        {
+            int rows = -1;
+            run_<GARDETOR.UI.Financial.EodDownload>("MenuEodDownload_Click", dlg =>
+            {
+                rows = field_<DataGridView>(dlg, "gridView").Rows.Count;
+                return true;
+            });
+            // the modal dialog came up (its images load) before the handler returned
+            Assert.Equal(0, rows);
+        }
+
+        [Fact]
+        public void ConvertRawData_TurnsEachTextLineIntoAFlatGidAndIndexesThem()
+        {
+            LocalConfig config = new LocalConfig();
+            Directory.CreateDirectory(config.folder.DataFolder);
+            File.WriteAllText(Path.Combine(config.folder.DataFolder, "raw.txt"), "1832.SE.KL,7,12.5,9;20240108,10,11,9,10.5,1000;\n");
+            string message = null;
+            using (ConvertRawData convert = new ConvertRawData())
+            {
+                convert.ProcessCompleteEvent += m => message = m;
+                convert.Execute("user");
+                // the window manager's activation starts the conversion (Xvfb runs none)
+                call_(convert, "ConvertRawData_Activated", convert, EventArgs.Empty);
+            }
+            Assert.Equal("Decompression of raw data completed", message);
+            Assert.False(File.Exists(Path.Combine(config.folder.DataFolder, "raw.txt")));
+            CounterArrSerializer gid = (CounterArrSerializer)new CounterArrSerializer().Load(Path.Combine(config.folder.DataFolder, "1832.gid"));
+            Assert.Equal("7", gid.Stock_no);
+            Assert.Equal("12.5,9", gid.YrHighLow);
+            Assert.True(File.Exists(config.folder.IndexFile));
+        }
+
+        [Fact]
+        public void FinancialUpdates_Download_PostsToTheServerAndStartsTheThirtyMinuteWait()
+        {
+            File.WriteAllText("local.config", "<configuration />");   // the web address is this machine
+            string log = null;
+            run_<CheckDataUpdate>("FinancialUpdateMenuItem_Click", dlg =>
+            {
+                Button download = dlg.Controls.OfType<Button>().Single(b => b.Text == "Download");
+                download.PerformClick();
+                log = string.Join("\n", dlg.Controls.OfType<ListBox>().Single().Items.Cast<object>());
+                return true;
+            });
+            Assert.Contains("download failed forex", log);
+            Assert.Contains("[Download completed]", log);
+            Assert.True((DateTime.Now - new LocalConfig().general.FundLastDownload).TotalMinutes < 1);
+        }
+
+        [Fact]
+        public void FundamentalLists_ShowTheEgalmezasAndForexes_AndTickerEditsAreSavedAndLogged()
+        {
+            fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc><RegionCode>US</RegionCode><Row_state /><Lastcode /></CustomEgalmezaInfo></list>");
+            string folder = fund_("forex.xml", "<list by=\"admin\" stamp=\"20240101000000\"><RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc><Row_state /><Lastcode /></RfForexInfo></list>");
+            run_<Form>("EgalmezaMenuItem_Click", f => false, form =>
+            {
+                DataViewer egalmeza = field_<DataViewer>(form, "egalmezav_");
+                Assert.True(egalmeza.Visible);
+                Assert.Equal("TEST", field_<DataSet>(egalmeza, "ds_").Tables[0].Rows[0]["excode"]);
+
+                call_(form, "ForexMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal("USD", field_<DataSet>(field_<DataViewer>(form, "forexv_"), "ds_").Tables[0].Rows[0]["fxcode"]);
+
+                call_(form, "TickerMenuItem_Click", null, EventArgs.Empty);
+                DataViewer tickers = field_<DataViewer>(form, "tickerfund_");
+                ToolStripItem test = field_<ToolStripMenuItem>(tickers, "ViewMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Name == "TEST");
+                Assert.Equal("TEST - Test Egalmeza (0)", test.Text);
+                call_(tickers, "item_Click", test, EventArgs.Empty);
+                DataTable table = field_<DataSet>(tickers, "ds_").Tables[0];
+                DataRow row = table.NewRow();
+                row["cntr_code"] = "ABC";
+                row["profile"] = "A test company";
+                table.Rows.Add(row);
+                call_(tickers, "SaveItem_Click", null, EventArgs.Empty);
+            });
+            CounterFundList saved = new CounterFundList("user", File.ReadAllText(Path.Combine(folder, "test.xml")));
+            Assert.Equal("A test company", saved.List.Single(t => t.Cntr_code == "ABC").Profile);
+            Assert.Equal(1, SendHttpAgent.GetLogFileCount(new LocalConfig()));
+        }
+
+        [Fact]
+        public void Quotes_OpensOneQuotesTab()
+        {
+            run_<Form>("QuotesMenuItem_Click", f => false, form =>
+            {
+                call_(form, "QuotesMenuItem_Click", null, EventArgs.Empty);
+                TabControl tabs = find_<TabControl>(form, "MainTabControl");
+                List<Quotes> quotes = tabs.TabPages.Cast<TabPage>().SelectMany(p => p.Controls.OfType<Quotes>()).ToList();
+                Assert.Single(quotes);
+                Assert.Equal("Quotes", tabs.SelectedTab.Text.Trim());
+                quotes[0].KillThread();
+            });
+        }
+
+        [Fact]
+        public void Dashboard_ListsTheMostActiveTickersOfTheEgalmeza()
+        {
+            File.WriteAllLines("eod.txt", new[] { "abc,20240108,10,11,9,10.5,1000", "abc,20240109,10.5,12,10,11,1200", "xyz,20240109,5,5,5,5,10" });
+            new GARDETOR.UI.Financial.ImportEodAsync().Import(0, UserType.utFRstandard, new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" },
+                new List<string> { Path.GetFullPath("eod.txt") }, Path.Combine(new LocalConfig().folder.DataFolder, "test"), true, ",", 52);
+            new LocalConfig().dashb.SelectedMenu = "esActive";
+            run_<Form>("MenuDashboard_Click", f => false, form =>
+            {
+                GARDETOR.UI.Financial.DashboardNew dashboard = field_<GARDETOR.UI.Financial.DashboardNew>(form, "dashboard_");
+                Assert.Equal("Dashboard summary - test (2)", dashboard.Text);
+                dashboard.Close();
+            });
+        }
+    }
+}

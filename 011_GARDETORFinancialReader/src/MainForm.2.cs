@@ -245,25 +245,11 @@ namespace GARDETOR.Financial.Reader
         }
 
         /// <summary>
-        /// On confirmation the menus and connection are shut down before the cache is disposed,
-        /// since both may still use it; on cancel the pending messages are simply pumped.
+        /// MainForm_Closing asks, keeps the settings and shuts the menus, connection and cache down.
         /// </summary>
         private void ExitMenuItem_Click(object sender, EventArgs e)
         {
-            if (isCloseWindow())
-            {
-                initMenu_(false);
-                initConnection_(false);
-
-                cache_.Dispose();
-
-                Application.Exit();
-
-                return;
-            }
-
-            // Runs only when the user cancels the exit.
-            Application.DoEvents();
+            Close();
         }
 
         private void ClosePageMenuItem_Click(object sender, EventArgs e)
@@ -552,8 +538,6 @@ namespace GARDETOR.Financial.Reader
                 initConnection_(false);
 
                 cache_.Dispose();
-
-                Application.Exit();
 
                 return;
             }

@@ -121,7 +121,6 @@ namespace GARDETOR.Financial.Reader
             // 
             // ButtonConnect
             // 
-            this.ButtonConnect.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.ButtonConnect.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.ButtonConnect.Location = new System.Drawing.Point(249, 92);
             this.ButtonConnect.Name = "ButtonConnect";

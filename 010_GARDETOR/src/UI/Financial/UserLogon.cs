@@ -179,6 +179,9 @@ namespace GARDETOR.UI.Financial
                 } else if (isFound(GARDETOR.Data.Financial.UserType.utFRstandard))
                 {
                     ut = GARDETOR.Data.Financial.UserType.utFRstandard;
+                } else if (isFound(GARDETOR.Data.Financial.UserType.utEDFree))
+                {
+                    ut = GARDETOR.Data.Financial.UserType.utEDFree;
                 }
             }
             return ut;

@@ -353,7 +353,7 @@ namespace GARDETOR.UI.Component
 			{
 				if (summarylist_ == null)
 				{
-					summarylist_ = new Dictionary<string, CounterInfo>();
+					summarylist_ = new Dictionary<string, CounterInfo>(StringComparer.OrdinalIgnoreCase);
 					string fullfilename = StringEx.Add(ExchFolder, Path.DirectorySeparatorChar, "summary.xml");
 					if (File.Exists(fullfilename))
 					{

@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GARDETOR.Data.Financial;
+using GARDETOR.Data.Metabase;
+using GARDETOR.Financial.Reader;
+using GARDETOR.Proxy.Metabase;
+using GARDETOR.UI.Component;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    /// <summary>
+    /// The program's own jobs: a second start, exit and restart, logon, the Help menu, the tray and
+    /// the side panel, run as a user runs them in a temporary working folder with one imported
+    /// ticker and the servers in-process (ServerUrl localhost). The licence gates stay closed.
+    /// </summary>
+    public class AppJobsTests : IDisposable
+    {
+        private readonly string cwd_ = Directory.GetCurrentDirectory();
+        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "appjobs" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> said_ = new List<string>();
+        private readonly Dictionary<string, Action<Form>> dialogs_ = new Dictionary<string, Action<Form>>();
+        private readonly Timer closer_ = new Timer { Interval = 100 };
+        private DialogResult answer_ = DialogResult.Cancel;
+
+        public AppJobsTests()
+        {
+            Directory.CreateDirectory(dir_);
+            Directory.SetCurrentDirectory(dir_);
+            new DefaultSettings().Create();
+            File.WriteAllText("local.config", string.Empty);
+            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>", "<appSettings><add key=\"ServerUrl\" value=\"localhost\" />"));
+            // the caches keep the settings of the first working folder of the process in a static
+            new LocalConfig().chart.ChartInfoHide = true;
+            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
+
+            string exch = Path.Combine(dir_, "data", "test");
+            Directory.CreateDirectory(exch);
+            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
+            List<ImportInfo> data = new List<ImportInfo>();
+            for (int day = 8; day < 20; day++)
+            {
+                Assert.True(parser.isValid(string.Format("abc,202401{0:00},10,12,9,11,1000", day)));
+                data.Add(parser.ImportInfo);
+            }
+            GidCache cache = new GidCache(1, exch);
+            cache.InitImport();
+            Assert.True(cache.Import(data, 52));
+            cache.Flush();
+
+            // a dialog named in dialogs_ is handed to its job; message boxes are read and answered
+            closer_.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    Action<Form> job;
+                    if (dialogs_.TryGetValue(f.GetType().Name, out job))
+                    {
+                        dialogs_.Remove(f.GetType().Name);
+                        job(f);
+                        continue;
+                    }
+                    if (dialogs_.Count > 0 && !f.GetType().Name.StartsWith("MessageBox")) continue;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    said_.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.DialogResult = answer_;
+                }
+            };
+            closer_.Start();
+        }
+
+        public void Dispose()
+        {
+            closer_.Dispose();
+            Directory.SetCurrentDirectory(cwd_);
+            Directory.Delete(dir_, true);
+        }
+
+        private static T get_<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        private static void invoke_(object o, string handler)
+        {
+            o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
+        }
+
+        private static MainForm start_()
+        {
+            MainForm form = new MainForm(new UserSession(), new RfUserConfInfo());
+            form.Show();
+            return form;
+        }
+
+        [Fact]
+        public void SecondInstance_IsToldTheFirstIsRunning_AndStops()
+        {
+            MethodInfo check = typeof(MainForm).Assembly.GetType("GARDETOR.Financial.Reader.AppStartup")
+                .GetMethod("checkAppMutex_", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.True((bool)check.Invoke(null, null));
+            Assert.False((bool)check.Invoke(null, null));
+            Assert.StartsWith("N Financial Reader is activated.", said_.Single());
+        }
+
+        [Fact]
+        public void Exit_AsksOnce_KeepsWindowNotesAndHistory_AndTheNextStartRestoresThem()
+        {
+            LocalConfig config = new LocalConfig();
+            config.general.isHistoryVw = true;
+            config.general.HistoryVwValue = "0.abc";
+
+            MainForm form = start_();
+            form.Location = new Point(40, 30);
+            form.Size = new Size(900, 650);
+            // the side panel and the notes panel are toggled by their strips
+            invoke_(form, "LRightPanel_Click");
+            Assert.False(get_<Panel>(form, "LMainPanel").Visible);
+            invoke_(form, "LRightPanel_Click");
+            Assert.True(get_<Panel>(form, "LMainPanel").Visible);
+            invoke_(form, "NotesTPanel_Click");
+            Assert.True(get_<SplitContainer>(form, "ChartSplitContainer").Panel2Collapsed);
+
+            answer_ = DialogResult.OK;
+            get_<ToolStripMenuItem>(form, "ExitMenuItem").PerformClick();
+            Assert.True(form.IsDisposed);
+            Assert.Equal(new[] { "Close application now ?" }, said_);
+
+            config = new LocalConfig();
+            Assert.Equal("40;30;900;650", config.prop.AppPosition);
+            Assert.Equal("0.abc", config.general.HistoryVwValue);
+            using (MainForm again = start_())
+            {
+                Assert.Equal(new Rectangle(40, 30, 900, 650), again.Bounds);
+                Assert.True(get_<SplitContainer>(again, "ChartSplitContainer").Panel2Collapsed);
+                Assert.Equal("0.abc", get_<TickerView>(again, "tickerview_").HistoryView.ViewToString());
+            }
+        }
+
+        [Fact]
+        public void Connect_RemembersTheUser_IsRefusedByTheInProcessServer_AndDisconnectStaysOffline()
+        {
+            bool open = false;
+            string status = null;
+            dialogs_["LogonForm"] = f =>
+            {
+                get_<TextBox>(f, "EmailTextBox").Text = "user@localhost";
+                get_<TextBox>(f, "PasswordTextBox").Text = "secret";
+                get_<CheckBox>(f, "RememberCheckbox").Checked = true;
+                get_<Button>(f, "ButtonConnect").PerformClick();
+                open = f.Visible;
+                status = get_<Label>(f, "StatusLabel").Text;
+                f.Close();
+            };
+            using (MainForm form = start_())
+            {
+                get_<ToolStripMenuItem>(form, "ConnectMenuItem").PerformClick();
+                Assert.True(open);
+                Assert.Equal("Connect error: invalid account logon", status);
+
+                LocalConfig config = new LocalConfig();
+                Assert.Equal("user@localhost", config.general.UserEmail);
+                Assert.Equal("secret", config.general.UserPassword);
+                Assert.DoesNotContain("secret", File.ReadAllText("settings.xml"));
+                Assert.False(LocalConfig.isValidated);
+
+                // Disconnect (offered once connected) rebuilds the offline environment
+                invoke_(form, "DisconnectMenuItem_Click");
+                Assert.Equal("Status: Offline Mode", get_<StatusBar>(form, "statusBar1").Panels[2].Text);
+                Assert.Empty(said_);
+            }
+        }
+
+        [Fact]
+        public void About_ForAFreeCopy_OffersBuyNow_AndRegisterPostsTheRequest()
+        {
+            string reg = null, registered = null;
+            int files = 0;
+            dialogs_["About"] = f =>
+            {
+                reg = get_<Label>(f, "RegLabel").Text;
+                files = get_<ListView>(f, "FileListView").Items.Count;
+                f.BeginInvoke((MethodInvoker)delegate { invoke_(f, "RegisterLinkLabel_Click"); f.Close(); });
+            };
+            dialogs_["Register"] = f =>
+            {
+                invoke_(f, "RegisterButton_Click");
+                registered = get_<Label>(f, "StatusLabel").Text;
+                f.Close();
+            };
+            using (MainForm form = start_())
+            {
+                Assert.Equal(UserType.utEDFree, LocalConfig.LogonUserType);
+                Assert.True(get_<ToolStripMenuItem>(form, "MenuBuyNow").Available);
+
+                get_<ToolStripMenuItem>(form, "AboutMenuItem").PerformClick();
+                Assert.Equal("(Unregistered copy)", reg);
+                Assert.True(files > 0);
+                // no server answers on localhost: the request is reached and no key is made
+                Assert.StartsWith("Registration failed. state: ", registered);
+                Assert.Equal(string.Empty, new LocalConfig().prop.AppRegisterKey);
+                Assert.Empty(said_);
+            }
+        }
+
+        [Fact]
+        public void LicenseAndQuickTips_ShowTheFileOrSayItIsMissing()
+        {
+            List<string> shown = new List<string>();
+            Action<Form> read = f => { shown.Add(f.Text + ": " + get_<TextBox>(f, "ReadmeTextBox").Text); f.Close(); };
+            using (MainForm form = start_())
+            {
+                dialogs_["Readme"] = read;
+                get_<ToolStripMenuItem>(form, "LicenseMenuItem").PerformClick();
+                dialogs_["Readme"] = read;
+                get_<ToolStripMenuItem>(form, "QuicktipMenuItem").PerformClick();
+            }
+            Assert.Equal(new[] {
+                "License Agreement: File not found: " + Path.Combine(Application.StartupPath, "FR_license.txt"),
+                "Quick Tips: File not found: " + Path.Combine(Application.StartupPath, "Readme.txt") }, shown);
+        }
+
+        [Fact]
+        public void Tray_Restore_ShowsTheHiddenWindow()
+        {
+            using (MainForm form = start_())
+            {
+                form.Hide();
+                get_<MenuItem>(form, "NotifyRestoreMenuItem").PerformClick();
+                Assert.True(form.Visible);
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+            }
+        }
+
+        [Fact]
+        public void SidePanel_ListsTickersWithPrices_FavouritesScanResultsPortfolios_AndReadsTheFolderFundamentals()
+        {
+            new AScanSettings().WriteData("test", "ScanData", "abc;");
+            int id;
+            PortHandler port = new PortHandler(new UserSession());
+            Assert.True(port.Add("Growth", "test", "USD", string.Empty, out id));
+            DataTable trades = new DataTable();
+            trades.Columns.Add("cntr_code", typeof(string));
+            trades.Columns.Add("edate", typeof(DateTime));
+            trades.Columns.Add("eprice", typeof(double));
+            trades.Columns.Add("eunit", typeof(int));
+            trades.Rows.Add("ABC", new DateTime(2024, 1, 8), 8.0, 100);
+            Assert.True(port.Save(trades));
+            Directory.CreateDirectory(Path.Combine("data", "fund_data"));
+            CounterFundList funds = new CounterFundList(string.Empty);
+            funds.List.Add(new CounterFundInfo { Cntr_code = "ABC" });
+            File.WriteAllText(Path.Combine("data", "fund_data", "test.xml"), funds.Value);
+
+            using (MainForm form = start_())
+            {
+                TickerView view = get_<TickerView>(form, "tickerview_");
+                ListView tickers = get_<ListView>(view, "TickerListView");
+                // the price columns come from summary.xml, not "[new]"
+                Assert.Equal(new[] { "abc", "11.00" }, tickers.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Take(2).Select(s => s.Text).ToArray());
+
+                tickers.Items[0].Selected = true;
+                invoke_(view, "addToFavoriteToolStripMenuItem_Click");
+                Assert.Equal("abc;", new AScanSettings().GetData("test", "Watchlist"));
+                Assert.Equal("abc", get_<ListView>(view, "ListViewFav").Items.Cast<ListViewItem>().Single().Text);
+
+                Assert.Equal("Scan result (1)", get_<TabPage>(view, "TabPageScan").Text);
+                TreeNode growth = ((TreeView)get_<Control>(view, "portViewControl1").Controls[0]).Nodes.Cast<TreeNode>().Single();
+                Assert.Equal(new[] { "Growth", "ABC" }, new[] { growth.Text, growth.Nodes[0].Text });
+
+                // a folder change loads the folder's fundamentals
+                form.GetType().GetMethod("tickerview__OnFolderChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { 0 });
+                Assert.True(get_<ExchCache>(form, "exchcache_").isFound("ABC"));
+                Assert.Empty(said_);
+            }
+        }
+    }
+}

@@ -121,9 +121,9 @@ namespace GARDETOR.Tests
         {
             // a period picked with no chart is kept for the next chart
             PeriodMenu period = field_<PeriodMenu>("periodmenu_");
-            Assert.Equal("Month", period.Menu.MenuItems[2].Text);
-            period.Menu.MenuItems[2].PerformClick();
-            Assert.Equal(DataPeriod.dpMonthly, period.Selected);
+            Assert.Equal("Week", period.Menu.MenuItems[1].Text);
+            period.Menu.MenuItems[1].PerformClick();
+            Assert.Equal(DataPeriod.dpWeekly, period.Selected);
             Assert.Empty(said_);
 
             MenuItem indicator = field_<IndicatorMenu>("indicatormenu_").Menu.MenuItems[0].MenuItems[0];

@@ -154,9 +154,9 @@ namespace GARDETOR.Tests
                 get_<TextBox>(f, "PasswordTextBox").Text = "secret";
                 get_<CheckBox>(f, "RememberCheckbox").Checked = true;
                 get_<Button>(f, "ButtonConnect").PerformClick();
-                open = f.Visible;
                 status = get_<Label>(f, "StatusLabel").Text;
-                f.Close();
+                // the refused logon is shown in the dialog, which stays open
+                dialogs_["LogonForm"] = g => { open = true; g.Close(); };
             };
             using (MainForm form = start_())
             {

@@ -213,6 +213,19 @@ namespace GARDETOR.Tests
                 row["profile"] = "A test company";
                 table.Rows.Add(row);
                 call_(tickers, "SaveItem_Click", null, EventArgs.Empty);
+
+                // Submit posts the change log to the web (this machine, where nothing listens):
+                // the log is kept for a later submit
+                File.WriteAllText("local.config", "<configuration />");
+                Timer activate = new Timer { Interval = 200 };
+                activate.Tick += delegate
+                {
+                    foreach (SendHttp send in Application.OpenForms.OfType<SendHttp>().ToList())
+                        call_(send, "OnActivated", EventArgs.Empty);   // as the window manager would
+                };
+                activate.Start();
+                call_(tickers, "SubmitItem_Click", null, EventArgs.Empty);
+                activate.Dispose();
             });
             CounterFundList saved = new CounterFundList("user", File.ReadAllText(Path.Combine(folder, "test.xml")));
             Assert.Equal("A test company", saved.List.Single(t => t.Cntr_code == "ABC").Profile);

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
@@ -172,19 +174,60 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void FinancialUpdates_Download_PostsToTheServerAndStartsTheThirtyMinuteWait()
+        public void FinancialUpdates_Download_WritesTheForexEgalmezaAndTickerListsTheServerSends()
         {
-            File.WriteAllText("local.config", "<configuration />");   // the web address is this machine
-            string log = null;
-            run_<CheckDataUpdate>("FinancialUpdateMenuItem_Click", dlg =>
+            // the download address is a setting: a web server on this machine answers it
+            HttpListener web = null;
+            int port = new Random().Next(20000, 40000);
+            for (; web == null; port++)
             {
-                Button download = dlg.Controls.OfType<Button>().Single(b => b.Text == "Download");
-                download.PerformClick();
-                log = string.Join("\n", dlg.Controls.OfType<ListBox>().Single().Items.Cast<object>());
-                return true;
-            });
-            Assert.Contains("download failed forex", log);
-            Assert.Contains("[Download completed]", log);
+                try { web = new HttpListener(); web.Prefixes.Add("http://localhost:" + port + "/"); web.Start(); }
+                catch (HttpListenerException) { web = null; }
+            }
+            Dictionary<string, string> lists = new Dictionary<string, string>
+            {
+                { "forex", "<list by=\"admin\" stamp=\"20240101000000\"><RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc></RfForexInfo></list>" },
+                { "egalmeza", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>" },
+                { "ticker:test", "<list by=\"admin\" stamp=\"20240101000000\"><CounterFundInfo index=\"0\"><Cntr_code>ABC</Cntr_code><Profile>A test company</Profile></CounterFundInfo></list>" },
+            };
+            System.Threading.Thread server = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext c = web.GetContext();
+                        string body = new StreamReader(c.Request.InputStream).ReadToEnd();
+                        string func = lists.Keys.Single(k => body.Contains("func=\"" + k + "\""));
+                        byte[] reply = Encoding.UTF8.GetBytes("OK\n" + new GARDETOR.Systems.HttpPacket("", "", "admin", func, lists[func]).Value);
+                        c.Response.OutputStream.Write(reply, 0, reply.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (Exception) { }   // the listener is stopped
+            }) { IsBackground = true };
+            server.Start();
+            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>",
+                "<appSettings><add key=\"FundHttpDownload\" value=\"http://localhost:" + (port - 1) + "/ffex/opened/syncoutbound.aspx\" />"));
+            string log = null;
+            try
+            {
+                run_<CheckDataUpdate>("FinancialUpdateMenuItem_Click", dlg =>
+                {
+                    dlg.Controls.OfType<Button>().Single(b => b.Text == "Download").PerformClick();
+                    log = string.Join("\n", dlg.Controls.OfType<ListBox>().Single().Items.Cast<object>());
+                    return true;
+                });
+            }
+            finally
+            {
+                web.Close();
+            }
+            Assert.DoesNotContain("failed", log);
+            string folder = Path.Combine(new LocalConfig().folder.DataFolder, AppInfo.Fund_DataFolder);
+            Assert.Equal("USD", new RfForexList("user", File.ReadAllText(Path.Combine(folder, "forex.xml"))).List.Single().Fxcode);
+            Assert.Equal("TEST", new RfEgalmezaList("user", File.ReadAllText(Path.Combine(folder, "egalmeza.xml"))).List.Single().ExCode);
+            Assert.Equal("A test company", new CounterFundList("user", File.ReadAllText(Path.Combine(folder, "test.xml"))).List.Single().Profile);
             Assert.True((DateTime.Now - new LocalConfig().general.FundLastDownload).TotalMinutes < 1);
         }
 

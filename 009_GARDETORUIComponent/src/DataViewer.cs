@@ -106,10 +106,12 @@ namespace GARDETOR.UI.Component
             if (initializeGrid_(this.ds_))
             {
                 // Handlers are attached and the form shown only when the grid finds a table.
-                // Otherwise the form stays hidden.
+                // Otherwise the form is disposed, so the menu makes a new one once data is there.
                 initEvents_(true);
                 Show();
             }
+            else
+                Dispose();
         }
 
         //

@@ -234,10 +234,13 @@ namespace GARDETOR.Tests
         [Fact]
         public void FundamentalLists_ShowTheEgalmezasAndForexes_AndTickerEditsAreSavedAndLogged()
         {
-            fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc><RegionCode>US</RegionCode><Row_state /><Lastcode /></CustomEgalmezaInfo></list>");
-            string folder = fund_("forex.xml", "<list by=\"admin\" stamp=\"20240101000000\"><RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc><Row_state /><Lastcode /></RfForexInfo></list>");
+            string folder = null;
+            // before the lists are downloaded the viewer only says so; it opens once they are there
             run_<Form>("EgalmezaMenuItem_Click", f => false, form =>
             {
+                fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc><RegionCode>US</RegionCode><Row_state /><Lastcode /></CustomEgalmezaInfo></list>");
+                folder = fund_("forex.xml", "<list by=\"admin\" stamp=\"20240101000000\"><RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc><Row_state /><Lastcode /></RfForexInfo></list>");
+                call_(form, "EgalmezaMenuItem_Click", null, EventArgs.Empty);
                 DataViewer egalmeza = field_<DataViewer>(form, "egalmezav_");
                 Assert.True(egalmeza.Visible);
                 Assert.Equal("TEST", field_<DataSet>(egalmeza, "ds_").Tables[0].Rows[0]["excode"]);

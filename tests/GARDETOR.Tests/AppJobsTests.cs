@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -22,64 +21,38 @@ namespace GARDETOR.Tests
     /// </summary>
     public class AppJobsTests : IDisposable
     {
-        private readonly string cwd_ = Directory.GetCurrentDirectory();
-        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "appjobs" + Guid.NewGuid().ToString("N"));
+        private readonly JobFixture fx_ = new JobFixture("appjobs");
         private readonly List<string> said_ = new List<string>();
         private readonly Dictionary<string, Action<Form>> dialogs_ = new Dictionary<string, Action<Form>>();
-        private readonly Timer closer_ = new Timer { Interval = 100 };
         private DialogResult answer_ = DialogResult.Cancel;
 
         public AppJobsTests()
         {
-            Directory.CreateDirectory(dir_);
-            Directory.SetCurrentDirectory(dir_);
-            new DefaultSettings().Create();
+            fx_.Settings(localhost: true);
             File.WriteAllText("local.config", string.Empty);
-            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>", "<appSettings><add key=\"ServerUrl\" value=\"localhost\" />"));
-            // the caches keep the settings of the first working folder of the process in a static
             new LocalConfig().chart.ChartInfoHide = true;
-            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
-
-            string exch = Path.Combine(dir_, "data", "test");
-            Directory.CreateDirectory(exch);
-            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
-            List<ImportInfo> data = new List<ImportInfo>();
-            for (int day = 8; day < 20; day++)
-            {
-                Assert.True(parser.isValid(string.Format("abc,202401{0:00},10,12,9,11,1000", day)));
-                data.Add(parser.ImportInfo);
-            }
-            GidCache cache = new GidCache(1, exch);
-            cache.InitImport();
-            Assert.True(cache.Import(data, 52));
-            cache.Flush();
+            JobFixture.ResetCaches();
+            fx_.ImportAbc();
 
             // a dialog named in dialogs_ is handed to its job; message boxes are read and answered
-            closer_.Tick += delegate
+            fx_.Watch(f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                Action<Form> job;
+                if (dialogs_.TryGetValue(f.GetType().Name, out job))
                 {
-                    Action<Form> job;
-                    if (dialogs_.TryGetValue(f.GetType().Name, out job))
-                    {
-                        dialogs_.Remove(f.GetType().Name);
-                        job(f);
-                        continue;
-                    }
-                    if (dialogs_.Count > 0 && !f.GetType().Name.StartsWith("MessageBox")) continue;
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    said_.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.DialogResult = answer_;
+                    dialogs_.Remove(f.GetType().Name);
+                    job(f);
+                    return;
                 }
-            };
-            closer_.Start();
+                if (dialogs_.Count > 0 && !f.GetType().Name.StartsWith("MessageBox")) return;
+                said_.Add(JobFixture.Said(f));
+                f.DialogResult = answer_;
+            });
         }
 
         public void Dispose()
         {
-            closer_.Dispose();
-            Directory.SetCurrentDirectory(cwd_);
-            Directory.Delete(dir_, true);
+            fx_.Dispose();
         }
 
         private static T get_<T>(object o, string name)
@@ -245,13 +218,7 @@ namespace GARDETOR.Tests
             int id;
             PortHandler port = new PortHandler(new UserSession());
             Assert.True(port.Add("Growth", "test", "USD", string.Empty, out id));
-            DataTable trades = new DataTable();
-            trades.Columns.Add("cntr_code", typeof(string));
-            trades.Columns.Add("edate", typeof(DateTime));
-            trades.Columns.Add("eprice", typeof(double));
-            trades.Columns.Add("eunit", typeof(int));
-            trades.Rows.Add("ABC", new DateTime(2024, 1, 8), 8.0, 100);
-            Assert.True(port.Save(trades));
+            JobFixture.SaveAbcTrade(port);
             Directory.CreateDirectory(Path.Combine("data", "fund_data"));
             CounterFundList funds = new CounterFundList(string.Empty);
             funds.List.Add(new CounterFundInfo { Cntr_code = "ABC" });

@@ -21,45 +21,22 @@ namespace GARDETOR.Tests
     /// </summary>
     public class ChartJobsTests : IDisposable
     {
-        private readonly string cwd_ = Directory.GetCurrentDirectory();
-        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "chartjobs" + Guid.NewGuid().ToString("N"));
+        private readonly JobFixture fx_ = new JobFixture("chartjobs");
         private readonly List<string> said_ = new List<string>();
-        private readonly Timer closer_ = new Timer { Interval = 100 };
         private readonly MainForm form_;
 
         public ChartJobsTests()
         {
-            Directory.CreateDirectory(dir_);
-            Directory.SetCurrentDirectory(dir_);
-            new DefaultSettings().Create();
-            // the caches keep the settings of the first working folder of the process in a static
-            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
-
-            string exch = Path.Combine(dir_, "data", "test");
-            Directory.CreateDirectory(exch);
-            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
-            List<ImportInfo> data = new List<ImportInfo>();
-            for (int day = 8; day < 20; day++)
-            {
-                Assert.True(parser.isValid(string.Format("abc,202401{0:00},10,12,9,11,1000", day)));
-                data.Add(parser.ImportInfo);
-            }
-            GidCache cache = new GidCache(1, exch);
-            cache.InitImport();
-            Assert.True(cache.Import(data, 52));
-            cache.Flush();
+            fx_.Settings();
+            JobFixture.ResetCaches();
+            fx_.ImportAbc();
 
             // the program's message boxes are read and closed as they open
-            closer_.Tick += delegate
+            fx_.Watch(f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    said_.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.Close();
-                }
-            };
-            closer_.Start();
+                said_.Add(JobFixture.Said(f));
+                f.Close();
+            });
             form_ = new MainForm(new UserSession(), new RfUserConfInfo());
             form_.Show();
         }
@@ -67,9 +44,7 @@ namespace GARDETOR.Tests
         public void Dispose()
         {
             form_.Dispose();
-            closer_.Dispose();
-            Directory.SetCurrentDirectory(cwd_);
-            Directory.Delete(dir_, true);
+            fx_.Dispose();
         }
 
         private T field_<T>(string name)
@@ -81,7 +56,7 @@ namespace GARDETOR.Tests
         public void OpenChart_FromTheTickerBox_IsRefusedAtTheLicenceGate()
         {
             // a flat offline file in the data folder opens the gate only for a trial user
-            File.WriteAllText(Path.Combine(dir_, "data", "abc.gid"), string.Empty);
+            File.WriteAllText(Path.Combine(fx_.Dir, "data", "abc.gid"), string.Empty);
 
             // the ticker is typed as the list shows it, and Enter is pressed in the box
             TickerView view = field_<TickerView>("tickerview_");

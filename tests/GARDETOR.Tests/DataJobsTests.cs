@@ -25,22 +25,16 @@ namespace GARDETOR.Tests
     [Collection("working folder")]
     public class DataJobsTests : IDisposable
     {
-        private readonly string cwd_ = Directory.GetCurrentDirectory();
-        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "datajobs" + Guid.NewGuid().ToString("N"));
+        private readonly JobFixture fx_ = new JobFixture("datajobs");
 
         public DataJobsTests()
         {
-            Directory.CreateDirectory(dir_);
-            Directory.SetCurrentDirectory(dir_);
-            new DefaultSettings().Create();
-            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>",
-                "<appSettings><add key=\"ServerUrl\" value=\"localhost\" />"));
+            fx_.Settings(localhost: true);
         }
 
         public void Dispose()
         {
-            Directory.SetCurrentDirectory(cwd_);
-            Directory.Delete(dir_, true);
+            fx_.Dispose();
         }
 
         private static object call_(object target, string method, params object[] args)
@@ -64,18 +58,13 @@ namespace GARDETOR.Tests
         /// </summary>
         private void run_<T>(string handler, Func<T, bool> work, Action<MainForm> after = null) where T : Form
         {
-            Timer timer = new Timer { Interval = 300 };
-            timer.Tick += delegate
+            Timer timer = fx_.Watch(f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f is T && work((T)f))
-                        f.Close();
-                    else if (f.GetType().Name == "MessageBoxForm")
-                        f.Close();
-                }
-            };
-            timer.Start();
+                if (f is T && work((T)f))
+                    f.Close();
+                else if (f.GetType().Name == "MessageBoxForm")
+                    f.Close();
+            }, 300, modal: false);
             try
             {
                 using (MainForm form = new MainForm(new UserSession(), new RfUserConfInfo()))

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -24,58 +23,34 @@ namespace GARDETOR.Tests
     [Collection("working folder")]
     public class ToolJobsTests : IDisposable
     {
-        private readonly string cwd_ = Directory.GetCurrentDirectory();
-        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "tooljobs" + Guid.NewGuid().ToString("N"));
-        private readonly Timer driver_ = new Timer { Interval = 100 };
+        private readonly JobFixture fx_ = new JobFixture("tooljobs");
         private readonly List<Exception> errors_ = new List<Exception>();
         private Func<Form, bool> step_;
         private readonly MainForm form_;
 
         public ToolJobsTests()
         {
-            Directory.CreateDirectory(dir_);
-            Directory.SetCurrentDirectory(dir_);
-            new DefaultSettings().Create();
-            // the caches keep the settings of the first working folder of the process in a static
-            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
-
+            fx_.Settings();
+            JobFixture.ResetCaches();
             // abc closes at 11, xyz at 30
-            string exch = Path.Combine(dir_, "data", "test");
-            Directory.CreateDirectory(exch);
-            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
-            GidCache cache = new GidCache(1, exch);
-            cache.InitImport();
-            // the lines of one ticker at a time, as the import wizard passes them
-            foreach (string line in new[] { "abc,202401{0:00},10,12,9,11,1000", "xyz,202401{0:00},30,31,29,30,500" })
-            {
-                List<ImportInfo> data = new List<ImportInfo>();
-                for (int day = 8; day < 20; day++)
-                {
-                    Assert.True(parser.isValid(string.Format(line, day)));
-                    data.Add(parser.ImportInfo);
-                }
-                Assert.True(cache.Import(data, 52));
-            }
-            cache.Flush();
+            fx_.Import("test", Enumerable.Range(8, 12),
+                day => string.Format("abc,202401{0:00},10,12,9,11,1000", day),
+                day => string.Format("xyz,202401{0:00},30,31,29,30,500", day));
 
             // the open modal dialog goes to the current step (true: done); other boxes are closed
-            driver_.Tick += delegate
+            fx_.Watch(f =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                try
                 {
-                    try
-                    {
-                        if (step_ == null || !step_(f))
-                            f.Close();
-                    }
-                    catch (Exception error)
-                    {
-                        errors_.Add(error);
+                    if (step_ == null || !step_(f))
                         f.Close();
-                    }
                 }
-            };
-            driver_.Start();
+                catch (Exception error)
+                {
+                    errors_.Add(error);
+                    f.Close();
+                }
+            });
             form_ = new MainForm(new UserSession(), new RfUserConfInfo());
             form_.Show();
         }
@@ -83,9 +58,7 @@ namespace GARDETOR.Tests
         public void Dispose()
         {
             form_.Dispose();
-            driver_.Dispose();
-            Directory.SetCurrentDirectory(cwd_);
-            Directory.Delete(dir_, true);
+            fx_.Dispose();
         }
 
         private static object call_(object target, string method, params object[] args)
@@ -219,7 +192,7 @@ namespace GARDETOR.Tests
             click_("EditNotesMenuItem");
 
             Assert.Empty(errors_);
-            Assert.Equal("buy below 10", new GidCache(1, Path.Combine(dir_, "data", "test")).Notes["ABC"]);
+            Assert.Equal("buy below 10", new GidCache(1, Path.Combine(fx_.Dir, "data", "test")).Notes["ABC"]);
         }
 
         [Fact]
@@ -228,13 +201,7 @@ namespace GARDETOR.Tests
             PortHandler handler = new PortHandler(new UserSession());
             int id;
             Assert.True(handler.Add("Growth", "test", "USD", string.Empty, out id));
-            DataTable trades = new DataTable();
-            trades.Columns.Add("cntr_code", typeof(string));
-            trades.Columns.Add("edate", typeof(DateTime));
-            trades.Columns.Add("eprice", typeof(double));
-            trades.Columns.Add("eunit", typeof(int));
-            trades.Rows.Add("ABC", new DateTime(2024, 1, 8), 8.0, 100);
-            Assert.True(handler.Save(trades));
+            JobFixture.SaveAbcTrade(handler);
 
             int listed = -1;
             step_ = f =>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
@@ -16,40 +15,18 @@ namespace GARDETOR.Tests
     [Collection("working folder")]
     public class UIComponentTests : IDisposable
     {
-        private readonly string home_ = Directory.GetCurrentDirectory();
-        private readonly string dir_ = Path.Combine(Path.GetTempPath(), "gardetor-uic-" + Guid.NewGuid().ToString("N"));
-
-        public UIComponentTests()
-        {
-            Directory.CreateDirectory(dir_);
-            Directory.SetCurrentDirectory(dir_);
-        }
+        private readonly JobFixture fx_ = new JobFixture("gardetor-uic-");
 
         public void Dispose()
         {
-            Directory.SetCurrentDirectory(home_);
-            Directory.Delete(dir_, true);
+            fx_.Dispose();
         }
 
         // Two weeks of ABC, Mon 8 to Fri 19 January 2024; a 2-for-1 split on the 15th halves the close.
         private string importAbc_()
         {
-            string exch = Path.Combine(dir_, "data", "TEST");
-            Directory.CreateDirectory(exch);
-            ImportParser parser = new ImportParser(new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" }, ",");
-            List<ImportInfo> data = new List<ImportInfo>();
-            foreach (int day in new int[] { 8, 9, 10, 11, 12, 15, 16, 17, 18, 19 })
-            {
-                string close = day < 15 ? "20" : "10";
-                Assert.True(parser.isValid(string.Format("abc,202401{0:00},{1},{1},{1},{1},1000", day, close)));
-                data.Add(parser.ImportInfo);
-            }
-
-            GidCache cache = new GidCache(1, exch);
-            cache.InitImport();
-            Assert.True(cache.Import(data, 52));
-            cache.Flush();
-            return exch;
+            return fx_.Import("TEST", new int[] { 8, 9, 10, 11, 12, 15, 16, 17, 18, 19 },
+                day => string.Format("abc,202401{0:00},{1},{1},{1},{1},1000", day, day < 15 ? "20" : "10"));
         }
 
         [Fact]
@@ -98,13 +75,7 @@ namespace GARDETOR.Tests
             int id;
             Assert.True(handler.Add("Growth", "TEST", "USD", string.Empty, out id));
 
-            DataTable trades = new DataTable();
-            trades.Columns.Add("cntr_code", typeof(string));
-            trades.Columns.Add("edate", typeof(DateTime));
-            trades.Columns.Add("eprice", typeof(double));
-            trades.Columns.Add("eunit", typeof(int));
-            trades.Rows.Add("ABC", new DateTime(2024, 1, 8), 8.0, 100);
-            Assert.True(handler.Save(trades));
+            JobFixture.SaveAbcTrade(handler);
 
             PortMaster master = new PortHandler(us)[id];
             Assert.Equal("Growth", master.Name);

@@ -13,12 +13,20 @@ namespace GARDETOR.UI.Component.Properties
         private static Image new_, edit_, cancel_, save_;
         private static Image blank_, chart_, search_, left_, right_, marker_;
 
-        private static Bitmap canvas_(out Graphics g)
+        // the 16x16 image drawn by draw on a transparent canvas, made once and kept in cache
+        private static Image image_(ref Image cache, Action<Graphics> draw)
         {
-            Bitmap bmp = new Bitmap(16, 16);
-            g = Graphics.FromImage(bmp);
-            g.Clear(Color.Transparent);
-            return bmp;
+            if (cache == null)
+            {
+                Bitmap bmp = new Bitmap(16, 16);
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.Transparent);
+                    draw(g);
+                }
+                cache = bmp;
+            }
+            return cache;
         }
 
         // a blank page with a folded corner
@@ -26,21 +34,14 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (new_ == null)
+                return image_(ref new_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
-                    {
-                        Point[] page = { new Point(3, 1), new Point(10, 1), new Point(13, 4), new Point(13, 14), new Point(3, 14) };
-                        g.FillPolygon(Brushes.White, page);
-                        g.DrawPolygon(Pens.DimGray, page);
-                        g.DrawLine(Pens.DimGray, 10, 1, 10, 4);
-                        g.DrawLine(Pens.DimGray, 10, 4, 13, 4);
-                    }
-                    new_ = bmp;
-                }
-                return new_;
+                    Point[] page = { new Point(3, 1), new Point(10, 1), new Point(13, 4), new Point(13, 14), new Point(3, 14) };
+                    g.FillPolygon(Brushes.White, page);
+                    g.DrawPolygon(Pens.DimGray, page);
+                    g.DrawLine(Pens.DimGray, 10, 1, 10, 4);
+                    g.DrawLine(Pens.DimGray, 10, 4, 13, 4);
+                });
             }
         }
 
@@ -49,19 +50,12 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (edit_ == null)
+                return image_(ref edit_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
                     using (Pen pen = new Pen(Color.DarkGoldenrod, 3))
-                    {
                         g.DrawLine(pen, 3, 13, 12, 4);
-                        g.DrawLine(Pens.Black, 1, 15, 3, 13);
-                    }
-                    edit_ = bmp;
-                }
-                return edit_;
+                    g.DrawLine(Pens.Black, 1, 15, 3, 13);
+                });
             }
         }
 
@@ -70,19 +64,14 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (cancel_ == null)
+                return image_(ref cancel_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
                     using (Pen pen = new Pen(Color.Red, 2))
                     {
                         g.DrawLine(pen, 3, 3, 12, 12);
                         g.DrawLine(pen, 12, 3, 3, 12);
                     }
-                    cancel_ = bmp;
-                }
-                return cancel_;
+                });
             }
         }
 
@@ -91,36 +80,19 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (save_ == null)
+                return image_(ref save_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
-                    {
-                        g.FillRectangle(Brushes.SteelBlue, 1, 1, 14, 14);
-                        g.FillRectangle(Brushes.White, 4, 1, 8, 5);
-                        g.FillRectangle(Brushes.LightGray, 4, 9, 8, 6);
-                    }
-                    save_ = bmp;
-                }
-                return save_;
+                    g.FillRectangle(Brushes.SteelBlue, 1, 1, 14, 14);
+                    g.FillRectangle(Brushes.White, 4, 1, 8, 5);
+                    g.FillRectangle(Brushes.LightGray, 4, 9, 8, 6);
+                });
             }
         }
 
         // nothing drawn
         internal static Image blank
         {
-            get
-            {
-                if (blank_ == null)
-                {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    g.Dispose();
-                    blank_ = bmp;
-                }
-                return blank_;
-            }
+            get { return image_(ref blank_, g => { }); }
         }
 
         // three bars
@@ -128,19 +100,12 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (chart_ == null)
+                return image_(ref chart_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
-                    {
-                        g.FillRectangle(Brushes.SteelBlue, 2, 8, 3, 6);
-                        g.FillRectangle(Brushes.SteelBlue, 7, 4, 3, 10);
-                        g.FillRectangle(Brushes.SteelBlue, 12, 6, 3, 8);
-                    }
-                    chart_ = bmp;
-                }
-                return chart_;
+                    g.FillRectangle(Brushes.SteelBlue, 2, 8, 3, 6);
+                    g.FillRectangle(Brushes.SteelBlue, 7, 4, 3, 10);
+                    g.FillRectangle(Brushes.SteelBlue, 12, 6, 3, 8);
+                });
             }
         }
 
@@ -149,74 +114,32 @@ namespace GARDETOR.UI.Component.Properties
         {
             get
             {
-                if (search_ == null)
+                return image_(ref search_, g =>
                 {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
                     using (Pen pen = new Pen(Color.DimGray, 2))
                     {
                         g.DrawEllipse(pen, 2, 2, 8, 8);
                         g.DrawLine(pen, 9, 9, 14, 14);
                     }
-                    search_ = bmp;
-                }
-                return search_;
+                });
             }
         }
 
         // arrows pointing left and right
         internal static Image left
         {
-            get
-            {
-                if (left_ == null)
-                    left_ = arrow_(true);
-                return left_;
-            }
+            get { return image_(ref left_, g => g.FillPolygon(Brushes.DimGray, new Point[] { new Point(3, 8), new Point(11, 2), new Point(11, 14) })); }
         }
 
         internal static Image right
         {
-            get
-            {
-                if (right_ == null)
-                    right_ = arrow_(false);
-                return right_;
-            }
-        }
-
-        private static Image arrow_(bool isLeft)
-        {
-            Graphics g;
-            Bitmap bmp = canvas_(out g);
-            using (g)
-            {
-                Point[] arrow = isLeft
-                    ? new Point[] { new Point(3, 8), new Point(11, 2), new Point(11, 14) }
-                    : new Point[] { new Point(13, 8), new Point(5, 2), new Point(5, 14) };
-                g.FillPolygon(Brushes.DimGray, arrow);
-            }
-            return bmp;
+            get { return image_(ref right_, g => g.FillPolygon(Brushes.DimGray, new Point[] { new Point(13, 8), new Point(5, 2), new Point(5, 14) })); }
         }
 
         // a dot marking a row
         internal static Image marker
         {
-            get
-            {
-                if (marker_ == null)
-                {
-                    Graphics g;
-                    Bitmap bmp = canvas_(out g);
-                    using (g)
-                    {
-                        g.FillEllipse(Brushes.OrangeRed, 4, 4, 8, 8);
-                    }
-                    marker_ = bmp;
-                }
-                return marker_;
-            }
+            get { return image_(ref marker_, g => g.FillEllipse(Brushes.OrangeRed, 4, 4, 8, 8)); }
         }
     }
 }

@@ -11,15 +11,20 @@ namespace GARDETOR.Financial.Reader.Properties
     {
         private static Image new_, edit_, save_, open_, horizontalline_, hand_, blank_;
 
-        private static Image draw_(Action<Graphics> paint)
+        // the 16x16 image drawn by paint on a transparent canvas, made once and kept in cache
+        private static Image image_(ref Image cache, Action<Graphics> paint)
         {
-            Bitmap bmp = new Bitmap(16, 16);
-            using (Graphics g = Graphics.FromImage(bmp))
+            if (cache == null)
             {
-                g.Clear(Color.Transparent);
-                paint(g);
+                Bitmap bmp = new Bitmap(16, 16);
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.Transparent);
+                    paint(g);
+                }
+                cache = bmp;
             }
-            return bmp;
+            return cache;
         }
 
         /// <summary>
@@ -29,8 +34,7 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (blank_ == null) blank_ = draw_(g => { });
-                return blank_;
+                return image_(ref blank_, g => { });
             }
         }
 
@@ -38,12 +42,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (new_ == null) new_ = draw_(g =>
+                return image_(ref new_, g =>
                 {
                     g.FillRectangle(Brushes.White, 3, 1, 10, 14);
                     g.DrawRectangle(Pens.Gray, 3, 1, 10, 14);
                 });
-                return new_;
             }
         }
 
@@ -51,12 +54,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (edit_ == null) edit_ = draw_(g =>
+                return image_(ref edit_, g =>
                 {
                     using (Pen pen = new Pen(Color.DarkBlue, 2))
                         g.DrawLine(pen, 3, 13, 13, 3);
                 });
-                return edit_;
             }
         }
 
@@ -64,12 +66,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (save_ == null) save_ = draw_(g =>
+                return image_(ref save_, g =>
                 {
                     g.FillRectangle(Brushes.SteelBlue, 1, 1, 14, 14);
                     g.FillRectangle(Brushes.White, 4, 2, 8, 5);
                 });
-                return save_;
             }
         }
 
@@ -77,12 +78,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (open_ == null) open_ = draw_(g =>
+                return image_(ref open_, g =>
                 {
                     g.FillRectangle(Brushes.Goldenrod, 1, 5, 14, 9);
                     g.FillRectangle(Brushes.Goldenrod, 1, 3, 6, 2);
                 });
-                return open_;
             }
         }
 
@@ -90,12 +90,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (horizontalline_ == null) horizontalline_ = draw_(g =>
+                return image_(ref horizontalline_, g =>
                 {
                     using (Pen pen = new Pen(Color.Black, 2))
                         g.DrawLine(pen, 1, 8, 15, 8);
                 });
-                return horizontalline_;
             }
         }
 
@@ -103,12 +102,11 @@ namespace GARDETOR.Financial.Reader.Properties
         {
             get
             {
-                if (hand_ == null) hand_ = draw_(g =>
+                return image_(ref hand_, g =>
                 {
                     g.FillEllipse(Brushes.PeachPuff, 3, 5, 10, 10);
                     g.DrawEllipse(Pens.SaddleBrown, 3, 5, 10, 10);
                 });
-                return hand_;
             }
         }
     }

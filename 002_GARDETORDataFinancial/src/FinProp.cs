@@ -597,7 +597,7 @@ namespace GARDETOR.Data.Financial
 
         public bool isOverlay
         {
-            get { return !(ot_ == OverlayType.ilNone); }
+            get { return !(ot_ == OverlayType.ilNone || ot_ == OverlayType.ilPriceOnly); }
         }
 
         public OverlayType OverlayType

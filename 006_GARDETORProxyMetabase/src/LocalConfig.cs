@@ -443,7 +443,7 @@ namespace GARDETOR.Proxy.Metabase
             }
             public string IndOrder
             {
-                get { return read_("ChartIndOrder", "pchart;0;6,14", ref indorder_); }
+                get { return read_("ChartIndOrder", "pchart;20;6,14", ref indorder_); }
                 set { write_("ChartIndOrder", value, ref indorder_); }
             }
             public int PrcHeight

@@ -52,6 +52,11 @@ namespace GARDETOR.Systems
 			get { return by_; }
 		}
 
+		public string Func
+		{
+			get { return func_; }
+		}
+
 		public string Content
 		{
 			get { return content_; }

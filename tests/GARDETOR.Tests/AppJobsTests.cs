@@ -151,8 +151,9 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void About_ForAFreeCopy_OffersBuyNow_AndRegisterPostsTheRequest()
+        public void About_ForAFreeCopy_OffersBuyNow_AndRegisterIsRefusedByTheLicenceServer()
         {
+            fx_.Web();
             string reg = null, registered = null;
             int files = 0;
             dialogs_["About"] = f =>
@@ -175,8 +176,8 @@ namespace GARDETOR.Tests
                 get_<ToolStripMenuItem>(form, "AboutMenuItem").PerformClick();
                 Assert.Equal("(Unregistered copy)", reg);
                 Assert.True(files > 0);
-                // no server answers on localhost: the request is reached and no key is made
-                Assert.StartsWith("Registration failed. state: ", registered);
+                // the licence server (the web pages' stand-in) refuses: no key is made
+                Assert.Equal("Registration failed. The licence server refuses the registration.", registered);
                 Assert.Equal(string.Empty, new LocalConfig().prop.AppRegisterKey);
                 Assert.Empty(said_);
             }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
@@ -165,53 +163,18 @@ namespace GARDETOR.Tests
         [Fact]
         public void FinancialUpdates_Download_WritesTheForexEgalmezaAndTickerListsTheServerSends()
         {
-            // the download address is a setting: a web server on this machine answers it
-            HttpListener web = null;
-            int port = new Random().Next(20000, 40000);
-            for (; web == null; port++)
-            {
-                try { web = new HttpListener(); web.Prefixes.Add("http://localhost:" + port + "/"); web.Start(); }
-                catch (HttpListenerException) { web = null; }
-            }
-            Dictionary<string, string> lists = new Dictionary<string, string>
-            {
-                { "forex", "<list by=\"admin\" stamp=\"20240101000000\"><RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc></RfForexInfo></list>" },
-                { "egalmeza", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>" },
-                { "ticker:test", "<list by=\"admin\" stamp=\"20240101000000\"><CounterFundInfo index=\"0\"><Cntr_code>ABC</Cntr_code><Profile>A test company</Profile></CounterFundInfo></list>" },
-            };
-            System.Threading.Thread server = new System.Threading.Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext c = web.GetContext();
-                        string body = new StreamReader(c.Request.InputStream).ReadToEnd();
-                        string func = lists.Keys.Single(k => body.Contains("func=\"" + k + "\""));
-                        byte[] reply = Encoding.UTF8.GetBytes("OK\n" + new GARDETOR.Systems.HttpPacket("", "", "admin", func, lists[func]).Value);
-                        c.Response.OutputStream.Write(reply, 0, reply.Length);
-                        c.Response.Close();
-                    }
-                }
-                catch (Exception) { }   // the listener is stopped
-            }) { IsBackground = true };
-            server.Start();
-            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>",
-                "<appSettings><add key=\"FundHttpDownload\" value=\"http://localhost:" + (port - 1) + "/ffex/opened/syncoutbound.aspx\" />"));
+            // the download address is a setting: the web pages' stand-in on this machine answers it from its folder
+            string store = fx_.Web();
+            File.WriteAllText(Path.Combine(store, "forex.xml"), "<list by=\"admin\" stamp=\"20240101000000\">\n<RfForexInfo index=\"0\"><Id>1</Id><Fxcode>USD</Fxcode><Fxdesc>US dollar</Fxdesc></RfForexInfo>\n</list>");
+            File.WriteAllText(Path.Combine(store, "egalmeza.xml"), "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>");
+            File.WriteAllText(Path.Combine(store, "test.xml"), "<list by=\"admin\" stamp=\"20240101000000\"><CounterFundInfo index=\"0\"><Cntr_code>ABC</Cntr_code><Profile>A test company</Profile></CounterFundInfo></list>");
             string log = null;
-            try
+            run_<CheckDataUpdate>("FinancialUpdateMenuItem_Click", dlg =>
             {
-                run_<CheckDataUpdate>("FinancialUpdateMenuItem_Click", dlg =>
-                {
-                    dlg.Controls.OfType<Button>().Single(b => b.Text == "Download").PerformClick();
-                    log = string.Join("\n", dlg.Controls.OfType<ListBox>().Single().Items.Cast<object>());
-                    return true;
-                });
-            }
-            finally
-            {
-                web.Close();
-            }
+                dlg.Controls.OfType<Button>().Single(b => b.Text == "Download").PerformClick();
+                log = string.Join("\n", dlg.Controls.OfType<ListBox>().Single().Items.Cast<object>());
+                return true;
+            });
             Assert.DoesNotContain("failed", log);
             string folder = Path.Combine(new LocalConfig().folder.DataFolder, AppInfo.Fund_DataFolder);
             Assert.Equal("USD", new RfForexList("user", File.ReadAllText(Path.Combine(folder, "forex.xml"))).List.Single().Fxcode);
@@ -221,9 +184,9 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void FundamentalLists_ShowTheEgalmezasAndForexes_AndTickerEditsAreSavedAndLogged()
+        public void FundamentalLists_ShowTheEgalmezasAndForexes_AndTickerEditsAreSavedAndSubmitted()
         {
-            string folder = null;
+            string folder = null, store = null;
             // before the lists are downloaded the viewer only says so; it opens once they are there
             run_<Form>("EgalmezaMenuItem_Click", f => false, form =>
             {
@@ -249,9 +212,8 @@ namespace GARDETOR.Tests
                 table.Rows.Add(row);
                 call_(tickers, "SaveItem_Click", null, EventArgs.Empty);
 
-                // Submit posts the change log to the web (this machine, where nothing listens):
-                // the log is kept for a later submit
-                File.WriteAllText("local.config", "<configuration />");
+                // Submit posts the change log to the web pages (their stand-in on this machine), which keep it
+                store = fx_.Web();
                 Timer activate = new Timer { Interval = 200 };
                 activate.Tick += delegate
                 {
@@ -264,7 +226,8 @@ namespace GARDETOR.Tests
             });
             CounterFundList saved = new CounterFundList("user", File.ReadAllText(Path.Combine(folder, "test.xml")));
             Assert.Equal("A test company", saved.List.Single(t => t.Cntr_code == "ABC").Profile);
-            Assert.Equal(1, SendHttpAgent.GetLogFileCount(new LocalConfig()));
+            Assert.Equal(0, SendHttpAgent.GetLogFileCount(new LocalConfig()));
+            Assert.Contains("A test company", File.ReadAllText(Directory.GetFiles(store, "log_*.xml").Single()));
         }
 
         [Fact]

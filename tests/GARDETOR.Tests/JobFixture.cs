@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,6 +22,7 @@ namespace GARDETOR.Tests
     {
         private readonly string cwd_ = Directory.GetCurrentDirectory();
         private readonly List<Timer> timers_ = new List<Timer>();
+        private Process web_;
         public readonly string Dir;
 
         public JobFixture(string prefix)
@@ -37,6 +39,25 @@ namespace GARDETOR.Tests
             if (localhost)
                 File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>",
                     "<appSettings><add key=\"ServerUrl\" value=\"localhost\" />"));
+        }
+
+        /// <summary>
+        /// Starts the stand-in of the web pages (stubs/WebServer) as a user does, on a port of this
+        /// machine, and points the web addresses of settings.xml at it; returns its folder (the store).
+        /// </summary>
+        public string Web()
+        {
+            string store = Directory.CreateDirectory(Path.Combine(Dir, "web")).FullName;
+            int port = new Random().Next(20000, 40000);
+            web_ = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}",
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe"), store, port)) { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.StartsWith("Listening", web_.StandardOutput.ReadLine());
+            string url = "http://localhost:" + port;
+            File.WriteAllText("settings.xml", File.ReadAllText("settings.xml").Replace("<appSettings>", "<appSettings>"
+                + "<add key=\"FundHttpDownload\" value=\"" + url + "/ffex/opened/syncoutbound.aspx\" />"
+                + "<add key=\"FundHttpUpload\" value=\"" + url + "/ffex/opened/syncinbound.aspx\" />"
+                + "<add key=\"HttpRegister\" value=\"" + url + "/portfolio/opened/appregister.aspx\" />"));
+            return store;
         }
 
         /// <summary>The caches keep the settings of the first working folder of the process in a static.</summary>
@@ -112,6 +133,7 @@ namespace GARDETOR.Tests
         public void Dispose()
         {
             timers_.ForEach(t => t.Dispose());
+            if (web_ != null) { web_.Kill(); web_.Dispose(); }
             Directory.SetCurrentDirectory(cwd_);
             Directory.Delete(Dir, true);
         }

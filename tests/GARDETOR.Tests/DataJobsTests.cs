@@ -87,8 +87,8 @@ namespace GARDETOR.Tests
             return folder;
         }
 
-        [Fact]
-        public void ImportData_ThroughTheWizard_WritesTheTickersAndTheSummaryOfTheNewEgalmeza()
+        /// <summary>File > End day data import of abc (two days) and xyz into a new egalmeza Test; returns the log.</summary>
+        private string importWiz_()
         {
             File.WriteAllLines("eod.txt", new[] { "abc|20240108|10|11|9|10.5|1000", "abc|20240109|10.5|12|10|11|1200", "xyz|20240109|5|5|5|5|10" });
             string log = null;
@@ -101,7 +101,13 @@ namespace GARDETOR.Tests
                 log = field_<TextBox>(wiz, "LogTextBox").Text;
                 return true;
             });
+            return log;
+        }
 
+        [Fact]
+        public void ImportData_ThroughTheWizard_WritesTheTickersAndTheSummaryOfTheNewEgalmeza()
+        {
+            string log = importWiz_();
             Assert.Contains("Total line(s): 3 Invalid line(s): 0", log);
             string exch = Path.Combine(new LocalConfig().folder.DataFolder, "test");
             Assert.True(File.Exists(Path.Combine(exch, "tickers", "abc.gid")));
@@ -282,11 +288,9 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void Dashboard_ListsTheMostActiveTickersOfTheEgalmeza()
+        public void Dashboard_AfterAnImportThroughTheWizard_ListsTheMostActiveTickersOfTheEgalmeza()
         {
-            File.WriteAllLines("eod.txt", new[] { "abc,20240108,10,11,9,10.5,1000", "abc,20240109,10.5,12,10,11,1200", "xyz,20240109,5,5,5,5,10" });
-            new GARDETOR.UI.Financial.ImportEodAsync().Import(0, UserType.utFRstandard, new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" },
-                new List<string> { Path.GetFullPath("eod.txt") }, Path.Combine(new LocalConfig().folder.DataFolder, "test"), true, ",", 52);
+            importWiz_();
             new LocalConfig().dashb.SelectedMenu = "esActive";
             run_<Form>("MenuDashboard_Click", f => false, form =>
             {

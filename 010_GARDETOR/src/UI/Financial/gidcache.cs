@@ -43,6 +43,19 @@ namespace GARDETOR.UI.Financial
 				if(cstatinfobin_ == null)
 				{
 					cstatinfobin_ = getCounterStatInfoBin_(CounterStatInfoBinFile);
+
+					// The import wizard (the component GidCache) writes its quotes to summary.xml:
+					// a ticker there that is newer than its bin entry, or not in the bin, joins it.
+					string summary = exchfolder_ + Path.DirectorySeparatorChar + "summary.xml";
+					if(File.Exists(summary) && ConfigHandler.isValid(FileEx.Read(summary)))
+					{
+						foreach(CounterInfo info in new CounterInfoList(Config.general.UserEmail, FileEx.Read(summary)).List)
+						{
+							CounterStatInfo stat = cstatinfobin_[info.Counter];
+							if(stat == null) cstatinfobin_.Add(stat = new CounterStatInfo(folderid_, info.Counter));
+							if(stat.Date <= info.Date) stat.ToProperties(info.Text);
+						}
+					}
 				}
 				return cstatinfobin_;
 			}

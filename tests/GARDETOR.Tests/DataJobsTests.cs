@@ -288,7 +288,7 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void Dashboard_AfterAnImportThroughTheWizard_ListsTheMostActiveTickersOfTheEgalmeza()
+        public void Dashboard_AfterAnImportThroughTheWizard_ListsTheMostActiveAndTheAdvancingTickersOfTheEgalmeza()
         {
             importWiz_();
             new LocalConfig().dashb.SelectedMenu = "esActive";
@@ -296,6 +296,9 @@ namespace GARDETOR.Tests
             {
                 GARDETOR.UI.Financial.DashboardNew dashboard = field_<GARDETOR.UI.Financial.DashboardNew>(form, "dashboard_");
                 Assert.Equal("Dashboard summary - test (2)", dashboard.Text);
+                // a list shorter than its limit is shown whole: abc went up, xyz has one day
+                field_<ComboBox>(dashboard, "summaryComboBox_").SelectedItem = EgalmezaSummary.esAdvances;
+                Assert.Equal("Dashboard summary - test (1)", dashboard.Text);
                 dashboard.Close();
             });
         }

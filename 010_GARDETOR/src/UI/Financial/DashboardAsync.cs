@@ -153,9 +153,10 @@ namespace GARDETOR.UI.Financial
             {
                 // Directional lists are read from the tail backward, so the best-ranked items come
                 // last in the sorted input and first in the output. With Count=10 and limit=5,
-                // start is 4 and i runs from 9 down to 5, which gives 5 items.
+                // start is 4 and i runs from 9 down to 5, which gives 5 items; a shorter list is
+                // taken whole.
                 int start = list.Count-limit-1;
-                start = (start < 0 ? 0 : start);
+                start = (start < 0 ? -1 : start);
 
                 for(int i=list.Count-1; i > start; --i)
                 {

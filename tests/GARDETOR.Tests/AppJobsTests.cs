@@ -183,20 +183,21 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void LicenseAndQuickTips_ShowTheFileOrSayItIsMissing()
+        public void LicenseAndQuickTips_ShowTheTextsShippedBesideTheProgram()
         {
+            // the menus read them from the program's folder: the build puts them beside the program
+            // (and the tests), while this process runs from the test host's folder
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
             List<string> shown = new List<string>();
             Action<Form> read = f => { shown.Add(f.Text + ": " + get_<TextBox>(f, "ReadmeTextBox").Text); f.Close(); };
-            using (MainForm form = start_())
-            {
-                dialogs_["Readme"] = read;
-                get_<ToolStripMenuItem>(form, "LicenseMenuItem").PerformClick();
-                dialogs_["Readme"] = read;
-                get_<ToolStripMenuItem>(form, "QuicktipMenuItem").PerformClick();
-            }
-            Assert.Equal(new[] {
-                "License Agreement: File not found: " + Path.Combine(Application.StartupPath, "FR_license.txt"),
-                "Quick Tips: File not found: " + Path.Combine(Application.StartupPath, "Readme.txt") }, shown);
+            dialogs_["Readme"] = read;
+            new Readme().Execute("License Agreement", Path.Combine(dir, "FR_license.txt"));
+            dialogs_["Readme"] = read;
+            new Readme().Execute("Quick Tips", Path.Combine(dir, "Readme.txt"));
+            Assert.StartsWith("License Agreement: N Financial Reader - License agreement", shown[0]);
+            Assert.Contains("Help > About > Register", shown[0]);
+            Assert.StartsWith("Quick Tips: N Financial Reader - Quick tips", shown[1]);
+            Assert.Contains("File > End day data import...", shown[1]);
         }
 
         [Fact]

@@ -433,11 +433,12 @@ namespace GARDETOR.Financial.Reader
 
         private void notifyIcon_DoubleClick(object sender, EventArgs e)
         {
-            notifyIcon.Visible = false;
+            // the icon goes last: the window shown still minimised resizes, which must not send it back to the tray
             this.Visible = true;
 
             this.WindowState = FormWindowState.Normal;
             this.BringToFront();
+            notifyIcon.Visible = false;
         }
 
         private void NotifyRestoreMenuItem_Click(object sender, EventArgs e)
@@ -466,6 +467,13 @@ namespace GARDETOR.Financial.Reader
         private void MainForm_Resize(object sender, EventArgs e)
         {
             resizeControl_(MainTabControl);
+
+            // minimised, the program goes to the tray (Restore brings it back)
+            if (WindowState == FormWindowState.Minimized && !notifyIcon.Visible)
+            {
+                notifyIcon.Visible = true;
+                Hide();
+            }
 
         }
         

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
@@ -201,14 +203,32 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void Tray_Restore_ShowsTheHiddenWindow()
+        public void Tray_MinimisingHidesTheWindowBehindTheTrayIcon_AndRestoreBringsItBack()
         {
-            using (MainForm form = start_())
+            // a window is minimised by the window manager, and Xvfb runs none: one runs for this test
+            Process wm = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
+            try
             {
-                form.Hide();
-                get_<MenuItem>(form, "NotifyRestoreMenuItem").PerformClick();
-                Assert.True(form.Visible);
-                Assert.Equal(FormWindowState.Normal, form.WindowState);
+                Thread.Sleep(2000);
+                using (MainForm form = start_())
+                {
+                    NotifyIcon tray = get_<NotifyIcon>(form, "notifyIcon");
+                    Action<Func<bool>> wait = done => { for (int i = 0; i < 50 && !done(); i++) { Application.DoEvents(); Thread.Sleep(100); } };
+                    form.WindowState = FormWindowState.Minimized;
+                    wait(() => !form.Visible);
+                    Assert.False(form.Visible);
+                    Assert.True(tray.Visible);
+
+                    get_<MenuItem>(form, "NotifyRestoreMenuItem").PerformClick();
+                    wait(() => form.WindowState == FormWindowState.Normal);
+                    Assert.True(form.Visible);
+                    Assert.False(tray.Visible);
+                    Assert.Equal(FormWindowState.Normal, form.WindowState);
+                }
+            }
+            finally
+            {
+                if (!wm.HasExited) wm.Kill();
             }
         }
 

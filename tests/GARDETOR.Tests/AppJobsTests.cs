@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
@@ -184,31 +186,50 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
-        public void LicenseAndQuickTips_ShowTheFileOrSayItIsMissing()
+        public void LicenseAndQuickTips_ShowTheTextsShippedBesideTheProgram()
         {
+            // the menus read them from the program's folder: the build puts them beside the program
+            // (and the tests), while this process runs from the test host's folder
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
             List<string> shown = new List<string>();
             Action<Form> read = f => { shown.Add(f.Text + ": " + get_<TextBox>(f, "ReadmeTextBox").Text); f.Close(); };
-            using (MainForm form = start_())
-            {
-                dialogs_["Readme"] = read;
-                get_<ToolStripMenuItem>(form, "LicenseMenuItem").PerformClick();
-                dialogs_["Readme"] = read;
-                get_<ToolStripMenuItem>(form, "QuicktipMenuItem").PerformClick();
-            }
-            Assert.Equal(new[] {
-                "License Agreement: File not found: " + Path.Combine(Application.StartupPath, "FR_license.txt"),
-                "Quick Tips: File not found: " + Path.Combine(Application.StartupPath, "Readme.txt") }, shown);
+            dialogs_["Readme"] = read;
+            new Readme().Execute("License Agreement", Path.Combine(dir, "FR_license.txt"));
+            dialogs_["Readme"] = read;
+            new Readme().Execute("Quick Tips", Path.Combine(dir, "Readme.txt"));
+            Assert.StartsWith("License Agreement: N Financial Reader - License agreement", shown[0]);
+            Assert.Contains("Help > About > Register", shown[0]);
+            Assert.StartsWith("Quick Tips: N Financial Reader - Quick tips", shown[1]);
+            Assert.Contains("File > End day data import...", shown[1]);
         }
 
         [Fact]
-        public void Tray_Restore_ShowsTheHiddenWindow()
+        public void Tray_MinimisingHidesTheWindowBehindTheTrayIcon_AndRestoreBringsItBack()
         {
-            using (MainForm form = start_())
+            // a window is minimised by the window manager, and Xvfb runs none: one runs for this test
+            Process wm = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
+            try
             {
-                form.Hide();
-                get_<MenuItem>(form, "NotifyRestoreMenuItem").PerformClick();
-                Assert.True(form.Visible);
-                Assert.Equal(FormWindowState.Normal, form.WindowState);
+                Thread.Sleep(2000);
+                using (MainForm form = start_())
+                {
+                    NotifyIcon tray = get_<NotifyIcon>(form, "notifyIcon");
+                    Action<Func<bool>> wait = done => { for (int i = 0; i < 50 && !done(); i++) { Application.DoEvents(); Thread.Sleep(100); } };
+                    form.WindowState = FormWindowState.Minimized;
+                    wait(() => !form.Visible);
+                    Assert.False(form.Visible);
+                    Assert.True(tray.Visible);
+
+                    get_<MenuItem>(form, "NotifyRestoreMenuItem").PerformClick();
+                    wait(() => form.WindowState == FormWindowState.Normal);
+                    Assert.True(form.Visible);
+                    Assert.False(tray.Visible);
+                    Assert.Equal(FormWindowState.Normal, form.WindowState);
+                }
+            }
+            finally
+            {
+                if (!wm.HasExited) wm.Kill();
             }
         }
 

@@ -9,7 +9,8 @@ namespace GARDETOR.Financial.Reader
 {
     /// <summary>
     /// Asks which indicator of the chart a comparative overlay is drawn against. The candidates
-    /// are the other indicators of the chart's list (unique ids); unknown ids are not offered.
+    /// are the other indicators of the chart's list (unique ids); overlays and unknown ids are not
+    /// offered.
     /// </summary>
     public sealed class IndicatorSelect : Form
     {
@@ -26,7 +27,8 @@ namespace GARDETOR.Financial.Reader
         }
 
         /// <summary>
-        /// On OK the overlay's ParentId is the id of the chosen indicator.
+        /// On OK the overlay's ParentId is the id of the chosen indicator, set on the overlay passed:
+        /// the caller adds that one to the chart.
         /// </summary>
         public bool Execute(string[] IndicatorList, ref IndicatorInfo Indicator)
         {
@@ -37,7 +39,7 @@ namespace GARDETOR.Financial.Reader
                     continue;
                 IndicatorInfo i = new IndicatorInfo();
                 i.UniqueId = s;
-                if (i.Type != IndicatorType.itUndefined)
+                if (i.Type != IndicatorType.itUndefined && !i.isOverlay)
                 {
                     candidates_.Add(i);
                     IndicatorListBox.Items.Add(String.IsNullOrEmpty(i.DisplayName) ? s : i.DisplayName);
@@ -55,9 +57,7 @@ namespace GARDETOR.Financial.Reader
             if (this.ShowDialog() != DialogResult.OK || IndicatorListBox.SelectedIndex < 0)
                 return false;
 
-            IndicatorInfo selected = new IndicatorInfo(Indicator);
-            selected.ParentId = candidates_[IndicatorListBox.SelectedIndex].Id;
-            Indicator = selected;
+            Indicator.ParentId = candidates_[IndicatorListBox.SelectedIndex].Id;
             return true;
         }
 

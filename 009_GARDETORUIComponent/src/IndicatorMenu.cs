@@ -164,8 +164,12 @@ namespace GARDETOR.UI.Component
             selected_ = selected;
 
             bool hasChart = true;
+            // the handler may write the added indicator anew in the last slot (a comparative
+            // overlay with the indicator it is drawn against), so the list is read back
+            string[] ids = list.ToArray();
             if (IndicatorMenuClick != null)
-                IndicatorMenuClick(list.ToArray(), selected, isCheck, out hasChart);
+                IndicatorMenuClick(ids, selected, isCheck, out hasChart);
+            list = new List<string>(ids);
 
             if (!hasChart)
             {

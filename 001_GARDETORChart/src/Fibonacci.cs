@@ -503,10 +503,13 @@ namespace GARDETOR.Chart
         {
             isselected_ = false;
 
-            // draw shape, convert shadowpoint to p1_, p2_ (absolute points)
-            System.Windows.Forms.ControlPaint.DrawReversibleLine(control_.PointToScreen(shadowpoint1_),
-                control_.PointToScreen(shadowpoint2_),
-                this.Color);
+            // draw shape, convert shadowpoint to p1_, p2_ (absolute points); the six shadow lines
+            // of the last DrawShadow are erased first (a shape built from XY values drew none)
+            if (action_ != ShapeAction.None)
+                foreach (FiboPointEx p in (ft_ == FibonacciType.Retracement) ? buildRetracementPoints_(shadowpoint1_, shadowpoint2_) :
+                                                                              buildExtensionPoints_(shadowpoint1_, shadowpoint2_))
+                    System.Windows.Forms.ControlPaint.DrawReversibleLine(control_.PointToScreen(p.Start),
+                        control_.PointToScreen(p.End), this.Color);
             // The shadow points become the committed endpoints. fp1_/fp2_ keep them for XYvalues.
             p1_ = shadowpoint1_;
             p2_ = shadowpoint2_;

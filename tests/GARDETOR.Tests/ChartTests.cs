@@ -202,6 +202,8 @@ namespace GARDETOR.Tests
                 chart.Mouse(2, 200, 150);
                 Assert.Equal(1, completed);
                 Assert.True(chart.HasDraw);
+                // no move is reported while the shadow is on screen; the next one is
+                chart.Mouse(1, 200, 150);
                 int bar = (int)Math.Round(chart.PhysicalXAxis1Cache.PhysicalToWorld(new PointF(200, 150), true));
                 Assert.Equal(new DateTime(2020, 1, 1).AddDays(bar), moved);
 

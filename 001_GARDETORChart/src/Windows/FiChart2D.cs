@@ -917,7 +917,10 @@ namespace GARDETOR.Chart.Windows
 			}
 			mouse_ = e.Location;
 			ensureLayout_();
-			if (plotarea_.Contains(e.Location) && xaxis1_ != null)
+			// While a shape's shadow is on screen nothing repaints under it (the host refreshes
+			// the panes on MouseMoved), or its reversible lines would not erase.
+			bool shadow = e.Button == MouseButtons.Left && (drawing_ != null || moving_ != null);
+			if (!shadow && plotarea_.Contains(e.Location) && xaxis1_ != null)
 			{
 				double worldx = PhysicalXAxis1Cache.PhysicalToWorld(e.Location, true);
 				PhysicalAxis py = (yaxis2_ != null && !yaxis2_.Hidden) ? py2_ : py1_;

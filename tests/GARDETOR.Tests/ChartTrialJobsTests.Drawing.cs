@@ -46,6 +46,61 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
+        public void Compare_WithXyzPickedInTheDialog_DrawsBothAsCompareLinesOnThePricePane()
+        {
+            ChartWin chart = open_("abc");
+            // the set-up's watcher would cancel the dialog: it is stopped, and this one works it
+            ((List<Timer>)typeof(JobFixture).GetField("timers_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx_)).ForEach(t => t.Stop());
+            fx_.Watch(f =>
+            {
+                ((CheckBox)f.Controls["CheckBox0"]).Checked = true;
+                f.Controls["ComboBoxTicker0"].Text = "xyz";
+                ((Button)f.Controls["ButtonCompare"]).PerformClick();
+            });
+
+            tool_("ButtonCompare");
+
+            Assert.Equal(ChartType.ctCompare, chart.ProfileInfo.ChartType);
+            Assert.Equal(new[] { "0.XYZ" }, chart.CompareList);
+            Assert.Equal(2, pane_(chart, "itPrice").Drawables.OfType<FiLinePricePlot>().Count());
+        }
+
+        [Fact]
+        public void Draw_LinesAndFibonacci_DeleteUndoClear_Crosshair_DragIndicator()
+        {
+            ChartWin chart = open_("abc");
+            FiChart2D price = pane_(chart, "itPrice");
+            tool_("TrendLineButton");
+            drag_(price, 0.3, 0.3, 0.5, 0.6);
+            tool_("ConstHorizLineButton");
+            drag_(price, 0.6, 0.15, 0.6, 0.15);
+            tool_("FiboRetStripButton");
+            drag_(price, 0.6, 0.25, 0.75, 0.8);
+            tool_("FiboExtStripButton");
+            drag_(price, 0.8, 0.8, 0.9, 0.35);
+            Assert.Equal(new[] { "DiagonalLine0", "ConsHorizontalLine0", "Fibonacci0", "Fibonacci1" }, shapes_(price));
+
+            // the pointer selects the trend line at its middle; the Delete key removes it
+            tool_("PointerStripButton");
+            drag_(price, 0.4, 0.45, 0.4, 0.45);
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form_, new object[] { new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(new[] { "ConsHorizontalLine0", "Fibonacci0", "Fibonacci1" }, shapes_(price));
+            tool_("UndoLineStripButton");
+            Assert.Equal(new[] { "ConsHorizontalLine0", "Fibonacci0" }, shapes_(price));
+            tool_("ClearAllLineStripButton");
+            Assert.Empty(shapes_(price));
+
+            tool_("CrosshairStripButton");
+            Assert.Equal(PlotMode.pmCrosshair, price.PlotMode);
+            // the RSI pane dragged onto the price pane goes above it
+            tool_("DragIndicatorButton");
+            FiChart2D rsi = pane_(chart, "itRSI");
+            drag_(rsi, 0.5, 0.5, 0.5, (price.Top + price.Height / 2.0 - rsi.Top) / rsi.Height);
+            Assert.Equal(new[] { "itRSI", "itPrice", "itVolume" }, panes_(chart));
+            Assert.Empty(said_);
+        }
+
+        [Fact]
         public void FibonacciExtension_ItsShadowOverTheChartHeader_IsErasedWhenDrawn()
         {
             ChartWin chart = open_("abc");

@@ -50,7 +50,7 @@ namespace GARDETOR.Tests
         {
             ChartWin chart = open_("abc");
             // the set-up's watcher would cancel the dialog: it is stopped, and this one works it
-            ((List<Timer>)typeof(JobFixture).GetField("timers_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx_)).ForEach(t => t.Stop());
+            closer_.Stop();
             fx_.Watch(f =>
             {
                 ((CheckBox)f.Controls["CheckBox0"]).Checked = true;

@@ -41,7 +41,7 @@ namespace GARDETOR.Tests
         /// <summary>Runs act while work answers the first dialog it opens; the set-up's closer rests till then.</summary>
         private void answering_(Action<Form> work, Action act)
         {
-            Timer closer = ((List<Timer>)typeof(JobFixture).GetField("timers_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx_))[0];
+            Timer closer = closer_;
             closer.Stop();
             Timer answer = null;
             answer = fx_.Watch(f =>

@@ -25,6 +25,7 @@ namespace GARDETOR.Tests
         private readonly JobFixture fx_ = new JobFixture("charttrial");
         private readonly List<string> said_ = new List<string>();
         private readonly UserType usertype_ = LocalConfig.LogonUserType;
+        private readonly Timer closer_;
         private MainForm form_;
 
         public ChartTrialJobsTests()
@@ -42,8 +43,8 @@ namespace GARDETOR.Tests
             foreach (string source in Directory.GetFiles(built))
                 File.Copy(source, Path.Combine("plugins", Path.GetFileName(source)));
 
-            // the program's message boxes are read and closed as they open
-            fx_.Watch(f =>
+            // the program's message boxes are read and closed as they open (a test that works a dialog stops it)
+            closer_ = fx_.Watch(f =>
             {
                 said_.Add(JobFixture.Said(f));
                 f.Close();

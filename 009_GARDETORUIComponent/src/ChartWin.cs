@@ -1278,8 +1278,10 @@ namespace GARDETOR.UI.Component
             Panel panel = this.ChartPanel;
             try
             {
-                foreach (Control control in panel.Controls)
+                // From the last pane down: a disposed pane leaves the collection.
+                for (int i = panel.Controls.Count - 1; i >= 0; i--)
                 {
+                    Control control = panel.Controls[i];
                     if (control is FiChart2D)
                     {
                         this.attachChartEvent_(false, control as FiChart2D);

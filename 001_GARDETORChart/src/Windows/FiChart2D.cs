@@ -13,7 +13,7 @@ namespace GARDETOR.Chart.Windows
 	/// The plot surface of one chart pane. It holds the plots (each against one of two X and
 	/// two Y axes, in z-order), the price records they read (under an id, BaseId for the pane's
 	/// own series) and the shapes the user draws; draws them with axes, grid, title and legend;
-	/// and reports the mouse position in chart values and dates.
+	/// and reports the bar under the mouse in chart values and dates.
 	/// </summary>
 	public class FiChart2D : UserControl, IFiChart2D
 	{
@@ -931,7 +931,7 @@ namespace GARDETOR.Chart.Windows
 					if (tooltip_ == null) tooltip_ = new ToolTip();
 					tooltip_.SetToolTip(this, dt == DateTime.MinValue ? hint : dt.ToShortDateString() + "\n" + hint);
 				}
-				if (MouseMoved != null) MouseMoved(worldx, worldy, Name, hint, dt);
+				if (MouseMoved != null && legends_[Name].isCurrent) MouseMoved(worldx, worldy, Name, hint, dt);
 				if (plotmode_ == PlotMode.pmCrosshair || legend_ != null || title_.Length > 0) Invalidate();
 			}
 			base.OnMouseMove(e);

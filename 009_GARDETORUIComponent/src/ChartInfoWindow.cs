@@ -147,8 +147,9 @@ namespace GARDETOR.UI.Component {
                 foreach(KeyValuePair<string, LegendInfo> s in legend) {
                     if(s.Value.isCurrent) {
                         // Inserting at index 1 keeps the date line first and puts the current
-                        // labels after it in reverse order of enumeration.
-                        slist.Insert(1, s.Value.Label);
+                        // labels after it in reverse order of enumeration; a label of several
+                        // lines (the price's O:, H:, L:, C:, V:) gives a row per line.
+                        slist.InsertRange(1, s.Value.Label.Split('\n'));
                     }
                 }
             }

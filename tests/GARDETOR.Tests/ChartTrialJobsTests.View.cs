@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GARDETOR.Chart.Windows;
+using GARDETOR.Data.Financial;
+using GARDETOR.Financial.Reader;
+using GARDETOR.Proxy.Metabase;
+using GARDETOR.UI.Component;
+using Xunit;
+
+namespace GARDETOR.Tests
+{
+    /// <summary>
+    /// The chart jobs of opening and viewing: the ticker list and the dashboard, period, range
+    /// and chart type, logarithm, zoom, scroll, compress and the chart details window.
+    /// </summary>
+    public partial class ChartTrialJobsTests
+    {
+        /// <summary>One EOD line imported as the EOD download does (it also sums up the dashboard).</summary>
+        private static void viewEod_(string line)
+        {
+            File.WriteAllText("eod.txt", line);
+            Assert.True(new GARDETOR.UI.Financial.ImportEodAsync().Import(0, UserType.utFRstandard,
+                new List<string> { "<ticker>", "<date>", "<open>", "<high>", "<low>", "<close>", "<volume>" },
+                new List<string> { Path.GetFullPath("eod.txt") }, Path.Combine(new LocalConfig().folder.DataFolder, "test"), true, ",", 52));
+        }
+
+        /// <summary>Clicks the item of that text in the menu of a MainForm add-on menu field.</summary>
+        private void viewClick_(string menu, string text)
+        {
+            object addon = field_<object>(menu);
+            Menu items = (Menu)addon.GetType().GetProperty("Menu").GetValue(addon);
+            items.MenuItems.Cast<MenuItem>().Single(m => m.Text == text).PerformClick();
+            Application.DoEvents();
+        }
+
+        private static void viewInvoke_(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void OpenChart_FromTheTickerList_AndTheDashboardChartButton()
+        {
+            ListView list = (ListView)field_<TickerView>("tickerview_").Controls.Find("TickerListView", true).Single();
+            list.Items.Cast<ListViewItem>().Single(i => i.Text == "xyz").Selected = true;
+            viewInvoke_(list, "OnDoubleClick", EventArgs.Empty);
+            Assert.Equal("xyz.test", field_<TabControl>("MainTabControl").SelectedTab.Text.Trim());
+            Assert.Equal(new[] { "itPrice", "itVolume", "itRSI" }, panes_(chart_()));
+
+            // offline the View menu keeps the dashboard disabled, so its handler is run
+            viewEod_("abc,20241007,13,13.5,12.5,13.2,5000");
+            new LocalConfig().dashb.SelectedMenu = "esActive";
+            typeof(MainForm).GetMethod("MenuDashboard_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form_, new object[] { null, EventArgs.Empty });
+            Form dashboard = field_<Form>("dashboard_");
+            Application.DoEvents();
+            dashboard.Controls.Find("ABC", true).OfType<Button>().Single(b => b.Text == "C").PerformClick();
+            dashboard.Close();
+
+            Assert.Equal("ABC.test", field_<TabControl>("MainTabControl").SelectedTab.Text.Trim());
+            Assert.Equal(201, chart_().PriceChart.AbscissaData.Count);
+            Assert.Empty(said_);
+        }
+
+        [Fact]
+        public void PeriodRangeAndChartType_ReloadTheChartWithThoseBars()
+        {
+            ChartWin chart = open_("abc");
+            List<Control> daily = chart.Controls.Find("ChartPanel", true).Single().Controls.Cast<Control>().ToList();
+
+            viewClick_("periodmenu_", "Week");
+            // 200 week days from Monday 1 January are 40 weeks, each dated by its Friday
+            Assert.Equal(40, chart.PriceChart.AbscissaData.Count);
+            Assert.Equal(new DateTime(2024, 1, 5), chart.PriceChart.GetDate(0));
+            // every daily pane is gone (one was left, painting its daily volume over the weekly bars)
+            Assert.All(daily, c => Assert.True(c.IsDisposed));
+
+            viewClick_("periodrangemenu_", "1 month");
+            Assert.Equal(40 - 22, chart.PriceChart.XAxis1.WorldMin);
+            viewClick_("charttypemenu_", "Line (Close)");
+            Assert.Equal(ChartType.ctClose, chart.ProfileInfo.ChartType);
+            Assert.Single(chart.PriceChart.Drawables.OfType<GARDETOR.Chart.FiLinePricePlot>());
+            Assert.Empty(said_);
+        }
+
+        [Fact]
+        public void LogarithmZoomScrollCompressAndDetails_ChangeTheView()
+        {
+            // a 3-for-1 consolidation on the last day: the logarithm (on by default) scales the bars before it
+            viewEod_("abc,20241007,39,40.5,38.5,40,1000");
+            ChartWin chart = open_("abc");
+            Assert.Equal("30", chart.PriceChart["0"][0].Split(',')[3]);
+            field_<ToolStripMenuItem>("LogarithmMenuItem").PerformClick();
+            Assert.Equal("10", chart.PriceChart["0"][0].Split(',')[3]);
+
+            field_<ToolStripMenuItem>("ZoomInMenuItem").PerformClick();
+            double zoomed = chart.WindowRange;
+            Assert.True(zoomed < 264);
+            field_<ToolStripMenuItem>("ZoomOutMenuItem").PerformClick();
+            Assert.True(chart.WindowRange > zoomed);
+            viewInvoke_(field_<HScrollBar>("hScrollBar1"), "OnScroll", new ScrollEventArgs(ScrollEventType.ThumbPosition, 0));
+            Assert.Equal(-5, chart.PriceChart.XAxis1.WorldMin);
+            field_<ToolStripMenuItem>("ZoomResetMenuItem").PerformClick();
+            Assert.Equal(201 + 5, chart.PriceChart.XAxis1.WorldMax);
+
+            int height = chart.PriceChart.Height;
+            field_<ToolStripMenuItem>("CompressViewMenuItem").PerformClick();
+            Assert.False(chart.isCompress);
+            Assert.NotEqual(height, chart.PriceChart.Height);
+
+            // the details window shows the bar under the mouse, and keeps it off the bars
+            FiChart2D price = chart.PriceChart;
+            Func<int, MouseEventArgs> at = x => new MouseEventArgs(MouseButtons.None, 0, x, price.Height / 2, 0);
+            viewInvoke_(price, "OnMouseMove", at((int)price.PhysicalXAxis1Cache.WorldToPhysical(150, false).X));
+            viewInvoke_(price, "OnMouseMove", at((int)price.PhysicalXAxis1Cache.WorldToPhysical(-1, false).X));
+            ListView details = field_<Form>("chartInfoWindow").Controls.OfType<ListView>().Single();
+            Dictionary<string, string> rows = details.Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.SubItems[1].Text);
+            Assert.Equal(price.GetDate(150).ToShortDateString(), rows["Date"]);
+            Assert.Equal(double.Parse(price["0"][150].Split(',')[3]), double.Parse(rows["Price"].Substring("C: ".Length)));
+            Assert.Empty(said_);
+        }
+    }
+}

@@ -52,17 +52,15 @@ namespace GARDETOR.Tests
             Assert.Equal("xyz.test", field_<TabControl>("MainTabControl").SelectedTab.Text.Trim());
             Assert.Equal(new[] { "itPrice", "itVolume", "itRSI" }, panes_(chart_()));
 
-            // offline the View menu keeps the dashboard disabled, so its handler is run
-            viewEod_("abc,20241007,13,13.5,12.5,13.2,5000");
             new LocalConfig().dashb.SelectedMenu = "esActive";
-            typeof(MainForm).GetMethod("MenuDashboard_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form_, new object[] { null, EventArgs.Empty });
+            field_<ToolStripMenuItem>("MenuDashboard").PerformClick();
             Form dashboard = field_<Form>("dashboard_");
             Application.DoEvents();
             dashboard.Controls.Find("ABC", true).OfType<Button>().Single(b => b.Text == "C").PerformClick();
             dashboard.Close();
 
             Assert.Equal("ABC.test", field_<TabControl>("MainTabControl").SelectedTab.Text.Trim());
-            Assert.Equal(201, chart_().PriceChart.AbscissaData.Count);
+            Assert.Equal(200, chart_().PriceChart.AbscissaData.Count);
             Assert.Empty(said_);
         }
 

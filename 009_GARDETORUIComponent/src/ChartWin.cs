@@ -603,7 +603,7 @@ namespace GARDETOR.UI.Component
                 // instead of fetching.
                 if (isWithData == true && info.HLOC.Count > 0)
                 {
-                    (cache_ as IGidCache).AssignData(info.Header.Ticker, DataPeriod.dpMonthly, info.HLOC);
+                    cache_.AssignData(info.Header.Ticker, DataPeriod.dpMonthly, info.HLOC);
                 }
                 this.Chart(this.CounterInfo, false, true);
                 this.Invalidate(true);

@@ -1278,7 +1278,7 @@ namespace GARDETOR.UI.Component
             Panel panel = this.ChartPanel;
             try
             {
-                foreach (Control control in panel.Controls)
+                foreach (Control control in new System.Collections.ArrayList(panel.Controls))
                 {
                     if (control is FiChart2D)
                     {

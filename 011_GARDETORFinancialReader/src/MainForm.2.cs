@@ -302,15 +302,15 @@ namespace GARDETOR.Financial.Reader
             try
             {
                 // With no tabs left, a "[Empty]" placeholder is added and named by the current
-                // time as HHmmss, e.g. 14:05:09 gives "140509", and that name becomes ParentId for
-                // the next chart; two placeholders made within the same second would share a name.
+                // time as HHmmssfff, e.g. 14:05:09.250 gives "140509250", and that name becomes
+                // ParentId for the next chart.
                 if (MainTabControl.TabCount == 0)
                 {
                     ticker = "[Empty]";
 
                     TabPageEx page = new TabPageEx(ticker);
 
-                    page.Name = DateTime.Now.ToString("HHmmss");
+                    page.Name = DateTime.Now.ToString("HHmmssfff");
                     MainTabControl.TabPages.Add(page);
                     if (base.Config.chart.NotesIsSupport) notesview_.Clear();
                 }

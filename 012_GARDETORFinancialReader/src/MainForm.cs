@@ -766,8 +766,8 @@ namespace GARDETOR.Financial.Reader
 						{
 							pg = new TabPageEx( );
 							( pg as TabPageEx ).Assign( cache.FolderId, cache.ExchFolderShortName, counterInfo.Counter );
-							// The tab name is the time of creation, down to the second.
-							pg.Name = DateTime.Now.ToString( "HHmmss" );
+							// The tab name is the time of creation, down to the millisecond.
+							pg.Name = DateTime.Now.ToString( "HHmmssfff" );
 							pg.BackColor = Color.FromArgb( Config.chart.ColorBg );
 							// The handler is detached while the tab is added and selected, so
 							// selecting it does not fire the page-change logic before a chart

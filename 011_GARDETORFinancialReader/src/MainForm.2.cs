@@ -908,10 +908,17 @@ namespace GARDETOR.Financial.Reader
 
             if (PrintDialog.ShowDialog() == DialogResult.OK)
             {
-                // The print document is prepared for the current counter before printing starts.
-                initPrintDoc_(win.CounterInfo.Counter, true);
+                try
+                {
+                    // The print document is prepared for the current counter before printing starts.
+                    initPrintDoc_(win.CounterInfo.Counter, true);
 
-                PrintDocument.Print();
+                    PrintDocument.Print();
+                }
+                catch (Exception error)
+                {
+                    verbose_("Unexpected print issue.\nState: " + error.Message, MessageBoxIcon.Error);
+                }
             }
         }
 

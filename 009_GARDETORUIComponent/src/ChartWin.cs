@@ -603,7 +603,7 @@ namespace GARDETOR.UI.Component
                 // instead of fetching.
                 if (isWithData == true && info.HLOC.Count > 0)
                 {
-                    (cache_ as IGidCache).AssignData(info.Header.Ticker, DataPeriod.dpMonthly, info.HLOC);
+                    cache_.AssignData(info.Header.Ticker, DataPeriod.dpMonthly, info.HLOC);
                 }
                 this.Chart(this.CounterInfo, false, true);
                 this.Invalidate(true);
@@ -1278,10 +1278,8 @@ namespace GARDETOR.UI.Component
             Panel panel = this.ChartPanel;
             try
             {
-                // From the last pane down: a disposed pane leaves the collection.
-                for (int i = panel.Controls.Count - 1; i >= 0; i--)
+                foreach (Control control in new System.Collections.ArrayList(panel.Controls))
                 {
-                    Control control = panel.Controls[i];
                     if (control is FiChart2D)
                     {
                         this.attachChartEvent_(false, control as FiChart2D);

@@ -210,13 +210,12 @@ namespace GARDETOR.Tests
             Process wm = Process.Start(new ProcessStartInfo("openbox") { UseShellExecute = false });
             try
             {
-                Thread.Sleep(2000);
                 using (MainForm form = start_())
                 {
                     NotifyIcon tray = get_<NotifyIcon>(form, "notifyIcon");
-                    Action<Func<bool>> wait = done => { for (int i = 0; i < 50 && !done(); i++) { Application.DoEvents(); Thread.Sleep(100); } };
-                    form.WindowState = FormWindowState.Minimized;
-                    wait(() => !form.Visible);
+                    Action<Func<bool>> wait = done => { for (int i = 0; i < 100 && !done(); i++) { Application.DoEvents(); Thread.Sleep(100); } };
+                    // minimised again till the window manager, once up, takes it
+                    wait(() => { if (form.Visible) form.WindowState = FormWindowState.Minimized; return !form.Visible; });
                     Assert.False(form.Visible);
                     Assert.True(tray.Visible);
 

@@ -47,9 +47,10 @@ namespace GARDETOR.UI.Financial
 					// The import wizard (the component GidCache) writes its quotes to summary.xml:
 					// a ticker there that is newer than its bin entry, or not in the bin, joins it.
 					string summary = exchfolder_ + Path.DirectorySeparatorChar + "summary.xml";
-					if(File.Exists(summary) && ConfigHandler.isValid(FileEx.Read(summary)))
+					string xml = File.Exists(summary) ? FileEx.Read(summary) : string.Empty;
+					if(ConfigHandler.isValid(xml))
 					{
-						foreach(CounterInfo info in new CounterInfoList(Config.general.UserEmail, FileEx.Read(summary)).List)
+						foreach(CounterInfo info in new CounterInfoList(Config.general.UserEmail, xml).List)
 						{
 							CounterStatInfo stat = cstatinfobin_[info.Counter];
 							if(stat == null) cstatinfobin_.Add(stat = new CounterStatInfo(folderid_, info.Counter));

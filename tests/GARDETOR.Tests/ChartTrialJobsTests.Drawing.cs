@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -50,12 +49,12 @@ namespace GARDETOR.Tests
         {
             ChartWin chart = open_("abc");
             // the set-up's watcher would cancel the dialog: it is stopped, and this one works it
-            closer_.Stop();
-            fx_.Watch(f =>
+            answerFirst_(f =>
             {
                 ((CheckBox)f.Controls["CheckBox0"]).Checked = true;
                 f.Controls["ComboBoxTicker0"].Text = "xyz";
                 ((Button)f.Controls["ButtonCompare"]).PerformClick();
+                return true;
             });
 
             tool_("ButtonCompare");

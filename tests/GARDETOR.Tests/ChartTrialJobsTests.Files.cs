@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -15,30 +14,6 @@ namespace GARDETOR.Tests
     /// <summary>Print, chart files and tabs, behind the gate.</summary>
     public partial class ChartTrialJobsTests
     {
-        private Timer answerer_;
-
-        /// <summary>
-        /// From now on the dialogs go first to answer (true when it took the dialog); the others
-        /// are read and closed as before.
-        /// </summary>
-        private void answerFirst_(Func<Form, bool> answer)
-        {
-            closer_.Stop();
-            if (answerer_ != null) answerer_.Stop();
-            answerer_ = fx_.Watch(f =>
-            {
-                if (answer(f)) return;
-                said_.Add(JobFixture.Said(f));
-                f.Close();
-            });
-        }
-
-        private static bool click_(Form f, string button)
-        {
-            f.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
-            return true;
-        }
-
         /// <summary>Clicks the menu item and picks the file, with or without data, in the file dialog it opens.</summary>
         private void fileMenu_(string item, string file, bool withData)
         {
@@ -48,7 +23,7 @@ namespace GARDETOR.Tests
                 if (data.Length == 0) return false;
                 ((CheckBox)data[0]).Checked = withData;
                 f.Controls.OfType<TextBox>().First().Text = Path.GetFullPath(file);
-                return click_(f, "OK");
+                return ok_(f);
             });
             field_<ToolStripMenuItem>(item).PerformClick();
         }
@@ -72,7 +47,7 @@ namespace GARDETOR.Tests
             // the print dialog is answered only where there is no printer to print on (else the
             // preview, untitled, and the print dialog are shown and closed)
             bool printer = PrinterSettings.InstalledPrinters.Count > 0;
-            answerFirst_(f => !printer && f.Text == "Print" && click_(f, "OK"));
+            answerFirst_(f => !printer && f.Text == "Print" && ok_(f));
             field_<ToolStripMenuItem>("PreviewMenuItem").PerformClick();
             field_<ToolStripMenuItem>("PrintMenuItem").PerformClick();
             Assert.Equal(printer ? new[] { "", "Print" } : new[] {
@@ -119,7 +94,7 @@ namespace GARDETOR.Tests
             Assert.False(chart_().isLogarithm);
 
             // closed as a user does (the question answered), and started again in the same folder
-            answerFirst_(f => JobFixture.Said(f) == "Close application now ?" && click_(f, "OK"));
+            answerFirst_(f => JobFixture.Said(f) == "Close application now ?" && ok_(f));
             form_.Close();
             Assert.True(form_.IsDisposed);
             start_();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,12 +14,6 @@ namespace GARDETOR.Tests
     /// <summary>The indicator and profile jobs of the chart.</summary>
     public partial class ChartTrialJobsTests
     {
-        /// <summary>The shown chart of the selected tab (a tab keeps a hidden chart per profile used).</summary>
-        private ChartWin shownChart_()
-        {
-            return field_<TabControl>("MainTabControl").SelectedTab.Controls.OfType<ChartWin>().Single(c => c.Visible);
-        }
-
         private void indicatorItem_(string text)
         {
             field_<IndicatorMenu>("indicatormenu_").Menu.MenuItems.Cast<MenuItem>().SelectMany(g => g.MenuItems.Cast<MenuItem>())
@@ -31,49 +24,25 @@ namespace GARDETOR.Tests
         private void paneItem_(string pane, string text)
         {
             BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            FiChart2D chart = shownChart_().Controls.Find("ChartPanel", true).Single().Controls.OfType<FiChart2D>().Single(c => c.Visible && c.Name == pane);
+            FiChart2D chart = chart_().Controls.Find("ChartPanel", true).Single().Controls.OfType<FiChart2D>().Single(c => c.Visible && c.Name == pane);
             typeof(Control).GetMethod("OnMouseDown", flags).Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 50, 20, 0) });
             ContextMenu popup = field_<TabControl>("MainTabControl").ContextMenu;
             typeof(ContextMenu).GetMethod("OnPopup", flags).Invoke(popup, new object[] { EventArgs.Empty });
             popup.MenuItems.Cast<MenuItem>().Single(m => m.Text.StartsWith(text)).PerformClick();
         }
 
-        /// <summary>Runs act while work answers the first dialog it opens; the set-up's closer rests till then.</summary>
+        /// <summary>Runs act while work answers the first dialog it opens; later ones are read and closed.</summary>
         private void answering_(Action<Form> work, Action act)
         {
-            Timer closer = closer_;
-            closer.Stop();
-            Timer answer = null;
-            answer = fx_.Watch(f =>
+            bool answered = false;
+            answerFirst_(f =>
             {
-                answer.Stop();
-                closer.Start();
+                if (answered) return false;
+                answered = true;
                 work(f);
-            }, 10);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                answer.Stop();
-                closer.Start();
-            }
-        }
-
-        private static bool ok_(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is Button && c.Text.Replace("&", "") == "OK")
-                {
-                    ((Button)c).PerformClick();
-                    return true;
-                }
-                if (ok_(c))
-                    return true;
-            }
-            return false;
+                return true;
+            });
+            act();
         }
 
         [Fact]
@@ -90,7 +59,7 @@ namespace GARDETOR.Tests
             }, () => paneItem_("itRSI", "Edit RSI"));
             paneItem_("itMACD", "Close MACD");
 
-            ChartWin chart = shownChart_();
+            ChartWin chart = chart_();
             Assert.Empty(said_);
             Assert.Equal(new[] { "itPrice", "itVolume", "itRSI", "EOsc" }, panes_(chart));
             Assert.Equal(new[] { "1:", "20:", "6:5", "4:10", "257:5,35" }, chart.ProfileInfo.IndicatorList);
@@ -139,11 +108,11 @@ namespace GARDETOR.Tests
             answering_(f => ok_(f), () => ((ToolStripMenuItem)typeof(ProfileDialog).GetField("MenuAddProfile", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(properties)).PerformClick());
             ok_(properties);
-            Assert.Equal(new[] { "itPrice", "itVolume" }, panes_(shownChart_()));
-            Assert.Equal("New Profile", shownChart_().ProfileInfo.Description);
+            Assert.Equal(new[] { "itPrice", "itVolume" }, panes_(chart_()));
+            Assert.Equal("New Profile", chart_().ProfileInfo.Description);
 
             field_<ProfileMenu>("profilemenu_").Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Default").PerformClick();
-            Assert.Equal(new[] { "itPrice", "itVolume", "itRSI" }, panes_(shownChart_()));
+            Assert.Equal(new[] { "itPrice", "itVolume", "itRSI" }, panes_(chart_()));
             indicatorItem_("MACD");
             field_<ToolStripMenuItem>("SaveEnvMenuItem").PerformClick();
             field_<ToolStripMenuItem>("MultiChartMenuItem").PerformClick();

@@ -43,7 +43,7 @@ namespace GARDETOR.Tests
             foreach (string source in Directory.GetFiles(built))
                 File.Copy(source, Path.Combine("plugins", Path.GetFileName(source)));
 
-            // the program's message boxes are read and closed as they open (a test that works a dialog stops it)
+            // the program's message boxes are read and closed as they open (answerFirst_ takes over from it)
             closer_ = fx_.Watch(f =>
             {
                 said_.Add(JobFixture.Said(f));
@@ -90,10 +90,44 @@ namespace GARDETOR.Tests
             return chart_();
         }
 
-        /// <summary>The chart of the selected tab, or null.</summary>
+        /// <summary>The shown chart of the selected tab (a tab keeps a hidden chart per profile used), or null.</summary>
         private ChartWin chart_()
         {
-            return field_<TabControl>("MainTabControl").SelectedTab.Controls.OfType<ChartWin>().SingleOrDefault();
+            return field_<TabControl>("MainTabControl").SelectedTab.Controls.OfType<ChartWin>().SingleOrDefault(c => c.Visible);
+        }
+
+        private Timer answerer_;
+
+        /// <summary>
+        /// From now on the dialogs go first to answer (true when it took the dialog); the others
+        /// are read and closed as before.
+        /// </summary>
+        private void answerFirst_(Func<Form, bool> answer)
+        {
+            closer_.Stop();
+            if (answerer_ != null) answerer_.Stop();
+            answerer_ = fx_.Watch(f =>
+            {
+                if (answer(f)) return;
+                said_.Add(JobFixture.Said(f));
+                f.Close();
+            });
+        }
+
+        /// <summary>Clicks the first OK button found in parent; false when there is none.</summary>
+        private static bool ok_(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is Button && c.Text.Replace("&", "") == "OK")
+                {
+                    ((Button)c).PerformClick();
+                    return true;
+                }
+                if (ok_(c))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>The names of the chart's visible panes, top down.</summary>

@@ -85,10 +85,10 @@ namespace GARDETOR.Tests
             return folder;
         }
 
-        /// <summary>File > End day data import of abc (two days) and xyz into a new egalmeza Test; returns the log.</summary>
-        private string importWiz_()
+        /// <summary>File > End day data import of abc (two days, after the earlier lines given) and xyz into a new egalmeza Test; returns the log.</summary>
+        private string importWiz_(params string[] earlier)
         {
-            File.WriteAllLines("eod.txt", new[] { "abc|20240108|10|11|9|10.5|1000", "abc|20240109|10.5|12|10|11|1200", "xyz|20240109|5|5|5|5|10" });
+            File.WriteAllLines("eod.txt", earlier.Concat(new[] { "abc|20240108|10|11|9|10.5|1000", "abc|20240109|10.5|12|10|11|1200", "xyz|20240109|5|5|5|5|10" }));
             string log = null;
             run_<ImportWiz>("MenuEodImport_Click", wiz =>
             {
@@ -253,7 +253,8 @@ namespace GARDETOR.Tests
         [Fact]
         public void Dashboard_AfterAnImportThroughTheWizard_ListsTheMostActiveAndTheAdvancingTickersOfTheEgalmeza()
         {
-            importWiz_();
+            // a bar a week earlier opens abc's week high and low windows
+            importWiz_("abc|20240102|9|13|8|9.5|900");
             new LocalConfig().dashb.SelectedMenu = "esActive";
             run_<Form>("MenuDashboard_Click", f => false, form =>
             {
@@ -261,6 +262,11 @@ namespace GARDETOR.Tests
                 Assert.Equal("Dashboard summary - test (2)", dashboard.Text);
                 // a list shorter than its limit is shown whole: abc went up, xyz has one day
                 field_<ComboBox>(dashboard, "summaryComboBox_").SelectedItem = EgalmezaSummary.esAdvances;
+                Assert.Equal("Dashboard summary - test (1)", dashboard.Text);
+                // the custom-week high of the wizard's summary is kept: abc's 13 (the weeks before this one) is above its last, so only xyz is at its high
+                GARDETOR.UI.Financial.GlacialListEx list = field_<GARDETOR.UI.Financial.GlacialListEx>(dashboard, "glacialList");
+                Assert.Equal("13", field_<GARDETOR.UI.Financial.GlacialViewEx>(dashboard, "view_").Get(GARDETOR.UI.Financial.PriceE.customweekhi, list.Items[0]));
+                field_<ComboBox>(dashboard, "summaryComboBox_").SelectedItem = EgalmezaSummary.esCustomWeekHigh;
                 Assert.Equal("Dashboard summary - test (1)", dashboard.Text);
                 dashboard.Close();
             });

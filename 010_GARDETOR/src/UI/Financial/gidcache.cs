@@ -54,7 +54,13 @@ namespace GARDETOR.UI.Financial
 						{
 							CounterStatInfo stat = cstatinfobin_[info.Counter];
 							if(stat == null) cstatinfobin_.Add(stat = new CounterStatInfo(folderid_, info.Counter));
-							if(stat.Date <= info.Date) stat.ToProperties(info.Text);
+							if(stat.Date <= info.Date)
+							{
+								// The text holds no custom-week values: they come apart.
+								stat.ToProperties(info.Text);
+								stat.CustomWeekHi = info.CustomWeekHi;
+								stat.CustomWeekLo = info.CustomWeekLo;
+							}
 						}
 					}
 				}

@@ -181,7 +181,7 @@ namespace GARDETOR.UI.Component
                 // With no egalmeza name there is no cache, and the price columns stay empty.
                 if (!String.IsNullOrEmpty(name_))
                 {
-                    string cachename = ViewConfig.folder.DataFolder + Path.DirectorySeparatorChar + name_;
+                    string cachename = ViewConfig.folder.DataFolder + Path.DirectorySeparatorChar + name_.ToLower();
                     cachemaster = GARDETOR.UI.Financial.CacheFactory.Create((int)CacheFactory.TYPE.ACCESS0, UserType.RF_CLIENT, cachename);
                 }
 

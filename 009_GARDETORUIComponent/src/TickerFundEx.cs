@@ -19,7 +19,7 @@ namespace GARDETOR.UI.Component
             // also returns null.
             if (!string.IsNullOrEmpty(Egalmeza))
             {
-                string sFolder = new GARDETOR.Proxy.Metabase.LocalConfig().folder.DataFolder + System.IO.Path.DirectorySeparatorChar + Egalmeza;
+                string sFolder = new GARDETOR.Proxy.Metabase.LocalConfig().folder.DataFolder + System.IO.Path.DirectorySeparatorChar + Egalmeza.ToLower();
                 iCache = GIUF.CacheFactory.Create((int)CacheFactory.TYPE.ACCESS0, GIDI.UserType.User, sFolder);
                 if ((iCache != null) && (iCache.isExist(Ticker)))
                     R = iCache.Get(Ticker);

@@ -237,6 +237,28 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
+        public void TickerFundamentals_OfAnEgalmezaCodedInUpperCase_ShowThePricesTheWizardImportedIntoItsFolder()
+        {
+            importWiz_();
+            fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>");
+            fund_("test.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CounterFundInfo index=\"0\"><Cntr_code>ABC</Cntr_code><Profile>A test company</Profile></CounterFundInfo></list>");
+            run_<Form>("TickerMenuItem_Click", f => false, form =>
+            {
+                call_(form, "TickerMenuItem_Click", null, EventArgs.Empty);
+                DataViewer tickers = field_<DataViewer>(form, "tickerfund_");
+                call_(tickers, "item_Click", field_<ToolStripMenuItem>(tickers, "ViewMenuItem").DropDownItems["TEST"], EventArgs.Empty);
+                DataTable table = field_<DataSet>(tickers, "ds_").Tables[0];
+                Assert.Equal(new object[] { 11m, 1200m }, new[] { table.Rows[0]["last_val"], table.Rows[0]["volume_val"] });
+                // the look-up for a ticker the user adds (dataGrid1_RowsAdded) finds its prices too
+                MethodInfo get = typeof(DataViewer).Assembly.GetType("GARDETOR.UI.Component.TickerFundEx").GetMethod("Get");
+                Assert.Equal(5, ((CounterInfo)get.Invoke(null, new object[] { "TEST", "XYZ" })).Last_val);
+                tickers.Close();
+            });
+            // the viewer made no second folder of the egalmeza beside the wizard's
+            Assert.Equal(new[] { "test" }, CacheFactory.NamedFolders);
+        }
+
+        [Fact]
         public void Quotes_OpensOneQuotesTab()
         {
             run_<Form>("QuotesMenuItem_Click", f => false, form =>

@@ -570,7 +570,7 @@ namespace GARDETOR.Proxy.Metabase
             {
                 get
                 {
-                    string text_ = read_("PortfSelectedView", string.Empty);
+                    string text_ = read_("PortfSelectedView", "cntr_code,etype,edate,eprice,eunit,last,volume,change,gainloss,gainlossperc,leadtime");
                     if (string.IsNullOrEmpty(text_)) selectedview_ = new string[0];
                     else selectedview_ = text_.Split(',');
                     return selectedview_;

@@ -38,6 +38,9 @@ namespace GARDETOR.UI.Component
             // The handler must exist before InitEvents_ and InitLayout_, because both read
             // handler_. ShowDialog then blocks until the form closes.
             this.handler_ = new PortHandler(us);
+            // Mono binds the grid's columns anew when its handle is made (when the Trades tab is
+            // first shown), which drops the view's captions and hidden columns; it is made first.
+            IntPtr handle = this.dgItems.Handle;
 
             this.InitEvents_();
             this.InitLayout_(null, true);
@@ -694,6 +697,8 @@ namespace GARDETOR.UI.Component
                             ci.Volume_val.ToString(GARDETOR.Data.Financial.AppInfo.VolFormat));
                 (this.dgItems.CurrentRow.Cells[TickerDropDownValue] as DataGridViewTextBoxCell).ToolTipText = toolTip;
             }
+            // Mono's grid does not size its columns to an added or edited row by itself.
+            this.dgItems.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells);
         }
 
         /// <summary>

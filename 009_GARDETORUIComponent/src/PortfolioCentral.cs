@@ -645,8 +645,8 @@ namespace GARDETOR.UI.Component
         void setCol_(DataGridViewColumnCollection g, string col, bool isVisible)
         {
             // Missing columns are skipped, so a view without one of these names does not throw.
-            if (g.Contains(col))
-                g[col].Visible = isVisible;
+            foreach (DataGridViewColumn c in g)
+                if (string.Equals(c.Name, col, StringComparison.OrdinalIgnoreCase)) c.Visible = isVisible;
         }
 
         void portfolioItemControl1_ItemControlActionClick(PortfolioItemControl.PortItemUIAction action, PortItem p, DataRow row)

@@ -376,8 +376,9 @@ namespace GARDETOR.UI.Component
                     if (attrlist.Length > 0)
                     {
                         // Only the first CustomPropertyAttr counts; properties flagged isSystem
-                        // are never offered.
-                        if ((attrlist[0] as CustomPropertyAttr).isSystem == true) 
+                        // are offered only when the grid shows them under a caption of their own
+                        // (the grid heads the others "$system").
+                        if ((attrlist[0] as CustomPropertyAttr).isSystem == true && !vmaplist.Exists(v => v.ColumnName.ToLower() == name.ToLower() && v.Caption != "$system")) 
                             continue;
                     }
                     DataTableExCol value = new DataTableExCol(name, pinfo.PropertyType);

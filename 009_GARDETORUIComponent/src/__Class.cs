@@ -308,10 +308,15 @@ namespace GARDETOR.UI.Component
                     // A, B, C with B missing gives A at 2 and C at 3.
                     foreach (UserGridColumn col in value.List)
                     {
-                        if (!Columns.Contains(col.ColumnName)) continue;
+                        // The name is matched ignoring case, as .NET's Contains and indexer match
+                        // it; Mono's compare case.
+                        System.Windows.Forms.DataGridViewColumn column = null;
+                        foreach (System.Windows.Forms.DataGridViewColumn c in Columns)
+                            if (string.Equals(c.Name, col.ColumnName, StringComparison.OrdinalIgnoreCase)) column = c;
+                        if (column == null) continue;
 
-                        Columns[col.ColumnName].Visible = true;
-                        Columns[col.ColumnName].DisplayIndex = index;
+                        column.Visible = true;
+                        column.DisplayIndex = index;
                         InvalidateColumn(index);
                         index++;
                     }

@@ -195,28 +195,61 @@ namespace GARDETOR.Tests
             Assert.Equal("buy below 10", new GidCache(1, Path.Combine(fx_.Dir, "data", "test")).Notes["ABC"]);
         }
 
-        [Fact]
-        public void Portfolio_WithATrade_OpensInPortfolioCentralWithItsTradeListed()
+        /// <summary>
+        /// Opens View > Portfolio over a saved portfolio with one trade, clicks it in the list, shows
+        /// the Trades tab and hands the window and its trade grid to work.
+        /// </summary>
+        private void openTrades_(Action<Form, DataGridView> work)
         {
             PortHandler handler = new PortHandler(new UserSession());
             int id;
             Assert.True(handler.Add("Growth", "test", "USD", string.Empty, out id));
             JobFixture.SaveAbcTrade(handler);
 
-            int listed = -1;
             step_ = f =>
             {
                 if (!(f is PortfolioCentral)) return false;
                 ListView masters = find_<ListView>(f, "ListViewMaster");
                 masters.Items[0].Selected = true;
                 call_(f, "ListViewMaster_Click", masters, EventArgs.Empty);
-                listed = find_<DataGridView>(f, "dgItems").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
+                find_<TabControl>(f, "tabControl1").SelectedIndex = 1;
+                work(f, find_<DataGridView>(f, "dgItems"));
                 return false;
             };
             click_("PortfolioMenuItem");
-
             Assert.Empty(errors_);
+        }
+
+        /// <summary>The headers of the grid's shown columns, left to right.</summary>
+        private static string[] shown_(DataGridView grid)
+        {
+            return grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).ToArray();
+        }
+
+        [Fact]
+        public void Portfolio_WithATrade_OpensInPortfolioCentralWithItsTradeListed()
+        {
+            int listed = -1;
+            openTrades_((f, grid) => listed = grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
             Assert.Equal(1, listed);
+        }
+
+        [Fact]
+        public void Portfolio_Reopened_ShowsTheTradesInTheDefaultViewsColumns()
+        {
+            string[] shown = null;
+            string ticker = null;
+            openTrades_((f, grid) => { shown = shown_(grid); ticker = (string)grid.Rows[0].Cells["cntr_code"].Value; });
+            Assert.Equal(new[] { "E", "Ticker", "Entry type", "Entry date", "Entry price", "Entry unit", "Last", "Volume", "Change", "GainLoss", "GainLoss%", "LeadTime" }, shown);
+            Assert.Equal("ABC", ticker);
+        }
+
+        [Fact]
+        public void Portfolio_SummaryLink_ShowsTheExitColumns_AndHidesVolumeAndChange()
+        {
+            string[] shown = null;
+            openTrades_((f, grid) => { call_(f, "LinkSummary_Click", null, EventArgs.Empty); shown = shown_(grid); });
+            Assert.Equal(new[] { "E", "Ticker", "Entry type", "Entry date", "Entry price", "Entry unit", "Last", "GainLoss", "GainLoss%", "LeadTime", "XDate", "XPrice", "XUnit" }, shown);
         }
 
         [Fact]

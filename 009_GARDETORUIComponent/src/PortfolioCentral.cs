@@ -645,8 +645,8 @@ namespace GARDETOR.UI.Component
         void setCol_(DataGridViewColumnCollection g, string col, bool isVisible)
         {
             // Missing columns are skipped, so a view without one of these names does not throw.
-            foreach (DataGridViewColumn c in g)
-                if (string.Equals(c.Name, col, StringComparison.OrdinalIgnoreCase)) c.Visible = isVisible;
+            DataGridViewColumn c = DataGridViewEx.FindColumn(g, col);
+            if (c != null) c.Visible = isVisible;
         }
 
         void portfolioItemControl1_ItemControlActionClick(PortfolioItemControl.PortItemUIAction action, PortItem p, DataRow row)

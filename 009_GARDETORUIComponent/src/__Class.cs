@@ -245,6 +245,16 @@ namespace GARDETOR.UI.Component
                 customcolstartindex_ = value;
             }
         }
+        /// <summary>
+        /// The column of that name, matched ignoring case as .NET's Contains and indexer match it
+        /// (Mono's compare case); null when there is none.
+        /// </summary>
+        public static System.Windows.Forms.DataGridViewColumn FindColumn(System.Windows.Forms.DataGridViewColumnCollection columns, string name)
+        {
+            foreach (System.Windows.Forms.DataGridViewColumn c in columns)
+                if (string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)) return c;
+            return null;
+        }
         public bool FoundAllCol(UserGridColumnList list) { return FoundAllCol(list, String.Empty); }
         /// <summary>
         /// Exclusion is matched as a substring, so a column is skipped when its lowercased name
@@ -308,11 +318,7 @@ namespace GARDETOR.UI.Component
                     // A, B, C with B missing gives A at 2 and C at 3.
                     foreach (UserGridColumn col in value.List)
                     {
-                        // The name is matched ignoring case, as .NET's Contains and indexer match
-                        // it; Mono's compare case.
-                        System.Windows.Forms.DataGridViewColumn column = null;
-                        foreach (System.Windows.Forms.DataGridViewColumn c in Columns)
-                            if (string.Equals(c.Name, col.ColumnName, StringComparison.OrdinalIgnoreCase)) column = c;
+                        System.Windows.Forms.DataGridViewColumn column = FindColumn(Columns, col.ColumnName);
                         if (column == null) continue;
 
                         column.Visible = true;

@@ -56,7 +56,7 @@ namespace GARDETOR.UI.Financial
 							if(stat == null) cstatinfobin_.Add(stat = new CounterStatInfo(folderid_, info.Counter));
 							if(stat.Date <= info.Date)
 							{
-								// The text holds no custom-week values: they come apart.
+								// The text holds no custom-week values, so they are copied on their own.
 								stat.ToProperties(info.Text);
 								stat.CustomWeekHi = info.CustomWeekHi;
 								stat.CustomWeekLo = info.CustomWeekLo;

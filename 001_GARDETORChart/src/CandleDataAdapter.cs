@@ -70,7 +70,7 @@ namespace GARDETOR.Chart
 
 		public Axis SuggestYAxis(double WorldMin, double WorldMax) {
 			
-			double min = 9999.0, max = 0.0;
+			double min = double.MaxValue, max = 0.0;
 			// Steps in whole units from WorldMin, truncating to an index and skipping indices
 			// outside the list. For 2.5 to 5 it reads records 2, 3 and 4.
 			for(double i = WorldMin; i < WorldMax; i += 1.0) {

@@ -88,10 +88,10 @@ namespace GARDETOR.Chart
             get
             {
                 List<XYvalue> values = new List<XYvalue>();
-                // Built from fp1_/fp2_, the pixel points of the last Flush, converted through the
-                // current axis mapping.
-                XYvalue v1 = new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(fp1_, false), ps_.PhysicalYAxis1Cache.PhysicalToWorld(fp1_, false));
-                XYvalue v2 = new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(fp2_, false), ps_.PhysicalYAxis1Cache.PhysicalToWorld(fp2_, false));
+                // Built from the world values of fp1_/fp2_, taken with the axis mapping in force
+                // at the last Flush.
+                XYvalue v1 = new XYvalue(fx1_, fy1_);
+                XYvalue v2 = new XYvalue(fx2_, fy2_);
                 values.Add(v1);
                 values.Add(v2);
 
@@ -517,6 +517,11 @@ namespace GARDETOR.Chart
             fp1_ = shadowpoint1_;
             fp2_ = shadowpoint2_;
 
+            fx1_ = ps_.PhysicalXAxis1Cache.PhysicalToWorld(fp1_, false);
+            fy1_ = ps_.PhysicalYAxis1Cache.PhysicalToWorld(fp1_, false);
+            fx2_ = ps_.PhysicalXAxis1Cache.PhysicalToWorld(fp2_, false);
+            fy2_ = ps_.PhysicalYAxis1Cache.PhysicalToWorld(fp2_, false);
+
             // From here on, hit tests and drags read the world values in line_ rather than the
             // pixel points.
             if (!isassigned_)
@@ -754,8 +759,8 @@ namespace GARDETOR.Chart
         public void WriteData(StringBuilder sb, RectangleD region, bool onlyInRegion)
         {
             // Reads line_[0], so line_ must not be empty.
-            if (line_[0].P1.Xvalue > region.Y + region.Height ||
-                line_[0].P2.Xvalue < region.Y)
+            if (line_[0].P1.Xvalue > region.X + region.Width ||
+                line_[0].P2.Xvalue < region.X)
             {
                 if (onlyInRegion)
                     return;
@@ -848,6 +853,7 @@ namespace GARDETOR.Chart
         /// Set only in Flush, so they hold the last committed range, not a shadow in progress.
         /// </summary>
         private System.Drawing.PointF fp1_, fp2_; // two points which decide the trading range
+        private double fx1_, fy1_, fx2_, fy2_; // world values of fp1_, fp2_ at the last Flush
 
         // it keeps all the lines that make the whole Fibonacci "shape", so that
         // we can draw it later on screen by using Graphics class, and XYvalues

@@ -194,7 +194,6 @@ namespace GARDETOR.Chart {
                 mx.Rotate(getAngle_(pt1, pt2));
                 // This transform stays on the Graphics after Draw returns.
                 e.Graphics.Transform = mx;
-                parent_.Invalidate();
             }
             //draw the text.
             using (StringFormat sf = new StringFormat()) {
@@ -250,6 +249,9 @@ namespace GARDETOR.Chart {
 
                 //set the last point drawn to the current point.
                 last_ = e.Location;
+
+                //invalidate the region of the new line too, so it is drawn whole.
+                parent_.Invalidate(Rectangle.Inflate(NormalizeRect(pt1, e.Location), parent_.Font.Height, parent_.Font.Height));
             }
         }
 

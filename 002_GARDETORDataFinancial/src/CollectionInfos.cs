@@ -389,10 +389,12 @@ namespace GARDETOR.Data.Financial
 
         public static int SortAdvances(CounterInfo p1, CounterInfo p2)
         {
-            // Orders by change percentage from lowest to highest, with a zero change on p1 sent
+            // Orders by change percentage from lowest to highest, with zero changes sent
             // first.
             if (p1.Change_perc == 0)
-                return -1;
+                return p2.Change_perc == 0 ? 0 : -1;
+            else if (p2.Change_perc == 0)
+                return 1;
             else
                 return p1.Change_perc.CompareTo(p2.Change_perc);
         }
@@ -421,15 +423,23 @@ namespace GARDETOR.Data.Financial
             // Among counters with no price change, orders by volume from lowest to highest.
             if (p1.Change_val == 0 && p2.Change_val == 0)
                 return p1.Volume_val.CompareTo(p2.Volume_val);
-            else
+            else if (p1.Change_val == 0)
                 return -1;
+            else if (p2.Change_val == 0)
+                return 1;
+            else
+                return 0;
         }
 
         public static int SortWeekHigh(CounterInfo p1, CounterInfo p2)
         {
             // Only counters with a positive percent-off value are compared, from lowest to
             // highest.
-            if (p1.percoff_wkhilo <= 0 || p2.percoff_wkhilo <= 0)
+            if (p1.percoff_wkhilo <= 0 && p2.percoff_wkhilo <= 0)
+                return 0;
+            else if (p1.percoff_wkhilo <= 0)
+                return 1;
+            else if (p2.percoff_wkhilo <= 0)
                 return -1;
             else
                 return p1.percoff_wkhilo.CompareTo(p2.percoff_wkhilo);

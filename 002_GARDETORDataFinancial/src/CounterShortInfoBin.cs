@@ -47,12 +47,11 @@ namespace GARDETOR.Data.Financial
         }
 
         /// <summary>
-        /// Does nothing when data_ is empty, so an index left over from an earlier list would
-        /// survive a reassignment to an empty one.
+        /// Always clears the index first, so an empty data_ leaves the index empty.
         /// </summary>
         private void buildIndex_() {
+            index_.Clear();
             if (data_.Count > 0) {
-                index_.Clear();
                 foreach (CounterShortInfo info in data_) {
                     index_.Add(info.Counter.ToLower());
                 }
@@ -66,13 +65,13 @@ namespace GARDETOR.Data.Financial
         }
 
         /// <summary>
-        /// Only data_ is taken from the loaded bin and the index is not rebuilt, so ticker lookups
-        /// may not match the loaded records until the index is refreshed.
+        /// Only data_ is taken from the loaded bin and the index is rebuilt from it.
         /// </summary>
         public override GARDETOR.Data.Metabase.BinBase Load(string Filename) {
             BinBase bin = base.Load(Filename);
             if (bin != null) {
                 data_ = ((CounterShortInfoBin)bin).Data;
+                buildIndex_();
             }
             return bin;
         }
@@ -82,8 +81,8 @@ namespace GARDETOR.Data.Financial
             get {
                 return data_;
             }
-            // Setting Data does not rebuild the index either.
-            set { data_ = value; }
+            // Setting Data rebuilds the index as well.
+            set { data_ = value; buildIndex_(); }
         }
 
         /// <summary>

@@ -51,14 +51,16 @@ namespace GARDETOR.Data.Financial
         }
 
         /// <summary>
-        /// Bytes are decoded as ASCII in 4096-byte chunks, so non-ASCII text written by Compress
-        /// does not round-trip. Returns null if reading fails.
+        /// Bytes are decoded as UTF-8 in 4096-byte chunks, matching the encoding used by Compress.
+        /// Returns null if reading fails.
         /// </summary>
         public static string Decompress(byte[] data)
         {
             string outString = "";
             int totalSize = 0;
             byte[] outByteArray = new byte[4096];
+            Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
+            char[] outCharArray = new char[Encoding.UTF8.GetMaxCharCount(outByteArray.Length)];
 
             System.IO.Stream instream = new ICSharpCode.SharpZipLib.GZip.GZipInputStream(new System.IO.MemoryStream(data));
 
@@ -71,7 +73,8 @@ namespace GARDETOR.Data.Financial
                     if (bytesRead <= 0)
                         break;
                     totalSize += bytesRead;
-                    outString += Encoding.ASCII.GetString(outByteArray, 0, bytesRead);
+                    int charsRead = utf8Decoder.GetChars(outByteArray, 0, bytesRead, outCharArray, 0);
+                    outString += new string(outCharArray, 0, charsRead);
                 }
                 instream.Close();
                 return outString;
@@ -209,6 +212,7 @@ namespace GARDETOR.Data.Financial
         {
             MemoryStream outMemoryStream = new MemoryStream();/* set the output data stream */
             byte[] zippedFile = new byte[0];
+            bool isSuccess = true;
 
             Crc32 crc32 = new Crc32();
             ZipOutputStream zipoutput = new ZipOutputStream(outMemoryStream);
@@ -264,8 +268,8 @@ namespace GARDETOR.Data.Financial
             }
             catch (Exception ex)
             {
-                // This value is replaced in finally, so a failure still returns whatever was
-                // written before the error.
+                // On failure an empty array is returned instead of a partial zip.
+                isSuccess = false;
                 zippedFile = new byte[0];
                 Console.WriteLine(ex.Message.ToString());
             }
@@ -275,7 +279,8 @@ namespace GARDETOR.Data.Financial
                 zipoutput.Finish();
                 zipoutput.Close();
 
-                zippedFile = outMemoryStream.ToArray();
+                if (isSuccess)
+                    zippedFile = outMemoryStream.ToArray();
             }
 
             return zippedFile;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GARDETOR.Systems;
 
 namespace GARDETOR.Data.Financial
@@ -160,18 +161,18 @@ namespace GARDETOR.Data.Financial
                     int dt_month = Convert.ToInt16(dtstring.Substring(4, 2));
                     int dt_date = Convert.ToInt16(dtstring.Substring(6, 2));
                     dt_ = new DateTime(dt_year, dt_month, dt_date); //EOD Date
-                    open_ = Convert.ToDouble(value[3]);
-                    high_ = Convert.ToDouble(value[4]);
-                    low_ = Convert.ToDouble(value[5]);
-                    close_ = Convert.ToDouble(value[6]);
-                    vol_ = Convert.ToDouble(value[7]);
+                    open_ = Convert.ToDouble(value[3], CultureInfo.InvariantCulture);
+                    high_ = Convert.ToDouble(value[4], CultureInfo.InvariantCulture);
+                    low_ = Convert.ToDouble(value[5], CultureInfo.InvariantCulture);
+                    close_ = Convert.ToDouble(value[6], CultureInfo.InvariantCulture);
+                    vol_ = Convert.ToDouble(value[7], CultureInfo.InvariantCulture);
                     if (value.Length == 8)
                     {
                         open_int_ = 0;
                     }
                     else if (value.Length == 9)
                     {
-                        open_int_ = Convert.ToDouble(value[8]);
+                        open_int_ = Convert.ToDouble(value[8], CultureInfo.InvariantCulture);
                     }
                     // A zero high, low or close is treated as missing and replaced by the open
                     // price, e.g. open 1.20 with close 0 gives close 1.20.
@@ -237,13 +238,13 @@ namespace GARDETOR.Data.Financial
                         dt_.ToString("yyyyMMdd"),
                         ",",
 
-                        open_.ToString(format),
+                        open_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
-                        high_.ToString(format),
+                        high_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
-                        low_.ToString(format),
+                        low_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
-                        close_.ToString(format),
+                        close_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
                         vol_.ToString("0"),
                         ",",

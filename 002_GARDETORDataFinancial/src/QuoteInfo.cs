@@ -192,10 +192,10 @@ namespace GARDETOR.Data.Financial
         /// <returns></returns>
         public static int SortAdvances(QuoteInfo p1, QuoteInfo p2)
         {
-            // Orders ascending by change percent, except that a zero-change first argument always
+            // Orders descending by change percent, except that a zero-change first argument always
             // compares as smaller.
             if (p1.Change_perc == 0) return -1; //always set zero to bottom
-            return ((p1.Change_perc).CompareTo(p2.Change_perc));
+            return ((p2.Change_perc).CompareTo(p1.Change_perc));
         }
         /// <summary>
         /// Sort negative change by high to low

@@ -123,7 +123,8 @@ namespace GARDETOR.Data.Financial
             {
                 // The written layout starts with a "D" period field and carries open interest
                 // instead of change, so it does not match what the text constructor reads.
-                return "D," + dt.ToString("yyyyMMdd") + "," + open.ToString("0.00###") + "," + high.ToString("0.00###") + "," + low.ToString("0.00###") + "," + close.ToString("0.00###") + "," + volume.ToString("0") + "," + open_int.ToString("0.####");
+                System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+                return "D," + dt.ToString("yyyyMMdd", inv) + "," + open.ToString("0.00###", inv) + "," + high.ToString("0.00###", inv) + "," + low.ToString("0.00###", inv) + "," + close.ToString("0.00###", inv) + "," + volume.ToString("0", inv) + "," + open_int.ToString("0.####", inv);
             }
         }
 

@@ -83,9 +83,10 @@ namespace GARDETOR.Data.Metabase
 				return null;
 			}
 
-			FileStream xstream = new FileStream(filename, FileMode.Open);
+			FileStream xstream = null;
 			try
 			{
+				xstream = new FileStream(filename, FileMode.Open);
 				if (filename == null)
 				{
 					throw new Exception("BinBase Serialize Error: Path not set");
@@ -111,8 +112,11 @@ namespace GARDETOR.Data.Metabase
 			}
 			finally
 			{
-				xstream.Flush();
-				xstream.Close();
+				if (xstream != null)
+				{
+					xstream.Flush();
+					xstream.Close();
+				}
 			}
 			return xtype;
 		}

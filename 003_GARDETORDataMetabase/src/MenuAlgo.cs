@@ -86,20 +86,19 @@ namespace GARDETOR.Data.Metabase
 					{
 						if(!menu[i].Is_Active)
 						{
-							break;
+							continue;
 						}
 					}
 					else
 					{
 						if(!_IsParentActive(menu, menu[i].Parent_ID))
 						{
-							result = false;
-							break;
+							continue;
 						}
 					}
 					if(menu[i].Menu_Label == MenuItemText)
 					{
-						if(menu[i].Menu_Role.ToString().IndexOf(roleArray[j].ToString()) >=0)
+						if(roleArray[j].Length > 0 && menu[i].Menu_Role.ToString().IndexOf(roleArray[j].ToString()) >=0)
 						{
 							if(!(menu[i].Is_Active || menu[i].Is_General))
 							{

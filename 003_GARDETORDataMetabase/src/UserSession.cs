@@ -134,8 +134,7 @@ namespace GARDETOR.Data.Metabase
 			set
 			{
 				roles=value;
-				// Re-parsing keeps Principal in step with the new role list. isAdmin is never
-				// reset, though, so it stays true once any role list has contained Admin.
+				// Re-parsing keeps Principal and isAdmin in step with the new role list.
 				ResetPrincipal();
 			}
 		} 
@@ -221,13 +220,12 @@ namespace GARDETOR.Data.Metabase
 		}
 
 		/// <summary>
-		/// This is a substring match on the raw string. "Admin" matches "SuperAdmin|Sales" and an
-		/// empty role always matches. The Principal's role list, by contrast, matches whole roles
-		/// only.
+		/// This matches whole roles in the "|"-separated list, like the Principal's role list. An
+		/// empty role never matches.
 		/// </summary>
 		public bool IsInRole(string role)
 		{
-			if (roles.LastIndexOf(role) >= 0) 
+			if (!String.IsNullOrEmpty(role) && Array.IndexOf(roles.Split('|'), role) >= 0) 
 				return true;
 			else
 				return false;
@@ -238,6 +236,7 @@ namespace GARDETOR.Data.Metabase
 			// Splitting an empty roles string yields one empty entry, so the principal gets a
 			// single "" role.
 			string[] allroles = roles.Split(Convert.ToChar("|"));
+			isAdmin = false;
 			foreach (string role in allroles)
 			{
 				if (role == "Admin") 

@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 
 using System.EnterpriseServices;
+using System.Runtime.InteropServices;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
 
@@ -100,7 +101,7 @@ namespace GARDETOR.Server.Financial
             {
                 // Marks the COM+ context for deactivation after this call; it has effect only when
                 // the object runs inside a serviced context.
-                ContextUtil.DeactivateOnReturn = true;
+                try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
                 return DateTime.Now;
             }
         }
@@ -109,7 +110,7 @@ namespace GARDETOR.Server.Financial
         {
             get
             {
-                ContextUtil.DeactivateOnReturn = true;
+                try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
                 return Data.Financial.AppInfo.AppReaderRelease;
             }
         }
@@ -118,7 +119,7 @@ namespace GARDETOR.Server.Financial
         {
             get
             {
-                ContextUtil.DeactivateOnReturn = true;
+                try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
                 return Data.Financial.AppInfo.AppDataSyncRelease;
             }
         }

@@ -119,6 +119,8 @@ namespace GARDETOR.UI.Component
         public void Refresh()
         {
             bind_();
+            if (button_ != null)
+                button_.DropDownMenu = menu_;
         }
 
         // properties
@@ -289,6 +291,8 @@ namespace GARDETOR.UI.Component
         public void Refresh()
         {
             bind_();
+            if (button_ != null)
+                button_.DropDownMenu = menu_;
         }
 
         // properties

@@ -252,6 +252,7 @@ namespace GARDETOR.UI.Component
         {
             DataGridViewUIEx ui = new DataGridViewUIEx(form, gview);
 
+            qprops.Clear();
             initColumns_();
 
             if (selected == null || selected.Length == 0)
@@ -391,9 +392,10 @@ namespace GARDETOR.UI.Component
             {
                 foreach (DataGridViewRow row in gview.Rows)
                 {
-                    // Compares the whole cell text with the bare counter. Cells written by this
-                    // method hold "counter;sym", so this works only for a value with no suffix.
-                    if (row.Cells[this.getIndex_(PriceE.counter)].Value.ToString() == Counter)
+                    // Compares the cell text before ';' with the bare counter. Cells written by
+                    // this method hold "counter;sym". Rows are matched only when the counter column is shown.
+                    int c = this.getIndex_(PriceE.counter);
+                    if (c > -1 && row.Cells[c].Value.ToString().Split(';')[0] == Counter)
                     {
                         // The suffix after ';' marks the direction: "L" for a fall, "H" for a
                         // rise, empty when unchanged. The cell formatting in processRow_ reads it.

@@ -82,7 +82,9 @@ namespace GARDETOR.UI.Component
         protected void gview_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
             DataGridViewEx view = sender as DataGridViewEx;
-            DataGridViewRow row = view.Rows[e.RowIndex];
+            for (int r = e.RowIndex; r < e.RowIndex + e.RowCount; r++)
+            {
+            DataGridViewRow row = view.Rows[r];
             view.Invalidate(true);
             // Must run before the highlight, which reads the change cell as a number after this
             // step has removed the ";" markers and commas.
@@ -93,7 +95,8 @@ namespace GARDETOR.UI.Component
             int valCol = config_.general.PriceChgPercHilite;
             if (view.Columns.Contains(colname))
             {
-                double val = Convert.ToDouble(row.Cells[colname].Value);
+                object cellval = row.Cells[colname].Value;
+                double val = string.IsNullOrEmpty(Convert.ToString(cellval)) ? 0 : Convert.ToDouble(cellval);
                 DataGridViewCellStyle normalStyle = new DataGridViewCellStyle();
                 normalStyle.Font = new Font(view.Font, FontStyle.Bold);
                 normalStyle.ForeColor = row.Cells[colname].Style.ForeColor;
@@ -116,6 +119,7 @@ namespace GARDETOR.UI.Component
                 }
             }
             #endregion
+            }
         }
 
         /// <summary>

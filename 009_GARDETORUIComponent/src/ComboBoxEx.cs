@@ -62,6 +62,7 @@ namespace GARDETOR.UI.Component
             ListItem item;
             Size size = this.imageList != null ? this.imageList.ImageSize : Size.Empty;
             Rectangle rect = ea.Bounds;
+            SolidBrush brush = new SolidBrush(ea.ForeColor);
 
             try
             {
@@ -70,11 +71,11 @@ namespace GARDETOR.UI.Component
                 {
                     this.imageList.Draw(ea.Graphics, rect.Left, rect.Top, item.ImageIndex);
                     // Text is offset by the image width so it starts just after the icon.
-                    ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), rect.Left + size.Width, rect.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, rect.Left + size.Width, rect.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), rect.Left, rect.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, rect.Left, rect.Top);
                 }
             }
             catch
@@ -83,12 +84,16 @@ namespace GARDETOR.UI.Component
                 // text is drawn instead.
                 if (ea.Index != -1)
                 {
-                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, new SolidBrush(ea.ForeColor), rect.Left, rect.Top);
+                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, brush, rect.Left, rect.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(this.Text, ea.Font, new SolidBrush(ea.ForeColor), rect.Left, rect.Top);
+                    ea.Graphics.DrawString(this.Text, ea.Font, brush, rect.Left, rect.Top);
                 }
+            }
+            finally
+            {
+                brush.Dispose();
             }
 
             base.OnDrawItem(ea);

@@ -186,6 +186,8 @@ namespace GARDETOR.UI.Component
                 }
 
                 DataTable dt = dtx.Table;
+                if (additionalinfo_ == null)
+                    additionalinfo_ = new Hashtable();
 
                 try
                 {
@@ -212,9 +214,9 @@ namespace GARDETOR.UI.Component
                             row["custom_high"] = additional.CustomWeekHi;
                             row["custom_low"] = additional.CustomWeekLo;
                             row.EndEdit();
-                            // Hashtable.Add throws on a key that is already present, so reading
-                            // Data twice on one viewer fails at the first cached ticker.
-                            additionalinfo_.Add(info.Cntr_code, additional);
+                            // The indexer replaces a key that is already present, so reading
+                            // Data again refreshes the cached ticker.
+                            additionalinfo_[info.Cntr_code] = additional;
                         }
                     }
                 }

@@ -192,10 +192,11 @@ namespace GARDETOR.UI.Component.CustomEx
                     this.SuspendLayout();
                     try
                     {
-                        // Works from the last entry back to the first, moving each named page to
-                        // index i. Listed pages end up in list order at the front, ahead of
+                        // Works from the first entry to the last, moving each named page to the
+                        // next free front position. Listed pages end up in list order at the front, ahead of
                         // unlisted ones. Matching ignores case and surrounding spaces.
-                        for (int i = tab_sequence.Length - 1; i >= 0; i--)
+                        int next_index = 0;
+                        for (int i = 0; i < tab_sequence.Length; i++)
                         {
                             if (!string.IsNullOrEmpty(tab_sequence[i].Trim ()))
                             {
@@ -207,7 +208,7 @@ namespace GARDETOR.UI.Component.CustomEx
                                         // so enumeration does not continue over a modified
                                         // collection.
                                         this.TabPages.Remove(tabpage);
-                                        this.TabPages.Insert(i,tabpage);
+                                        this.TabPages.Insert(next_index++,tabpage);
                                         break;
                                     }
                                 }

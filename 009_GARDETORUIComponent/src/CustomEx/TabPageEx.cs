@@ -296,10 +296,11 @@ namespace GARDETOR.UI.Component.CustomEx
                 if (this.TabMode == TabMode.Float)
                 {
                     TabFormEx fx = sender as TabFormEx;
+                    Rectangle b = (fx.WindowState == FormWindowState.Normal) ? fx.Bounds : fx.RestoreBounds;
                     LocalConfig lc = new LocalConfig();
                     // Saved as "X;Y;Width;Height", e.g. "120;80;800;500", and read back by
                     // fform_Activated the next time the search page floats.
-                    lc.prop.AppSearchPosition = StringEx.Add(new object[] { fx.Location.X, ";", fx.Location.Y, ";", fx.Width, ";", fx.Height });
+                    lc.prop.AppSearchPosition = StringEx.Add(new object[] { b.X, ";", b.Y, ";", b.Width, ";", b.Height });
                 }
                 else
                 {

@@ -83,7 +83,10 @@ namespace GARDETOR.UI.Component
             float availableForBar = cellBounds.Width - maxValueSize.Width - 4 - 2;
 
             // A MaxValue of 0 makes this division yield infinity or NaN.
-            barWidth = Convert.ToDecimal((Convert.ToDouble(barWidth) / maxValue) * availableForBar);
+            if (maxValue > 0)
+                barWidth = Convert.ToDecimal((Convert.ToDouble(barWidth) / maxValue) * availableForBar);
+            else
+                barWidth = 0;
 
             RectangleF rect = new RectangleF(cellBounds.X +1, cellBounds.Y + 4, Convert.ToSingle(barWidth), cellBounds.Height - 8);
             graphics.FillRectangle(System.Drawing.Brushes.Red, rect);
@@ -128,7 +131,8 @@ namespace GARDETOR.UI.Component
                     DataGridViewRow row = DataGridView.Rows[i];
                     // MaxValue starts at 0 and only grows, so negative values never raise it.
                     // Convert.ToInt64 of DBNull throws.
-                    MaxValue = Math.Max(MaxValue, Convert.ToInt64(row.Cells[index].Value));
+                    if (!Convert.IsDBNull(row.Cells[index].Value))
+                        MaxValue = Math.Max(MaxValue, Convert.ToInt64(row.Cells[index].Value));
                 }
 
                 needsRecalc = false;

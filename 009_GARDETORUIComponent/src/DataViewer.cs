@@ -701,7 +701,7 @@ namespace GARDETOR.UI.Component
             if (dataview_ is CounterFundViewer)
             {
                 DataTable dt = ds_.Tables[0];
-                DataRow dr = dt.Rows[e.RowIndex];
+                DataRow dr = dv_[e.RowIndex].Row;
                 if (dr.RowState == DataRowState.Added)
                 {
                     // Only rows in the Added state are stamped with the user and the current time.

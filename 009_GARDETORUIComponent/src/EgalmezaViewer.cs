@@ -177,7 +177,7 @@ namespace GARDETOR.UI.Component
             String data_xml_str = data.Value;
             // The main file is always rewritten, while the log file is written only when some row
             // produced a log entry.
-            FileEx.Write(Filename, data.RawValue);
+            FileEx.Write(Filename, data_xml_str);
             if (log.List.Count > 0)
             {
                 FileEx.Write(LogFilename, log.Value);

@@ -99,8 +99,9 @@ namespace GARDETOR.UI.Component
 					// When a counter code appears more than once, only the first entry is indexed.
 					if (!fundindex_.ContainsKey(fnd.Cntr_code))
 					{
-						fundindex_.Add(fnd.Cntr_code, count++);
+						fundindex_.Add(fnd.Cntr_code, count);
 					}
+					count++;
 				}
 				this.fundstamp_ = lastaccess;
 			}

@@ -63,13 +63,18 @@ namespace GARDETOR.UI.Component
                         else if (format_[i] == "<date>")
                         {
                             // Dates must be exactly eight digits, read as yyyyMMdd, so 20240315
-                            // gives 15 March 2024. A month or day out of range still throws from
-                            // the DateTime constructor instead of returning false.
+                            // gives 15 March 2024. A year, month or day out of range rejects the
+                            // line.
                             if (ele.Length == 8 && ele.IsNumber())
                             {
                                 int iyear = int.Parse(ele.Substring(0, 4));
                                 int imth = int.Parse(ele.Substring(4, 2));
                                 int iday = int.Parse(ele.Substring(6, 2));
+                                if (iyear < 1 || imth < 1 || imth > 12 || iday < 1 || iday > DateTime.DaysInMonth(iyear, imth))
+                                {
+                                    isValid = false;
+                                    break;
+                                }
                                 this.date = new DateTime(iyear, imth, iday);
                             }
                             else

@@ -594,7 +594,7 @@ namespace GARDETOR.UI.Component
 					i.Param3 = v;
 				}
 				
-				if(i.isOverlay)
+				if(i.isOverlay && this.ParentComboBox.SelectedIndex > -1)
 				{
 					int idx = this.ParentComboBox.SelectedIndex;
 					ListItem li = (ListItem)this.ParentComboBox.Items[idx];

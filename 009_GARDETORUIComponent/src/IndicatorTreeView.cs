@@ -74,6 +74,10 @@ namespace GARDETOR.UI.Component
           TreeNode targetNode = this.GetNodeAt(e.X, e.Y);
           if (targetNode != null)
           {
+            while (targetNode.Parent != null)
+            {
+              targetNode = targetNode.Parent;
+            }
             // The node is rebuilt from text and tags, one level of children deep, before inserting
             // it at the new spot.
             TreeNode parentnode = new TreeNode(this.sourceNode.Text);

@@ -60,6 +60,7 @@ namespace GARDETOR.UI.Component {
                     totalBalUnit    = 0,
                     totalValue      = 0,
                     totalGainLoss   = 0,
+                    totalBase       = 0,
                     totalPerc       = 0;
                 string forexCode    = string.Empty;
 
@@ -79,9 +80,10 @@ namespace GARDETOR.UI.Component {
                         totalBalUnit    += mtr.BalUnit;
                         totalValue      += mtr.MarketValue;
                         totalGainLoss   += mtr.TotalGainLoss;
-                        // This is a plain sum of each portfolio's percentage, not weighted by
-                        // value. For example, 5% and -2% give 3%.
-                        totalPerc       += mtr.TotalGainLossPerc;
+                        // Entry and exit totals, the base of each portfolio's percentage, are
+                        // summed so the overall percentage is taken on the same base. For example,
+                        // two 5% portfolios give 5%.
+                        totalBase       += mtr.TotalEntry + mtr.TotalExit;
                     }
                     
                     ListViewGroup lwg = this.Add(mtr);
@@ -105,6 +107,7 @@ namespace GARDETOR.UI.Component {
                     mtr.BalUnit     = totalBalUnit;
                     mtr.MarketValue = totalValue;
                     mtr.TotalGainLoss = totalGainLoss;
+                    totalPerc       = totalBase > 0 ? 100 * totalGainLoss / totalBase : 0;
                     mtr.TotalGainLossPerc = totalPerc;
                     this.setAllPortInfo_(mtr);
                 }

@@ -60,10 +60,13 @@ namespace GARDETOR.UI.Component
                 if (ok)
                 {
                     // The notes are read and the old entry removed before re-adding under
-                    // NewTicker. If NewTicker already exists, Add refuses it and the old entry
-                    // stays deleted.
+                    // NewTicker. If NewTicker already belongs to another entry, nothing is
+                    // changed.
                     string notes = this[Ticker];
                     int index = IndexOf(Ticker);
+                    int newIndex = IndexOf(NewTicker);
+                    if (newIndex > -1 && newIndex != index)
+                        return false;
                     if(index > -1)
                         Data.RemoveAt(index);
                     ok = Add(NewTicker, notes);

@@ -87,8 +87,8 @@ namespace GARDETOR.UI.Component
                     UserType ut = new Package().GetUserType(us_);
 
                     // A local data folder for the egalmeza takes precedence; only without one, and
-                    // only while the session is online, is an online cache created. Otherwise the
-                    // previous cache_ stays in place.
+                    // only while the session is online, is an online cache created. Otherwise no
+                    // cache is used.
                     if (System.IO.Directory.Exists(dir))
                     {
                         cache_ = CacheFactory.Create(us_.UserId, ut, dir);
@@ -99,12 +99,15 @@ namespace GARDETOR.UI.Component
                         {
                             cache_ = CacheFactory.Create(us_.UserId, ut);
                         }
+                        else
+                        {
+                            cache_ = null;
+                        }
                     }
                 }
                 finally
                 {
-                    // The egalmeza is recorded even when creation throws or no cache is made, so a
-                    // failed attempt is not retried until the egalmeza changes.
+                    // The egalmeza is recorded even when creation throws or no cache is made.
                     lastegalmeza_ = exch;
                 }
             }
@@ -208,7 +211,7 @@ namespace GARDETOR.UI.Component
             }
             catch (Exception)
             {
-                content = string.Empty;
+                throw;
             }
             return content;
         }
@@ -263,8 +266,8 @@ namespace GARDETOR.UI.Component
         {
             // Replaces the dictionary wholesale, so unsaved changes held only in masterindexes_
             // are discarded on every call.
-            masterindexes_ = new Dictionary<int, PortMaster>();
             string content = getcontent_(FilePortMaster);
+            masterindexes_ = new Dictionary<int, PortMaster>();
             // getcontent_ gives an empty string for a missing or invalid file: no portfolios then.
             List<PortMaster> list = string.IsNullOrEmpty(content) ? new List<PortMaster>() : new PortMasterList(ViewConfig.general.UserEmail, content).List;
             foreach (PortMaster pm in list)
@@ -307,6 +310,7 @@ namespace GARDETOR.UI.Component
             List<PortItem> items = new List<PortItem>();
             bool isFoundParent = false;
             PortItem item;
+            PortMaster previous = CurrentPortMaster;
             // Stops at the first item of another portfolio after a match, so this assumes each
             // portfolio's items are stored together in ItemList; items placed after a gap are
             // missed.
@@ -319,8 +323,8 @@ namespace GARDETOR.UI.Component
                         isFoundParent = true;
                     }
                     // Set before each GetReference, which uses CurrentPortMaster's egalmeza to
-                    // choose the cache, so the caller's current portfolio changes as a side
-                    // effect.
+                    // choose the cache; the caller's current portfolio is restored after the
+                    // loop.
                     CurrentPortMaster = p;
                     item = GetReference(pair);
                     items.Add(item);
@@ -330,6 +334,7 @@ namespace GARDETOR.UI.Component
                     break;
                 }
             }
+            CurrentPortMaster = previous;
             if (items.Count > 0)
             {
                 sumPortItemList_(p.MasterId, items);

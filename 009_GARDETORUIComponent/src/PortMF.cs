@@ -414,14 +414,14 @@ namespace GARDETOR.UI.Component
 
     /// <summary>
     /// Derives totals, open units, gain or loss and holding time. Example with entry 10 x 100 + 5
-    /// commission, exit 12 x 100 + 5, last 0: EntryTotal 1005, ExitTotal 1205, BalUnit 0, GainLoss
-    /// 200, GainLossPerc 19.9.
+    /// commission, exit 12 x 100 - 5, last 0: EntryTotal 1005, ExitTotal 1195, BalUnit 0, GainLoss
+    /// 190, GainLossPerc 18.91.
     /// </summary>
     public void Calculate(int DaysInMth)
     {
-      // Commission is added to both legs, so it raises the entry cost and the exit total alike.
+      // Commission raises the entry cost and reduces the exit proceeds.
       this.entrytotal_ = Convert.ToDouble((eprice_ * eunit_) + ecommission_);
-      this.exittotal_ = Convert.ToDouble((xprice_ * xunit_) + xcommission_);
+      this.exittotal_ = Convert.ToDouble((xprice_ * xunit_) - xcommission_);
       this.balunit_ = eunit_ - xunit_;
       // Units still held are valued at the last price, rounded to 3 places.
       this.baltotal_ = Math.Round(balunit_ * last_, 3);

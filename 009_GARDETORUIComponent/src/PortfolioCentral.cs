@@ -84,8 +84,7 @@ namespace GARDETOR.UI.Component
             finally
             {
                 this.dgItems.CellClick += new DataGridViewCellEventHandler(DataGridItems_CellClick);
-                if (pmaster == null)
-                    this.portfolioItemControl1.Enabled = false;
+                this.portfolioItemControl1.Enabled = pmaster != null;
                 // Sorting needs the grid bound to a DataView, so it only runs on a reset. Calls
                 // with isReset false leave sorting to the caller, as formatItemView_ does.
                 if (isReset)
@@ -714,6 +713,7 @@ namespace GARDETOR.UI.Component
                 ListViewItem item = pfview.Create(p.MasterId, p.Name, p.LowestGainLossPerc, p.TotalGainLossPerc, p.LongestLeadTime, p.TradeCount, p.Comment);
                 this.ListViewMaster.Items.Add(item);
                 this.selectedmasterlv_ = item.Index;
+                this.masteritemview_ = item;
             }
             else
                 pfview.Update(index, p.MasterId, p.Name, p.LowestGainLossPerc, p.TotalGainLossPerc, p.LongestLeadTime, p.TradeCount, p.Comment);

@@ -127,8 +127,8 @@ namespace GARDETOR.UI.Component
             }
 
             // Offline, rows whose status contains "new" or "no update" are tinted to stand out,
-            // overriding the alternate-row shading; the status must not be null here.
-            if (!isOnline)
+            // overriding the alternate-row shading; a null status leaves the shading as is.
+            if (!isOnline && status != null)
             {
                 /// particularly in offline mode
                 /// 

@@ -246,7 +246,7 @@ namespace GARDETOR.UI.Component
             }
             set
             {
-                // Unlike ChartType, this setter only ever raises the flag.
+                // Like ChartType, this setter only ever raises the flag.
                 if (this.dp_ != value)
                     this.ismodified_ = true;
 
@@ -265,10 +265,12 @@ namespace GARDETOR.UI.Component
             }
             set
             {
-                // The flag is replaced, not combined, so setting the current value again clears an
+                // The flag is only raised here, so setting the current value again keeps an
                 // earlier change.
-                this.ismodified_ = (this.ct_ == value) ? false : true;
+                if (this.ct_ != value)
+                    this.ismodified_ = true;
                 this.ct_ = value;
+                this.setProfileKey_();
 
                 // Choosing Volume always counts as a change, even when it was already selected.
                 if (this.ct_ == GARDETOR.Data.Financial.ChartType.Volume)
@@ -290,7 +292,7 @@ namespace GARDETOR.UI.Component
 
         /// <summary>
         /// This is null on an object made with the parameterless constructor until the indicators
-        /// are set or changed.
+        /// or the chart type are set or changed.
         /// </summary>
         public string ProfileKey
         {

@@ -133,6 +133,7 @@ namespace GARDETOR.UI.Component
 		{
 			this.Text = Title;
 			TextBoxName.Text = Description;
+			DescriptionTextBox_TextChanged(TextBoxName, EventArgs.Empty);
 			Refresh();
 			System.Windows.Forms.DialogResult dlgResult = ShowDialog();
 			if (dlgResult == DialogResult.OK)

@@ -96,8 +96,8 @@ namespace GARDETOR.UI.Component
 		
 		
 		/// <summary>
-		/// This overload neither creates quotesEx_ nor starts the refresh thread, so index_ and
-		/// quotesEx_ stay unset until something else fills them.
+		/// This overload builds its own cache, then creates quotesEx_ and starts the refresh
+		/// thread as the other overload does.
 		/// </summary>
 		public void Initialize(string UserId, string UserType)
 		{
@@ -105,11 +105,15 @@ namespace GARDETOR.UI.Component
 			// The int-to-byte cast truncates in an unchecked context, so a UserType of 257 becomes
 			// 1. Non-numeric strings throw FormatException.
 			ICache cache = CacheFactory.Create(this.userid_, (GARDETOR.Data.Financial.UserType)(byte)int.Parse(UserType));
+			this.quotesEx_ = new GlacialViewEx(this.userid_, cache.isOnline, GARDETOR.UI.Financial.CacheFactory.Create(this.userid_, (GARDETOR.Data.Financial.UserType)(byte)int.Parse(UserType)));
 
 			this.filterControl.Initialize(int.Parse(UserId), int.Parse(UserType), cache);
 			this.filterControl.Filter_Selected += new FilterControl.Filter_SelectedDelegate(filterControl_Filter_Selected);
 			this.filterControl.Counter_Selected += new FilterControl.Counter_SelectedDelegate(filterControl_Counter_Selected);
 			this.filterControl.Stock_noKeyPress += new FilterControl.Stock_noKeyPressDelegate(filterControl_Stock_noKeyPress);
+
+			this.quotesthread = new Thread(new ThreadStart(ThreadedQuotes));
+			this.quotesthread.Start();
 		}
 
 		/// <summary>
@@ -119,6 +123,8 @@ namespace GARDETOR.UI.Component
 		{
 			if( disposing )
 			{
+				// The refresh thread invokes on this control, so it stops with it.
+				this.KillThread();
 				if (components != null) 
 				{
 					components.Dispose();
@@ -443,10 +449,9 @@ namespace GARDETOR.UI.Component
 						this.cache_ = (CounterStatInfo[])ArrayUtil.Resize(this.cache_, ++count);
 					
 						CounterStatInfo info = new CounterStatInfo(strcache[i]);
-						// The stored position is the record's place in the split array, and it is
-						// also its slot in cache_.
-						this.index_.Add(info.Counter, i);
-						this.cache_[i] = info;
+						// The stored position is the record's slot in cache_.
+						this.index_.Add(info.Counter, count - 1);
+						this.cache_[count - 1] = info;
 					}
 				}
 
@@ -507,7 +512,14 @@ namespace GARDETOR.UI.Component
 				// glacialList waits up to that long.
 				lock(this.glacialList)
 				{
-					this.fetchQuotes_();
+					if (this.InvokeRequired)
+					{
+						this.Invoke(new MethodInvoker(this.fetchQuotes_));
+					}
+					else
+					{
+						this.fetchQuotes_();
+					}
 					
 					// Closing conditions --
 					// 1. Weekend is not a trading day, no refreshing.

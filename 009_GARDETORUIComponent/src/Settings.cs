@@ -1246,6 +1246,28 @@ namespace GARDETOR.UI.Component
 		private void OKButton_Click(object sender, System.EventArgs e)
 		{
 			errorProvider1.Clear();
+			if (string.IsNullOrEmpty(EmailTextBox.Text.Trim()))
+			{
+				this.DialogResult = DialogResult.None;
+				AccountTabPage.BringToFront();
+				errorProvider1.SetError(EmailTextBox, "Email cannot be blank, please provides a valid email.");
+				return;
+			}
+			else if (!GARDETOR.Systems.StringEx.IsEmail(EmailTextBox.Text))
+			{
+				this.DialogResult = DialogResult.None;
+				AccountTabPage.BringToFront();
+				errorProvider1.SetError(EmailTextBox, "Invalid email.");
+				return;
+			}
+			if (PasswordTextBox.Text != Password2TextBox.Text)
+			{
+				this.DialogResult = DialogResult.None;
+				AccountTabPage.BringToFront();
+				Password2TextBox.Text = string.Empty;
+				errorProvider1.SetError(PasswordTextBox, "Password mis-matched.");
+				return;
+			}
 			if (GARDETOR.Systems.StringEx.IsNumber(TextBoxWeekHiLoUser.Text))
 			{
 				Int32 user = Int32.Parse(TextBoxWeekHiLoUser.Text);
@@ -1264,25 +1286,6 @@ namespace GARDETOR.UI.Component
 			}
 			else
 			{
-				if (string.IsNullOrEmpty(EmailTextBox.Text.Trim()))
-				{
-					AccountTabPage.BringToFront();
-					errorProvider1.SetError(EmailTextBox, "Email cannot be blank, please provides a valid email.");
-					return;
-				}
-				else if (!GARDETOR.Systems.StringEx.IsEmail(EmailTextBox.Text))
-				{
-					AccountTabPage.BringToFront();
-					errorProvider1.SetError(EmailTextBox, "Invalid email.");
-					return;
-				}
-				if (PasswordTextBox.Text != Password2TextBox.Text)
-				{
-					AccountTabPage.BringToFront();
-					Password2TextBox.Text = string.Empty;
-					errorProvider1.SetError(PasswordTextBox, "Password mis-matched.");
-					return;
-				}
 				this.DialogResult = DialogResult.None;
 				// The stored value is restored into the box before the message appears.
 				TextBoxWeekHiLoUser.Text = config.chart.WeekHiLoUser.ToString();
@@ -1296,6 +1299,7 @@ namespace GARDETOR.UI.Component
 			if (string.IsNullOrEmpty(TextBoxPriceChgPercHilite.Text) ||
 			    !GARDETOR.Systems.StringEx.IsNumber(TextBoxPriceChgPercHilite.Text))
 			{
+				this.DialogResult = DialogResult.None;
 				ViewTabPage.BringToFront();
 				errorProvider1.SetError(TextBoxPriceChgPercHilite, messageBadFend);
 				return;
@@ -1307,9 +1311,18 @@ namespace GARDETOR.UI.Component
 			{
 				if (val < 0)
 				{
+					this.DialogResult = DialogResult.None;
 					errorProvider1.SetError(TextBoxPriceChgPercHilite, messageBadFend);
 					return;
 				}
+			}
+			int histPrice;
+			if (!int.TryParse(QuoteHistPriceTextBox.Text.Trim(), out histPrice))
+			{
+				this.DialogResult = DialogResult.None;
+				tabControl1.SelectedTab = ChartTabPage;
+				errorProvider1.SetError(QuoteHistPriceTextBox, "Provide numeric figure to historical price view list.");
+				return;
 			}
 			config.chart.isGrid = isGridCheckBox.Checked;
             config.chart.isMulti = isMultiCheckBox.Checked;
@@ -1400,7 +1413,11 @@ namespace GARDETOR.UI.Component
 			CheckBoxIsStockScan.Checked = ds.isStockScan;
 			TextBoxPriceChgPercHilite.Text = ds.PriceChgPercHilite.ToString();
 			UpDownDaysInMonth.Value = ds.DaysInMonth;
-			CheckBoxIsPortfolio.Checked = ds.isPortfolio;
+			if (CheckBoxIsPortfolio.Checked != ds.isPortfolio)
+			{
+				CheckBoxIsPortfolio.Checked = ds.isPortfolio;
+				CheckBoxIsPortfolio_Click(CheckBoxIsPortfolio, null);
+			}
 			CheckBoxShowTradeDone.Checked = ds.ListTradeDone;
 			SMAColorButton.BackColor = Color.FromArgb(ds.ChartColorSMA);
 			EMAColorButton.BackColor = Color.FromArgb(ds.ChartColorEMA);

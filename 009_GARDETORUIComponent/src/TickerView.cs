@@ -432,11 +432,12 @@ namespace GARDETOR.UI.Component
                     // removed and a neighbour selected afterwards. A non-empty id above means
                     // exactly one row or a node is selected.
                     int previsouindex = getSelectedIndex_(control, out tn);
+                    TreeNode parentnode = tn == null ? null : tn.Parent;
                     if (cache_.Delete(counter))
                     {
                         delSelectedIndex_(control, previsouindex, tn);
                         MessageBox.Show(String.Format("Ticker [{0}] successfully deleted.", counter), LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        setSelectedIndex_(control, previsouindex);
+                        setSelectedIndex_(parentnode != null ? (object)parentnode : control, previsouindex);
                     }
                 }
             }
@@ -719,6 +720,15 @@ namespace GARDETOR.UI.Component
                 TreeView tv = sender as TreeView;
 
                 if (tv.Nodes.Count > 0) tv.SelectedNode = tv.Nodes[selectedindex];
+            }
+            else if (sender is TreeNode)
+            {
+                TreeNode pn = sender as TreeNode;
+
+                if (pn.TreeView != null)
+                {
+                    pn.TreeView.SelectedNode = pn.Nodes.Count > selectedindex ? pn.Nodes[selectedindex] : pn;
+                }
             }
         }
 
@@ -1130,6 +1140,7 @@ namespace GARDETOR.UI.Component
         private void listAll_(bool isNotes)
         {
             TickerTreeView.Visible = false;
+            TickerListView.Visible = true;
 
             ListViewEx lv = TickerListView; ComboBoxTicker.Items.Clear();
             lv.SuspendLayout();

@@ -416,6 +416,7 @@ namespace GARDETOR.UI.Component
 			// Runs before login, so the cache is created with userid_ still at its field value and
 			// with usertype_ taken from the raw parameter.
 			this.initEnvironment_();
+			if (cache_ == null) return;
 
 
 			//- login -//
@@ -435,7 +436,8 @@ namespace GARDETOR.UI.Component
 				// Subscribed users need an ASP.NET session holding "usersession"; without one,
 				// setup stops here and us, quotesEx_ and controller_ stay unset, so later handlers
 				// that use them will fail.
-				if (System.Web.HttpContext.Current.Session["usersession"] == null)
+				if (System.Web.HttpContext.Current == null || System.Web.HttpContext.Current.Session == null ||
+					System.Web.HttpContext.Current.Session["usersession"] == null)
 				{
 					this.verbose_("Not access using correct account, please use free account or subscribe.", MessageBoxIcon.Asterisk);
 					return;
@@ -1323,13 +1325,15 @@ namespace GARDETOR.UI.Component
 
 				//-----------------------------
 				bool isPageExist = this.chartCurrentPage_(counterInfo);
-				// Both branches add the new chart only when the panel is empty; when a ChartWin is
-				// already hosted, chartCurrentPage_ has reloaded it with the counter and the newly
-				// built chart is registered with the controller but not added to the panel.
+				// An empty panel simply receives the new chart; otherwise the hosted controls are
+				// replaced so the panel shows the chart registered with the controller.
 				if (!isPageExist && (this.ChartPanel.Controls.Count == 0))
 					this.ChartPanel.Controls.Add(chart);
-				else if (this.ChartPanel.Controls.Count == 0)
+				else
+				{
+					this.ChartPanel.Controls.Clear();
 					this.ChartPanel.Controls.Add(chart);
+				}
 				
 				this.UIDataPeriod = chart.ProfileInfo.Period;
 				this.UIChartType = chart.ProfileInfo.ChartType;
@@ -1379,6 +1383,8 @@ namespace GARDETOR.UI.Component
 				this.chartProp = new ProfileDialog();
 				this.chartProp.ChartPropertiesChanged += new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
 			}
+			this.chartProp.ChartPropertiesChanged -= new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
+			this.chartProp.ChartPropertiesChanged += new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
 			GARDETOR.Data.Financial.UserType utyp = new GARDETOR.UI.Financial.Package().GetUserType(this.us);
 			// The dialog is reused across calls; the free profile size from config limits what a
 			// free user can choose.
@@ -1409,8 +1415,8 @@ namespace GARDETOR.UI.Component
 			ccrt.isGrid = config.chart.isGrid;
 			this.ChartPanel.BackColor = config.chart.isBlack ? System.Drawing.Color.Black : System.Drawing.Color.White;
 			this.setDrawMode_(ccrt, this.drawMode_);
-			// The handler is removed after the first change, so a reused dialog raises nothing
-			// further until invokeChartProp_ creates a new dialog and subscribes again.
+			// The handler is removed after each change and subscribed again each time
+			// invokeChartProp_ opens the dialog.
 			this.chartProp.ChartPropertiesChanged -= new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
 		}
 		private void CompanyLabel_Click(object sender, EventArgs e)

@@ -43,15 +43,14 @@ namespace GARDETOR.UI.Component
 					}
 					else if (info.Type == typeof(DrawItemInfo).ToString())
 					{
-						instance = Assembly.LoadFrom("GARDETOR.Chart.dll").CreateInstance(info.Type.ToString());
+						instance = typeof(DrawItemInfo).Assembly.CreateInstance(info.Type.ToString());
 						base.SetPropertiesValue(info, instance);
 						DrawItems.Add((DrawItemInfo)instance);
 					}
 					else if (info.Type == typeof(_HLOCInfo).ToString())
 					{
-						// Bar objects are created from an assembly loaded by a relative file name,
-						// so the result depends on where that file is found at run time.
-						instance = Assembly.LoadFrom("GARDETOR.Data.Financial.dll").CreateInstance(info.Type.ToString());
+						// Bar objects are created from the assembly that defines the bar type.
+						instance = typeof(_HLOCInfo).Assembly.CreateInstance(info.Type.ToString());
 						base.SetPropertiesValue(info, instance);
 						HLOC.Add((_HLOCInfo) instance);
 					}

@@ -117,15 +117,15 @@ namespace GARDETOR.UI.Component
                             if (!string.IsNullOrEmpty(vmap.Caption))
                                 col.HeaderText = vmap.Caption;
 
-                            // A listed read-only column with no template of its own gets a plain
-                            // text box cell with the app read-only back color; a supplied template
-                            // is kept as is.
+                            // A listed read-only text column with no template of its own gets a
+                            // plain text box cell with the app read-only back color; a supplied
+                            // template is kept as is.
                             if (vmap.isReadOnly)
                                 col.ReadOnly = vmap.isReadOnly;
                             if (vmap.isReadOnly)
                             {
                                 // only when the celltemplate is null
-                                if (vmap.CellTemplate == null)
+                                if (vmap.CellTemplate == null && col.CellTemplate is System.Windows.Forms.DataGridViewTextBoxCell)
                                 {
                                     System.Windows.Forms.DataGridViewTextBoxCell cell;
 
@@ -201,7 +201,8 @@ namespace GARDETOR.UI.Component
                             cell.Style.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
                         }
 
-                        col.CellTemplate = cell;
+                        if (col.CellTemplate is System.Windows.Forms.DataGridViewTextBoxCell)
+                            col.CellTemplate = cell;
                         #endregion
                     }
                 }
@@ -611,8 +612,8 @@ namespace GARDETOR.UI.Component
 
         /// <summary>
         /// null and DBNull become the type's empty value: "" for string, 0 for the numerics, false
-        /// for bool, DateTime.MinValue for DateTime. Types not listed here, and values that fail to
-        /// convert, give null.
+        /// for bool, DateTime.MinValue for DateTime. Other value types get their default, other
+        /// reference and nullable types get null; values that fail to convert give null.
         /// </summary>
         private object getValue_(System.Type type, object value)
         {
@@ -647,6 +648,9 @@ namespace GARDETOR.UI.Component
 
                 else if (type == typeof(DateTime))
                     res = (value == null || value == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(value));
+
+                else if (type != typeof(string))
+                    res = getOtherValue_(type, value);
                 #endregion
             }
             catch
@@ -654,6 +658,15 @@ namespace GARDETOR.UI.Component
                 // nothing
             }
             return res;
+        }
+        private object getOtherValue_(System.Type type, object value)
+        {
+            System.Type baseType = Nullable.GetUnderlyingType(type);
+            if (value == null || value == DBNull.Value)
+                return (type.IsValueType && baseType == null) ? Activator.CreateInstance(type) : null;
+            if (type.IsInstanceOfType(value))
+                return value;
+            return Convert.ChangeType(value, baseType ?? type);
         }
         // DataRow helpers
         public System.Data.DataRow CurrentDataRow

@@ -455,9 +455,9 @@ namespace GARDETOR.Model.Financial
 
                     if (dt == Dateend)
                     {
-                        // If Dateend falls fewer than rd positions from the start, y goes negative
-                        // and the indexer throws.
-                        for (int y = i - rd; y <= i; y++)
+                        // If Dateend falls fewer than rd positions from the start, y starts at the
+                        // first index instead.
+                        for (int y = Math.Max(0, i - rd); y <= i; y++)
                         {
                             ss1.Add(valuelist[y]);
                         }

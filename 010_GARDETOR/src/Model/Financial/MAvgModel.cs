@@ -32,6 +32,8 @@ namespace GARDETOR.Model.Financial
 			{
 				 tamodel_=value;
                  modelinfo_ = new GARDETOR.Data.Financial.TAmodelInfo();
+                 if (tamodel_ != null && parentid_ != -1 && parentid_ != 1)
+                     chartmodel_ = (tamodel_[parentid_]);
 			}
 		}
 		public int ParentId
@@ -39,6 +41,8 @@ namespace GARDETOR.Model.Financial
 			set
 			{
 				parentid_=value;			
+				if (tamodel_ != null && parentid_ != -1 && parentid_ != 1)
+					chartmodel_ = (tamodel_[parentid_]);
 			}
 		}
 		public GARDETOR.Data.Financial.TAfield Field

@@ -67,10 +67,10 @@ namespace GARDETOR.Model.Financial
                 }
             }
 
-            // (i - (i - fromhigh_)) equals fromhigh_, so this is 100*fromhigh_/i: example
-            // fromhigh_ 45 at i 50 gives 90. It is relative to the series start, not the window.
-            double aroonupp = Math.Round(100d * (i - (i - fromhigh_)) / i, TAFactory.Decimal);
-            double aroondown = Math.Round(100d * (i - (i - fromlow_)) / i, TAFactory.Decimal);
+            // (i - fromhigh_) is the bars since the extreme, so this is 100*(numdays - since)/numdays:
+            // example fromhigh_ 45 at i 50 with numdays 25 gives 80. It is relative to the window.
+            double aroonupp = Math.Round(100d * (numdays - (i - fromhigh_)) / numdays, TAFactory.Decimal);
+            double aroondown = Math.Round(100d * (numdays - (i - fromlow_)) / numdays, TAFactory.Decimal);
 
             modelinfo_.EndValue[0] = aroonupp;
             modelinfo_.EndValue[1] = aroondown;            

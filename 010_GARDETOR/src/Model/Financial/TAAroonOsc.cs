@@ -63,9 +63,9 @@ namespace GARDETOR.Model.Financial
                 }
             }
 
-            // i - (i - hhindex) reduces to hhindex, so this is the bar index as a percentage of i.
-            double d1 = Math.Round(100.0 * (double)(i - (i - hhindex)) / (double)i, TAFactory.Decimal);
-            double d2 = Math.Round(100.0 * (double)(i - (i - llindex)) / (double)i, TAFactory.Decimal);
+            // Bars since the high or low within the window, as a percentage of the window length.
+            double d1 = Math.Round(100.0 * (double)(day - (i - hhindex)) / (double)day, TAFactory.Decimal);
+            double d2 = Math.Round(100.0 * (double)(day - (i - llindex)) / (double)day, TAFactory.Decimal);
             double newclose = Math.Round(d1 - d2, TAFactory.Decimal);
 
             modelinfo_.EndValue[0] = newclose;

@@ -67,11 +67,13 @@ namespace GARDETOR.Model.Financial {
             top.isGroupLegend = true;
             top.isPrimary = true;
             top.isOverlay = true;
+            top.DrawZeroValue = false;
             FiLinePlot middle = CreateLine(1, indicator, Color.Transparent, Color.LightCoral, Color.LightCoral);
             middle.ID = indicator.UniqueId;
             middle.isGroupLegend = true;
             middle.ShowInLegend = false;
             middle.Pen.DashStyle = DashStyle.DashDot;
+            middle.DrawZeroValue = false;
             FiLinePlot bottom = CreateLine(2, indicator, Color.Transparent, Color.LightCoral, Color.LightCoral);
             bottom.ID = indicator.UniqueId;
             bottom.isGroupLegend = true;

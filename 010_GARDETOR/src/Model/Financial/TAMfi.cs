@@ -66,9 +66,9 @@ namespace GARDETOR.Model.Financial
             {
                 double pos = (double)tempPos.Values[0][i];
                 double neg = (double)tempNeg.Values[0][i];
-                // A zero or negative negative-flow average gives ratio 0, so the result is 0, not
-                // a division by zero.
-                double ratio = neg <= 0.0 ? 0.0 : pos / neg;
+                // A zero or negative negative-flow average gives 100 when there is positive flow and
+                // 0 otherwise, not a division by zero.
+                double ratio = neg <= 0.0 ? (pos > 0.0 ? double.PositiveInfinity : 0.0) : pos / neg;
 
                 // For example, pos 30 and neg 10 give ratio 3 and 100 - 100/4 = 75.
                 double newclose = Math.Round(100.0 - (100.0 / (1.0 + ratio)), TAFactory.Decimal);
@@ -212,7 +212,7 @@ namespace GARDETOR.Model.Financial
             {
                 double pos = (double)posInfos.Values[0][i];
                 double neg = (double)negInfos.Values[0][i];
-                double ratio = neg <= 0 ? 0 : pos / neg;
+                double ratio = neg <= 0 ? (pos > 0 ? double.PositiveInfinity : 0) : pos / neg;
 
                 double newclose = Math.Round(100 - (100 / (1 + ratio)), TAFactory.Decimal);
 

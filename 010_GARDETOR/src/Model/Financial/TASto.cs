@@ -66,8 +66,10 @@ namespace GARDETOR.Model.Financial
 
 			
 			// %K = 100*(close-low)/(high-low); example close 15, low 10, high 20 gives 50. A flat
-			// window gives division by zero, producing NaN.
-			double val = Math.Round(100 * ((p - low_) / (high_ - low_)), TAFactory.Decimal);
+			// window has no range and repeats the previous %K value.
+			double val = (high_ - low_) == 0
+				? (valuelist.Count > 0 ? valuelist[valuelist.Count - 1] : 0)
+				: Math.Round(100 * ((p - low_) / (high_ - low_)), TAFactory.Decimal);
 			valuelist.Add(val);
             modelinfo_.EndValue[0] = val;
 		}

@@ -65,9 +65,8 @@ namespace GARDETOR.Model.Financial
             double bs = Math.Round((h + d) / 2, TAFactory.Decimal);
             modelinfo_.Values[_BASE_].Add(bs);
 
-            // The lagging value is the close from Param2 bars earlier, stored at the current
-            // position.
-            modelinfo_.Values[_LAGGING_].Add(data_[i - f].Close);
+            // The lagging value is the current close; Finalize_ moves it back by Param2 bars.
+            modelinfo_.Values[_LAGGING_].Add(data_[i].Close);
 
             // The first span is the midpoint of the conversion and base values, e.g. cv 10 and bs
             // 12 give 11.
@@ -85,16 +84,22 @@ namespace GARDETOR.Model.Financial
         /// <summary> Finalize </summary>
         public override void Finalize_() {
             int shift = (int)indicator_.Param2;
-            // Drops the last Param2 span values and puts Param3 + Param2 zeros at the front. This
+            // Drops the last Param2 span values (or all, if fewer) and puts Param3 plus that many zeros at the front. This
             // shifts both spans forward by Param2 bars while keeping their length equal to the
             // other series.
-            int start = modelinfo_.Values[_LSA_].List.Count - shift;
-            modelinfo_.Values[_LSA_].List.RemoveRange(start, shift);
-            modelinfo_.Values[_LSB_].List.RemoveRange(start, shift);
+            int removed = Math.Min(shift, modelinfo_.Values[_LSA_].List.Count);
+            int start = modelinfo_.Values[_LSA_].List.Count - removed;
+            modelinfo_.Values[_LSA_].List.RemoveRange(start, removed);
+            modelinfo_.Values[_LSB_].List.RemoveRange(start, removed);
             
-            for (int i = 0; i < (indicator_.Param3 + shift); i++) {
+            for (int i = 0; i < (indicator_.Param3 + removed); i++) {
                 modelinfo_.Values[_LSA_].List.Insert(0, 0.0);
                 modelinfo_.Values[_LSB_].List.Insert(0, 0.0);
+            }
+
+            modelinfo_.Values[_LAGGING_].List.RemoveRange(0, shift);
+            for (int i = 0; i < shift; i++) {
+                modelinfo_.Values[_LAGGING_].List.Add(0.0);
             }
         }
 

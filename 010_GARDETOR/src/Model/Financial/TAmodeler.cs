@@ -599,9 +599,9 @@ namespace GARDETOR.Model.Financial
             if (this.trigger_)
             {
                 TAmodelInfo model = new TAmodelInfo();
-                // Each window holds the day bars before bar i, not bar i itself: with day = 20 and
-                // i = 20 it covers bars 0 to 19, and tp below is bar 19's typical price.
-                for (int j = i - day; j < i; j++)
+                // Each window holds the day bars ending at bar i itself: with day = 20 and
+                // i = 20 it covers bars 1 to 20, and tp below is bar 20's typical price.
+                for (int j = i - day + 1; j <= i; j++)
                 {
                     _HLOCInfo k = this.data_[j];
                     double d = Math.Round

@@ -126,6 +126,7 @@ namespace GARDETOR.Model.Financial
 
 				count_.Clear();
                 xaxisvalue_.Clear();
+                lastindex_ = -1;
 
                 for (int i = 0; i < hloc_.Count; i++)
                 {
@@ -222,7 +223,7 @@ namespace GARDETOR.Model.Financial
         public DateTime GetDate(int index)
         {
             // Caches only the last index looked up, which helps repeated reads of the same bar.
-            // The cache is not reset when HLOC changes.
+            // The cache is reset when HLOC changes.
             if (lastindex_ != -1 && index == lastindex_)
             {
                 return lastdate_;

@@ -307,34 +307,37 @@ namespace GARDETOR.UI.Financial
         protected void gview_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
             DataGridViewEx dgView = sender as DataGridViewEx;
-            DataGridViewRow row = dgView.Rows[e.RowIndex];
             dgView.Invalidate(true);
-            this.processRow_(dgView.Columns, row);
-
-            string chgcol = PriceE.change_perc.ToString();
-            int hilite = this.config_.general.PriceChgPercHilite;
-            if (dgView.Columns.Contains(chgcol))
+            for (int r = e.RowIndex; r < e.RowIndex + e.RowCount; r++)
             {
-                double chg = Convert.ToDouble(row.Cells[chgcol].Value);
-                DataGridViewCellStyle cellstyle = new DataGridViewCellStyle();
-                cellstyle.Font = new Font(dgView.Font, FontStyle.Bold);
-                cellstyle.ForeColor = row.Cells[chgcol].Style.ForeColor;
+                DataGridViewRow row = dgView.Rows[r];
+                this.processRow_(dgView.Columns, row);
 
-                // A threshold of 0 turns highlighting off; the comparison is strict, so a change
-                // exactly equal to the threshold is not highlighted.
-                if (hilite != 0 && chg > hilite)
+                string chgcol = PriceE.change_perc.ToString();
+                int hilite = this.config_.general.PriceChgPercHilite;
+                if (dgView.Columns.Contains(chgcol))
                 {
-                    DataGridViewCellStyle rowstyle = new DataGridViewCellStyle();
-                    rowstyle.BackColor = System.Drawing.Color.AliceBlue;
-                    row.DefaultCellStyle = rowstyle;
-                    row.Cells[chgcol].Style = cellstyle;
-                }
-                else if (hilite != 0 && chg < -hilite)
-                {
-                    DataGridViewCellStyle rowstyle = new DataGridViewCellStyle();
-                    rowstyle.BackColor = System.Drawing.Color.SeaShell;
-                    row.DefaultCellStyle = rowstyle;
-                    row.Cells[chgcol].Style = cellstyle;
+                    double chg = Convert.ToDouble(row.Cells[chgcol].Value);
+                    DataGridViewCellStyle cellstyle = new DataGridViewCellStyle();
+                    cellstyle.Font = new Font(dgView.Font, FontStyle.Bold);
+                    cellstyle.ForeColor = row.Cells[chgcol].Style.ForeColor;
+
+                    // A threshold of 0 turns highlighting off; the comparison is strict, so a change
+                    // exactly equal to the threshold is not highlighted.
+                    if (hilite != 0 && chg > hilite)
+                    {
+                        DataGridViewCellStyle rowstyle = new DataGridViewCellStyle();
+                        rowstyle.BackColor = System.Drawing.Color.AliceBlue;
+                        row.DefaultCellStyle = rowstyle;
+                        row.Cells[chgcol].Style = cellstyle;
+                    }
+                    else if (hilite != 0 && chg < -hilite)
+                    {
+                        DataGridViewCellStyle rowstyle = new DataGridViewCellStyle();
+                        rowstyle.BackColor = System.Drawing.Color.SeaShell;
+                        row.DefaultCellStyle = rowstyle;
+                        row.Cells[chgcol].Style = cellstyle;
+                    }
                 }
             }
         }

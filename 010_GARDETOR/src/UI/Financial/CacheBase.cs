@@ -286,10 +286,10 @@ namespace GARDETOR.UI.Financial {
             List<_HLOCInfo> temp = new List<_HLOCInfo>();
 
             try {
+                resetDataFilter_();
                 int len = source.Count;
 
                 if (len > 0) {
-                    resetDataFilter_();
 
                     int start = 0;
                     if (ut_ == UserType.EvalUser && len > Config.prop.FreeDailyTicker) {
@@ -310,7 +310,7 @@ namespace GARDETOR.UI.Financial {
 
                         if (i > start) {
                             double dChange = info.Close - source[i - 1].Close;
-                            double dChangePerc = info.Close == 0 ? 0 : Math.Round(100 * dChange / info.Close, 2);
+                            double dChangePerc = source[i - 1].Close == 0 ? 0 : Math.Round(100 * dChange / source[i - 1].Close, 2);
                             info.Change = dChange;
                             info.Change_perc = dChangePerc;
 

@@ -46,6 +46,7 @@ namespace GARDETOR.UI.Financial
                 change_ = 0.0;
                 changeperc_ = 0.0;
                 volume_ = 0.0;
+                openInt_ = 0.0;
                 isreset_ = false;
             }
             else
@@ -56,7 +57,7 @@ namespace GARDETOR.UI.Financial
 
             close_ = info.Close;
             volume_ += info.Volume;
-            // openInt_ is never reset, so open interest keeps adding up across all periods.
+            // openInt_ is reset for each period, so open interest adds up within the period only.
             openInt_ += info.Open_int;
         }
 
@@ -95,10 +96,10 @@ namespace GARDETOR.UI.Financial
         {
             change_ = getChange_(close_);
             changeperc_ = 0.0;
-            // The percentage is taken relative to this bar's own close, e.g. a change of 5 with a
-            // close of 105 gives 4.76.
-            if (close_ > 0.0)
-                { changeperc_ = Math.Round(100 * change_ / close_, 2); }
+            // The percentage is taken relative to the previous bar's close, e.g. a change of 5 from a
+            // close of 100 gives 5.
+            if ((close_ - change_) > 0.0)
+                { changeperc_ = Math.Round(100 * change_ / (close_ - change_), 2); }
             _HLOCInfo info = new _HLOCInfo(date_, open_, high_, low_, close_, volume_, openInt_, change_, changeperc_);
             data_.Add(info);
         }

@@ -83,9 +83,9 @@ namespace GARDETOR.UI.Financial
             // Leaves room for the widest number plus 2px padding on each side, e.g. a 100px cell
             // with 30px text leaves 66px.
             float width = cellBounds.Width - szf.Width - 2 * 2;
-            // A MaxValue of 0 divides by zero, giving an infinite width.
+            // A MaxValue of 0 is treated as 1 for scaling.
             cellValue = Convert.ToDecimal((Convert.ToDouble(cellValue) /
-            dMaximum) * width);
+            Math.Max(dMaximum, 1)) * width);
 
             // Draw the lower bar
             RectangleF r = new RectangleF(cellBounds.X + 1, cellBounds.Y + 4,
@@ -113,6 +113,33 @@ namespace GARDETOR.UI.Financial
     {
         public long MaxValue;
         private bool needsRecalc = true;
+        private DataGridView hookedGrid;
+
+        protected override void OnDataGridViewChanged()
+        {
+            base.OnDataGridViewChanged();
+            if (hookedGrid != null)
+            {
+                hookedGrid.RowsAdded -= MarkRecalc;
+                hookedGrid.RowsRemoved -= MarkRecalc;
+                hookedGrid.CellValueChanged -= MarkRecalc;
+            }
+            hookedGrid = DataGridView;
+            if (hookedGrid != null)
+            {
+                hookedGrid.RowsAdded += MarkRecalc;
+                hookedGrid.RowsRemoved += MarkRecalc;
+                hookedGrid.CellValueChanged += MarkRecalc;
+            }
+            needsRecalc = true;
+        }
+
+        private void MarkRecalc(object sender, EventArgs e)
+        {
+            needsRecalc = true;
+            if (DataGridView != null)
+                DataGridView.InvalidateColumn(Index);
+        }
 
         public DataGridViewBarGraphColumn()
         {
@@ -127,11 +154,13 @@ namespace GARDETOR.UI.Financial
                 // Reads cells by DisplayIndex, which matches the column's cell index only while
                 // columns are not reordered.
                 int column = DisplayIndex;
+                MaxValue = 0;
                 for (int r = 0; r < DataGridView.Rows.Count; r++)
                 {
                     DataGridViewRow dr = DataGridView.Rows[r];
-                    // Every cell must convert to Int64; DBNull or non-numeric values throw here.
-                    MaxValue = Math.Max(MaxValue, Convert.ToInt64 ( dr.Cells[column].Value) );
+                    // DBNull cells are skipped; other cells must convert to Int64 or throw here.
+                    if (!Convert.IsDBNull(dr.Cells[column].Value))
+                        MaxValue = Math.Max(MaxValue, Convert.ToInt64 ( dr.Cells[column].Value) );
                 }
                 needsRecalc = false;
             }

@@ -122,7 +122,7 @@ namespace GARDETOR.UI.Financial
                             if (wordCol.isReadOnly) col.ReadOnly = wordCol.isReadOnly;
                             // A supplied cell template wins over the read-only colouring, so such
                             // a column keeps its own look.
-                            if (wordCol.isReadOnly && wordCol.CellTemplate == null)
+                            if (wordCol.isReadOnly && wordCol.CellTemplate == null && !(col is DataGridViewCheckBoxColumn))
                             {
                                 DataGridViewTextBoxCell Cell = new DataGridViewTextBoxCell();
                                 Cell.Style.BackColor = AppInfo.AppReadOnlyCell;
@@ -164,7 +164,7 @@ namespace GARDETOR.UI.Financial
                         }
                         // Numeric read-only columns are right-aligned; other types and editable
                         // columns keep the default template.
-                        if (col.ReadOnly == true)
+                        if (col.ReadOnly == true && !(col is DataGridViewCheckBoxColumn))
                         {
                             DataGridViewTextBoxCell Cell = new DataGridViewTextBoxCell();
                             Cell.Style.BackColor = AppInfo.AppReadOnlyCell;
@@ -883,7 +883,8 @@ namespace GARDETOR.UI.Financial
             int foundindex = 0;
             foreach (DataGridViewRow row in this.Rows)
             {
-                if (row.Cells[ColumnName].Value.ToString().ToLower() == value.ToLower())
+                if (!row.IsNewRow && row.Cells[ColumnName].Value != null &&
+                    row.Cells[ColumnName].Value.ToString().ToLower() == value.ToLower())
                 {
                     retrow = row;
                     found = true;

@@ -53,7 +53,7 @@ namespace GARDETOR.UI.Financial {
 
         // copy only a day data
         // copy the latest day information to counter info, as well ...
-        if (dp == DataPeriod.dpDaily && value.Count > 0) {
+        if (dp == DataPeriod.dpDaily) {
           List<_HLOCInfo> list = new List<_HLOCInfo>();
 
           foreach (_HLOCInfo src in value) {
@@ -63,14 +63,14 @@ namespace GARDETOR.UI.Financial {
           index[UniqueId].DayData = list;
 
           int iLatest = value.Count - 1;
-          {
+          if (iLatest >= 0) {
             double pcntChange = 0;
 
-            // Needs more than two bars and a positive latest close. Otherwise the change stays 0.
-            // The change is taken against the latest close, so closes 100 then 110 give
-            // (110-100)/110 = 0.0909, which is stored as 0.09.
-            if (value.Count > 2 && value[iLatest].Close > 0) {
-              pcntChange = Convert.ToDouble((value[iLatest].Close - value[iLatest - 1].Close) / value[iLatest].Close);
+            // Needs more than two bars and a positive previous close. Otherwise the change stays 0.
+            // The change is taken against the previous close, so closes 100 then 110 give
+            // (110-100)/100 = 0.10, which is stored as 0.1.
+            if (value.Count > 2 && value[iLatest - 1].Close > 0) {
+              pcntChange = Convert.ToDouble((value[iLatest].Close - value[iLatest - 1].Close) / value[iLatest - 1].Close);
             }
 
             index[UniqueId].CounterInfo.Open_val = value[iLatest].Open;

@@ -134,7 +134,7 @@ namespace GARDETOR.UI.Financial
 
                 if (pi.PropertyType == typeof(string))
                 {
-                    string _val = val.ToString().Trim().Replace("'", "''");
+                    string _val = Convert.ToString(val).Trim().Replace("'", "''");
                     _val = _val.Replace("’", "''");
                     objValueParameters.Add("'" + _val + "'");
                 }
@@ -179,8 +179,6 @@ namespace GARDETOR.UI.Financial
             int FieldCount = -1;
             foreach (System.Reflection.PropertyInfo pi in pis)
             {
-                FieldCount++;
-
                 string pname = pi.Name.ToLower();
 
                 if (pname == "row_state")
@@ -188,6 +186,8 @@ namespace GARDETOR.UI.Financial
 
                 if (pname == "lastcode")
                     continue;
+
+                FieldCount++;
 
                 if (dr[row, FieldCount] == DBNull.Value || dr[row, FieldCount] == null)
                 {

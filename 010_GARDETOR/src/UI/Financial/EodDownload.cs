@@ -435,6 +435,7 @@ namespace GARDETOR.UI.Financial
         {
             string msg = String.Empty;
             Boolean isdownloaded = false;
+            Boolean ischecked = false;
             Boolean issuccessful = true;
 
             if (MessageBox.Show("Download data now?", LocalConfig.ProductGenName,
@@ -450,6 +451,9 @@ namespace GARDETOR.UI.Financial
             ButtonClose.Enabled = false;
             ButtonDownloadNow.Enabled = false;
             ButtonRefresh.Enabled = false;
+            MenuClose.Enabled = false;
+            MenuDownloadNow.Enabled = false;
+            MenuRefresh.Enabled = false;
 
             try
             {
@@ -472,11 +476,10 @@ namespace GARDETOR.UI.Financial
                         string Egalmeza = getEgalmeza_(usertype);
 
                         // This flag turns true as soon as any checked row is reached, before the
-                        // type and folder checks, so the run reports completed even when that row
-                        // is unsupported or its download fails.
-                        if (!isdownloaded)
+                        // type and folder checks.
+                        if (!ischecked)
                         {
-                            isdownloaded = true;
+                            ischecked = true;
                         }
 
                         // The break ends the whole loop, so checked rows after an unsupported one
@@ -489,8 +492,8 @@ namespace GARDETOR.UI.Financial
 
                         String DataFolder = getDataFolder_(usertype, Egalmeza);
 
-                        // A missing target folder also stops the loop, and it is the only path
-                        // that makes the summary report failure.
+                        // A missing target folder also stops the loop and makes the summary
+                        // report failure.
                         if (String.IsNullOrEmpty(DataFolder))
                         {
                             msg = String.Format("[{0}]Please choose target folder to update", Egalmeza);
@@ -543,6 +546,7 @@ namespace GARDETOR.UI.Financial
                             }
 
                             verbose_(string.Format("[{0}]EOD files imported", Egalmeza));
+                            isdownloaded = true;
                         }
                         else
                         {
@@ -553,17 +557,25 @@ namespace GARDETOR.UI.Financial
                     }
                 }
             }
+            catch
+            {
+                issuccessful = false;
+                throw;
+            }
             finally
             {
                 ButtonClose.Enabled = true;
                 ButtonDownloadNow.Enabled = true;
                 ButtonRefresh.Enabled = true;
+                MenuClose.Enabled = true;
+                MenuDownloadNow.Enabled = true;
+                MenuRefresh.Enabled = true;
                 // Runs even after an exception and reloads the package list from the server, so
                 // the grid always shows the server's state after a run.
                 initializeView_(mode_);
 
-                // There are three outcomes: completed (at least one row checked), nothing checked,
-                // or failed (no target folder). Only the first sets isdownloaded_, which decides
+                // There are three outcomes: completed (at least one row downloaded), nothing
+                // checked, or failed. Only the first sets isdownloaded_, which decides
                 // the dialog result on close.
                 if (issuccessful)
                 {
@@ -571,6 +583,10 @@ namespace GARDETOR.UI.Financial
                     {
                         msg = "[EOD data synchronization completed]";
                         isdownloaded_ = true;
+                    }
+                    else if (ischecked)
+                    {
+                        msg = "[EOD data download failed]";
                     }
                     else
                     {

@@ -109,9 +109,9 @@ namespace GARDETOR.UI.Financial
             {
                 foreach (DataGridViewRow row in gview.Rows)
                 {
-                    // Rows are matched on the text of the usertype cell, so this relies on the
-                    // usertype column being visible.
-                    if (row.Cells[getIndex_("usertype")].Value.ToString() == usertype.ToString())
+                    // Rows are matched on the user type kept in the row tag, so the usertype
+                    // column need not be visible.
+                    if (usertype.Equals(row.Tag))
                     {
                         int index;
 
@@ -202,7 +202,8 @@ namespace GARDETOR.UI.Financial
                 // The RowsAdded handler is attached only around this single Add, so it fires only
                 // for rows added here.
                 gview.RowsAdded += new DataGridViewRowsAddedEventHandler(gview_RowsAdded);
-                rows.Add(cells.ToArray());
+                int added = rows.Add(cells.ToArray());
+                rows[added].Tag = usertype;
                 gview.RowsAdded -= new DataGridViewRowsAddedEventHandler(gview_RowsAdded);
             }
         }
@@ -210,16 +211,18 @@ namespace GARDETOR.UI.Financial
         private List<int> usertypelist = new List<int>();
 
         /// <summary>
-        /// Returns the display position of a named column, or -1 when it is hidden or unknown;
-        /// names must be passed in lower case.
+        /// Returns the cell index of a named column, counting the leading checkbox, or -1 when it
+        /// is hidden or unknown; names must be passed in lower case.
         /// </summary>
         private int getIndex_(string name)
         {
+            if (name == "checkeodlast")
+                return 0;
             int index = -1;
             foreach (DataGridViewExProp p in qprops)
                 if (p.Name.ToLower() == name)
                 {
-                    index = p.Index;
+                    index = p.Index == -1 ? -1 : p.Index + 1;
                     break;
                 }
             return index;

@@ -80,9 +80,9 @@ namespace GARDETOR.UI.Financial
                         // spelling, so later lookups by name follow the map.
                         col = new DataColumn(c.ColumnName);
                         col.DataType = pi.PropertyType;
-                        col.Caption = caption;
-
                         if (!string.IsNullOrEmpty(c.Caption)) caption = c.Caption;
+
+                        col.Caption = caption;
 
                         // A MaxLength of zero or less leaves the DataColumn at its default, which
                         // has no length limit.
@@ -233,7 +233,7 @@ namespace GARDETOR.UI.Financial
                             foreach (GLSubItem sub in glitem.SubItems)
                             {
                                 //System colid requested from database
-                                if (sub.ColumName.ToLower() == "$system")
+                                if (sub.ColumName.ToLower() == "$system" && vu.ColumnName.ToLower() == "$system")
                                 {
                                     GLSubItem newsubitem = new GLSubItem();
                                     // The sub-item is cloned so that the new row does not share
@@ -288,7 +288,7 @@ namespace GARDETOR.UI.Financial
                         {
                             // Header matching compares the "$system" Text by exact case, while
                             // sub-item matching ignores case.
-                            if (c.Text == "$system")
+                            if (c.Text == "$system" && vu.ColumnName.ToLower() == c.Name.ToLower())
                             {
                                 newcollist.Add(c);
                                 isfound = true;

@@ -157,7 +157,8 @@ namespace GARDETOR.UI.Financial
         public void Initialize(Form form, bool is52WeekHiLo, int CustomWeekHiLo, string[] selected)
         {
             gviewUIEx_ = new GlacialListUIEx(UserId, form, glacialList);
-            initColumns_();
+            if (qprops.Count == 0)
+                initColumns_();
 
             if (selected == null || selected.Length == 0)
             {
@@ -685,8 +686,8 @@ namespace GARDETOR.UI.Financial
         }
 
         /// <summary>
-        /// Returns false rather than throwing when the grid is missing or the removal fails. The
-        /// tickers list is not updated here.
+        /// Returns false rather than throwing when the grid is missing or the removal fails. On
+        /// success the row's ticker is dropped from the tickers list.
         /// </summary>
         public bool Remove(GLItem item)
         {
@@ -696,6 +697,8 @@ namespace GARDETOR.UI.Financial
                 if (glacialList == null)
                     return false;
                 success = glacialList.Remove(item);
+                if (success && item.Tag is CounterStatInfo)
+                    tickers.Remove(((CounterStatInfo)item.Tag).Counter);
             }
             catch
             {

@@ -14,6 +14,7 @@ namespace GARDETOR.UI.Financial
     {
         private ICache cache_;
         private bool processing;
+        private bool importResult;
 
         private delegate bool ImportDelegate(ICache cache, List<string> Format, List<string> lines,
                     bool isSuppress, string separator, int WeekHiLoUser, bool isUpdateSummary);
@@ -49,6 +50,7 @@ namespace GARDETOR.UI.Financial
                     if (!File.Exists(file))
                     {
                         if (OnImportMessage != null) { OnImportMessage(0, file, StringEx.Add("Source file ", file, " not found ... skipped")); }
+                        progress++;
                         continue;
                     }
                     else
@@ -105,6 +107,7 @@ namespace GARDETOR.UI.Financial
                     Thread.Sleep(650);
                     Application.DoEvents();
                 }
+                isSuccessful = importResult;
             }
             catch
             {
@@ -128,7 +131,7 @@ namespace GARDETOR.UI.Financial
             ImportDelegate ar3 = (ImportDelegate)ar2.AsyncDelegate;            
             // EndInvoke is called so the asynchronous call completes and its resources are
             // released.
-            ar3.EndInvoke(ar);
+            importResult = ar3.EndInvoke(ar);
             DebugSystem.Log(GetType(), "EodUpdate End", string.Empty);
             processing = false;
         }

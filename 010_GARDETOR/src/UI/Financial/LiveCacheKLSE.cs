@@ -361,8 +361,8 @@ namespace GARDETOR.UI.Financial
                             last = prox.GetLast((EgalmezaId)(folderid_ - saferange_), Ticker);
                         }
                         
-                        // Fails if the list is still empty after the reload above.
-                        list.RemoveAt(list.Count - 1);
+                        // The last bar is dropped only when the list holds any bars.
+                        if (list.Count > 0) list.RemoveAt(list.Count - 1);
                         list.Add(last);
                         datapool[key, dp] = list;
                         datapool.AssignLog(key, logtemp);
@@ -466,7 +466,8 @@ namespace GARDETOR.UI.Financial
             {
                 if (LocalConfig.isValidated)
                 {
-                    list = GetData(Cntr_code, dp);
+                    GetData(Cntr_code, dp);
+                    list = datapool[key, dp];
                     datapool[key, dp] = list;
                 }
             }
@@ -483,7 +484,7 @@ namespace GARDETOR.UI.Financial
                         {
                             last = prox.GetLast((EgalmezaId)(folderid_ - saferange_), Cntr_code);
                         }
-                        list.RemoveAt(list.Count - 1);
+                        if (list.Count > 0) list.RemoveAt(list.Count - 1);
                         list.Add(last);
                         datapool[key, dp] = list;
                     }

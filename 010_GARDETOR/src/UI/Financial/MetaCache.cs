@@ -43,6 +43,7 @@ namespace GARDETOR.UI.Financial
             {
                 this.datapool.Clear();
             }
+            this.CounterStatInfoBinList = null;
         }
 
         private void updateCounterInfoBin_(List<ImportInfo> data, CounterStatInfo calcInfo)
@@ -347,11 +348,11 @@ namespace GARDETOR.UI.Financial
                 calcInfo.WeekLo = info3.WeekLo;
                 calcInfo.CustomWeekHi = info3.CustomWeekHi;
                 calcInfo.CustomWeekLo = info3.CustomWeekLo;
-                // Uses the last two weekly or daily rows. With a single row, index num - 2 is -1
-                // and throws, which UpdateEod's catch turns into a false result. Example: closes
+                // Uses the last two weekly or daily rows. With a single row, the change is 0.
+                // Example: closes
                 // 10.0 then 10.5 give a change of 0.5 and 100 * 0.5 / 10.5 = 4.762 percent, taken
                 // against the latest close rather than the prior one.
-                double num2 = Math.Round(info.Close - weekData[num - 2].Close, 3);
+                double num2 = (num > 1) ? Math.Round(info.Close - weekData[num - 2].Close, 3) : 0.0;
                 calcInfo.Change_val = num2;
                 calcInfo.Change_perc = (num2 == 0.0) ? 0.0 : Math.Round((100.0 * num2) / info.Close, 3);
                 this.updateCounterInfoBin_(data, calcInfo);

@@ -70,11 +70,13 @@ namespace GARDETOR.UI.Financial {
             // "^symbol", and any other character names its own folder.
             string subfolder = Char.IsSymbol(ch) ? "^symbol" : ch.ToString();
             subfolder = Char.IsNumber(ch) ? "0-9" : subfolder;
-            // A new symbol is not added to the in-memory index, so later lookups miss it until the
-            // index is reloaded.
+            // A new symbol is added to the in-memory index once it has been saved.
             folder = this.path_ + Path.DirectorySeparatorChar + subfolder.ToString();
             if (!Directory.Exists(folder)) {
                 Directory.CreateDirectory(folder);
+            }
+            if (!this.directories_.Contains(folder)) {
+                this.directories_.Add(folder);
             }
             list = new MetaList(folder);
             try {
@@ -86,6 +88,13 @@ namespace GARDETOR.UI.Financial {
             finally {
                 list.Dispose();
                 list = null;
+            }
+            foreach (SymbolStatInfo item in this.getStatInfo_(folder)) {
+                if (item.Symbol.ToUpper() == Symbol.ToUpper()) {
+                    this.symbolstats_.Add(item);
+                    this.indexstats_.Add(item.Symbol.ToUpper());
+                    break;
+                }
             }
             return true;
         }

@@ -167,19 +167,22 @@ namespace GARDETOR.UI.Financial
         }
 
         /// <summary>
-        /// Returns early when the key is absent, which also happens when bars were never loaded.
-        /// Removing shifts later bars without updating their positions in dates.
+        /// Returns early when the key is absent. Removing shifts later bars and updates their
+        /// positions in dates.
         /// </summary>
         public void Remove(DateTime date)
         {
             string strdate = Converter.DateToFloat(date).ToString();
-            if (this.dates[strdate] == null)
-                return;
             if (!this.loaded)
                 this.load(true);
+            if (this.dates[strdate] == null)
+                return;
 
-            this.data.Remove(this.data[(int)this.dates[strdate]]);
+            int index = (int)this.dates[strdate];
+            this.data.RemoveAt(index);
             this.dates.Remove(strdate);
+            for (int a = index, b = this.data.Count; a < b; a++)
+                this.dates[((long)((MetaTicker)this.data[a])[TickerDataType.Date]).ToString()] = a;
         }
 
         #endregion
@@ -232,9 +235,9 @@ namespace GARDETOR.UI.Financial
             }
             br.ReadBytes(3);
 
-            si.startdate = Converter.FloatToDate(br.ReadInt64());
+            si.startdate = Converter.FloatToDate((long)br.ReadSingle());
             br.ReadBytes(4);
-            si.lastdate = Converter.FloatToDate(br.ReadInt64());
+            si.lastdate = Converter.FloatToDate((long)br.ReadSingle());
             br.ReadBytes(116);
 
             return si;
@@ -402,7 +405,7 @@ namespace GARDETOR.UI.Financial
 
         /// <summary>
         /// The header's second field stores the bar count plus one. Only field count 7 gets the
-        /// extra zero float, so counts 5 and 6 write six floats per bar.
+        /// extra zero float; count 5 writes five floats per bar, skipping field 1, and count 6 writes six.
         /// </summary>
         internal int saveDAT()
         {
@@ -419,7 +422,8 @@ namespace GARDETOR.UI.Financial
                 for (int a = 0, b = this.data.Count; a < b; a++)
                 {
                     for (int c = 0; c < 6; c++)
-                        bw.Write(Converter.FloatToMBFP(((MetaTicker)this.data[a])[(TickerDataType)c]));
+                        if (this.fldcnt != 5 || c != 1)
+                            bw.Write(Converter.FloatToMBFP(((MetaTicker)this.data[a])[(TickerDataType)c]));
                     if (this.fldcnt == 7) 
                         bw.Write(0f);
                 }

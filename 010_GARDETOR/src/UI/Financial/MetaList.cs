@@ -23,8 +23,8 @@ namespace GARDETOR.UI.Financial
         /// </summary>
         internal string path = string.Empty;
         /// <summary>
-        /// Next file id handed to a new security; it is read back from the master headers on load
-        /// and only grows in Add.
+        /// Next file id handed to a new security; on load it is set from the master headers and
+        /// the loaded file ids, and only grows in Add.
         /// </summary>
         internal int lastID = 1;
         internal ArrayList items = new ArrayList();
@@ -316,6 +316,10 @@ namespace GARDETOR.UI.Financial
                 if (br != null) { br.Close(); br = null; }
                 if (fs != null) { fs.Close(); fs = null; }
             }
+            int nextID = 1;
+            foreach (MetaItem mi in this.items)
+                if (mi.fileid >= nextID) nextID = mi.fileid + 1;
+            if (nextID > this.lastID) this.lastID = nextID;
             return 0;
         }
 
@@ -441,7 +445,8 @@ namespace GARDETOR.UI.Financial
 
         /// <summary>
         /// Renames data files so the security at position a uses file id a + 1, e.g. position 0
-        /// ends up in F1.DAT. A file already holding the target name is deleted before the move.
+        /// ends up in F1.DAT. A file already holding the target name is swapped with the later
+        /// security that owns it, otherwise deleted before the move.
         /// </summary>
         private int pack()
         {
@@ -452,14 +457,29 @@ namespace GARDETOR.UI.Financial
                 if (si.fileid != a + 1)
                 {
                     string oldFileName = si.FileName;
+                    int oldID = si.fileid;
+                    MetaItem owner = null;
+                    for (int c = a + 1; c < b; c++)
+                        if (((MetaItem)this.items[c]).fileid == a + 1)
+                            owner = (MetaItem)this.items[c];
                     si.fileid = a + 1;
                     try
                     {
-                        if (File.Exists(si.FileName))
+                        string tmpFileName = oldFileName + ".TMP";
+                        if (owner != null && File.Exists(si.FileName))
+                            File.Move(si.FileName, tmpFileName);
+                        else if (File.Exists(si.FileName))
                             File.Delete(si.FileName);
 
                         if (File.Exists(oldFileName))
                             File.Move(oldFileName, si.FileName);
+
+                        if (owner != null)
+                        {
+                            owner.fileid = oldID;
+                            if (File.Exists(tmpFileName))
+                                File.Move(tmpFileName, oldFileName);
+                        }
                     }
                     catch (UnauthorizedAccessException)
                     {

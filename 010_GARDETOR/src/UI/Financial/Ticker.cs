@@ -85,7 +85,7 @@ namespace GARDETOR.UI.Financial
 			if(nw.DayOfWeek.ToString() != "Saturday" && nw.DayOfWeek.ToString() != "Sunday")
 			{
 				//checks current time to see if its before or after the market hours.
-				if(nw.Subtract(ts).Hours >= 0 && tse.Subtract(nw).Hours > 0)
+				if(nw.Subtract(ts).Ticks >= 0 && tse.Subtract(nw).Hours > 0)
 					stmessage.Text = "Market is open, data as at " + DateTime.Now.AddHours(TimeDiffFromEST).ToLongTimeString();
 				else
 					stmessage.Text = "Market has closed";

@@ -203,7 +203,7 @@ namespace GARDETOR.Financial.Reader
 
 						for (int i=0; i < lines.Length-1; i++)
 						{
-							if(lines[i].Trim() != "")
+							if(lines[i+1].Trim() != "")
 								//Content field is skipped, therefore we store
 								//lines[i+1] instead of lines[i] into sbData
 								sbData.Append(lines[i+1]);

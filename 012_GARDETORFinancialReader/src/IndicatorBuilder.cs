@@ -104,6 +104,18 @@ public class IndicatorBuilder : Form
                     contents = contents.Replace("_indicatordesc_", info.Description);
                     //
                     Int32 id = 256 + Directory.GetFiles(this.pluginDirectory_, "*.cs").Length + 1;
+                    RootPlugins existing = new RootPlugins();
+                    foreach (String file in Directory.GetFiles(this.pluginDirectory_, "*.cs"))
+                    {
+                        try
+                        {
+                            existing.AddClassName(file, _BUILD_NAMESPACE_);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                    id = Math.Max(id, existing.MaxIndicatorId + 1);
                     // Template placeholders are replaced in order: the id first, then the range
                     // and the three parameters.
                     contents = contents.Replace("999", id.ToString());
@@ -388,6 +400,18 @@ public class IndicatorBuilder : Form
         public Int32 Count
         {
             get { return this.classes.Count; }
+        }
+        //
+        public Int32 MaxIndicatorId
+        {
+            get
+            {
+                Int32 result = -1;
+                foreach (RootClassInfo item in this.classes)
+                    if (item.IndicatorId > result)
+                        result = item.IndicatorId;
+                return result;
+            }
         }
         //
         public String ToListString()

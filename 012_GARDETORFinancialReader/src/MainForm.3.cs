@@ -133,6 +133,8 @@ namespace GARDETOR.Financial.Reader
             }
         }
 
+        private bool exitConfirmed_;
+
         private bool isCloseWindow()
         {
             string ShowMsg = (cache_.isOnline) ?
@@ -146,21 +148,9 @@ namespace GARDETOR.Financial.Reader
 
         private void ExitMenuItem_Click(object sender, EventArgs e)
         {
-            // Menus and connection are shut down before the cache is disposed, since both may
-            // still use it.
-            if (isCloseWindow())
-            {
-                initMenu_(false);
-                initConnection_(false);
-                cache_.Dispose();
-                Application.Exit();
-            }
-            else
-            {
-                // On cancel, pending window messages are processed so the form repaints after the
-                // dialog.
-                Application.DoEvents();
-            }
+            // Closing asks for confirmation, saves settings and shuts menus and connection down
+            // before the cache is disposed, since both may still use it.
+            Close();
         }
 
         private void ClosePageMenuItem_Click(object sender, EventArgs e)
@@ -173,6 +163,8 @@ namespace GARDETOR.Financial.Reader
                 controller_.Dispose(ParentId);
                 foreach (Control cc in MainTabControl.TabPages[tabindex].Controls)
                 {
+                    if (cc is Quotes)
+                        (cc as Quotes).KillThread();
                     if (cc is IChartWin)
                     {
                         IChartWin chart = cc as IChartWin;
@@ -397,8 +389,11 @@ namespace GARDETOR.Financial.Reader
         /// </summary>
         private void MainForm_Closing(object sender, CancelEventArgs e)
         {
+            if (exitConfirmed_)
+                return;
             if (isCloseWindow())
             {
+                exitConfirmed_ = true;
                 config.chart.isMulti = MultiChartMenuItem.Checked;
                 config.chart.isCrosshair = CrosshairStripButton.Checked;
 
@@ -801,9 +796,10 @@ namespace GARDETOR.Financial.Reader
             if (chartProp == null || chartProp.IsDisposed)
             {
                 chartProp = new ProfileDialog();
-                chartProp.ChartPropertiesChanged +=
-                            new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
             }
+            chartProp.ChartPropertiesChanged -= chartProp_ChartPropertiesChanged;
+            chartProp.ChartPropertiesChanged +=
+                        new ProfileDialog.ChartPropertiesChangedDelegate(chartProp_ChartPropertiesChanged);
             // User type is narrowed to a byte and widened back to convert between the two UserType
             // enums.
             chartProp.Execute(pmanager_, (UserType)(int)(byte)us.UserType, ref info, config.prop.FreeProfileSize);
@@ -1068,6 +1064,7 @@ namespace GARDETOR.Financial.Reader
                 "(User login and license will be automatically backup.)", 
                 LocalConfig.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
+                bool isReset = false;
                 try
                 {
                     // Login and registration values are read before the reset so they can be
@@ -1078,13 +1075,20 @@ namespace GARDETOR.Financial.Reader
                     string RegType = config.prop.AppRegUserType;
                     DefaultSettings defset = new DefaultSettings();
                     defset.Reset(Email, Pass, RegKey, RegType);
+                    isReset = true;
+                }
+                catch (Exception ex)
+                {
+                    string Message = "Error resetting settings.\nState: " + ex.Message;
+                    verbose_(StringEx.Add(Message), MessageBoxIcon.Error);
                 }
                 finally
                 {
                     // Config is reloaded even when the reset throws, so in-memory settings match
                     // what is on disk.
                     config.Reload();
-                    MessageBox.Show("Program reset to default settings.", LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    if (isReset)
+                        MessageBox.Show("Program reset to default settings.", LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
         }

@@ -739,7 +739,9 @@ namespace GARDETOR.Financial.Reader
 						if ( tp.Controls.Count == 0 )
 						{
 							pg = tp;
-							pg.Select();
+							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedTab = pg;
+							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndegalmeZad );
 							( pg as TabPageEx ).Assign( cache.FolderId, cache.ExchFolderShortName, counterInfo.Counter );
 							found = true;
 							break;

@@ -171,7 +171,11 @@ namespace GARDETOR.Financial.Reader
             // A failed add leaves no matching row, so nothing is displayed in that case.
             DataGridViewRow ldr = dgNotes.Search(NotesFieldInfo.Ticker, ticker);
             if (ldr != null)
+            {
+                // Making the new row current selects it, so typing goes into its notes.
+                dgNotes.CurrentCell = ldr.Cells[NotesFieldInfo.Notes];
                 displayRow_(ldr);
+            }
 
             NotesTextBox.SelectAll();
             NotesTextBox.Focus();
@@ -244,17 +248,19 @@ namespace GARDETOR.Financial.Reader
                         cache_.Notes.Delete(ticker);
                 }
             }
-            finally
+            catch (Exception px)
             {
-                // This runs even if a store call throws, so row states are reset whether or not
-                // every change reached the store.
-                dt.AcceptChanges();
-                if (cache_.Notes.Flush())
-                {
-                    MessageBox.Show("Notes change saved.", LocalConfig.ProductName,
-                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                    ((DataTable)dgNotes.DataSource).AcceptChanges();
-                }
+                MessageBox.Show(string.Format("Unexpected save note error.\nState: {0}", px.Message),
+                    LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
+            // Row states are reset only when every change reached the store and was flushed.
+            if (cache_.Notes.Flush())
+            {
+                MessageBox.Show("Notes change saved.", LocalConfig.ProductName,
+                    MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                ((DataTable)dgNotes.DataSource).AcceptChanges();
             }
         }
 
@@ -365,8 +371,8 @@ namespace GARDETOR.Financial.Reader
         private void displayRow_(DataGridViewRow row)
         {
             NotesLabel.Text = string.Format(LabelString, row.Cells[NotesFieldInfo.Ticker].Value.ToString());
-            // Lines are split on '\n' only.
-            NotesTextBox.Lines = row.Cells[NotesFieldInfo.Notes].Value.ToString().Split('\n');
+            // Lines are split on "\r\n" or '\n'.
+            NotesTextBox.Lines = row.Cells[NotesFieldInfo.Notes].Value.ToString().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
         }
 
         /// <summary>

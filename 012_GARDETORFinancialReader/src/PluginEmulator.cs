@@ -97,9 +97,8 @@ namespace GARDETOR.Financial.Reader
                 {
                     IChartModel cm = modeler[ii];
 
-                    // The size checks are evaluated inside this block. Without a subscriber they
-                    // are not computed and leave ret unchanged.
-                    if ( Emulating != null )
+                    // The size checks are evaluated inside this block for every indicator, with or
+                    // without a subscriber; only the status messages need one.
                     {
                         // Only the first value series is compared with the number of sample rows.
                         bool correctmodelsize = cm.ModelInfo.Values[0].Count == datasize;
@@ -107,11 +106,14 @@ namespace GARDETOR.Financial.Reader
                         bool correctchartmodeldimension = chartrange == cm.ModelInfo.Dimension;
                         sequence++;
 
-                        Emulating( "  " + sequence + " Emulating Id: " + cm.IndicatorInfo.Id + " Name: " + cm.IndicatorInfo.DisplayName );
-                        Emulating( "     Data Size: " + cm.ModelInfo.Values[0].Count + " ..." +
-                            " Status: " + ( correctmodelsize? "[PASSED]" : "[FAILED, size unmatched.]" ) );
-                        Emulating( "     Data range: " + cm.ModelInfo.Dimension + " Chart range: " + chartrange + " ..." +
-                            " Status: " + ( correctchartmodeldimension ? "[PASSED]" : "[FAILED, chart and data range has to be same.]" ) );
+                        if ( Emulating != null )
+                        {
+                            Emulating( "  " + sequence + " Emulating Id: " + cm.IndicatorInfo.Id + " Name: " + cm.IndicatorInfo.DisplayName );
+                            Emulating( "     Data Size: " + cm.ModelInfo.Values[0].Count + " ..." +
+                                " Status: " + ( correctmodelsize? "[PASSED]" : "[FAILED, size unmatched.]" ) );
+                            Emulating( "     Data range: " + cm.ModelInfo.Dimension + " Chart range: " + chartrange + " ..." +
+                                " Status: " + ( correctchartmodeldimension ? "[PASSED]" : "[FAILED, chart and data range has to be same.]" ) );
+                        }
 
                         // ret only ever goes from true to false. Later indicators are still
                         // reported after a failure.

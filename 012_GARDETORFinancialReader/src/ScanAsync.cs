@@ -93,7 +93,7 @@ namespace GARDETOR.Financial.Reader
 			bool result = false;
 			double sum = 0;
 			int    last_inx = data.Count - 1;
-			int    begin_inx = last_inx - param.AvgVolPeriod < 0 ? 0 : last_inx - param.AvgVolPeriod;
+			int    begin_inx = last_inx - param.AvgVolPeriod + 1 < 0 ? 0 : last_inx - param.AvgVolPeriod + 1;
 
 			for (int i = begin_inx; i <= last_inx; i++)
 			{
@@ -260,7 +260,7 @@ namespace GARDETOR.Financial.Reader
 
 					List<_HLOCInfo> data  = pool[0, param_.Period];
 					int             count = data.Count - 1;
-					if (count + 1 < param_.MinDataSize && param_.MinDataSize > 0)
+					if (count < 0 || (count + 1 < param_.MinDataSize && param_.MinDataSize > 0))
 					{
 						continue;
 					}

@@ -477,7 +477,7 @@ namespace GARDETOR.Financial.Reader
 		private void ThreadedScan()
 		{
 			bool success = true ;
-			this.ScanButton.Enabled = false ;
+			this.Invoke(new MethodInvoker(delegate { this.ScanButton.Enabled = false ; }));
 
 			try			
 			{		
@@ -507,7 +507,14 @@ namespace GARDETOR.Financial.Reader
 				if (ar.IsCompleted)
 				{
 					// EndInvoke also rethrows an exception raised inside Execute.
-					success = execute.EndInvoke(ar);
+					try
+					{
+						success = execute.EndInvoke(ar);
+					}
+					catch (Exception)
+					{
+						success = false ;
+					}
 				}
 			}
 			finally

@@ -436,9 +436,14 @@ public class StockScanBasic : System.Windows.Forms.Form
 				MessageBox.Show("Scan criteria and result(s) saved", 
 					LocalConfig.ProductName,
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				SaveButton.Enabled = false;
 			}
-
-			SaveButton.Enabled = false;
+			else
+			{
+				MessageBox.Show("Error saving settings", 
+					LocalConfig.ProductName, 
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
 
 		}
 		catch(Exception ee)

@@ -464,7 +464,7 @@ namespace GARDETOR.Chart
 		public void WriteData(StringBuilder sb,RectangleD region,bool onlyInRegion)
 		{
 			// When onlyInRegion is false, nothing is skipped.
-			if((line1_.P1.Xvalue > region.Y + region.Height)||(line1_.P2.Xvalue < region.Y))
+			if((line1_.P1.Xvalue > region.X + region.Width)||(line1_.P2.Xvalue < region.X))
 			{	
 				if(onlyInRegion) 
 				{   return;

@@ -815,7 +815,9 @@ namespace GARDETOR.Data.Financial
         public static int SortAdvances(CounterStatInfo p1, CounterStatInfo p2)
         {
             if (p1.Change_perc == 0)
-                return -1;
+                return p2.Change_perc == 0 ? 0 : -1;
+            else if (p2.Change_perc == 0)
+                return 1;
             else
                 return p1.Change_perc.CompareTo(p2.Change_perc);
         }
@@ -840,8 +842,12 @@ namespace GARDETOR.Data.Financial
         {
             if (p1.Change_val == 0 && p2.Change_val == 0)
                 return p1.Volume_val.CompareTo(p2.Volume_val);
-            else
+            else if (p1.Change_val == 0)
                 return -1;
+            else if (p2.Change_val == 0)
+                return 1;
+            else
+                return 0;
         }
 
         public static int Sort52WeekHigh(CounterStatInfo p1, CounterStatInfo p2)

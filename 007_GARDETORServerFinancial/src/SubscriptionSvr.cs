@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.EnterpriseServices;
 using System.Collections;
+using System.Runtime.InteropServices;
 using GARDETOR.Data;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Data.Financial;
@@ -192,7 +193,7 @@ namespace GARDETOR.Server.Financial
             {
                 // Runs in finally so the context is marked for deactivation even if the helper
                 // throws.
-                ContextUtil.DeactivateOnReturn = true;
+                try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
             }
 
             return ret;
@@ -332,7 +333,7 @@ namespace GARDETOR.Server.Financial
         {
             ArrayList ret = getPayment_(0, string.Empty, default(PayStatus));
            
-            ContextUtil.DeactivateOnReturn = true;
+            try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
 
             return ret;
         }
@@ -351,7 +352,7 @@ namespace GARDETOR.Server.Financial
         {
             ArrayList ret = getPayment_(0, string.Empty, ps);
             
-            ContextUtil.DeactivateOnReturn = true;
+            try { ContextUtil.DeactivateOnReturn = true; } catch (COMException) { }
 
             return ret;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GARDETOR.Systems;
 
 namespace GARDETOR.Data.Financial
@@ -259,12 +260,12 @@ namespace GARDETOR.Data.Financial
                 int dt_month = Convert.ToInt16(value[Date_pos].Substring(4, 2));
                 int dt_date = Convert.ToInt16(value[Date_pos].Substring(6, 2));
                 dt_ = new DateTime(dt_year, dt_month, dt_date); //EOD Date
-                open_ = Convert.ToDouble(value[Open_pos]);
-                high_ = Convert.ToDouble(value[High_pos]);
-                low_ = Convert.ToDouble(value[Low_pos]);
-                close_ = Convert.ToDouble(value[Close_pos]);
-                vol_ = Convert.ToDouble(value[Vol_pos]);
-                open_int_ = Convert.ToDouble(value[OpenInt_pos]);
+                open_ = Convert.ToDouble(value[Open_pos], CultureInfo.InvariantCulture);
+                high_ = Convert.ToDouble(value[High_pos], CultureInfo.InvariantCulture);
+                low_ = Convert.ToDouble(value[Low_pos], CultureInfo.InvariantCulture);
+                close_ = Convert.ToDouble(value[Close_pos], CultureInfo.InvariantCulture);
+                vol_ = Convert.ToDouble(value[Vol_pos], CultureInfo.InvariantCulture);
+                open_int_ = Convert.ToDouble(value[OpenInt_pos], CultureInfo.InvariantCulture);
             }
             else
             {
@@ -282,12 +283,12 @@ namespace GARDETOR.Data.Financial
                     int dt_month = Convert.ToInt16(value[2].Substring(4, 2));
                     int dt_date = Convert.ToInt16(value[2].Substring(6, 2));
                     dt_ = new DateTime(dt_year, dt_month, dt_date); //EOD Date
-                    open_ = Convert.ToDouble(value[3]);
-                    high_ = Convert.ToDouble(value[4]);
-                    low_ = Convert.ToDouble(value[5]);
-                    close_ = Convert.ToDouble(value[6]);
-                    vol_ = Convert.ToDouble(value[7]);
-                    open_int_ = Convert.ToDouble(value[8]);
+                    open_ = Convert.ToDouble(value[3], CultureInfo.InvariantCulture);
+                    high_ = Convert.ToDouble(value[4], CultureInfo.InvariantCulture);
+                    low_ = Convert.ToDouble(value[5], CultureInfo.InvariantCulture);
+                    close_ = Convert.ToDouble(value[6], CultureInfo.InvariantCulture);
+                    vol_ = Convert.ToDouble(value[7], CultureInfo.InvariantCulture);
+                    open_int_ = Convert.ToDouble(value[8], CultureInfo.InvariantCulture);
                 }
                 else
                     //2013-08-07 opInt added New TC merger file
@@ -301,11 +302,11 @@ namespace GARDETOR.Data.Financial
                         int dt_month = Convert.ToInt16(value[1].Substring(4, 2));
                         int dt_date = Convert.ToInt16(value[1].Substring(6, 2));
                         dt_ = new DateTime(dt_year, dt_month, dt_date); //EOD Date
-                        open_ = Convert.ToDouble(value[2]);
-                        high_ = Convert.ToDouble(value[3]);
-                        low_ = Convert.ToDouble(value[4]);
-                        close_ = Convert.ToDouble(value[5]);
-                        vol_ = Convert.ToDouble(value[6]);
+                        open_ = Convert.ToDouble(value[2], CultureInfo.InvariantCulture);
+                        high_ = Convert.ToDouble(value[3], CultureInfo.InvariantCulture);
+                        low_ = Convert.ToDouble(value[4], CultureInfo.InvariantCulture);
+                        close_ = Convert.ToDouble(value[5], CultureInfo.InvariantCulture);
+                        vol_ = Convert.ToDouble(value[6], CultureInfo.InvariantCulture);
                     }
             }
 		}
@@ -359,13 +360,13 @@ namespace GARDETOR.Data.Financial
 						",",
 						dt_.ToString("yyyyMMdd"),
                         ",000000,",
-						open_.ToString(format),
+						open_.ToString(format, CultureInfo.InvariantCulture),
 						",",
-						high_.ToString(format),
+						high_.ToString(format, CultureInfo.InvariantCulture),
 						",",
-						low_.ToString(format),
+						low_.ToString(format, CultureInfo.InvariantCulture),
 						",",
-						close_.ToString(format),
+						close_.ToString(format, CultureInfo.InvariantCulture),
 						",",
 						vol_.ToString("0"),
 						",",
@@ -394,13 +395,13 @@ namespace GARDETOR.Data.Financial
 						",",
 						dt_.ToString("yyyyMMdd"),
 						",",
-						open_.ToString(format),
+						open_.ToString(format, CultureInfo.InvariantCulture),
 						",",
-						high_.ToString(format),
+						high_.ToString(format, CultureInfo.InvariantCulture),
 						",",
-                        low_.ToString(format),
+                        low_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
-                        close_.ToString(format),
+                        close_.ToString(format, CultureInfo.InvariantCulture),
                         ",",
                         vol_.ToString("0"),
                         ",",

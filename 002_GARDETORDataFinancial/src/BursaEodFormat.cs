@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GARDETOR.Systems;
 #pragma warning disable 1591
 
@@ -29,9 +30,9 @@ namespace GARDETOR.Data.Financial
 
         //  <TICKER>,<PER>,<DTYYYYMMDD>,<OPEN>,<HIGH>,<LOW>,<CLOSE>,<VOL>,<OPENINT>
         public string Text { get { return counter_+","+period_+","+ 
-            dt_.ToString("yyyyMMdd")+","+open_.ToString(BursaEodFormat.format)+","+ 
-            high_.ToString(BursaEodFormat.format)+","+low_.ToString(BursaEodFormat.format)+","+ 
-            close_.ToString(BursaEodFormat.format)+","+vol_.ToString("0")+","+open_int_.ToString("0"); } }
+            dt_.ToString("yyyyMMdd")+","+open_.ToString(BursaEodFormat.format, CultureInfo.InvariantCulture)+","+ 
+            high_.ToString(BursaEodFormat.format, CultureInfo.InvariantCulture)+","+low_.ToString(BursaEodFormat.format, CultureInfo.InvariantCulture)+","+ 
+            close_.ToString(BursaEodFormat.format, CultureInfo.InvariantCulture)+","+vol_.ToString("0")+","+open_int_.ToString("0"); } }
         
         public static string HeaderInfo { get { return "<TICKER>,<PER>,<DTYYYYMMDD>,<OPEN>,<HIGH>,<LOW>,<CLOSE>,<VOL>,<OPENINT>"; } }
 
@@ -49,11 +50,11 @@ namespace GARDETOR.Data.Financial
                 string date = s[0];
                 stockno_ = s[1];
                 counter_ = s[2];
-                open_ = Convert.ToDouble(s[3]);
-                high_ = Convert.ToDouble(s[4]);
-                low_ = Convert.ToDouble(s[5]);
-                close_ = Convert.ToDouble(s[6]);
-                vol_ = Convert.ToDouble(s[7]);
+                open_ = Convert.ToDouble(s[3], CultureInfo.InvariantCulture);
+                high_ = Convert.ToDouble(s[4], CultureInfo.InvariantCulture);
+                low_ = Convert.ToDouble(s[5], CultureInfo.InvariantCulture);
+                close_ = Convert.ToDouble(s[6], CultureInfo.InvariantCulture);
+                vol_ = Convert.ToDouble(s[7], CultureInfo.InvariantCulture);
                 open_int_ = 0;
                 // A zero high, low or close is replaced with the open, so a line with only an
                 // opening price still gives a flat bar rather than zeros.

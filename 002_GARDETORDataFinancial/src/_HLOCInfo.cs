@@ -76,6 +76,7 @@ namespace GARDETOR.Data.Financial
         public _HLOCInfo(string Text)
         {
             string[] temp = Text.Split(',');
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
 
             // The date field must start with eight digits, otherwise Substring or Convert throws.
             if (temp.Length == 7)
@@ -85,13 +86,13 @@ namespace GARDETOR.Data.Financial
                 int _day = Convert.ToInt16(temp[0].Substring(6, 2));
                 dt = new DateTime(_year, _month, _day);
 
-                // Numbers are parsed with the current culture.
-                open = Convert.ToDouble(temp[1]);
-                high = Convert.ToDouble(temp[2]);
-                low = Convert.ToDouble(temp[3]);
-                close = Convert.ToDouble(temp[4]);
-                volume = Convert.ToDouble(temp[5]);
-                change = Convert.ToDouble(temp[6]);
+                // Numbers are parsed in the invariant culture, as Text writes them.
+                open = Convert.ToDouble(temp[1], inv);
+                high = Convert.ToDouble(temp[2], inv);
+                low = Convert.ToDouble(temp[3], inv);
+                close = Convert.ToDouble(temp[4], inv);
+                volume = Convert.ToDouble(temp[5], inv);
+                change = Convert.ToDouble(temp[6], inv);
                 change_perc = close > 0 ? 100 * change / close : 0;
             }
             else if (temp.Length == 8)
@@ -101,14 +102,14 @@ namespace GARDETOR.Data.Financial
                 int _day = Convert.ToInt16(temp[0].Substring(6, 2));
                 dt = new DateTime(_year, _month, _day);
 
-                open = Convert.ToDouble(temp[1]);
-                high = Convert.ToDouble(temp[2]);
-                low = Convert.ToDouble(temp[3]);
-                close = Convert.ToDouble(temp[4]);
-                volume = Convert.ToDouble(temp[5]);
-                change = Convert.ToDouble(temp[6]);
+                open = Convert.ToDouble(temp[1], inv);
+                high = Convert.ToDouble(temp[2], inv);
+                low = Convert.ToDouble(temp[3], inv);
+                close = Convert.ToDouble(temp[4], inv);
+                volume = Convert.ToDouble(temp[5], inv);
+                change = Convert.ToDouble(temp[6], inv);
                 change_perc = close > 0 ? 100 * change / close : 0;
-                open_int = Convert.ToDouble(temp[7]);
+                open_int = Convert.ToDouble(temp[7], inv);
             }
         }
         #endregion

@@ -132,6 +132,22 @@ namespace GARDETOR.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void HLOCInfo_Text_WritesDotDecimals_OnACommaDecimalCulture()
+        {
+            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var bar = new _HLOCInfo(new DateTime(2024, 3, 15), 8.5, 8.6, 8.4, 8.55, 120000, 0.05);
+                Assert.Equal("D,20240315,8.50,8.60,8.40,8.55,120000,0", bar.Text);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = old;
+            }
+        }
     }
 
     public class AppInfoProbe : MarshalByRefObject

@@ -148,6 +148,16 @@ namespace GARDETOR.Tests
                 System.Threading.Thread.CurrentThread.CurrentCulture = old;
             }
         }
+
+        [Fact]
+        public void CounterInfo_SortWeekHigh_OrdersTickersAboveTheHigh_ThenThoseAtIt()
+        {
+            var list = new List<CounterInfo>();
+            foreach (double percoff in new[] { 0.0, 2.0, 0.0, 1.0, 3.0 })
+                list.Add(new CounterInfo("T" + list.Count, DateTime.Today, 1, 1, 1, 1, 100, 0, 0, 1, 1, percoff));
+            list.Sort(CounterInfo.SortWeekHigh);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 0.0, 0.0 }, list.ConvertAll(c => c.PercOff_WeekHiLo));
+        }
     }
 
     public class AppInfoProbe : MarshalByRefObject

@@ -151,8 +151,7 @@ namespace GARDETOR.UI.Financial
         {
             DataGridViewUIEx dgvui = new DataGridViewUIEx(form, gview);
 
-            // qprops is appended to without being cleared first, so calling Initialize twice on
-            // one instance leaves duplicate column definitions.
+            qprops.Clear();
             initColumns_();
             if (selected == null || selected.Length == 0)
             {
@@ -275,10 +274,10 @@ namespace GARDETOR.UI.Financial
             {
                 foreach (DataGridViewRow row in gview.Rows)
                 {
-                    // The counter cell stores "counter;flag", so after the first update this test
-                    // no longer equals the bare counter, and later updates to the same ticker find
-                    // no row.
-                    if (row.Cells[this.getIndex_(PriceE.counter)].Value.ToString() == counter)
+                    // The counter cell stores "counter;flag", so only the text before ';' is
+                    // compared. Rows are matched only when the counter column is shown.
+                    int c = this.getIndex_(PriceE.counter);
+                    if (c > -1 && row.Cells[c].Value.ToString().Split(';')[0] == counter)
                     {
                         #region set values
                         string hlFlag = string.Empty;

@@ -282,7 +282,7 @@ namespace GARDETOR.UI.Component
                 if (log_inst != null) listadded_.Add((RfForexInfo)log_inst);
             }
             string filedata = listother_.Value;
-            FileEx.Write(Filename, listother_.RawValue);
+            FileEx.Write(Filename, filedata);
             // A log file is written only when there is at least one change.
             if (listadded_.List.Count > 0) FileEx.Write(LogFilename, listadded_.Value);
             return iscomplete;

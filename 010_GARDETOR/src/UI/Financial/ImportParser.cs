@@ -111,13 +111,17 @@ namespace GARDETOR.UI.Financial
                             {
                                 // Eight digits are read as yyyyMMdd and fourteen as
                                 // yyyyMMddHHmmss. A numeric value of any other length leaves date
-                                // unchanged and still passes. An out-of-range month or day throws
-                                // from the DateTime constructor instead of returning false.
+                                // unchanged and still passes. An eight-digit date with a year, month
+                                // or day out of range returns false.
                                 if (arg.Length == 8)
                                 {
                                     int YYYY = int.Parse(arg.Substring(0, 4));
                                     int mm = int.Parse(arg.Substring(4, 2));
                                     int dd = int.Parse(arg.Substring(6, 2));
+                                    if (YYYY < 1 || mm < 1 || mm > 12 || dd < 1 || dd > DateTime.DaysInMonth(YYYY, mm))
+                                    {
+                                        res = false; break;
+                                    }
                                     date = new DateTime(YYYY, mm, dd);
                                 }
                                 else if (arg.Length == 14)

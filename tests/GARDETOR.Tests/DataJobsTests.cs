@@ -293,5 +293,13 @@ namespace GARDETOR.Tests
                 dashboard.Close();
             });
         }
+
+        [Fact]
+        public void ImportData_ALineDatedOnADayItsMonthLacks_IsCountedInvalidAndTheOthersAreImported()
+        {
+            string log = importWiz_("abc|20240230|9|13|8|9.5|900");
+            Assert.Contains("Total line(s): 4 Invalid line(s): 1", log);
+            Assert.Equal(2, new GidCache(0, Path.Combine(new LocalConfig().folder.DataFolder, "test")).GetData("ABC", DataPeriod.dpDaily).Count);
+        }
     }
 }

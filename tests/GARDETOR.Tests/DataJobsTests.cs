@@ -301,5 +301,14 @@ namespace GARDETOR.Tests
             Assert.Contains("Total line(s): 4 Invalid line(s): 1", log);
             Assert.Equal(2, new GidCache(0, Path.Combine(new LocalConfig().folder.DataFolder, "test")).GetData("ABC", DataPeriod.dpDaily).Count);
         }
+
+        [Fact]
+        public void EgalmezaList_SavedFromItsViewerTable_ReadsBack()
+        {
+            fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>");
+            EgalmezaViewer viewer = new EgalmezaViewer();
+            Assert.True(viewer.Save(viewer.Data.Tables[0]));
+            Assert.Equal("TEST", viewer.List.Single().ExCode);
+        }
     }
 }

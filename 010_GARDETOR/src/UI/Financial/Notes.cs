@@ -70,8 +70,8 @@ namespace GARDETOR.UI.Financial
 		}
 
 		/// <summary>
-		/// Remove-then-add drops the original LastModified; if NewTicker already exists the old
-		/// entry is gone and the method returns false.
+		/// Remove-then-add drops the original LastModified; if NewTicker already belongs to another
+		/// entry nothing is changed and the method returns false.
 		/// </summary>
 		public bool Rename(string Ticker, string NewTicker)
 		{
@@ -89,6 +89,9 @@ namespace GARDETOR.UI.Financial
 					// up in the list.
 					string _nts = this[Ticker];
 					int _index = IndexOf(Ticker);
+					int _newindex = IndexOf(NewTicker);
+					if (_newindex > -1 && _newindex != _index)
+						return false;
 					if (_index > -1)
 					this.Data.RemoveAt(_index);
 					bResult = Add(NewTicker, _nts);

@@ -182,6 +182,10 @@ namespace GARDETOR.Financial.Reader
 
                     if (targetNode != null)
                     {
+                        while (targetNode.Parent != null)
+                        {
+                            targetNode = targetNode.Parent;
+                        }
                         // recreate new sourceNode since tag & text properties are read only
 
                         TreeNode newsourceNode = new TreeNode(sourceNode.Text);

@@ -667,7 +667,7 @@ namespace GARDETOR.UI.Component
                             {
                                 // The shape type is created from the chart library by its stored
                                 // type name, and only its runtime type is passed to chart.Add.
-                                object newcontrol = System.Reflection.Assembly.LoadFrom("GARDETOR.Chart.dll").CreateInstance(d.Type.ToString());
+                                object newcontrol = typeof(DrawItemInfo).Assembly.CreateInstance(d.Type.ToString());
                                 chart.Add(newcontrol.GetType(), d.XYvalues, d.EnumId, d.zOrder);
                             }
                         }

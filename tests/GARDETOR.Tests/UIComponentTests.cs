@@ -82,5 +82,14 @@ namespace GARDETOR.Tests
             Assert.Equal(1000, master.MarketValue);
             Assert.Equal(200, master.TotalGainLoss);
         }
+
+        [Fact]
+        public void PortItem_takes_the_exit_commission_off_the_exit_proceeds()
+        {
+            PortItem item = new PortItem(1, "ABC", 0, new DateTime(2024, 1, 8), 10, 100, 5, new DateTime(2024, 1, 19), 12, 100, 5, string.Empty);
+            item.Calculate(30);
+            Assert.Equal(1195, item.ExitTotal);
+            Assert.Equal(190, item.GainLoss);
+        }
     }
 }

@@ -91,5 +91,18 @@ namespace GARDETOR.Tests
             Assert.Equal(1195, item.ExitTotal);
             Assert.Equal(190, item.GainLoss);
         }
+
+        [Fact]
+        public void XmlChartInfo_reads_the_bars_and_drawings_of_a_saved_chart_in_a_folder_other_than_the_programs()
+        {
+            XmlChartInfo saved = new XmlChartInfo("ABC", "TEST");
+            saved.DrawItems.Add(new GARDETOR.Chart.DrawItemInfo { Type = "GARDETOR.Chart.DiagonalLine", XYvalues = "20,10;150,12" });
+            saved.HLOC.Add(new _HLOCInfo(new DateTime(2024, 1, 8), 20, 21, 19, 20, 1000, 0));
+            saved.ToXmlValue();
+
+            XmlChartInfo back = new XmlChartInfo(saved.Value);
+            Assert.Equal("GARDETOR.Chart.DiagonalLine", Assert.Single(back.DrawItems).Type);
+            Assert.Equal(20, Assert.Single(back.HLOC).Close);
+        }
     }
 }

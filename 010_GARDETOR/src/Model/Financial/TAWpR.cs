@@ -52,8 +52,8 @@ namespace GARDETOR.Model.Financial {
             }
 
             // Example: high 50, low 40, close 45 gives (50-45)/(50-40)*-100 = -50. A flat window
-            // (high equals low) divides by zero and yields NaN or an infinity.
-            double wpr = Math.Round(((highestHigh - data_[i].Close) / (highestHigh - lowestLow)) * -100.0d, TAFactory.Decimal);
+            // (high equals low) has no range and repeats the previous value.
+            double wpr = highestHigh == lowestLow ? modelinfo_.EndValue[(int)Analysis.Line] : Math.Round(((highestHigh - data_[i].Close) / (highestHigh - lowestLow)) * -100.0d, TAFactory.Decimal);
             modelinfo_.EndValue[(int)Analysis.Line] = wpr;
             modelinfo_.Values[(int)Analysis.Line].Add(wpr);
         }

@@ -53,6 +53,7 @@ namespace GARDETOR.UI.Component
                 change_ = 0;
                 changeperc_ = 0;
                 volume_ = 0;
+                openInt_ = 0;
                 isreset_ = false;
             }
             else
@@ -62,7 +63,7 @@ namespace GARDETOR.UI.Component
             }
             close_ = info.Close;
             volume_ += info.Volume;
-            // Open interest is never reset between bars, so it accumulates across periods.
+            // Open interest is reset for each bar, so it adds up within the period only.
             openInt_ += info.Open_int;
         }
         private DateTime getDate_(DateTime date)
@@ -99,8 +100,8 @@ namespace GARDETOR.UI.Component
         {
             change_ = getChange_(close_);
             changeperc_ = 0;
-            if (close_ > 0)
-                changeperc_ = Math.Round((100 * change_ / close_), 2);
+            if (close_ - change_ > 0)
+                changeperc_ = Math.Round((100 * change_ / (close_ - change_)), 2);
             _HLOCInfo info = new _HLOCInfo(date_, open_, high_, low_, close_, volume_,
                 openInt_, change_, changeperc_);
             data_.Add(info);

@@ -618,13 +618,12 @@ namespace GARDETOR.UI.Component
 			List<_HLOCInfo> dheap = new List<_HLOCInfo>();
 			try
 			{
+				// Clears the weekly and monthly accumulators filled by addDataFilter_ below.
+				resetDataFilter_();
 				// Fix Close - no-trading with Open data info
 				int s_count = source.Count;
 				if (s_count > 0)
 				{
-					// Clears the weekly and monthly accumulators filled by addDataFilter_ below.
-					resetDataFilter_();
-
 					int i = 0;
 					// Free users get only the last FreeDailyTicker bars, e.g. 1000 bars and a
 					// limit of 250 start at index 750.
@@ -657,8 +656,8 @@ namespace GARDETOR.UI.Component
 							// Change is against the raw previous source close, not the repaired
 							// one, so a repaired bar after a gap can show a large jump.
 							double change = hl1.Close - source[j - 1].Close;
-							// Percent is relative to today's close, e.g. 10 to 11 gives 9.09.
-							double changeperc = (hl1.Close == 0) ? 0 : Math.Round((100 * change / hl1.Close), 2);
+							// Percent is relative to the previous close, e.g. 10 to 11 gives 10.
+							double changeperc = (source[j - 1].Close == 0) ? 0 : Math.Round((100 * change / source[j - 1].Close), 2);
 							
 							hl1.Change = change;						// initialize with close change
 							hl1.Change_perc = changeperc;			// initialize with close change - in percent

@@ -67,8 +67,7 @@ namespace GARDETOR.UI.Component
                 barWidth = 1;
 
             DataGridViewBarGraphColumn column = (DataGridViewBarGraphColumn)OwningColumn;
-            // The column maximum is computed once, on the first paint, and cached. Values edited
-            // after that do not change the scale.
+            // The column maximum is cached and computed again after rows or values change.
             column.CalcMaxValue();
 
             long maxValue = column.MaxValue;
@@ -110,6 +109,33 @@ namespace GARDETOR.UI.Component
     {
         private bool needsRecalc = true;
         public long MaxValue;
+        private DataGridView hookedGrid;
+
+        protected override void OnDataGridViewChanged()
+        {
+            base.OnDataGridViewChanged();
+            if (hookedGrid != null)
+            {
+                hookedGrid.RowsAdded -= MarkRecalc;
+                hookedGrid.RowsRemoved -= MarkRecalc;
+                hookedGrid.CellValueChanged -= MarkRecalc;
+            }
+            hookedGrid = DataGridView;
+            if (hookedGrid != null)
+            {
+                hookedGrid.RowsAdded += MarkRecalc;
+                hookedGrid.RowsRemoved += MarkRecalc;
+                hookedGrid.CellValueChanged += MarkRecalc;
+            }
+            needsRecalc = true;
+        }
+
+        private void MarkRecalc(object sender, EventArgs e)
+        {
+            needsRecalc = true;
+            if (DataGridView != null)
+                DataGridView.InvalidateColumn(Index);
+        }
 
         public DataGridViewBarGraphColumn() 
             : base()
@@ -125,11 +151,12 @@ namespace GARDETOR.UI.Component
                 // DisplayIndex is used to index the row's cells, so this assumes the display order
                 // matches the column index.
                 int index = DisplayIndex;
+                MaxValue = 0;
 
                 for (int i = 0; i < DataGridView.Rows.Count; ++i) 
                 {
                     DataGridViewRow row = DataGridView.Rows[i];
-                    // MaxValue starts at 0 and only grows, so negative values never raise it.
+                    // MaxValue starts at 0 on each pass, so negative values never raise it.
                     // Convert.ToInt64 of DBNull throws.
                     if (!Convert.IsDBNull(row.Cells[index].Value))
                         MaxValue = Math.Max(MaxValue, Convert.ToInt64(row.Cells[index].Value));

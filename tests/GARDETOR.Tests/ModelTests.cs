@@ -110,5 +110,16 @@ namespace GARDETOR.Tests
             Assert.Equal(new DateTime(2024, 2, 29), monthly[1].Date);
             Assert.Equal(new double[] { 4, 11, 3, 10, 700 }, new double[] { monthly[1].Open, monthly[1].High, monthly[1].Low, monthly[1].Close, monthly[1].Volume });
         }
+
+        [Fact]
+        public void Ichimoku_on_fewer_bars_than_its_long_and_base_windows_fills_the_cloud_to_the_bar_count()
+        {
+            // Long window 18 and base window 3 leave only two span values on 20 bars.
+            IndicatorInfo ichimoku = new IndicatorInfo(IndicatorType.itIchimoku, 3, 2, 3, 18, false);
+            TAmodeler modeler = new TAmodeler(null, new List<IndicatorInfo> { ichimoku }, bars_());
+            modeler.Generate();
+
+            Assert.Equal(20, modeler[ichimoku].ModelInfo.Values[3].Count);
+        }
     }
 }

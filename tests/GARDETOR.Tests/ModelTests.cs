@@ -121,5 +121,20 @@ namespace GARDETOR.Tests
 
             Assert.Equal(20, modeler[ichimoku].ModelInfo.Values[3].Count);
         }
+
+        [Fact]
+        public void GidCache_gives_a_daily_bar_its_percent_change_against_the_previous_close()
+        {
+            string exch = Path.Combine(dir_, "KLSE");
+            List<ImportInfo> data = new List<ImportInfo>();
+            data.Add(new ImportInfo("MAYB", new DateTime(2024, 1, 29), 10, 10, 10, 10, 100, 0));
+            data.Add(new ImportInfo("MAYB", new DateTime(2024, 1, 30), 11, 11, 11, 11, 100, 0));
+            GidCache writer = new GidCache(0, exch);
+            Assert.True(writer.UpdateEod(data, 52, true));
+            writer.Flush();
+
+            // Closes 10 then 11: a change of 1 on a previous close of 10 is 10 percent.
+            Assert.Equal(10, new GidCache(0, exch).GetData("MAYB", DataPeriod.dpDaily)[1].Change_perc);
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace GARDETOR.UI.Component
                 }
 
                 // Set the data for the value
-                if (dp == DataPeriod.dpDaily && value.Count > 0)
+                if (dp == DataPeriod.dpDaily)
                 {
                     List<_HLOCInfo> days = new List<_HLOCInfo>();
                     foreach (_HLOCInfo entry in value)
@@ -125,15 +125,16 @@ namespace GARDETOR.UI.Component
 
                     // Quick access for counter
                     int last = value.Count - 1;
+                    if (last < 0) return;
 
                     // Remember the last Counter info 
                     double pc = 0.0;
                     // Percent change needs at least three bars here, so with one or two bars it
-                    // stays 0. It is a fraction of the latest close, e.g. closes 10 then 11 give
-                    // (11-10)/11 = 0.09 after rounding.
-                    if (value.Count > 2 && value[last].Close > 0)
+                    // stays 0. It is a fraction of the previous close, e.g. closes 10 then 11 give
+                    // (11-10)/10 = 0.1.
+                    if (value.Count > 2 && value[last - 1].Close > 0)
                     {
-                        pc = Convert.ToDouble((value[last].Close - value[last - 1].Close) / value[last].Close);
+                        pc = Convert.ToDouble((value[last].Close - value[last - 1].Close) / value[last - 1].Close);
                     }
 
                     // The quote summary always mirrors the newest daily bar, which is the last

@@ -1092,7 +1092,8 @@ namespace GARDETOR.UI.Component
             {
                 if (LocalConfig.isValidated)
                 {
-                    list = this.GetData(Cntr_code, dp);
+                    this.GetData(Cntr_code, dp);
+                    list = this.datapool[key, dp];
                     // GetData already stored the list under this key, so this store repeats it for
                     // the same period.
                     this.datapool[key, dp] = list;

@@ -310,5 +310,29 @@ namespace GARDETOR.Tests
             Assert.True(viewer.Save(viewer.Data.Tables[0]));
             Assert.Equal("TEST", viewer.List.Single().ExCode);
         }
+
+        /// <summary>Loads the MetaStock folder "meta" and adds each symbol with a bar closing at close, close + 1, ...; saves when any is given.</summary>
+        private static GARDETOR.UI.Financial.MetaList meta_(float close, params string[] symbols)
+        {
+            GARDETOR.UI.Financial.MetaList list = new GARDETOR.UI.Financial.MetaList("meta");
+            list.Load();
+            for (int i = 0; i < symbols.Length; i++)
+            {
+                list.Add(symbols[i], symbols[i], GARDETOR.UI.Financial.Periodicity.Day);
+                list[symbols[i]].Add(new DateTime(2024, 1, 9), 1, 1, 1, close + i, 100);
+            }
+            if (symbols.Length > 0) list.Save(false);
+            return list;
+        }
+
+        [Fact]
+        public void MetaStockFolder_SavedWithTwoSymbols_LoadsBothWithTheirBars()
+        {
+            meta_(1, "ABC", "XYZ").Dispose();
+            GARDETOR.UI.Financial.MetaList list = meta_(0);
+            Assert.Equal(2, list.Count);
+            Assert.Equal(2, list["XYZ"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            list.Dispose();
+        }
     }
 }

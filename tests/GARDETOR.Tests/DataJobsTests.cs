@@ -334,5 +334,16 @@ namespace GARDETOR.Tests
             Assert.Equal(2, list["XYZ"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
             list.Dispose();
         }
+
+        [Fact]
+        public void MetaStockFolder_ASymbolAddedAfterAReload_KeepsTheBarsOfTheOthers()
+        {
+            meta_(1, "ABC").Dispose();
+            meta_(2, "XYZ").Dispose();
+            GARDETOR.UI.Financial.MetaList list = meta_(0);
+            Assert.Equal(1, list["ABC"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            Assert.Equal(2, list["XYZ"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            list.Dispose();
+        }
     }
 }

@@ -932,14 +932,14 @@ namespace GARDETOR.Financial.Reader
 
         private void invokeChartProp_(ProfileInfo info)
         {
-            // One properties dialog is reused while it is alive and the change handler is attached
-            // only when the dialog is created; the handler removes itself after each change, so
-            // later changes in the same dialog are not applied.
+            // One properties dialog is reused while it is alive; the handler removes itself after
+            // each change, so it is attached again each time the dialog is shown.
             if (chartProp == null || chartProp.IsDisposed)
             {
                 chartProp = new ProfileDialog();
-                chartProp.ChartPropertiesChanged += chartProp_ChartPropertiesChanged;
             }
+            chartProp.ChartPropertiesChanged -= chartProp_ChartPropertiesChanged;
+            chartProp.ChartPropertiesChanged += chartProp_ChartPropertiesChanged;
 
             // before showing modeless dialog
             chartProp.Execute(pmanager_, UIUserType, ref info, base.Config.prop.FreeProfileSize);

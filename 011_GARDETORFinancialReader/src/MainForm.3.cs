@@ -99,6 +99,7 @@ namespace GARDETOR.Financial.Reader
 			if (MessageBox.Show(hint, LocalConfig.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
 				DialogResult.Yes)
 			{
+				bool isReset = false;
 				try
 				{
 					// (Save userlogin and license first)
@@ -111,13 +112,19 @@ namespace GARDETOR.Financial.Reader
 					// reset.
 					DefaultSettings defsettings = new DefaultSettings();
 					defsettings.Reset(email, password, register_key, usertype);
+					isReset = true;
+				}
+				catch (Exception ex)
+				{
+					verbose_("Error resetting settings.\nState: " + ex.Message, MessageBoxIcon.Error);
 				}
 				finally
 				{
 					// Reloading in finally keeps the in-memory config matching the settings even
-					// if Reset throws. The message is shown either way.
+					// if Reset throws.
 					Config.Reload();
-					MessageBox.Show("Program reset to default settings.", LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+					if (isReset)
+						MessageBox.Show("Program reset to default settings.", LocalConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 			}
 		}

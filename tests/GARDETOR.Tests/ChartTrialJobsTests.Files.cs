@@ -105,5 +105,24 @@ namespace GARDETOR.Tests
             Assert.False(chart_().isLogarithm);
             Assert.Empty(said_);
         }
+
+        [Fact]
+        public void OpenChart_WhileTheQuotesTabIsSelected_ChartsOnTheEmptyTab()
+        {
+            TabControl tabs = field_<TabControl>("MainTabControl");
+            form_.GetType().GetMethod("QuotesMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form_, new object[] { null, EventArgs.Empty });
+            Quotes quotes = tabs.SelectedTab.Controls.OfType<Quotes>().Single();
+            try
+            {
+                open_("abc");
+                TabPage page = tabs.TabPages.Cast<TabPage>().Single(p => p.Text.Trim() == "abc.test");
+                Assert.Same(page, tabs.SelectedTab);
+                Assert.Single(page.Controls.OfType<ChartWin>());
+            }
+            finally
+            {
+                quotes.KillThread();
+            }
+        }
     }
 }

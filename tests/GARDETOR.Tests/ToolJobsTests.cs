@@ -274,5 +274,15 @@ namespace GARDETOR.Tests
             Assert.Equal("5", setting_("PriceChgPercHilite"));
             Assert.Equal("user@localhost", new LocalConfig().general.UserEmail);
         }
+
+        [Fact]
+        public void AdvancedScan_AveragesTheVolumeOverTheLastPeriodBars()
+        {
+            List<_HLOCInfo> data = new[] { 100, 200, 300 }.Select(v => new _HLOCInfo(DateTime.Today, 10, 12, 9, 11, v, 0)).ToList();
+            object scan = Activator.CreateInstance(typeof(MainForm).Assembly.GetType("GARDETOR.Financial.Reader.ScanAsync"));
+            object[] args = { new CounterInfo(), data, new ScanAdvInfo { EndPrice = 20, AvgVolPeriod = 2 }, 0.0, null };
+            Assert.True((bool)call_(scan, "basicScan_", args));
+            Assert.Equal(250.0, (double)args[3]);
+        }
     }
 }

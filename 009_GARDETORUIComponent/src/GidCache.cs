@@ -363,9 +363,9 @@ namespace GARDETOR.UI.Component
 							CounterInfoList cil = new CounterInfoList(Config.general.UserEmail, content);
 							foreach (CounterInfo ci in cil.List)
 							{
-								// Percent change against last price, e.g. change 0.5 on last 10
-								// gives 5.00; a zero last price leaves it unset.
-								if (ci.Last_val > 0) ci.Change_perc = Math.Round(100 * ci.Change_val / ci.Last_val, 2);		// adding Change_perc
+								// Percent change against the previous price, e.g. change 0.5 on last 10.5
+								// gives 5.00; a zero previous price leaves it unset.
+								if (ci.Last_val - ci.Change_val > 0) ci.Change_perc = Math.Round(100 * ci.Change_val / (ci.Last_val - ci.Change_val), 2);		// adding Change_perc
 								// Duplicate counters in the file would throw here, unlike FundList
 								// which skips duplicates.
 								summarylist_.Add(ci.Counter, ci);

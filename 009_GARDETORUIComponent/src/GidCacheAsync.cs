@@ -203,7 +203,7 @@ namespace GARDETOR.UI.Component
                     double last = bars[i - 1].Close;
                     double change = i > 1 ? Math.Round(last - bars[i - 2].Close, 3) : 0;
                     cinfo.Change_val = change;
-                    cinfo.Change_perc = change == 0 || last == 0 ? 0 : Math.Round(100 * change / last, 3);
+                    cinfo.Change_perc = change == 0 || bars[i - 2].Close == 0 ? 0 : Math.Round(100 * change / bars[i - 2].Close, 3);
                 }
             }
             catch (Exception ex)

@@ -574,11 +574,11 @@ namespace GARDETOR.UI.Financial
                     cinfo.CustomWeekLo = _cinfo.CustomWeekLo;
                     int i = ll.Count;
                     // Change is the last close minus the previous close, rounded to 3 places, and
-                    // it is 0 with a single bar. The percentage is taken against the latest close:
-                    // closes of 10 and then 11 give a change of 1 and a percentage of 9.091.
+                    // it is 0 with a single bar. The percentage is taken against the previous close:
+                    // closes of 10 and then 11 give a change of 1 and a percentage of 10.
                     double val1 = ll[i-1].Close, val2 = i > 1 ? Math.Round(val1 - ll[i-2].Close, 3) : 0;
                     cinfo.Change_val = val2;
-                    cinfo.Change_perc = val2 == 0 ? 0 : Math.Round(100*val2/val1, 3);
+                    cinfo.Change_perc = val2 == 0 ? 0 : Math.Round(100*val2/ll[i-2].Close, 3);
                 }
             }
             catch(Exception ex)

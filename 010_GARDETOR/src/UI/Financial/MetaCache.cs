@@ -182,9 +182,9 @@ namespace GARDETOR.UI.Financial
                     if (list.Count > 1)
                     {
                         // The change is rounded to the app's price precision, and the percent is
-                        // taken against the latest close. With a single row, both values stay 0.
+                        // taken against the previous close. With a single row, both values stay 0.
                         num3 = Math.Round(num2 - list[index - 1][TickerDataType.Close], AppInfo.PriceDecimal);
-                        num4 = Math.Round((100.0 * num3) / num2, 2);
+                        num4 = Math.Round((100.0 * num3) / list[index - 1][TickerDataType.Close], 2);
                     }
                     info.Date = list[index].Date;
                     info.Open_val = (double) list[index][TickerDataType.Open];
@@ -350,11 +350,11 @@ namespace GARDETOR.UI.Financial
                 calcInfo.CustomWeekLo = info3.CustomWeekLo;
                 // Uses the last two weekly or daily rows. With a single row, the change is 0.
                 // Example: closes
-                // 10.0 then 10.5 give a change of 0.5 and 100 * 0.5 / 10.5 = 4.762 percent, taken
-                // against the latest close rather than the prior one.
+                // 10.0 then 10.5 give a change of 0.5 and 100 * 0.5 / 10.0 = 5 percent, taken
+                // against the prior close.
                 double num2 = (num > 1) ? Math.Round(info.Close - weekData[num - 2].Close, 3) : 0.0;
                 calcInfo.Change_val = num2;
-                calcInfo.Change_perc = (num2 == 0.0) ? 0.0 : Math.Round((100.0 * num2) / info.Close, 3);
+                calcInfo.Change_perc = (num2 == 0.0) ? 0.0 : Math.Round((100.0 * num2) / weekData[num - 2].Close, 3);
                 this.updateCounterInfoBin_(data, calcInfo);
             }
         }

@@ -317,7 +317,8 @@ namespace GARDETOR.UI.Financial
                 int hilite = this.config_.general.PriceChgPercHilite;
                 if (dgView.Columns.Contains(chgcol))
                 {
-                    double chg = Convert.ToDouble(row.Cells[chgcol].Value);
+                    object chgval = row.Cells[chgcol].Value;
+                    double chg = string.IsNullOrEmpty(Convert.ToString(chgval)) ? 0 : Convert.ToDouble(chgval);
                     DataGridViewCellStyle cellstyle = new DataGridViewCellStyle();
                     cellstyle.Font = new Font(dgView.Font, FontStyle.Bold);
                     cellstyle.ForeColor = row.Cells[chgcol].Style.ForeColor;

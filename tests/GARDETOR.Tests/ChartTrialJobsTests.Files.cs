@@ -58,9 +58,6 @@ namespace GARDETOR.Tests
         [Fact]
         public void SaveChart_WithAndWithoutData_OpensAgainWithItsDrawing()
         {
-            // the chart file's types are loaded by file name from the working folder, as in the program's folder
-            foreach (string dll in new[] { "GARDETOR.Chart.dll", "GARDETOR.Data.Financial.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), dll);
             open_("abc").PriceChart.Add(typeof(DiagonalLine), "20,10;150,12", 0, 0);
             fileMenu_("SaveChartMenuItem", "bare.nfr.xml", false);
             fileMenu_("SaveChartMenuItem", "full.nfr.xml", true);

@@ -76,6 +76,7 @@ namespace GARDETOR.Data.Financial
         public _HLOCInfo(string Text)
         {
             string[] temp = Text.Split(',');
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
 
             // The date field must start with eight digits, otherwise Substring or Convert throws.
             if (temp.Length == 7)
@@ -85,13 +86,13 @@ namespace GARDETOR.Data.Financial
                 int _day = Convert.ToInt16(temp[0].Substring(6, 2));
                 dt = new DateTime(_year, _month, _day);
 
-                // Numbers are parsed with the current culture.
-                open = Convert.ToDouble(temp[1]);
-                high = Convert.ToDouble(temp[2]);
-                low = Convert.ToDouble(temp[3]);
-                close = Convert.ToDouble(temp[4]);
-                volume = Convert.ToDouble(temp[5]);
-                change = Convert.ToDouble(temp[6]);
+                // Numbers are parsed in the invariant culture, as Text writes them.
+                open = Convert.ToDouble(temp[1], inv);
+                high = Convert.ToDouble(temp[2], inv);
+                low = Convert.ToDouble(temp[3], inv);
+                close = Convert.ToDouble(temp[4], inv);
+                volume = Convert.ToDouble(temp[5], inv);
+                change = Convert.ToDouble(temp[6], inv);
                 change_perc = close > 0 ? 100 * change / close : 0;
             }
             else if (temp.Length == 8)
@@ -101,14 +102,14 @@ namespace GARDETOR.Data.Financial
                 int _day = Convert.ToInt16(temp[0].Substring(6, 2));
                 dt = new DateTime(_year, _month, _day);
 
-                open = Convert.ToDouble(temp[1]);
-                high = Convert.ToDouble(temp[2]);
-                low = Convert.ToDouble(temp[3]);
-                close = Convert.ToDouble(temp[4]);
-                volume = Convert.ToDouble(temp[5]);
-                change = Convert.ToDouble(temp[6]);
+                open = Convert.ToDouble(temp[1], inv);
+                high = Convert.ToDouble(temp[2], inv);
+                low = Convert.ToDouble(temp[3], inv);
+                close = Convert.ToDouble(temp[4], inv);
+                volume = Convert.ToDouble(temp[5], inv);
+                change = Convert.ToDouble(temp[6], inv);
                 change_perc = close > 0 ? 100 * change / close : 0;
-                open_int = Convert.ToDouble(temp[7]);
+                open_int = Convert.ToDouble(temp[7], inv);
             }
         }
         #endregion
@@ -123,7 +124,8 @@ namespace GARDETOR.Data.Financial
             {
                 // The written layout starts with a "D" period field and carries open interest
                 // instead of change, so it does not match what the text constructor reads.
-                return "D," + dt.ToString("yyyyMMdd") + "," + open.ToString("0.00###") + "," + high.ToString("0.00###") + "," + low.ToString("0.00###") + "," + close.ToString("0.00###") + "," + volume.ToString("0") + "," + open_int.ToString("0.####");
+                System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+                return "D," + dt.ToString("yyyyMMdd", inv) + "," + open.ToString("0.00###", inv) + "," + high.ToString("0.00###", inv) + "," + low.ToString("0.00###", inv) + "," + close.ToString("0.00###", inv) + "," + volume.ToString("0", inv) + "," + open_int.ToString("0.####", inv);
             }
         }
 

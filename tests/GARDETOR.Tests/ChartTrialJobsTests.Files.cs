@@ -58,9 +58,6 @@ namespace GARDETOR.Tests
         [Fact]
         public void SaveChart_WithAndWithoutData_OpensAgainWithItsDrawing()
         {
-            // the chart file's types are loaded by file name from the working folder, as in the program's folder
-            foreach (string dll in new[] { "GARDETOR.Chart.dll", "GARDETOR.Data.Financial.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), dll);
             open_("abc").PriceChart.Add(typeof(DiagonalLine), "20,10;150,12", 0, 0);
             fileMenu_("SaveChartMenuItem", "bare.nfr.xml", false);
             fileMenu_("SaveChartMenuItem", "full.nfr.xml", true);
@@ -104,6 +101,25 @@ namespace GARDETOR.Tests
             Assert.Equal(2, field_<TabControl>("MainTabControl").TabCount);
             Assert.False(chart_().isLogarithm);
             Assert.Empty(said_);
+        }
+
+        [Fact]
+        public void OpenChart_WhileTheQuotesTabIsSelected_ChartsOnTheEmptyTab()
+        {
+            TabControl tabs = field_<TabControl>("MainTabControl");
+            form_.GetType().GetMethod("QuotesMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form_, new object[] { null, EventArgs.Empty });
+            Quotes quotes = tabs.SelectedTab.Controls.OfType<Quotes>().Single();
+            try
+            {
+                open_("abc");
+                TabPage page = tabs.TabPages.Cast<TabPage>().Single(p => p.Text.Trim() == "abc.test");
+                Assert.Same(page, tabs.SelectedTab);
+                Assert.Single(page.Controls.OfType<ChartWin>());
+            }
+            finally
+            {
+                quotes.KillThread();
+            }
         }
     }
 }

@@ -132,6 +132,32 @@ namespace GARDETOR.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void HLOCInfo_Text_WritesDotDecimals_OnACommaDecimalCulture()
+        {
+            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var bar = new _HLOCInfo(new DateTime(2024, 3, 15), 8.5, 8.6, 8.4, 8.55, 120000, 0.05);
+                Assert.Equal("D,20240315,8.50,8.60,8.40,8.55,120000,0", bar.Text);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = old;
+            }
+        }
+
+        [Fact]
+        public void CounterInfo_SortWeekHigh_OrdersTickersAboveTheHigh_ThenThoseAtIt()
+        {
+            var list = new List<CounterInfo>();
+            foreach (double percoff in new[] { 0.0, 2.0, 0.0, 1.0, 3.0 })
+                list.Add(new CounterInfo("T" + list.Count, DateTime.Today, 1, 1, 1, 1, 100, 0, 0, 1, 1, percoff));
+            list.Sort(CounterInfo.SortWeekHigh);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 0.0, 0.0 }, list.ConvertAll(c => c.PercOff_WeekHiLo));
+        }
     }
 
     public class AppInfoProbe : MarshalByRefObject

@@ -293,5 +293,57 @@ namespace GARDETOR.Tests
                 dashboard.Close();
             });
         }
+
+        [Fact]
+        public void ImportData_ALineDatedOnADayItsMonthLacks_IsCountedInvalidAndTheOthersAreImported()
+        {
+            string log = importWiz_("abc|20240230|9|13|8|9.5|900");
+            Assert.Contains("Total line(s): 4 Invalid line(s): 1", log);
+            Assert.Equal(2, new GidCache(0, Path.Combine(new LocalConfig().folder.DataFolder, "test")).GetData("ABC", DataPeriod.dpDaily).Count);
+        }
+
+        [Fact]
+        public void EgalmezaList_SavedFromItsViewerTable_ReadsBack()
+        {
+            fund_("egalmeza.xml", "<list by=\"admin\" stamp=\"20240101000000\"><CustomEgalmezaInfo index=\"0\"><Id>1</Id><ExCode>TEST</ExCode><ExDesc>Test egalmeza</ExDesc></CustomEgalmezaInfo></list>");
+            EgalmezaViewer viewer = new EgalmezaViewer();
+            Assert.True(viewer.Save(viewer.Data.Tables[0]));
+            Assert.Equal("TEST", viewer.List.Single().ExCode);
+        }
+
+        /// <summary>Loads the MetaStock folder "meta" and adds each symbol with a bar closing at close, close + 1, ...; saves when any is given.</summary>
+        private static GARDETOR.UI.Financial.MetaList meta_(float close, params string[] symbols)
+        {
+            GARDETOR.UI.Financial.MetaList list = new GARDETOR.UI.Financial.MetaList("meta");
+            list.Load();
+            for (int i = 0; i < symbols.Length; i++)
+            {
+                list.Add(symbols[i], symbols[i], GARDETOR.UI.Financial.Periodicity.Day);
+                list[symbols[i]].Add(new DateTime(2024, 1, 9), 1, 1, 1, close + i, 100);
+            }
+            if (symbols.Length > 0) list.Save(false);
+            return list;
+        }
+
+        [Fact]
+        public void MetaStockFolder_SavedWithTwoSymbols_LoadsBothWithTheirBars()
+        {
+            meta_(1, "ABC", "XYZ").Dispose();
+            GARDETOR.UI.Financial.MetaList list = meta_(0);
+            Assert.Equal(2, list.Count);
+            Assert.Equal(2, list["XYZ"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            list.Dispose();
+        }
+
+        [Fact]
+        public void MetaStockFolder_ASymbolAddedAfterAReload_KeepsTheBarsOfTheOthers()
+        {
+            meta_(1, "ABC").Dispose();
+            meta_(2, "XYZ").Dispose();
+            GARDETOR.UI.Financial.MetaList list = meta_(0);
+            Assert.Equal(1, list["ABC"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            Assert.Equal(2, list["XYZ"][0][GARDETOR.UI.Financial.TickerDataType.Close]);
+            list.Dispose();
+        }
     }
 }

@@ -110,5 +110,31 @@ namespace GARDETOR.Tests
             Assert.Equal(new DateTime(2024, 2, 29), monthly[1].Date);
             Assert.Equal(new double[] { 4, 11, 3, 10, 700 }, new double[] { monthly[1].Open, monthly[1].High, monthly[1].Low, monthly[1].Close, monthly[1].Volume });
         }
+
+        [Fact]
+        public void Ichimoku_on_fewer_bars_than_its_long_and_base_windows_fills_the_cloud_to_the_bar_count()
+        {
+            // Long window 18 and base window 3 leave only two span values on 20 bars.
+            IndicatorInfo ichimoku = new IndicatorInfo(IndicatorType.itIchimoku, 3, 2, 3, 18, false);
+            TAmodeler modeler = new TAmodeler(null, new List<IndicatorInfo> { ichimoku }, bars_());
+            modeler.Generate();
+
+            Assert.Equal(20, modeler[ichimoku].ModelInfo.Values[3].Count);
+        }
+
+        [Fact]
+        public void GidCache_gives_a_daily_bar_its_percent_change_against_the_previous_close()
+        {
+            string exch = Path.Combine(dir_, "KLSE");
+            List<ImportInfo> data = new List<ImportInfo>();
+            data.Add(new ImportInfo("MAYB", new DateTime(2024, 1, 29), 10, 10, 10, 10, 100, 0));
+            data.Add(new ImportInfo("MAYB", new DateTime(2024, 1, 30), 11, 11, 11, 11, 100, 0));
+            GidCache writer = new GidCache(0, exch);
+            Assert.True(writer.UpdateEod(data, 52, true));
+            writer.Flush();
+
+            // Closes 10 then 11: a change of 1 on a previous close of 10 is 10 percent.
+            Assert.Equal(10, new GidCache(0, exch).GetData("MAYB", DataPeriod.dpDaily)[1].Change_perc);
+        }
     }
 }

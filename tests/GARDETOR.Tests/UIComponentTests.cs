@@ -82,5 +82,27 @@ namespace GARDETOR.Tests
             Assert.Equal(1000, master.MarketValue);
             Assert.Equal(200, master.TotalGainLoss);
         }
+
+        [Fact]
+        public void PortItem_takes_the_exit_commission_off_the_exit_proceeds()
+        {
+            PortItem item = new PortItem(1, "ABC", 0, new DateTime(2024, 1, 8), 10, 100, 5, new DateTime(2024, 1, 19), 12, 100, 5, string.Empty);
+            item.Calculate(30);
+            Assert.Equal(1195, item.ExitTotal);
+            Assert.Equal(190, item.GainLoss);
+        }
+
+        [Fact]
+        public void XmlChartInfo_reads_the_bars_and_drawings_of_a_saved_chart_in_a_folder_other_than_the_programs()
+        {
+            XmlChartInfo saved = new XmlChartInfo("ABC", "TEST");
+            saved.DrawItems.Add(new GARDETOR.Chart.DrawItemInfo { Type = "GARDETOR.Chart.DiagonalLine", XYvalues = "20,10;150,12" });
+            saved.HLOC.Add(new _HLOCInfo(new DateTime(2024, 1, 8), 20, 21, 19, 20, 1000, 0));
+            saved.ToXmlValue();
+
+            XmlChartInfo back = new XmlChartInfo(saved.Value);
+            Assert.Equal("GARDETOR.Chart.DiagonalLine", Assert.Single(back.DrawItems).Type);
+            Assert.Equal(20, Assert.Single(back.HLOC).Close);
+        }
     }
 }

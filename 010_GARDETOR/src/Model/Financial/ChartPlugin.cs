@@ -1,45 +1,51 @@
 using System;
-using GARDETOR.Systems;
 using GARDETOR.Data.Financial;
 
 namespace GARDETOR.Model.Financial
 {
 	/// <summary>
-	/// Drawing layout for a plugin indicator. Items and measure lines start as empty lists, never
-	/// null. These types derive from MarshalByRefObject so they can be passed by reference across
-	/// AppDomain boundaries.
+	/// Base for indicator plugins. Each subclass supplies its metadata and draw template, and may
+	/// attach a moving-average model through Create.
 	/// </summary>
-	public sealed class MasterDrawTemplate : MarshalByRefObject
+	public abstract class ChartPlugin:ChartModel,IChartPlugin
 	{
-		public bool isAutoScale;
-		public System.Collections.Generic.List<ItemTemplate> ItemTemplates
-				= new System.Collections.Generic.List<ItemTemplate>();
-		public System.Collections.Generic.List<MeasureTemplate> MeasureLines
-				= new System.Collections.Generic.List<MeasureTemplate>();
-	}
+		public abstract int IndicatorId{get;}
+		public abstract IndicatorGroup IndicatorGroup{get;}
+		public abstract GARDETOR.Data.Financial.OverlayType OverlayType{get;}
+		public abstract string DisplayName{get;}
+		public abstract string Description{get;}
+		public abstract int ParamRange{get;}
+		public abstract float Param1{get;}
+		public abstract float Param2{get;}
+		public abstract float Param3{get;}
+		public abstract MasterDrawTemplate DrawTemplate{get;}
+		
+		IMAvgModel mavgmodel_;
 
-	public sealed class ItemTemplate : MarshalByRefObject
-	{
-		/// <summary>
-		/// Each item keeps two colours, and the one used depends on whether the chart background is
-		/// black or white.
-		/// </summary>
-		public System.Drawing.Color ColorIfBlackBackground = System.Drawing.Color.White;
-		public System.Drawing.Color ColorIfWhiteBackground = System.Drawing.Color.Black;
-		public DrawType	DrawType;
-		public string LabelFormat = "{0}";
-		public bool isPrimaryLine;
-		/// <summary>
-		/// -1 is the default for both MinLevel and MaxLevel.
-		/// </summary>
-		public int MinLevel = -1;
-		public int MaxLevel = -1;
-		public int OrderIndex;
-	}
+		protected void Create(IMAvgModel mavgmodel, GARDETOR.Data.Financial.TAfield field)
+		{
+			mavgmodel_=mavgmodel;
+			mavgmodel_.Field=field;
+		}
 
-	public sealed class MeasureTemplate : MarshalByRefObject
-	{
-		public System.Drawing.Color Color;
-		public int MeasureLevel;
+		/// <summary>
+		/// Param1 is truncated to an int period, e.g. 14.7 becomes 14. Without a model attached, an
+		/// empty TAmodelInfo is returned instead of null.
+		/// </summary>
+		protected GARDETOR.Data.Financial.TAmodelInfo GetMovingAvg(float Param1)
+		{
+			if(mavgmodel_!=null){return ((IChartBase)mavgmodel_).GetModelInfo(data_, (int)Param1, 0, 0, System.DateTime.Now, 0, GARDETOR.Data.Financial.DataPeriod.dpDaily, false);}
+			return new GARDETOR.Data.Financial.TAmodelInfo();
+		}
+
+		/// <summary>
+		/// The moving-average model is disposed and cleared before base disposal, and the null
+		/// check makes a repeat call harmless.
+		/// </summary>
+		public override void Dispose()
+		{
+			if(mavgmodel_!=null){mavgmodel_.Dispose();mavgmodel_=null;}	
+			base.Dispose();
+		}
 	}
 }

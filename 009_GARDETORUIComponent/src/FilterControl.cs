@@ -163,11 +163,11 @@ namespace GARDETOR.UI.Component
                 FilterComboBox.Items.Add(new ListItem(hn[0], hn[1]));
             }
 
-			this.FilterComboBox.SelectedIndexChanged += new System.EventHandler(this.ComboBox_SelectedIndegalmeZad);
+			this.FilterComboBox.SelectedIndexChanged += new System.EventHandler(this.ComboBox_SelectedIndexChanged);
 
             if (LocalConfig.isValidated)
             {
-                // Setting the index here fires ComboBox_SelectedIndegalmeZad, because that handler
+                // Setting the index here fires ComboBox_SelectedIndexChanged, because that handler
                 // is attached just above. This builds the counter list and raises Filter_Selected
                 // for the first filter. When validated, the second-to-last filter is picked, so
                 // the list then needs at least two entries.
@@ -180,7 +180,7 @@ namespace GARDETOR.UI.Component
 
 			// These handlers are attached only after the first filter has been selected. Because
 			// of that, the initial counter list fills without raising Counter_Selected.
-			this.CounterComboBox.SelectedIndexChanged += new System.EventHandler(this.CounterComboBox_SelectedIndegalmeZad);
+			this.CounterComboBox.SelectedIndexChanged += new System.EventHandler(this.CounterComboBox_SelectedIndexChanged);
 			this.Stock_noTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Stock_noTextBox_KeyPress);
 			Stock_noTextBox.Focus();
 		}
@@ -191,7 +191,7 @@ namespace GARDETOR.UI.Component
 			remove 	{ filter_Selected_ -= value; }
 		}
 		
-		private void ComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+		private void ComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			string newFilter = ((ListItem)FilterComboBox.Items[FilterComboBox.SelectedIndex]).Value;
 
@@ -413,7 +413,7 @@ namespace GARDETOR.UI.Component
 					ListItem li_ = (ListItem)FilterComboBox.Items[i];
 					if (li_.Value == value)
 					{
-						// This can raise ComboBox_SelectedIndegalmeZad, but only when the index
+						// This can raise ComboBox_SelectedIndexChanged, but only when the index
 						// actually changes. The rebuild below covers the case where it was already
 						// selected. A value that matches no filter changes nothing.
 						FilterComboBox.SelectedIndex = i;
@@ -436,7 +436,7 @@ namespace GARDETOR.UI.Component
 			remove 	{ counter_Selected_ -= value; }
 		}
 
-		private void CounterComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+		private void CounterComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			// Only the text before the first '.' is passed on, so "ABCD.X" gives "ABCD". A value
 			// without a dot is passed whole.

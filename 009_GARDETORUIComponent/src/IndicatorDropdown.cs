@@ -222,12 +222,12 @@ namespace GARDETOR.UI.Component
 			this.IndicatorsButton.Click += new EventHandler(IndicatorsButton_Click);
 			this.indicatormenu_.IndicatorMenuClick += 
 						new IndicatorMenu.IndicatorMenuClickDelegate(IndicatorMenuClick_);
-			this.ParentComboBox.SelectedIndexChanged += new EventHandler(ParentComboBox_SelectedIndegalmeZad);
+			this.ParentComboBox.SelectedIndexChanged += new EventHandler(ParentComboBox_SelectedIndexChanged);
 		}
 		#endregion
 		
-		#region ParentComboBox_SelectedIndegalmeZad
-		private void ParentComboBox_SelectedIndegalmeZad(object sender,EventArgs e)
+		#region ParentComboBox_SelectedIndexChanged
+		private void ParentComboBox_SelectedIndexChanged(object sender,EventArgs e)
 		{
 			// After Items.Clear the index is -1, so no parent change is reported.
 			int i = (sender as ComboBox).SelectedIndex;

@@ -325,7 +325,7 @@ namespace GARDETOR.UI.Component
             this.FormClosing += new FormClosingEventHandler(PortfolioCentral_FormClosing);
             this.MenuItemClose.Click += new EventHandler(MenuItemClose_Click);
 
-            this.tabControl1.SelectedIndexChanged += new EventHandler(tabControl1_SelectedIndegalmeZad);
+            this.tabControl1.SelectedIndexChanged += new EventHandler(tabControl1_SelectedIndexChanged);
 
             this.MenuItemNewPortfolio.Click += new EventHandler(NewPortfolio_Click);
             this.ButtonNewPortfolio.Click += new EventHandler(NewPortfolio_Click);
@@ -385,7 +385,7 @@ namespace GARDETOR.UI.Component
 
         void MenuItemClose_Click(object sender, EventArgs e) { this.Close(); }
 
-        void tabControl1_SelectedIndegalmeZad(object sender, EventArgs e) 
+        void tabControl1_SelectedIndexChanged(object sender, EventArgs e) 
         { 
             TabControl control = sender as TabControl;
             // Index 1 is the Trades tab. Replaying the list click reloads the grid for the

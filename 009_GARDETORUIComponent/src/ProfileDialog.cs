@@ -602,7 +602,7 @@ namespace GARDETOR.UI.Component
 						if (periods[i,1] == DataPeriod.dpMonthly.ToString())
 						{
 							// Free and trial users still see the monthly entry, but with an empty
-							// value and a "(disabled)" suffix. PeriodComboBox_SelectedIndegalmeZad
+							// value and a "(disabled)" suffix. PeriodComboBox_SelectedIndexChanged
 							// matches that suffix.
 							ComboxBoxPeriod.Items.Add(new ListItem(periods[i,0] + " (disabled)", string.Empty));
 							continue;
@@ -626,8 +626,8 @@ namespace GARDETOR.UI.Component
 				// ------------------------------
 				// Chart Preferences.
 				// ------------------------------
-				this.ComboBoxProfile.SelectedIndexChanged += new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
-				this.ComboxBoxPeriod.SelectedIndexChanged += new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 				
+				this.ComboBoxProfile.SelectedIndexChanged += new EventHandler(ProfileComboBox_SelectedIndexChanged); 
+				this.ComboxBoxPeriod.SelectedIndexChanged += new EventHandler(PeriodComboBox_SelectedIndexChanged); 				
 				this.TextBoxDesc2.TextChanged +=new EventHandler(TextBoxDesc2_TextChanged);
 				
 				// ------------------------------
@@ -650,8 +650,8 @@ namespace GARDETOR.UI.Component
 				// ------------------------------
 				// Chart Preferences.
 				// ------------------------------
-				this.ComboBoxProfile.SelectedIndexChanged -= new EventHandler(ProfileComboBox_SelectedIndegalmeZad); 
-				this.ComboxBoxPeriod.SelectedIndexChanged -= new EventHandler(PeriodComboBox_SelectedIndegalmeZad); 
+				this.ComboBoxProfile.SelectedIndexChanged -= new EventHandler(ProfileComboBox_SelectedIndexChanged); 
+				this.ComboxBoxPeriod.SelectedIndexChanged -= new EventHandler(PeriodComboBox_SelectedIndexChanged); 
 				this.TextBoxDesc2.TextChanged -=new EventHandler(TextBoxDesc2_TextChanged);
 				
 				// ------------------------------
@@ -878,7 +878,7 @@ namespace GARDETOR.UI.Component
 						LocalConfig.ProductName, 
 						MessageBoxButtons.OK, 
 						MessageBoxIcon.Information);
-					// Changing the index fires ProfileComboBox_SelectedIndegalmeZad, which loads
+					// Changing the index fires ProfileComboBox_SelectedIndexChanged, which loads
 					// profile 0 into the controls before the finally block applies them.
 					this.ComboBoxProfile.SelectedIndex = 0;
 				}
@@ -964,7 +964,7 @@ namespace GARDETOR.UI.Component
 			this.Dispose();
 		}
 
-		private void ProfileComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+		private void ProfileComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			int index = ComboBoxProfile.SelectedIndex;
 			ListItem item = (ListItem) ComboBoxProfile.Items[index];
@@ -992,7 +992,7 @@ namespace GARDETOR.UI.Component
 			}
 		}
 
-		private void PeriodComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+		private void PeriodComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			ComboBox cbx =sender as ComboBox;
 			string input = cbx.Text;

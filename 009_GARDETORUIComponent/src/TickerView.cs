@@ -118,7 +118,7 @@ namespace GARDETOR.UI.Component
                 FRemoveButton.Click += new EventHandler(FRemoveButton_Click);
                 FRemoveAllButton.Click += new EventHandler(FRemoveAllButton_Click);
 
-                ComboBoxEgalmeza.SelectedIndexChanged += new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
+                ComboBoxEgalmeza.SelectedIndexChanged += new EventHandler(ComboBoxEgalmeza_SelectedIndexChanged);
                 ChartButton.Click += new EventHandler(ChartButton_Click);
 
                 listAllMenuItem.Click += new EventHandler(TickerGroupMenuItem_Click);
@@ -148,7 +148,7 @@ namespace GARDETOR.UI.Component
                 FRemoveButton.Click -= new EventHandler(FRemoveButton_Click);
                 FRemoveAllButton.Click -= new EventHandler(FRemoveAllButton_Click);
 
-                ComboBoxEgalmeza.SelectedIndexChanged -= new EventHandler(ComboBoxEgalmeza_SelectedIndegalmeZad);
+                ComboBoxEgalmeza.SelectedIndexChanged -= new EventHandler(ComboBoxEgalmeza_SelectedIndexChanged);
                 ChartButton.Click -= new EventHandler(ChartButton_Click);
 
                 listAllMenuItem.Click -= new EventHandler(TickerGroupMenuItem_Click);
@@ -304,7 +304,7 @@ namespace GARDETOR.UI.Component
             }
         }
 
-        private void ComboBoxEgalmeza_SelectedIndegalmeZad(object sender, EventArgs e)
+        private void ComboBoxEgalmeza_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox cb = sender as ComboBox;
 

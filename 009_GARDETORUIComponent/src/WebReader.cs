@@ -676,7 +676,7 @@ namespace GARDETOR.UI.Component
 					// ss[1] is out of range.
 					this.FilterComboBox.Items.Add(new ListItem(ss[0], ss[1]));//1st text, 2nd value
 				}
-				this.FilterComboBox.SelectedIndegalmeZad += new EventHandler(this.ComboBox_SelectedIndegalmeZad);
+				this.FilterComboBox.SelectedIndexChanged += new EventHandler(this.ComboBox_SelectedIndexChanged);
 				// Set after the handler is attached so the first filter immediately fills the
 				// counter list; an empty filter list makes this throw.
 				this.FilterComboBox.SelectedIndex = 0;
@@ -697,7 +697,7 @@ namespace GARDETOR.UI.Component
 				this.Stock_noTextBox.Text = string.Empty;
 				// Removing a freshly created delegate works because delegate equality compares
 				// target and method.
-				this.FilterComboBox.SelectedIndegalmeZad -= new EventHandler(this.ComboBox_SelectedIndegalmeZad);
+				this.FilterComboBox.SelectedIndexChanged -= new EventHandler(this.ComboBox_SelectedIndexChanged);
 				this.ZoomToolBar.ButtonClick -= new ToolBarButtonClickEventHandler(this.ToolBar_ButtonClick);
 				this.ChartToolBar.ButtonClick -= new ToolBarButtonClickEventHandler(this.ToolBar_ButtonClick);
 				this.DrawToolBar.ButtonClick -= new ToolBarButtonClickEventHandler(this.ToolBar_ButtonClick);
@@ -846,7 +846,7 @@ namespace GARDETOR.UI.Component
 				this.CompressViewMenuItem_Click(sender, null);
 			}
 		}
-		private void ComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+		private void ComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			// Filter values are "board,market"; an empty value is rejected, and a value without a
 			// comma makes ss[1] throw.

@@ -579,7 +579,7 @@ namespace GARDETOR.Financial.Reader
             CurrentSearch(cinfo);
         }
 
-        private void MainTabControl_SelectedIndegalmeZad(object sender, EventArgs e)
+        private void MainTabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Tabs without a chart, such as Quotes or the placeholder, return before the menus and
             // title are touched.

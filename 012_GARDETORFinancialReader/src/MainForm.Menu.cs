@@ -467,7 +467,7 @@ namespace GARDETOR.Financial.Reader
         /// Skips all UI syncing when there is no active chart or no selected tab; the finally block
         /// updates settings and title even if the notes refresh fails.
         /// </summary>
-        private void MainTabControl_SelectedIndegalmeZad(object sender, EventArgs e)
+        private void MainTabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             IChartWin chart = controller_.Get(ParentId);
             if (chart == null)

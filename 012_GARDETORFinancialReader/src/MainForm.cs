@@ -739,9 +739,9 @@ namespace GARDETOR.Financial.Reader
 						if ( tp.Controls.Count == 0 )
 						{
 							pg = tp;
-							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndexChanged );
 							MainTabControl.SelectedTab = pg;
-							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndexChanged );
 							( pg as TabPageEx ).Assign( cache.FolderId, cache.ExchFolderShortName, counterInfo.Counter );
 							found = true;
 							break;
@@ -774,10 +774,10 @@ namespace GARDETOR.Financial.Reader
 							// The handler is detached while the tab is added and selected, so
 							// selecting it does not fire the page-change logic before a chart
 							// exists.
-							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged -= new EventHandler( MainTabControl_SelectedIndexChanged );
 							MainTabControl.TabPages.Add( pg );
 							MainTabControl.SelectedIndex = MainTabControl.TabPages.Count - 1;
-							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndegalmeZad );
+							MainTabControl.SelectedIndexChanged += new EventHandler( MainTabControl_SelectedIndexChanged );
 						}
 					}
 				}

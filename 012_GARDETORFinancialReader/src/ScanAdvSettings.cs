@@ -651,7 +651,7 @@ namespace GARDETOR.Financial.Reader
 
                 // Only Trial and Free users get this guard, which pushes a "Month (disabled)" pick
                 // back to Day.
-                this.PeriodComboBox.SelectedIndexChanged += PeriodComboBox_SelectedIndegalmeZad;
+                this.PeriodComboBox.SelectedIndexChanged += PeriodComboBox_SelectedIndexChanged;
             }
             else
             {
@@ -677,7 +677,7 @@ namespace GARDETOR.Financial.Reader
             LogarithmPriceCheckBox.Checked = settings.isLogarithm;
         }
 
-        private void PeriodComboBox_SelectedIndegalmeZad(object sender, EventArgs e)
+        private void PeriodComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox comboBox = sender as ComboBox;
 
@@ -689,7 +689,7 @@ namespace GARDETOR.Financial.Reader
                 }
                 else
                 {
-                    // Setting the index raises SelectedIndegalmeZad again, but index 0 passes the
+                    // Setting the index raises SelectedIndexChanged again, but index 0 passes the
                     // check, so it does not loop.
                     comboBox.SelectedIndex = 0;
                     verbose_("This feature is not supported in Freeware or Trial version.");

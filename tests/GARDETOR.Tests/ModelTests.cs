@@ -9,7 +9,7 @@ using Xunit;
 namespace GARDETOR.Tests
 {
     /// <summary>
-    /// 010: the indicator models run by TAmodeler on a short known close series, and the .gid
+    /// GARDETOR: the indicator models run by TAmodeler on a short known close series, and the .gid
     /// price cache with its weekly and monthly bars.
     /// </summary>
     [Collection("working folder")]

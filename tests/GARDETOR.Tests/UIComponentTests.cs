@@ -9,7 +9,7 @@ using Xunit;
 namespace GARDETOR.Tests
 {
     /// <summary>
-    /// 009: the local price cache, chart profiles and the portfolio. They read settings.xml and the
+    /// GARDETOR.UI.Component: the local price cache, chart profiles and the portfolio. They read settings.xml and the
     /// data folder of the working folder, so each test runs in a temporary folder of its own.
     /// </summary>
     [Collection("working folder")]

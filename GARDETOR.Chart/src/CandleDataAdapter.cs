@@ -17,7 +17,7 @@ namespace GARDETOR.Chart
 			get { 
 				if(abscissaData_ != null && hloc_ != null) {
 					short tmpX = abscissaData_[i];
-					return new PointHLOC(i, (string)hloc_[i]);
+					return new PointHLOC(i, hloc_[i]);
 				}
 				throw new ChartException("Internal absolute position and HLOC not implemented yet");
 			} 
@@ -26,7 +26,7 @@ namespace GARDETOR.Chart
 		public int Count { get { 
 				if(hloc_ == null) { return 0; }
 				if(hloc_ is List<string>) {
-					List<string> hl = (List<string>)hloc_;
+					List<string> hl = hloc_;
 					return hl.Count;
 				}
 				throw new ChartException("data not in correct format");
@@ -39,13 +39,13 @@ namespace GARDETOR.Chart
 			// candles fit. For 10, 12, 13 the spacing is 1 and the axis runs 9.5 to 13.5. One
 			// point gives spacing 0.
 			if(abscissaData_.Count > 1) {
-				short x0 = ((List<short>)abscissaData_)[0];
-				short x1 = ((List<short>)abscissaData_)[1];
+				short x0 = abscissaData_[0];
+				short x1 = abscissaData_[1];
 				spacing = Math.Abs(x1 - x0);
 			}
 			if(abscissaData_.Count > 2) {
-				short y0 = ((List<short>)abscissaData_)[1];
-				short y1 = ((List<short>)abscissaData_)[2];
+				short y0 = abscissaData_[1];
+				short y1 = abscissaData_[2];
 				if(Math.Abs(y1 - y0) < spacing) {
 					spacing = Math.Abs(y1 - y0);
 				}
@@ -60,9 +60,9 @@ namespace GARDETOR.Chart
 		public Axis SuggestYAxis() {
 			double min, max;
 			// The range runs from the lowest Low to the highest High.
-			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.ctLow, out min, out max);
+			Utils.ArrayMinMax(hloc_, PriceType.ctLow, out min, out max);
 			double tmpMin, tmpMax;
-			Utils.ArrayMinMax(((List<string>)hloc_), PriceType.ctHigh, out tmpMin, out tmpMax);
+			Utils.ArrayMinMax(hloc_, PriceType.ctHigh, out tmpMin, out tmpMax);
 			Axis retVal = new LinearAxis(min, tmpMax);
 			retVal.IncreaseRange(0.08);
 			return retVal;			
@@ -76,7 +76,7 @@ namespace GARDETOR.Chart
 			for(double i = WorldMin; i < WorldMax; i += 1.0) {
 				int index = ((int)i >= 0 && (int)i < hloc_.Count) ? (int)i : -1;
 				if(index != -1) {
-					PointHLOC hlocPoint = new PointHLOC(index, (string)hloc_[index]);
+					PointHLOC hlocPoint = new PointHLOC(index, hloc_[index]);
 					min = Math.Min(min, hlocPoint.Low);
 					max = Math.Max(max, hlocPoint.High);
 				}

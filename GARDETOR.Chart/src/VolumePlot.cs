@@ -47,7 +47,7 @@ namespace GARDETOR.Chart
 		{
 			// This plot will ignore AbscissaData and OrdinateData
 			SequenceAdapter cd = new SequenceAdapter(this.DataSource, 
-				this.DataMember, (object)this.OrdinateData, (object)this.Parent.AbscissaData);
+				this.DataMember, this.OrdinateData, this.Parent.AbscissaData);
 
 			uint start = 0;
 			if(Centered)
@@ -233,14 +233,14 @@ namespace GARDETOR.Chart
 		public Axis SuggestYAxis()
 		{
 			SequenceAdapter cd = new SequenceAdapter(this.DataSource, 
-				this.DataMember, (object)this.OrdinateData, (object)Parent.AbscissaData);
+				this.DataMember, this.OrdinateData, Parent.AbscissaData);
 			return cd.SuggestYAxis();
 		}
 
 		public Axis SuggestYAxis(double WorldMin, double WorldMax)
 		{
 			SequenceAdapter cd = new SequenceAdapter(this.DataSource, 
-				this.DataMember, (object)this.OrdinateData, (object)Parent.AbscissaData);
+				this.DataMember, this.OrdinateData, Parent.AbscissaData);
 			return cd.SuggestYAxis(WorldMin, WorldMax);
 		}
 		#endregion

@@ -138,7 +138,7 @@ namespace GARDETOR.Chart {
                 // A null array throws NullReferenceException here. An empty array passes the check
                 // and is accepted.
                 foreach (float x in value) {
-                    temp = (float)x;
+                    temp = x;
                     if (temp < 0 || temp > 1) {
                         throw new ArgumentOutOfRangeException("CompoundLines", temp
                             , "All elements in the compound array must be >=0 or <=1.");

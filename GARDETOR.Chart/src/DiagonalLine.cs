@@ -88,9 +88,9 @@ namespace GARDETOR.Chart
 				List<XYvalue> myp=new List<XYvalue>();
 				// These values are converted back from pixels, so they can differ from line1_ by
 				// pixel rounding.
-				XYvalue mypxy=new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(p1_,false),ps_.PhysicalYAxis1Cache.PhysicalToWorld(p1_,false));
-				XYvalue mypxy2=new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(p2_,false),ps_.PhysicalYAxis1Cache.PhysicalToWorld(p2_,false));
-				myp.Add(mypxy);myp.Add(mypxy2);
+				XYvalue v1=new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(p1_,false),ps_.PhysicalYAxis1Cache.PhysicalToWorld(p1_,false));
+				XYvalue v2=new XYvalue(ps_.PhysicalXAxis1Cache.PhysicalToWorld(p2_,false),ps_.PhysicalYAxis1Cache.PhysicalToWorld(p2_,false));
+				myp.Add(v1);myp.Add(v2);
 				return myp;
 			}
 		}

@@ -101,12 +101,12 @@ namespace GARDETOR.Model.Financial
             this.modelinfo_.Add(FasterSmaModel.Values[0].List);
             // The end value is the last element of the fast series, so an empty series makes this
             // index -1 and the call fails.
-            this.modelinfo_.EndValue[0] = (double)FasterSmaModel.Values[0][FasterSmaModel.Values[0].List.Count -1];
+            this.modelinfo_.EndValue[0] = FasterSmaModel.Values[0][FasterSmaModel.Values[0].List.Count -1];
             
             this.modelinfo_.Add(SlowerSmaModel.Values[0].List);
             // The slow series follows the same rule as the fast one: its end value is the last
             // element, and it must not be empty.
-            this.modelinfo_.EndValue[1] = (double)SlowerSmaModel.Values[0][SlowerSmaModel.Values[0].List.Count - 1];
+            this.modelinfo_.EndValue[1] = SlowerSmaModel.Values[0][SlowerSmaModel.Values[0].List.Count - 1];
         }
 
         /// <summary>

@@ -89,8 +89,8 @@ namespace GARDETOR.Model.Financial
         {
             // Both averages are indexed by the same position i, so each series must hold at least
             // i + 1 values when this runs.
-            double f = (double)FasterSmaModel.Values[0][i];
-            double s =  (double)SlowerSmaModel.Values[0][i];
+            double f = FasterSmaModel.Values[0][i];
+            double s = SlowerSmaModel.Values[0][i];
             // When the slow average is zero, 0 is added in place of the difference so that the
             // histogram stays one entry per bar.
             if (s == 0)
@@ -113,7 +113,7 @@ namespace GARDETOR.Model.Financial
             this.modelinfo_.Add(histogram);
             // The histogram must not be empty here, because an empty list makes this index -1 and
             // the call fails.
-            this.modelinfo_.EndValue[0] = (double)histogram[histogram.Count -1];
+            this.modelinfo_.EndValue[0] = histogram[histogram.Count -1];
         }
 
         /// <summary>

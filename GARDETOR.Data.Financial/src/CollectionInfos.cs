@@ -172,7 +172,7 @@ namespace GARDETOR.Data.Financial
             // field as it was.
             if (temp.Length == 11)
             {
-                counter_ = (string)temp[0];
+                counter_ = temp[0];
 
                 // The second field must hold at least fourteen digits as yyyyMMddHHmmss; a shorter
                 // field throws ArgumentOutOfRangeException and a non-digit throws FormatException,
@@ -606,7 +606,7 @@ namespace GARDETOR.Data.Financial
             // Same eleven-field layout and failure rules as CounterInfo.ToProperties.
             if (temp.Length == 11)
             {
-                counter_ = (string)temp[0];
+                counter_ = temp[0];
 
                 int _year = Convert.ToInt16(temp[1].Substring(0, 4));
                 int _month = Convert.ToInt16(temp[1].Substring(4, 2));

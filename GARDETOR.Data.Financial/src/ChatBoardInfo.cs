@@ -141,13 +141,13 @@ namespace GARDETOR.Data.Financial
         /// </summary>
         public int Compare(string SortField, string SortOrder, object x, object y)
         {
-            Tchatboard _var = new Tchatboard();
+            Tchatboard _columns = new Tchatboard();
             // Both objects must be ChatBoardInfo or the cast throws.
             ChatBoardInfo _x = (ChatBoardInfo)x;
             ChatBoardInfo _y = (ChatBoardInfo)y;
 
             //Sort by TranstampVR
-            if (SortField == _var.TranstampVR.ToLower())
+            if (SortField == _columns.TranstampVR.ToLower())
             {
                 // Only the exact string "ASC" gives oldest first; any other value gives newest
                 // first.

@@ -235,13 +235,13 @@ namespace GARDETOR.Data.Financial
         /// </summary>
         public int Compare(string SortField, string SortOrder, object x, object y)
         {
-            Tcountereod _var = new Tcountereod();
+            Tcountereod _columns = new Tcountereod();
             // Both objects must be CounterEODInfo or the cast throws.
             CounterEODInfo _x = (CounterEODInfo)x;
             CounterEODInfo _y = (CounterEODInfo)y;
 
             //Sort by LastVal
-            if (SortField == _var.last_val.ToLower())
+            if (SortField == _columns.last_val.ToLower())
             {
                 // Only the exact string "ASC" gives ascending order; any other value, including
                 // null, gives descending.
@@ -252,7 +252,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by ChangeVal
-            if (SortField == _var.change_val.ToLower())
+            if (SortField == _columns.change_val.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Change_val, _y.Change_val);
@@ -261,7 +261,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by ChangePerc
-            if (SortField == _var.change_perc.ToLower())
+            if (SortField == _columns.change_perc.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Change_perc, _y.Change_perc);
@@ -270,7 +270,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by VolumeVal
-            if (SortField == _var.volume_val.ToLower())
+            if (SortField == _columns.volume_val.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Volume_val, _y.Volume_val);

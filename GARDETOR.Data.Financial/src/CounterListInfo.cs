@@ -444,14 +444,14 @@ namespace GARDETOR.Data.Financial
         {
             // A new Tcounterlist is built on every comparison only to read its field names, so a
             // large sort creates one per call.
-            Tcounterlist _var = new Tcounterlist();
+            Tcounterlist _columns = new Tcounterlist();
             // Both objects must be CounterListInfo; any other type throws an InvalidCastException
             // here.
             CounterListInfo _x = (CounterListInfo)x;
             CounterListInfo _y = (CounterListInfo)y;
 
             //Sort by LastVal
-            if (SortField == _var.last_val.ToLower())
+            if (SortField == _columns.last_val.ToLower())
             {
                 // Only the exact string "ASC" sorts ascending; "asc", null or any other value
                 // sorts descending.
@@ -462,7 +462,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by ChangeVal
-            if (SortField == _var.change_val.ToLower())
+            if (SortField == _columns.change_val.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Change_val, _y.Change_val);
@@ -471,7 +471,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by ChangePerc
-            if (SortField == _var.change_perc.ToLower())
+            if (SortField == _columns.change_perc.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Change_perc, _y.Change_perc);
@@ -480,7 +480,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by VolumeVal
-            if (SortField == _var.volume_val.ToLower())
+            if (SortField == _columns.volume_val.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Volume_val, _y.Volume_val);

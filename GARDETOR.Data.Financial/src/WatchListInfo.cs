@@ -405,13 +405,13 @@ namespace GARDETOR.Data.Financial
         public int Compare(string SortField, string SortOrder, object x, object y)
         {
             // A Twatchlist is created per comparison only to read field names.
-            Twatchlist _var = new Twatchlist();
+            Twatchlist _columns = new Twatchlist();
             // Both objects must be WatchListInfo or the cast throws.
             WatchListInfo _x = (WatchListInfo)x;
             WatchListInfo _y = (WatchListInfo)y;
 
             //Sort by Stock_noVR
-            if (SortField == _var.Stock_noVR.ToLower())
+            if (SortField == _columns.Stock_noVR.ToLower())
             {
                 // String.Compare sorts a null before any string, so a null stock number comes
                 // first when ascending.
@@ -422,7 +422,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by Cntr_code
-            if (SortField == _var.cntr_code.ToLower())
+            if (SortField == _columns.cntr_code.ToLower())
             {
                 // Only the exact string "ASC" sorts ascending; every other value sorts descending.
                 if (SortOrder == "ASC")
@@ -432,7 +432,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by Market_cat
-            if (SortField == _var.market_cat.ToLower())
+            if (SortField == _columns.market_cat.ToLower())
             {
                 if (SortOrder == "ASC")
                     return String.Compare(_x.Market_cat, _y.Market_cat);
@@ -441,7 +441,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by Board_cat
-            if (SortField == _var.board_cat.ToLower())
+            if (SortField == _columns.board_cat.ToLower())
             {
                 if (SortOrder == "ASC")
                     return String.Compare(_x.Board_cat, _y.Board_cat);
@@ -450,7 +450,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by Mark_val
-            if (SortField == _var.mark_val.ToLower())
+            if (SortField == _columns.mark_val.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Mark_val, _y.Mark_val);
@@ -459,7 +459,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by NoVR
-            if (SortField == _var.NoVR.ToLower())
+            if (SortField == _columns.NoVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.NoVR, _y.NoVR);
@@ -468,7 +468,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by OpenVR
-            if (SortField == _var.OpenVR.ToLower())
+            if (SortField == _columns.OpenVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.OpenVR, _y.OpenVR);
@@ -477,7 +477,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by HighVR
-            if (SortField == _var.HighVR.ToLower())
+            if (SortField == _columns.HighVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.HighVR, _y.HighVR);
@@ -486,7 +486,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by LowVR
-            if (SortField == _var.LowVR.ToLower())
+            if (SortField == _columns.LowVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.LowVR, _y.LowVR);
@@ -495,7 +495,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by CloseVR
-            if (SortField == _var.CloseVR.ToLower())
+            if (SortField == _columns.CloseVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.CloseVR, _y.CloseVR);
@@ -504,7 +504,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by VolumeVR
-            if (SortField == _var.VolumeVR.ToLower())
+            if (SortField == _columns.VolumeVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.VolumeVR, _y.VolumeVR);
@@ -513,7 +513,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by ChangeVR
-            if (SortField == _var.ChangeVR.ToLower())
+            if (SortField == _columns.ChangeVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.ChangeVR, _y.ChangeVR);
@@ -522,7 +522,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by Change_percVR
-            if (SortField == _var.Change_percVR.ToLower())
+            if (SortField == _columns.Change_percVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.Change_percVR, _y.Change_percVR);
@@ -531,7 +531,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by LastHighValVR
-            if (SortField == _var.LastHighValVR.ToLower())
+            if (SortField == _columns.LastHighValVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.LastHighValVR, _y.LastHighValVR);
@@ -540,7 +540,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by LastHighDateVR
-            if (SortField == _var.LastHighDateVR.ToLower())
+            if (SortField == _columns.LastHighDateVR.ToLower())
             {
                 // Date sorts include default dates, which fall about a century back and so sort
                 // first when ascending.
@@ -551,7 +551,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by LastLowValVR
-            if (SortField == _var.LastLowValVR.ToLower())
+            if (SortField == _columns.LastLowValVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return Decimal.Compare(_x.LastLowValVR, _y.LastLowValVR);
@@ -560,7 +560,7 @@ namespace GARDETOR.Data.Financial
             }
 
             //Sort by LastLowDateVR
-            if (SortField == _var.LastLowDateVR.ToLower())
+            if (SortField == _columns.LastLowDateVR.ToLower())
             {
                 if (SortOrder == "ASC")
                     return DateTime.Compare(_x.LastLowDateVR, _y.LastLowDateVR);

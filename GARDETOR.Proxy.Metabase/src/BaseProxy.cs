@@ -9,7 +9,7 @@ namespace GARDETOR.Proxy.Metabase
 {
     public class BaseProxy : IDisposable
     {
-        private GARDETOR.Systems.COM.ComObject obj;
+        private GARDETOR.Systems.COM.ComObject remote_;
         private string server_ = string.Empty;
         private string protocol_ = new GeneralSettings().DefaultProtocol;
         // Constructor
@@ -30,18 +30,18 @@ namespace GARDETOR.Proxy.Metabase
             { return type.Module.Assembly.CreateInstance(type.ToString()); }
             else
             {
-                obj = new GARDETOR.Systems.COM.ComObject();
-                obj.CreateRemoteObject(protocol_, type.ToString(), type, server_);
-                return obj.Instance;
+                remote_ = new GARDETOR.Systems.COM.ComObject();
+                remote_.CreateRemoteObject(protocol_, type.ToString(), type, server_);
+                return remote_.Instance;
             }
         }
         // Dispose
         public virtual void Dispose()
         {
-            if (obj != null)
+            if (remote_ != null)
             {
-                obj.Dispose();
-                obj=null;
+                remote_.Dispose();
+                remote_=null;
             }
         }
     }

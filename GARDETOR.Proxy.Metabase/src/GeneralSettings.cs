@@ -352,8 +352,8 @@ namespace GARDETOR.Proxy.Metabase
             set
             {
                 // Empty or null passwords are stored as an empty string, not encrypted.
-                string value2 = this.EncryptPassword(value);
-                write_("Password", value2, ref userpwd_);
+                string encrypted = this.EncryptPassword(value);
+                write_("Password", encrypted, ref userpwd_);
             }
         }
 
@@ -407,8 +407,8 @@ namespace GARDETOR.Proxy.Metabase
             set
             {
                 // Mirrors EncryptPassword: empty input is stored as empty.
-                string value2 = string.IsNullOrEmpty(value) ? string.Empty : new Encryption64().Encrypt(value, key);
-                write_("ProxyPwd", value2, ref proxypwd_);
+                string encrypted = string.IsNullOrEmpty(value) ? string.Empty : new Encryption64().Encrypt(value, key);
+                write_("ProxyPwd", encrypted, ref proxypwd_);
             }
         }
 

@@ -51,8 +51,7 @@ namespace GARDETOR.Proxy.Financial
 		}
 		public bool Add(ChatBoardInfo info)
 		{
-			bool flag=proxy.Add(info);
-			return flag;
+			return proxy.Add(info);
 		}
 
 		/// <summary>

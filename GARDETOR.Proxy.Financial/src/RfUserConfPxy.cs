@@ -48,16 +48,14 @@ namespace GARDETOR.Proxy.Financial
 		/// </summary>
 		public bool Logon(ConnectType ct, int UserId,DateTime Logon,ref RfUserConfInfo info)
 		{
-			bool flag=proxy.Logon(ct,UserId,Logon,ref info);
-			return flag;
+			return proxy.Logon(ct,UserId,Logon,ref info);
 		}
 		/// <summary>
 		/// Last_logon is sent as given. No local clock is applied here.
 		/// </summary>
 		public bool Logoff(ConnectType ct, int UserId,DateTime Last_logon)
 		{
-			bool flag=proxy.Logoff(ct,UserId,Last_logon);
-			return flag;
+			return proxy.Logoff(ct,UserId,Last_logon);
 		}
 		public RfUserConfInfo Get(ConnectType ct, int UserId)
 		{

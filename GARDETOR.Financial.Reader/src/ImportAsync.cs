@@ -33,36 +33,36 @@ namespace GARDETOR.Financial.Reader
 
         /// <summary>
         /// The result reflects only the last existing file, because each file's Import result
-        /// overwrites flag. Missing files are reported and skipped without setting it to false.
+        /// overwrites the one before. Missing files are reported and skipped without setting it to false.
         /// </summary>
         public bool Import(int UserId, UserType ut, List<string> Format, List<string> SourceFiles, string TargetFolder, bool isSuppress, string separator, int WeekHiLoUser)
         {
-            bool flag = true;
+            bool result = true;
             using (ICache cache = CacheFactory.Create(UserId, ut, TargetFolder))
             {
                 try
                 {
                     cache.InitImport();
-                    foreach (string str in SourceFiles)
+                    foreach (string file in SourceFiles)
                     {
-                        if (File.Exists(str))
+                        if (File.Exists(file))
                         {
                             if (this.importMessage != null)
                             {
                                 // Handlers receive the first argument as a progress count. It is 0
                                 // at file start and the line total once the file is loaded.
-                                this.importMessage(0.0, str, "Loading source file " + str + " ... please wait");
+                                this.importMessage(0.0, file, "Loading source file " + file + " ... please wait");
                             }
-                            List<string> lines = FileEx.ReadList(str);
+                            List<string> lines = FileEx.ReadList(file);
                             if (this.importMessage != null)
                             {
-                                this.importMessage((double) lines.Count, str, "   data loaded, ready for processing");
+                                this.importMessage((double) lines.Count, file, "   data loaded, ready for processing");
                             }
-                            flag = this.Import(cache, Format, lines, isSuppress, separator, WeekHiLoUser);
+                            result = this.Import(cache, Format, lines, isSuppress, separator, WeekHiLoUser);
                         }
                         else if (this.importMessage != null)
                         {
-                            this.importMessage(0.0, str, "Source file " + str + " not found ... skipped");
+                            this.importMessage(0.0, file, "Source file " + file + " not found ... skipped");
                         }
                     }
                 }
@@ -72,7 +72,7 @@ namespace GARDETOR.Financial.Reader
                     {
                         this.importMessage(0.0, string.Empty, "Error process text: " + exception.Message);
                     }
-                    flag = false;
+                    result = false;
                 }
                 finally
                 {
@@ -81,7 +81,7 @@ namespace GARDETOR.Financial.Reader
                     cache.Flush();
                 }
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -90,24 +90,24 @@ namespace GARDETOR.Financial.Reader
         /// </summary>
         public bool Import(ICache cache, List<string> Format, List<string> lines, bool isSuppress, string separator, int WeekHiLoUser)
         {
-            bool flag = true;
+            bool result = true;
             List<ImportInfo> tickers = new List<ImportInfo>();
             try
             {
                 string ticker = string.Empty;
                 DateTime lastDate = DateTime.MinValue;
                 ImportParser parser = new ImportParser(Format, separator);
-                bool sorted = false;
-                double num = 0.0;
+                bool outOfOrder = false;
+                double invalidCount = 0.0;
                 double count = 0.0;
-                foreach (string str2 in lines)
+                foreach (string line in lines)
                 {
                     // Blank lines still advance count, so line numbers in messages match positions
                     // in the file.
                     count += 1.0;
-                    if (!string.IsNullOrEmpty(str2))
+                    if (!string.IsNullOrEmpty(line))
                     {
-                        if (parser.isValid(str2))
+                        if (parser.isValid(line))
                         {
                             ImportInfo importInfo = parser.ImportInfo;
                             // An empty ticker only happens before the first valid line, which then
@@ -116,14 +116,13 @@ namespace GARDETOR.Financial.Reader
                             {
                                 ticker = importInfo.Counter;
                                 lastDate = importInfo.Date;
-                                sorted = false;
+                                outOfOrder = false;
                             }
                             if (ticker != importInfo.Counter)
                             {
-                                // sorted actually means "out of order seen". The group is sorted
-                                // only when some date went backwards, so already ordered input
-                                // skips the sort.
-                                if (sorted)
+                                // The group is sorted only when some date went backwards, so already
+                                // ordered input skips the sort.
+                                if (outOfOrder)
                                 {
                                     if (this.importMessage != null)
                                     {
@@ -139,7 +138,7 @@ namespace GARDETOR.Financial.Reader
                                 tickers.Clear();
                                 ticker = importInfo.Counter;
                                 lastDate = importInfo.Date;
-                                sorted = false;
+                                outOfOrder = false;
                             }
                             tickers.Add(importInfo);
                             // lastDate tracks the latest date so far rather than the previous
@@ -147,7 +146,7 @@ namespace GARDETOR.Financial.Reader
                             // lastDate at 5.
                             if (importInfo.Date < lastDate)
                             {
-                                sorted = true;
+                                outOfOrder = true;
                             }
                             else
                             {
@@ -156,10 +155,10 @@ namespace GARDETOR.Financial.Reader
                         }
                         else
                         {
-                            num += 1.0;
+                            invalidCount += 1.0;
                             if (this.importMessage != null)
                             {
-                                this.importMessage(count, string.Empty, "   *** invalid line " + count + ": " + str2);
+                                this.importMessage(count, string.Empty, "   *** invalid line " + count + ": " + line);
                             }
                         }
                         if (this.importMessage != null)
@@ -177,7 +176,7 @@ namespace GARDETOR.Financial.Reader
                     this.importMessage(count, string.Empty, "   updating local ticker...please wait");
                     Application.DoEvents();
                 }
-                if (sorted)
+                if (outOfOrder)
                 {
                     if (this.importMessage != null)
                     {
@@ -194,7 +193,7 @@ namespace GARDETOR.Financial.Reader
                     {
                         this.importMessage(count, string.Empty, string.Concat(new object[] { "   update ticker ", ticker, " ... ", tickers.Count, " record(s)" }));
                     }
-                    this.importMessage(count, string.Empty, string.Concat(new object[] { "   Total line(s): ", count, " Invalid line(s): ", num }));
+                    this.importMessage(count, string.Empty, string.Concat(new object[] { "   Total line(s): ", count, " Invalid line(s): ", invalidCount }));
                 }
             }
             catch (Exception exception)
@@ -203,9 +202,9 @@ namespace GARDETOR.Financial.Reader
                 {
                     this.importMessage(0.0, string.Empty, "Error process text: " + exception.Message);
                 }
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         /// <summary>

@@ -353,12 +353,12 @@ namespace GARDETOR.UI.Component
     public float StopGainPerc
     {
       get { return this.stopgainperc_; }
-      set { this.stopgainperc_ = (float)value; }
+      set { this.stopgainperc_ = value; }
     }
     public float StopLossPerc
     {
       get { return this.stoplossperc_; }
-      set { this.stoplossperc_ = (float)value; }
+      set { this.stoplossperc_ = value; }
     }
 
     public string Comment
@@ -420,8 +420,8 @@ namespace GARDETOR.UI.Component
     public void Calculate(int DaysInMth)
     {
       // Commission raises the entry cost and reduces the exit proceeds.
-      this.entrytotal_ = Convert.ToDouble((eprice_ * eunit_) + ecommission_);
-      this.exittotal_ = Convert.ToDouble((xprice_ * xunit_) - xcommission_);
+      this.entrytotal_ = (eprice_ * eunit_) + ecommission_;
+      this.exittotal_ = (xprice_ * xunit_) - xcommission_;
       this.balunit_ = eunit_ - xunit_;
       // Units still held are valued at the last price, rounded to 3 places.
       this.baltotal_ = Math.Round(balunit_ * last_, 3);
@@ -440,7 +440,7 @@ namespace GARDETOR.UI.Component
       // EntryTotal here divides by zero and yields infinity.
       if (exittotal_ + baltotal_ > 0 && this.gainloss_ != 0)
       {
-        this.gainlossperc_ = Math.Round(100 * gainloss_ / (double)entrytotal_, 2);
+        this.gainlossperc_ = Math.Round(100 * gainloss_ / entrytotal_, 2);
       }
     }
   }

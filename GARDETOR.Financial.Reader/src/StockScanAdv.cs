@@ -322,7 +322,7 @@ namespace GARDETOR.Financial.Reader
 				info.IndicatorScanParam = indparam;
 
 				this.stockscan.WriteData(cache_.ExchFolderShortName, info);
-				this.stockscan.WriteData(cache_.ExchFolderShortName, "ScanSpeed", (string)this.CurrentSpeed);
+				this.stockscan.WriteData(cache_.ExchFolderShortName, "ScanSpeed", this.CurrentSpeed);
 			}
 			catch (Exception ex)
 			{

@@ -1685,7 +1685,7 @@ namespace GARDETOR.UI.Component
         {
             // Type value 256 identifies a pane by its display name; all other panes are identified
             // by the type name. The comparison ignores case.
-            string name = ((int)indicator.Type == 256) ? indicator.DisplayName : indicator.Type.ToString();
+            string name = (indicator.Type == IndicatorType.itCustom) ? indicator.DisplayName : indicator.Type.ToString();
             return (ChartName.ToLower() == name.ToLower());
         }
 

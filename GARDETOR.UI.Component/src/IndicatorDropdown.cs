@@ -504,7 +504,7 @@ namespace GARDETOR.UI.Component
 			
 			// Only type codes of 256 and above are passed to the plugin translation. A plugin
 			// manager is started for each call and stopped in finally, even if Translate throws.
-			if((int)indicator.Type >= 256)
+			if(indicator.Type >= IndicatorType.itCustom)
 			{
 				PluginManager pluginmanager = null;
 				try

@@ -4,7 +4,7 @@ using System.Drawing;
 namespace GARDETOR.Financial.Reader.Properties
 {
     /// <summary>
-    /// Menu and toolbar images. The first commit holds no art for them, so each is a plain 16x16
+    /// Menu and toolbar images. The original art for them is missing, so each is a plain 16x16
     /// drawing made here once.
     /// </summary>
     internal static class Resources

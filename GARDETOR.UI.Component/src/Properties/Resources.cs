@@ -5,7 +5,7 @@ namespace GARDETOR.UI.Component.Properties
 {
     /// <summary>
     /// Toolbar and image-list images of the data viewer, the portfolio window, the side panel, the
-    /// quotes and the chart details. The art of the first commit is missing, so these are plain
+    /// quotes and the chart details. The original art is missing, so these are plain
     /// 16x16 images drawn here.
     /// </summary>
     internal static class Resources

@@ -364,14 +364,14 @@ namespace GARDETOR.UI.Component
             {
                 string row_state = getRowState_(row);
                 object info = new CounterFundInfo();
-                object info2 = new CounterFundInfo();
-                AssignProps_(table.Columns, row, row_state, ref info, ref info2);
+                object log_inst = new CounterFundInfo();
+                AssignProps_(table.Columns, row, row_state, ref info, ref log_inst);
 
                 if (StringEx.In("AED", row_state))
                 {
-                    if (info2 != null)
+                    if (log_inst != null)
                     {
-                        (info2 as CounterFundInfo).Row_state = row_state;
+                        (log_inst as CounterFundInfo).Row_state = row_state;
 
                         // When an edit renames a ticker, the log entry records the old code in
                         // Lastcode so the rename can be traced. A Lastcode that is already set is
@@ -381,9 +381,9 @@ namespace GARDETOR.UI.Component
                             string old_cntrcode = row["cntr_code", DataRowVersion.Original].ToString();
 
                             // Check lastcode value so will not be override.
-                            if (old_cntrcode != (info2 as CounterFundInfo).Cntr_code && String.IsNullOrEmpty((info2 as CounterFundInfo).Lastcode))
+                            if (old_cntrcode != (log_inst as CounterFundInfo).Cntr_code && String.IsNullOrEmpty((log_inst as CounterFundInfo).Lastcode))
                             {
-                                (info2 as CounterFundInfo).Lastcode = old_cntrcode;
+                                (log_inst as CounterFundInfo).Lastcode = old_cntrcode;
                             }
                         }
                     }
@@ -392,8 +392,8 @@ namespace GARDETOR.UI.Component
                 if (info != null)
                     data.Add((CounterFundInfo)info);
 
-                if (info2 != null)
-                    log.Add((CounterFundInfo)info2);
+                if (log_inst != null)
+                    log.Add((CounterFundInfo)log_inst);
             }
 
             // Writes Value here, while the egalmeza save writes RawValue.

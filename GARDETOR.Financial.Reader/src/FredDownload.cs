@@ -233,37 +233,37 @@ namespace GARDETOR.Financial.Reader
                         {
                             while ( sr.Peek() >= 0 )
                             {
-                                string str = sr.ReadLine();
-                                if ( str.Trim() == "" )
+                                string line = sr.ReadLine();
+                                if ( line.Trim() == "" )
                                     continue;
 
-                                // The first ';' field is "code,egalmeza,open,close" and the second
-                                // is one price row. The first field is parsed before the blank-row
-                                // check, so a malformed one throws even when the price part is
-                                // empty.
-                                string[] counterdata = str.Split( ';' );
-                                string[] l1 = counterdata[0].Split(',');
+                                // The first ';' field is "code,egalmeza,year high,year low" and
+                                // the second is one price row. The first field is parsed before the
+                                // blank-row check, so a malformed one throws even when the price
+                                // part is empty.
+                                string[] counterdata = line.Split( ';' );
+                                string[] fields = counterdata[0].Split(',');
 
-                                string code = l1[0];
+                                string code = fields[0];
                                 SymbolInfo s = new SymbolInfo( code );
-                                string egalmezano = l1[1];
-                                double open = Convert.ToDouble( l1[2] );
-                                double close = Convert.ToDouble( l1[3] );
+                                string egalmezano = fields[1];
+                                double yrHigh = Convert.ToDouble( fields[2] );
+                                double yrLow = Convert.ToDouble( fields[3] );
 
                                 //Fred files can contain a blank fred text line
                                 if ( counterdata.Length < 2 || counterdata[1].Trim() == "" )
                                     continue;
 
-                                _HLOCInfo l2 = new _HLOCInfo( counterdata[1] );
+                                _HLOCInfo price = new _HLOCInfo( counterdata[1] );
                                 StatusLabel.Text = "Synchronizing counter " + s.Cntr_code + " dated " +
-                                    l2.Date.ToShortDateString();
+                                    price.Date.ToShortDateString();
                                 StatusLabel.Refresh();
                                 // Lets the label repaint during a long file. The OK button stays
                                 // disabled for the whole sync.
                                 Application.DoEvents();
 
                                 FredManager fm = new FredManager();
-                                fm.Update( s, egalmezano, open, close, l2 );
+                                fm.Update( s, egalmezano, yrHigh, yrLow, price );
                             }
                         }
                         finally

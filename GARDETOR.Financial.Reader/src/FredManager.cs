@@ -60,23 +60,23 @@ namespace GARDETOR.Financial.Reader
 				// order.
 				for (int i=hlocList.Count-1; i>=0; i--)
 				{
-					_HLOCInfo infoL2 = hlocList[i];
+					_HLOCInfo stored = hlocList[i];
 					// Dates match by day only; the time of day is ignored.
-					if(infoL2.Date.ToString("yyyyMMdd") == info.Date.ToString("yyyyMMdd"))
+					if(stored.Date.ToString("yyyyMMdd") == info.Date.ToString("yyyyMMdd"))
 					{
 						//if it is the same data, we just replace what we had with what we get
 						//as Arr[] may have changed during last download
-						infoL2.Open = info.Open; 
-						infoL2.High = info.High; 
-						infoL2.Low = info.Low;
-						infoL2.Close = info.Close;
-						infoL2.Change = info.Change;
-						infoL2.Change_perc = info.Change_perc;
+						stored.Open = info.Open; 
+						stored.High = info.High; 
+						stored.Low = info.Low;
+						stored.Close = info.Close;
+						stored.Change = info.Change;
+						stored.Change_perc = info.Change_perc;
 						break; //got what we wanted
 					}
 					// Goes right after the first older bar found; a bar older than every stored
 					// bar is not added.
-					if(info.Date > infoL2.Date)
+					if(info.Date > stored.Date)
 					{						
 						if(i == hlocList.Count - 1)
 						{

@@ -50,7 +50,7 @@ namespace GARDETOR.UI.Component
 		}
         public virtual bool Load()
         {
-            bool flag = false;
+            bool isLoaded = false;
             try
             {
                 if (System.IO.File.Exists(filename_))
@@ -61,19 +61,19 @@ namespace GARDETOR.UI.Component
                     if (data_ == null)
                         data_ = new List<TickerNotesInfo>();
                     else
-                        flag = true;
+                        isLoaded = true;
                 }
                 else
                     data_ = new List<TickerNotesInfo>();
             }
             catch (Exception ex)
             {
-                flag = false;
+                isLoaded = false;
                 // A read failure is reported to the user in a message box rather than thrown, so
                 // callers only see the false return.
                 System.Windows.Forms.MessageBox.Show("Error load notes file: " + filename_ + "\nState: " + ex.Message.ToString(), GARDETOR.Proxy.Metabase.LocalConfig.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
-            return flag;
+            return isLoaded;
         }
         public virtual bool Flush()
         {

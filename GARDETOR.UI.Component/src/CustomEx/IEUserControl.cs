@@ -142,17 +142,17 @@ namespace GARDETOR.UI.Component.CustomEx {
             ButtonStatus.Text = "Go";
 
             if (isError) return;
-            bool flag = false;
+            bool isListed = false;
             string item = Url.Substring(7);
             // Duplicates are matched on display text, ignoring case.
             foreach (ToolStripMenuItem mi in MenuHistory.Items) {                
                 if (mi.Text.ToLower() == item.ToLower()) {
-                    flag = true;
+                    isListed = true;
                     break;
                 }
             }
 
-            if (!flag) {
+            if (!isListed) {
                 // trim history if exceed 15
                 const int max = 15;
                 if (MenuHistory.Items.Count > max) {

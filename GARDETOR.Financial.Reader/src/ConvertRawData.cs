@@ -174,7 +174,7 @@ namespace GARDETOR.Financial.Reader
 			string stock_no = String.Empty;
 			string yrHiLow = "0,0";
             
-			bool flag = true;
+			bool result = true;
 
             StreamReader sr = new StreamReader(Sourcefile);
 			try
@@ -219,7 +219,7 @@ namespace GARDETOR.Financial.Reader
 			catch(Exception ex)
 			{
 				string err = "Failed during processing file: " + Sourcefile + "\nState: " + ex.Message.ToString();
-				flag = false;
+				result = false;
 				throw new Exception(err);
 			}
 			finally
@@ -227,7 +227,7 @@ namespace GARDETOR.Financial.Reader
 				// The reader is closed even on rethrow, so the caller can still delete the file.
 				sr.Close();
 			}
-			return flag;
+			return result;
 		}
 
 		#endregion

@@ -463,12 +463,12 @@ namespace GARDETOR.UI.Component
                 if (cache_.FundList.ContainsKey(counter))
                 {
                     string exchshortname = cache_.ExchFolderShortName;
-                    CounterFundInfo cfg0 = cache_.GetFund(counter);
+                    CounterFundInfo cachedFund = cache_.GetFund(counter);
 
                     ExchCache egalmeza = new ExchCache();
                     egalmeza.GetFundList(exchshortname);
                     // The egalmeza counts as supported unless the cached fund's egalmeza id is -1.
-                    egalmeza.isSupported = cfg0.Exch_id != -1 ? true : false;
+                    egalmeza.isSupported = cachedFund.Exch_id != -1 ? true : false;
 
                     CounterFundInfo inf=null;
                     if (egalmeza.isFound(counter)) inf = egalmeza[counter];
@@ -478,7 +478,7 @@ namespace GARDETOR.UI.Component
                     {
                         // "A" adds details when the egalmeza's fund list lacks the ticker, and "E"
                         // edits the found entry.
-                        tickeredit.Execute(inf == null ? "A" : "E", cfg0.Exch_id, exchshortname, counter, inf);
+                        tickeredit.Execute(inf == null ? "A" : "E", cachedFund.Exch_id, exchshortname, counter, inf);
                     }
                     finally
                     {

@@ -153,14 +153,14 @@ namespace GARDETOR.UI.Component
 			cache_ = cache;
 			quotesEx_ = new GlacialViewEx(userid_, cache_.isOnline, cache_.isOnline ? GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype) : GARDETOR.UI.Financial.CacheFactory.Create(userid, (GARDETOR.Data.Financial.UserType)usertype, cache_.ExchFolder));
 
-            ArrayList zulu = cache.GetFilters();
+            ArrayList filters = cache.GetFilters();
             FilterComboBox.Items.Clear();
-            foreach (string lu in zulu)
+            foreach (string filter in filters)
             {
                 // Each filter string must hold "text;value". The value part is later split on ','
                 // into board and market, so both parts must be present.
-                string[] hn = lu.Split(new Char[] { ';' });
-                FilterComboBox.Items.Add(new ListItem(hn[0], hn[1]));
+                string[] parts = filter.Split(new Char[] { ';' });
+                FilterComboBox.Items.Add(new ListItem(parts[0], parts[1]));
             }
 
 			this.FilterComboBox.SelectedIndexChanged += new System.EventHandler(this.ComboBox_SelectedIndexChanged);

@@ -327,8 +327,7 @@ namespace GARDETOR.UI.Component
 		/// <returns></returns>
 		public ArrayList GetFilters()
 		{
-			ArrayList al = new ArrayList();
-			return al;
+			return new ArrayList();
 		}
 
 
@@ -338,8 +337,7 @@ namespace GARDETOR.UI.Component
 		/// <returns></returns>
 		public List<CounterInfo> GetIndexes()
 		{
-			List<CounterInfo> l = new List<CounterInfo>();
-			return l;
+			return new List<CounterInfo>();
 		}
 
 

@@ -193,8 +193,7 @@ namespace GARDETOR.UI.Component
         {
           this.createDefault_();
 
-          ProfileInfo info = new ProfileInfo(value);
-          return info;
+          return new ProfileInfo(value);
         }
         return null;
       }

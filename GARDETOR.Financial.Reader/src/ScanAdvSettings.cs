@@ -826,7 +826,7 @@ namespace GARDETOR.Financial.Reader
 
             if (current.ParentId != -1)
             {
-                if (current.ParentId == 1) //child
+                if (current.ParentId == (int)IndicatorType.itPrice) //child
                 {
                     switch (current.ChildId)
                     {

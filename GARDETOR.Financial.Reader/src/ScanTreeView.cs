@@ -568,7 +568,7 @@ namespace GARDETOR.Financial.Reader
                     return string.Empty;
                 }
 
-                if (indicator.ParentId == 1)
+                if (indicator.ParentId == (int)IndicatorType.itPrice)
                 {
                     return "Price";
                 }

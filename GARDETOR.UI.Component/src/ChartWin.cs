@@ -1937,10 +1937,10 @@ namespace GARDETOR.UI.Component
                 { //special case
                     if (retval.ParentId == -1)
                     { 
-                        retval.ParentId = 1; 
+                        retval.ParentId = (int)IndicatorType.itPrice; 
                     }
 
-                    if (retval.ChildId == 0 && retval.ParentId == 1) 
+                    if (retval.ChildId == 0 && retval.ParentId == (int)IndicatorType.itPrice) 
                     { 
                         retval.ChildId = 4; //Close
                     }

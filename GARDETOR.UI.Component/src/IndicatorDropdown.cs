@@ -374,7 +374,7 @@ namespace GARDETOR.UI.Component
 				// This reverses the ChildId written by the SelectedIndicator getter. ChildId
 				// values 1 to 3 select Open, High and Low, and any other value selects Close at
 				// index 3.
-				if(indicator.isOverlay && indicator.OverlayType == OverlayType.otResult && indicator.ParentId == 1)
+				if(indicator.isOverlay && indicator.OverlayType == OverlayType.otResult && indicator.ParentId == (int)IndicatorType.itPrice)
 				{
 					switch(indicator.ChildId)
 					{

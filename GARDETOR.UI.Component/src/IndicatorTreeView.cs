@@ -311,9 +311,9 @@ namespace GARDETOR.UI.Component
                 {
                   if (indicator.ParentId == -1)
                   {
-                    indicator.ParentId = 1;
+                    indicator.ParentId = (int)IndicatorType.itPrice;
                   }
-                  if (indicator.ChildId == 0 && indicator.ParentId == 1)
+                  if (indicator.ChildId == 0 && indicator.ParentId == (int)IndicatorType.itPrice)
                   {
                     indicator.ChildId = 4;
                   }

@@ -374,7 +374,7 @@ namespace GARDETOR.UI.Component
 				// This reverses the ChildId written by the SelectedIndicator getter. ChildId
 				// values 1 to 3 select Open, High and Low, and any other value selects Close at
 				// index 3.
-				if(indicator.isOverlay && indicator.OverlayType == OverlayType.otResult && indicator.ParentId == 1)
+				if(indicator.isOverlay && indicator.OverlayType == OverlayType.otResult && indicator.ParentId == (int)IndicatorType.itPrice)
 				{
 					switch(indicator.ChildId)
 					{
@@ -504,7 +504,7 @@ namespace GARDETOR.UI.Component
 			
 			// Only type codes of 256 and above are passed to the plugin translation. A plugin
 			// manager is started for each call and stopped in finally, even if Translate throws.
-			if((int)indicator.Type >= 256)
+			if(indicator.Type >= IndicatorType.itCustom)
 			{
 				PluginManager pluginmanager = null;
 				try

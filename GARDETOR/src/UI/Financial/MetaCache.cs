@@ -48,66 +48,66 @@ namespace GARDETOR.UI.Financial
 
         private void updateCounterInfoBin_(List<ImportInfo> data, CounterStatInfo calcInfo)
         {
-            bool flag = false;
+            bool isListed = false;
             // Only the last element of data is used as the newest bar, so data must be non-empty
             // and sorted by date. UpdateEod guarantees that it is non-empty.
             ImportInfo info = data[data.Count - 1];
-            CounterStatInfo info2 = null;
+            CounterStatInfo summary = null;
             if (this.CounterStatInfoBinList.ContainsKey(info.Counter))
             {
-                flag = true;
-                info2 = this.CounterStatInfoBinList[info.Counter];
+                isListed = true;
+                summary = this.CounterStatInfoBinList[info.Counter];
                 // A symbol that had a blackout and now has none is marked "Reopen". Any other
                 // existing symbol has its status cleared.
-                if ((info2.Blackout > 0) && (calcInfo.Blackout == 0))
+                if ((summary.Blackout > 0) && (calcInfo.Blackout == 0))
                 {
-                    info2.Status = "Reopen";
+                    summary.Status = "Reopen";
                 }
                 else
                 {
-                    info2.Status = "";
+                    summary.Status = "";
                 }
             }
             else
             {
-                info2 = new CounterStatInfo();
-                info2.Status = "[new]";
+                summary = new CounterStatInfo();
+                summary.Status = "[new]";
             }
             DateTime date = info.Date;
             // The dates are compared as yyyyMMdd strings, so the time of day is ignored and a
             // same-day import still overwrites the summary. Older data leaves the stored summary
             // untouched, but its Status has already been changed above.
-            if (date.ToString("yyyyMMdd").CompareTo(info2.Date.ToString("yyyyMMdd")) >= 0)
+            if (date.ToString("yyyyMMdd").CompareTo(summary.Date.ToString("yyyyMMdd")) >= 0)
             {
                 string[] messages = new string[] { string.Format("[MetaCache]UpdateBinSummary, ticker {0}, close {1}, vol {2}, blackout {3}", new object[] { info.Counter, info.Close.ToString(), info.Volume, calcInfo.Blackout }) };
                 this.verbose_(messages);
-                info2.Date = info.Date;
-                info2.Counter = info.Counter;
-                info2.Open_val = info.Open;
-                info2.High_val = info.High;
-                info2.Low_val = info.Low;
-                info2.Last_val = info.Close;
-                info2.Volume_val = info.Volume;
-                info2.Open_int = calcInfo.Open_int;
-                info2.Change_val = calcInfo.Change_val;
-                info2.Change_perc = calcInfo.Change_perc;
-                info2.Blackout = calcInfo.Blackout;
-                info2.WeekHi = calcInfo.WeekHi;
-                info2.WeekLo = calcInfo.WeekLo;
-                info2.CustomWeekHi = calcInfo.CustomWeekHi;
-                info2.CustomWeekLo = calcInfo.CustomWeekLo;
+                summary.Date = info.Date;
+                summary.Counter = info.Counter;
+                summary.Open_val = info.Open;
+                summary.High_val = info.High;
+                summary.Low_val = info.Low;
+                summary.Last_val = info.Close;
+                summary.Volume_val = info.Volume;
+                summary.Open_int = calcInfo.Open_int;
+                summary.Change_val = calcInfo.Change_val;
+                summary.Change_perc = calcInfo.Change_perc;
+                summary.Blackout = calcInfo.Blackout;
+                summary.WeekHi = calcInfo.WeekHi;
+                summary.WeekLo = calcInfo.WeekLo;
+                summary.CustomWeekHi = calcInfo.CustomWeekHi;
+                summary.CustomWeekLo = calcInfo.CustomWeekLo;
                 // A new entry is added to the bin only after its fields are filled. An existing
                 // entry is edited in place, so it is never added twice.
-                if (!flag)
+                if (!isListed)
                 {
-                    this.CounterStatInfoBinList.Add(info2);
+                    this.CounterStatInfoBinList.Add(summary);
                 }
             }
         }
 
         public override bool Delete(string Ticker)
         {
-            bool flag = false;
+            bool result = false;
             if (this.mhandler_ != null)
             {
                 try
@@ -117,14 +117,14 @@ namespace GARDETOR.UI.Financial
                     this.CounterStatInfoBinList.Delete(Ticker);
                     this.CounterStatInfoBinList.Save(this.MetaGidFile);
                     new LWatchlist(this).Delete(Ticker);
-                    flag = true;
+                    result = true;
                 }
                 catch (Exception)
                 {
-                    flag = false;
+                    result = false;
                 }
             }
-            return flag;
+            return result;
         }
 
         public override bool Export(string Ticker, string Name, string ExportPath)
@@ -176,24 +176,24 @@ namespace GARDETOR.UI.Financial
                 info.Description = item.Name;
                 if (index > -1)
                 {
-                    double num2 = list[index][TickerDataType.Close];
-                    double num3 = 0.0;
-                    double num4 = 0.0;
+                    double close = list[index][TickerDataType.Close];
+                    double change = 0.0;
+                    double changePerc = 0.0;
                     if (list.Count > 1)
                     {
                         // The change is rounded to the app's price precision, and the percent is
                         // taken against the previous close. With a single row, both values stay 0.
-                        num3 = Math.Round(num2 - list[index - 1][TickerDataType.Close], AppInfo.PriceDecimal);
-                        num4 = Math.Round((100.0 * num3) / list[index - 1][TickerDataType.Close], 2);
+                        change = Math.Round(close - list[index - 1][TickerDataType.Close], AppInfo.PriceDecimal);
+                        changePerc = Math.Round((100.0 * change) / list[index - 1][TickerDataType.Close], 2);
                     }
                     info.Date = list[index].Date;
-                    info.Open_val = (double) list[index][TickerDataType.Open];
-                    info.High_val = (double) list[index][TickerDataType.High];
-                    info.Low_val = (double) list[index][TickerDataType.Low];
-                    info.Last_val = num2;
-                    info.Volume_val = (double) list[index][TickerDataType.Volume];
-                    info.Change_val = num3;
-                    info.Change_perc = num4;
+                    info.Open_val = list[index][TickerDataType.Open];
+                    info.High_val = list[index][TickerDataType.High];
+                    info.Low_val = list[index][TickerDataType.Low];
+                    info.Last_val = close;
+                    info.Volume_val = list[index][TickerDataType.Volume];
+                    info.Change_val = change;
+                    info.Change_perc = changePerc;
                     info.Open_int = 0.0;
                 }
             }
@@ -254,19 +254,19 @@ namespace GARDETOR.UI.Financial
             List<_HLOCInfo> list = new List<_HLOCInfo>();
             if (this.mhandler_ != null)
             {
-                List<MetaTicker> list2 = this.mhandler_.SymbolData(Ticker);
-                if ((list2 != null) && (list2.Count > 0))
+                List<MetaTicker> symbolData = this.mhandler_.SymbolData(Ticker);
+                if ((symbolData != null) && (symbolData.Count > 0))
                 {
-                    double num = 0.0;
-                    double y = 0.0;
-                    foreach (MetaTicker ticker in list2)
+                    double change = 0.0;
+                    double prevClose = 0.0;
+                    foreach (MetaTicker ticker in symbolData)
                     {
                         // The difference is taken against the previous close. The first row is
                         // measured against 0, so its change equals its own close; for example, a
                         // first close of 12.34 gives a change of 12.34.
-                        num = Math.Round(ticker[TickerDataType.Close] - y, 2);
-                        list.Add(new _HLOCInfo(ticker.Date, (double) ticker[TickerDataType.Open], (double) ticker[TickerDataType.High], (double) ticker[TickerDataType.Low], (double) ticker[TickerDataType.Close], (double) ticker[TickerDataType.Volume], num));
-                        y = ticker[TickerDataType.Close];
+                        change = Math.Round(ticker[TickerDataType.Close] - prevClose, 2);
+                        list.Add(new _HLOCInfo(ticker.Date, ticker[TickerDataType.Open], ticker[TickerDataType.High], ticker[TickerDataType.Low], ticker[TickerDataType.Close], ticker[TickerDataType.Volume], change));
+                        prevClose = ticker[TickerDataType.Close];
                     }
                     string key = this.GetKey_(Ticker);
                     // The computed list is stored only when the pool has no entry for this key and
@@ -339,29 +339,29 @@ namespace GARDETOR.UI.Financial
             CounterStatInfo calcInfo = new CounterStatInfo(-1, ticker);
             if (weekData.Count > 0)
             {
-                int num = weekData.Count;
-                _HLOCInfo info = weekData[num - 1];
+                int count = weekData.Count;
+                _HLOCInfo info = weekData[count - 1];
                 DataPool pool = new DataPool();
-                CounterStatInfo info3 = pool.AssignWeekHiLo(pool.GetWeekData(weekData), WeekHiLoUser);
+                CounterStatInfo weekHiLo = pool.AssignWeekHiLo(pool.GetWeekData(weekData), WeekHiLoUser);
                 calcInfo.Blackout = pool.Blackout;
-                calcInfo.WeekHi = info3.WeekHi;
-                calcInfo.WeekLo = info3.WeekLo;
-                calcInfo.CustomWeekHi = info3.CustomWeekHi;
-                calcInfo.CustomWeekLo = info3.CustomWeekLo;
+                calcInfo.WeekHi = weekHiLo.WeekHi;
+                calcInfo.WeekLo = weekHiLo.WeekLo;
+                calcInfo.CustomWeekHi = weekHiLo.CustomWeekHi;
+                calcInfo.CustomWeekLo = weekHiLo.CustomWeekLo;
                 // Uses the last two weekly or daily rows. With a single row, the change is 0.
                 // Example: closes
                 // 10.0 then 10.5 give a change of 0.5 and 100 * 0.5 / 10.0 = 5 percent, taken
                 // against the prior close.
-                double num2 = (num > 1) ? Math.Round(info.Close - weekData[num - 2].Close, 3) : 0.0;
-                calcInfo.Change_val = num2;
-                calcInfo.Change_perc = (num2 == 0.0) ? 0.0 : Math.Round((100.0 * num2) / weekData[num - 2].Close, 3);
+                double change = (count > 1) ? Math.Round(info.Close - weekData[count - 2].Close, 3) : 0.0;
+                calcInfo.Change_val = change;
+                calcInfo.Change_perc = (change == 0.0) ? 0.0 : Math.Round((100.0 * change) / weekData[count - 2].Close, 3);
                 this.updateCounterInfoBin_(data, calcInfo);
             }
         }
 
         public override bool UpdateEod(List<ImportInfo> data, int WeekHiLoUser, bool isUpdateSummary)
         {
-            bool flag = true;
+            bool result = true;
             if (this.mhandler_ == null)
             {
                 return false;
@@ -388,9 +388,9 @@ namespace GARDETOR.UI.Financial
             }
             catch
             {
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         public string GetFolderShortName(int FolderId)

@@ -71,7 +71,7 @@ namespace GARDETOR.UI.Financial {
             string subfolder = Char.IsSymbol(ch) ? "^symbol" : ch.ToString();
             subfolder = Char.IsNumber(ch) ? "0-9" : subfolder;
             // A new symbol is added to the in-memory index once it has been saved.
-            folder = this.path_ + Path.DirectorySeparatorChar + subfolder.ToString();
+            folder = this.path_ + Path.DirectorySeparatorChar + subfolder;
             if (!Directory.Exists(folder)) {
                 Directory.CreateDirectory(folder);
             }
@@ -171,18 +171,17 @@ namespace GARDETOR.UI.Financial {
         /// returns.
         /// </summary>
         public bool Export(string ExportTo) {
-            bool flag = true;
             using (List<SymbolStatInfo>.Enumerator enumerator = this.SymbolStats.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     SymbolStatInfo current = enumerator.Current;
                     this.Export(ExportTo, current.Symbol);
                 }
             }
-            return flag;
+            return true;
         }
 
         public bool Export(string ExportTo, string Symbol) {
-            bool flag = false;
+            bool exported = false;
             string[] msg = new string[] { "Exporting ", Symbol, "..." };
             this.verbose_(msg);
             ExportDelegate method = new ExportDelegate(this.export_);
@@ -191,13 +190,13 @@ namespace GARDETOR.UI.Financial {
             IAsyncResult result = method.BeginInvoke(ExportTo, Symbol, null, null);
             result.AsyncWaitHandle.WaitOne();
             if (result.IsCompleted) {
-                flag = method.EndInvoke(result);
+                exported = method.EndInvoke(result);
             }
-            return flag;
+            return exported;
         }
 
         public bool Import(string file) {
-            bool flag = false;
+            bool imported = false;
             if (!File.Exists(file)) {
                 return false;
             }
@@ -205,9 +204,9 @@ namespace GARDETOR.UI.Financial {
             IAsyncResult result = method.BeginInvoke(file, null, null);
             result.AsyncWaitHandle.WaitOne();
             if (result.IsCompleted) {
-                flag = method.EndInvoke(result);
+                imported = method.EndInvoke(result);
             }
-            return flag;
+            return imported;
         }
 
         /// <summary>
@@ -215,18 +214,18 @@ namespace GARDETOR.UI.Financial {
         /// through MetaImportProcess; blank lines are skipped.
         /// </summary>
         private bool import_(string file) {
-            bool flag = true;
+            bool result = true;
             StreamReader reader = new StreamReader(file);
             try {
-                string str;
-                while ((str = reader.ReadLine()) != null) {
-                    if (!string.IsNullOrEmpty(str.Trim())) {
-                        MetaTicker ticker = new MetaTicker(str);
+                string line;
+                while ((line = reader.ReadLine()) != null) {
+                    if (!string.IsNullOrEmpty(line.Trim())) {
+                        MetaTicker ticker = new MetaTicker(line);
                         if (ticker.isValid) {
                             this.Add(ticker.Symbol, ticker.Name, ticker);
                         }
                         else if (this.metaImportProcess_ != null) {
-                            object[] parts = new object[] { "File ", file, ", invalid line: ", str };
+                            object[] parts = new object[] { "File ", file, ", invalid line: ", line };
                             this.metaImportProcess_(string.Concat(parts));
                         }
                     }
@@ -235,7 +234,7 @@ namespace GARDETOR.UI.Financial {
             catch (Exception exception) {
                 string[] msg = new string[] { string.Format("[Err]Import file {0}, message: {1}", file, exception.Message) };
                 this.verbose_(msg);
-                flag = false;
+                result = false;
             }
             finally {
                 if (reader != null) {
@@ -247,7 +246,7 @@ namespace GARDETOR.UI.Financial {
                     this.metaImportProcess_(string.Format("File {0} import completed", file));
                 }
             }
-            return flag;
+            return result;
         }
 
         public bool isExist(string Symbol) {
@@ -333,13 +332,13 @@ namespace GARDETOR.UI.Financial {
 
         private List<SymbolStatInfo> getStatInfo_(string directory) {
             List<SymbolStatInfo> list = new List<SymbolStatInfo>();
-            MetaList list2 = new MetaList(directory);
+            MetaList metaList = new MetaList(directory);
             try {
-                list2.Load();
-                list = list2.Symbols;
+                metaList.Load();
+                list = metaList.Symbols;
             }
             finally {
-                list2.Dispose();
+                metaList.Dispose();
             }
             return list;
         }
@@ -349,33 +348,33 @@ namespace GARDETOR.UI.Financial {
         /// same position so they stay aligned.
         /// </summary>
         public bool Remove(string Symbol) {
-            string str = Symbol.Trim().ToUpper();
-            bool flag = false;
+            string key = Symbol.Trim().ToUpper();
+            bool result = false;
             if (this.indexstats_ == null) {
                 this.Load_();
             }
-            int index = this.indexstats_.IndexOf(str);
+            int index = this.indexstats_.IndexOf(key);
             if (index < 0) {
-                string[] msg = new string[] { string.Format("{0} not found", str) };
+                string[] msg = new string[] { string.Format("{0} not found", key) };
                 this.verbose_(msg);
                 return false;
             }
             MetaList list = new MetaList(this.SymbolStats[index].Path);
             try {
                 list.Load();
-                flag = list.Remove(str);
-                if (flag) {
+                result = list.Remove(key);
+                if (result) {
                     list.Save(true);
                     this.indexstats_.RemoveAt(index);
                     this.symbolstats_.RemoveAt(index);
-                    string[] removed = new string[] { string.Format("***{0} removed", str) };
+                    string[] removed = new string[] { string.Format("***{0} removed", key) };
                     this.verbose_(removed);
                 }
             }
             finally {
                 list.Dispose();
             }
-            return flag;
+            return result;
         }
 
         public List<SymbolStatInfo> SymbolStats {
@@ -401,14 +400,14 @@ namespace GARDETOR.UI.Financial {
             if (index < 0) {
                 return list;
             }
-            MetaList list2 = new MetaList(this.SymbolStats[index].Path);
+            MetaList metaList = new MetaList(this.SymbolStats[index].Path);
             try {
                 MetaItem item;
-                list2.Load();
-                item = list2[key];
+                metaList.Load();
+                item = metaList[key];
                 if (item == null) {
-                    list2.Dispose();
-                    list2 = null;
+                    metaList.Dispose();
+                    metaList = null;
                     string[] msg = new string[] { string.Format("{0} no data available", key) };
                     this.verbose_(msg);
                     return list;
@@ -418,9 +417,9 @@ namespace GARDETOR.UI.Financial {
                 }
             }
             finally {
-                if (list2 != null) {
-                    list2.Dispose();
-                    list2 = null;
+                if (metaList != null) {
+                    metaList.Dispose();
+                    metaList = null;
                 }
             }
             return list;
@@ -439,14 +438,14 @@ namespace GARDETOR.UI.Financial {
             if (index < 0) {
                 return list;
             }
-            MetaList list2 = new MetaList(this.SymbolStats[index].Path);
+            MetaList metaList = new MetaList(this.SymbolStats[index].Path);
             try {
                 MetaItem item;
-                list2.Load();
-                item = list2[key];
+                metaList.Load();
+                item = metaList[key];
                 if (item == null) {
-                    list2.Dispose();
-                    list2 = null;
+                    metaList.Dispose();
+                    metaList = null;
                     string[] msg = new string[] { string.Format("{0} no data available", key) };
                     this.verbose_(msg);
                     return list;
@@ -464,9 +463,9 @@ namespace GARDETOR.UI.Financial {
                 }
             }
             finally {
-                if (list2 != null) {
-                    list2.Dispose();
-                    list2 = null;
+                if (metaList != null) {
+                    metaList.Dispose();
+                    metaList = null;
                 }
             }
             return list;

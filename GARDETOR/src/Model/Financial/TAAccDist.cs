@@ -35,31 +35,31 @@ namespace GARDETOR.Model.Financial
             TAmodelInfo ti = new TAmodelInfo();
             for (int i = day; i < list.Count; i++)
             {
-                double num2 = 0.0;
-                double num3 = 0.0;
+                double flowSum = 0.0;
+                double volumeSum = 0.0;
                 // Example with day 3 and i 10: bars 7, 8 and 9 are averaged.
                 for (int j = i - day; j < i; j++)
                 {
                     _HLOCInfo info = list[j];
-                    double num5 = 0.0;
+                    double clv = 0.0;
                     // Close location value is ((C-L)-(H-C))/(H-L), in the range -1 to 1; e.g. H
                     // 12, L 10, C 11.5 gives 0.5. A bar with H equal to L counts as 0 but its
                     // volume still goes into the divisor.
                     if ((info.High - info.Low) != 0.0)
                     {
-                        num5 = ((info.Close - info.Low) - (info.High - info.Close)) / (info.High - info.Low);
+                        clv = ((info.Close - info.Low) - (info.High - info.Close)) / (info.High - info.Low);
                     }
-                    num2 += num5 * info.Volume;
-                    num3 += info.Volume;
+                    flowSum += clv * info.Volume;
+                    volumeSum += info.Volume;
                 }
                 // Zero total volume in the window gives 0 rather than dividing by zero.
-                if (num3 == 0.0)
+                if (volumeSum == 0.0)
                 {
                     ti.EndValue[0] = 0.0;
                 }
                 else
                 {
-                    ti.EndValue[0] = Math.Round((double)(num2 / num3), TAFactory.Decimal);
+                    ti.EndValue[0] = Math.Round(flowSum / volumeSum, TAFactory.Decimal);
                 }
                 if (generate)
                 {
@@ -89,35 +89,35 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public override void Calculate(int i, _HLOCInfo previous, _HLOCInfo current, _HLOCInfo next)
         {
-            int num = (int)this.indicator_.Param1;
-            // Starts at i equal to the period so i - num is never negative and lines up with the
+            int period = (int)this.indicator_.Param1;
+            // Starts at i equal to the period so i - period is never negative and lines up with the
             // Initialize padding.
-            if ((i == num) && !this.trigger_)
+            if ((i == period) && !this.trigger_)
             {
                 this.trigger_ = true;
             }
             if (this.trigger_)
             {
-                double num2 = 0.0;
-                double num3 = 0.0;
-                for (int j = i - num; j < i; j++)
+                double flowSum = 0.0;
+                double volumeSum = 0.0;
+                for (int j = i - period; j < i; j++)
                 {
                     _HLOCInfo info = this.data_[j];
-                    double num5 = 0.0;
+                    double clv = 0.0;
                     if ((info.High - info.Low) != 0.0)
                     {
-                        num5 = ((info.Close - info.Low) - (info.High - info.Close)) / (info.High - info.Low);
+                        clv = ((info.Close - info.Low) - (info.High - info.Close)) / (info.High - info.Low);
                     }
-                    num2 += num5 * info.Volume;
-                    num3 += info.Volume;
+                    flowSum += clv * info.Volume;
+                    volumeSum += info.Volume;
                 }
-                if (num3 == 0.0)
+                if (volumeSum == 0.0)
                 {
                     this.modelinfo_.EndValue[0] = 0.0;
                 }
                 else
                 {
-                    this.modelinfo_.EndValue[0] = Math.Round((double)(num2 / num3), TAFactory.Decimal);
+                    this.modelinfo_.EndValue[0] = Math.Round(flowSum / volumeSum, TAFactory.Decimal);
                 }
                 this.modelinfo_.Values[0].Add(this.modelinfo_.EndValue[0]);
             }

@@ -56,11 +56,11 @@ namespace GARDETOR.Model.Financial
             for (int j = day; j < list.Count; j++)
             {
                 _HLOCInfo info = list[j - day];
-                _HLOCInfo info2 = list[j];
+                _HLOCInfo current = list[j];
                 double last = ti.EndValue[0];
                 // Example: close 105.5 now and 100.0 day bars back gives 5.5, rounded to
                 // TAFactory.Decimal places.
-                ti.EndValue[0] = Math.Round((double)(info2.Close - info.Close), TAFactory.Decimal);
+                ti.EndValue[0] = Math.Round(current.Close - info.Close, TAFactory.Decimal);
                 // A zero difference repeats the previous value, so flat stretches do not drop the
                 // line to zero. The first value can still be zero.
                 if (ti.EndValue[0] == 0.0)
@@ -69,8 +69,8 @@ namespace GARDETOR.Model.Financial
                 }
                 if (generate)
                 {
-                    DateTime time2 = list[j].Date;
-                    if (!isZoom || ((time2 >= datePlot) && (time2 <= Dateend)))
+                    DateTime _date = list[j].Date;
+                    if (!isZoom || ((_date >= datePlot) && (_date <= Dateend)))
                     {
                         ti.Values[0].Add(ti.EndValue[0]);
                     }
@@ -103,15 +103,15 @@ namespace GARDETOR.Model.Financial
             if (this.trigger_)
             {
                 _HLOCInfo info = this.data_[i - day];
-                double num3 = Math.Round((double)(current.Close - info.Close), TAFactory.Decimal);
+                double momentum = Math.Round(current.Close - info.Close, TAFactory.Decimal);
                 // Carries the last non-zero momentum forward, the same rule get_ applies.
-                if (num3 == 0.0)
+                if (momentum == 0.0)
                 {
-                    num3 = this.last_mo;
+                    momentum = this.last_mo;
                 }
-                this.last_mo = num3;
-                this.modelinfo_.EndValue[0] = num3;
-                this.modelinfo_.Values[0].Add(num3);
+                this.last_mo = momentum;
+                this.modelinfo_.EndValue[0] = momentum;
+                this.modelinfo_.Values[0].Add(momentum);
             }
         }
 

@@ -365,7 +365,7 @@ namespace GARDETOR.Model.Financial
                 }
                 
                 // This value is not rounded, unlike the double-list overload.
-                double value = (double)(total / day);
+                double value = total / day;
 
                 info.EndValue[0] = value;
                 if (generate)
@@ -418,7 +418,7 @@ namespace GARDETOR.Model.Financial
                         }
                     }
                     
-                    double value = (double)(total / day);
+                    double value = total / day;
                     
                     // EndValue is overwritten on every pass, so it ends as the last bar's average
                     // whatever the zoom range.

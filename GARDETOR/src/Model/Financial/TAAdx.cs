@@ -95,17 +95,17 @@ namespace GARDETOR.Model.Financial
 
             // Dilate TR
             for (int i = 0; i < TrueRange.Values[0].Count; i++) {
-                double Max = (double)TrueRange.Values[0][i];
+                double Max = TrueRange.Values[0][i];
                 // Bars with a zero true range are skipped, so their DM values stay as raw smoothed
                 // numbers rather than percentages.
                 if (Max != 0) {
                     // For example, a smoothed +DM of 0.5 with a TR of 2 gives +DI = 25.
-                    double pos = Math.Round((100 * (double)DMpos.Values[0][i]) / Max, TAFactory.Decimal);
+                    double pos = Math.Round((100 * DMpos.Values[0][i]) / Max, TAFactory.Decimal);
                     // The value is replaced by removing and inserting at i, which keeps the list
                     // length and its index alignment.
                     DMpos.Values[0].List.RemoveAt(i);
                     DMpos.Values[0].List.Insert(i, pos);
-                    double neg = Math.Round((100 * (double)DMneg.Values[0][i]) / Max, TAFactory.Decimal);
+                    double neg = Math.Round((100 * DMneg.Values[0][i]) / Max, TAFactory.Decimal);
                     DMneg.Values[0].List.RemoveAt(i);
                     DMneg.Values[0].List.Insert(i, neg);
                 }
@@ -115,8 +115,8 @@ namespace GARDETOR.Model.Financial
             //               summation((+directional movement)+(-directional movement))
             TAmodelInfo DX = new TAmodelInfo();
             for (int i = 0; i < DMneg.Values[0].Count; i++) {
-                double pos = (double)DMpos.Values[0][i];
-                double neg = (double)DMneg.Values[0][i];
+                double pos = DMpos.Values[0][i];
+                double neg = DMneg.Values[0][i];
                 // When both lines are zero, DX is set to 0 so there is no division by zero.
                 if (pos == 0 && neg == 0) DX.Values[0].Add(0.0);
                 else {
@@ -142,9 +142,9 @@ namespace GARDETOR.Model.Financial
 
             // EndValue holds the last value of each line, in the same order as the series were
             // added: adx, +DI, -DI.
-            modelinfo_.EndValue[0] = (double)adx.Values[0][adx.Values[0].Count - 1];
-            modelinfo_.EndValue[1] = (double)DMpos.Values[0][DMpos.Values[0].Count - 1];
-            modelinfo_.EndValue[2] = (double)DMneg.Values[0][DMneg.Values[0].Count - 1];
+            modelinfo_.EndValue[0] = adx.Values[0][adx.Values[0].Count - 1];
+            modelinfo_.EndValue[1] = DMpos.Values[0][DMpos.Values[0].Count - 1];
+            modelinfo_.EndValue[2] = DMneg.Values[0][DMneg.Values[0].Count - 1];
         }
 
         public override FiChart2D Create(ChartData data, int Height, int Width,

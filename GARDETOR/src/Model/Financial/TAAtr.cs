@@ -64,8 +64,8 @@ namespace GARDETOR.Model.Financial
                     }
                     else
                     {
-                        double tr2 = (double)Math.Abs(item_.High - lastitem_.Close);
-                        double tr3 = (double)Math.Abs(lastitem_.Close - item_.Low);
+                        double tr2 = Math.Abs(item_.High - lastitem_.Close);
+                        double tr3 = Math.Abs(lastitem_.Close - item_.Low);
 
                         tr = Math.Max(tr1, tr2);
                         tr = Math.Max(tr, tr3);
@@ -79,8 +79,8 @@ namespace GARDETOR.Model.Financial
             else
             {
                 double tr1 = current.High - current.Low;
-                double tr2 = (double)Math.Abs(current.High - previous.Close);
-                double tr3 = (double)Math.Abs(previous.Close - current.Low);
+                double tr2 = Math.Abs(current.High - previous.Close);
+                double tr3 = Math.Abs(previous.Close - current.Low);
 
                 tr = Math.Max(tr1, tr2);
                 tr = Math.Max(tr, tr3);

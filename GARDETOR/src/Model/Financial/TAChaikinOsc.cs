@@ -84,8 +84,8 @@ namespace GARDETOR.Model.Financial
         public override void Calculate(int i, _HLOCInfo previous, _HLOCInfo current, _HLOCInfo next)
         {
             #region Model Preloading
-            double fast = (double)FasterEmaModel.Values[0][i];
-            double slow = (double)SlowerEmaModel.Values[0][i];
+            double fast = FasterEmaModel.Values[0][i];
+            double slow = SlowerEmaModel.Values[0][i];
             #endregion
 
             // A zero slow value marks a padded bar before the slow EMA has data. Those bars output

@@ -72,7 +72,7 @@ namespace GARDETOR.Model.Financial
                 oscillationModelInfo = TAmodelEx.Fill(data_.Count, oscillationModelInfo, 0);
                 modelinfo_.Add(oscillationModelInfo.Values[0].List);
                 // The last padded value is the one shown as the current reading.
-                modelinfo_.EndValue[0] = (double)oscillationModelInfo.Values[0][oscillationModelInfo.Values[0].Count - 1];
+                modelinfo_.EndValue[0] = oscillationModelInfo.Values[0][oscillationModelInfo.Values[0].Count - 1];
 
                 // With Param3 at 0 or below only the oscillation line is produced.
                 if (indicator_.Param3 > 0)
@@ -81,14 +81,14 @@ namespace GARDETOR.Model.Financial
                     TAmodelInfo triggerModelInfo = this.ema_.GetModelInfo(valuelist, (int)indicator_.Param3);
                     triggerModelInfo = TAmodelEx.Fill(data_.Count, triggerModelInfo, 0);
                     modelinfo_.Add(triggerModelInfo.Values[0].List);
-                    modelinfo_.EndValue[1] = (double)triggerModelInfo.Values[0][triggerModelInfo.Values[0].Count - 1];
+                    modelinfo_.EndValue[1] = triggerModelInfo.Values[0][triggerModelInfo.Values[0].Count - 1];
 
                     // valuelist is reused here for the histogram of MACD minus trigger.
                     valuelist = new List<double>();
                     for (int i = 0; i < oscillationModelInfo.Values[0].Count; i++)
                     {
-                        double ov = (double)oscillationModelInfo.Values[0][i];
-                        double tv = (double)triggerModelInfo.Values[0][i];
+                        double ov = oscillationModelInfo.Values[0][i];
+                        double tv = triggerModelInfo.Values[0][i];
 
                         double dif = 0;
                         // Where both lines are still 0 the histogram stays 0.
@@ -98,7 +98,7 @@ namespace GARDETOR.Model.Financial
                         valuelist.Add(dif);
                     }
                     modelinfo_.Add(valuelist);
-                    modelinfo_.EndValue[2] = (double)valuelist[valuelist.Count - 1];
+                    modelinfo_.EndValue[2] = valuelist[valuelist.Count - 1];
                 }
             }
             finally

@@ -64,8 +64,8 @@ namespace GARDETOR.Model.Financial
 
             for (int i = 0; i < tempPos.Values[0].Count; i++)
             {
-                double pos = (double)tempPos.Values[0][i];
-                double neg = (double)tempNeg.Values[0][i];
+                double pos = tempPos.Values[0][i];
+                double neg = tempNeg.Values[0][i];
                 // A zero or negative negative-flow average gives 100 when there is positive flow and
                 // 0 otherwise, not a division by zero.
                 double ratio = neg <= 0.0 ? (pos > 0.0 ? double.PositiveInfinity : 0.0) : pos / neg;
@@ -210,8 +210,8 @@ namespace GARDETOR.Model.Financial
 
             for (int i = 0; i < posInfos.Values[0].Count; i++)
             {
-                double pos = (double)posInfos.Values[0][i];
-                double neg = (double)negInfos.Values[0][i];
+                double pos = posInfos.Values[0][i];
+                double neg = negInfos.Values[0][i];
                 double ratio = neg <= 0 ? (pos > 0 ? double.PositiveInfinity : 0) : pos / neg;
 
                 double newclose = Math.Round(100 - (100 / (1 + ratio)), TAFactory.Decimal);

@@ -41,8 +41,8 @@ namespace GARDETOR.Model.Financial
         /// </summary>
         public override void Calculate(int i, _HLOCInfo previous, _HLOCInfo current, _HLOCInfo next)
         {
-            double faster = (double)this.FasterEmaModel.Values[0][i];
-            double slower = (double)this.SlowerEmaModel.Values[0][i];
+            double faster = this.FasterEmaModel.Values[0][i];
+            double slower = this.SlowerEmaModel.Values[0][i];
             if (slower == 0)
                 this.valuelist.Add(0);
             else
@@ -61,17 +61,17 @@ namespace GARDETOR.Model.Financial
                 TAmodelInfo model = new TAmodelInfo(this.valuelist);
                 model = TAmodelEx.Fill(this.data_.Count, model, 0);
                 this.modelinfo_.Add(model.Values[0].List);
-                this.modelinfo_.EndValue[0] = (double)model.Values[0][model.Values[0].Count - 1];
+                this.modelinfo_.EndValue[0] = model.Values[0][model.Values[0].Count - 1];
                 if (this.indicator_.Param3 > 0)
                 {
                     TAmodelInfo model2 = this.ema_.GetModelInfo(this.valuelist, (int)this.indicator_.Param3);
                     model2 = TAmodelEx.Fill(this.data_.Count, model2, 0);
                     this.modelinfo_.Add(model2.Values[0].List);
-                    this.modelinfo_.EndValue[1] = (double)model2.Values[0][model2.Values[0].Count - 1];
+                    this.modelinfo_.EndValue[1] = model2.Values[0][model2.Values[0].Count - 1];
 
                     this.valuelist = new List<double>();
                     for (int i = 0; i < model.Values[0].Count; i++)
-                        this.valuelist.Add(Math.Round((double)model.Values[0][i] - (double)model2.Values[0][i], TAFactory.Decimal));
+                        this.valuelist.Add(Math.Round(model.Values[0][i] - model2.Values[0][i], TAFactory.Decimal));
                     this.modelinfo_.Add(this.valuelist);
                     this.modelinfo_.EndValue[2] = this.valuelist[this.valuelist.Count - 1];
                 }

@@ -90,12 +90,12 @@ namespace GARDETOR.Model.Financial
 				// Padded to the bar count so plotted series align with the price data.
 				mod_ = TAmodelEx.Fill(data_.Count, mod_, 0);
 				modelinfo_.Add(mod_.Values[0].List);
-				modelinfo_.EndValue[0] = (double)mod_.Values[0][mod_.Values[0].Count - 1];
+				modelinfo_.EndValue[0] = mod_.Values[0][mod_.Values[0].Count - 1];
 
 				mod_ = mod.GetModelInfo(mod_.Values[0].List, (int)indicator_.Param2);
 				mod_ = TAmodelEx.Fill(data_.Count, mod_, 0);
 				modelinfo_.Add(mod_.Values[0].List);
-				modelinfo_.EndValue[1] = (double)mod_.Values[0][mod_.Values[0].Count - 1];
+				modelinfo_.EndValue[1] = mod_.Values[0][mod_.Values[0].Count - 1];
 			}
 			finally
 			{

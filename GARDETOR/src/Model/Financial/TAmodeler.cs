@@ -370,8 +370,8 @@ namespace GARDETOR.Model.Financial
         {
             // Both averages were built over the whole series in Initialize, so index i reads the
             // value for this bar.
-            double fasterVol = (double)this.FasterEmaModel.Values[0][i];
-            double slowerVol = (double)this.SlowerEmaModel.Values[0][i];
+            double fasterVol = this.FasterEmaModel.Values[0][i];
+            double slowerVol = this.SlowerEmaModel.Values[0][i];
             // A zero slow average would divide by zero, so the bar gets 0.
             if (slowerVol == 0)
             {
@@ -404,7 +404,7 @@ namespace GARDETOR.Model.Financial
                 (
                     model.Values[0].List
                 );
-                this.modelinfo_.EndValue[0] = (double)model.Values[0][model.Values[0].Count - 1];
+                this.modelinfo_.EndValue[0] = model.Values[0][model.Values[0].Count - 1];
                 // Series order is 0 oscillator, 1 trigger (an average of the oscillator over
                 // Param3 bars), 2 histogram. Create reads the series by these indexes.
                 if(this.indicator_.Param3 > 0)
@@ -419,7 +419,7 @@ namespace GARDETOR.Model.Financial
                     (
                         model2.Values[0].List
                     );
-                    this.modelinfo_.EndValue[1] = (double)model2.Values[0][model2.Values[0].Count - 1];
+                    this.modelinfo_.EndValue[1] = model2.Values[0][model2.Values[0].Count - 1];
 
                     // A fresh list is used here, so the oscillator list already added as series 0
                     // is left intact.
@@ -428,8 +428,8 @@ namespace GARDETOR.Model.Financial
                     // the same bar in each. Example: oscillator 5.2 and trigger 3.1 give 2.1.
                     for(int i = 0;i < model.Values[0].Count ; i ++)
                     {
-                        double tp1 = (double)model.Values[0][i];
-                        double tp2 = (double)model2.Values[0][i];
+                        double tp1 = model.Values[0][i];
+                        double tp2 = model2.Values[0][i];
                         double tp3 = Math.Round(tp1 - tp2, TAFactory.Decimal);
                         this.valuelist.Add(tp3);
                     }
@@ -613,8 +613,8 @@ namespace GARDETOR.Model.Financial
                 }
                 
 
-                double tp = (double)model.Values[0][model.Values[0].Count - 1];
-                double sma = (double)this.sma_.GetEndValue
+                double tp = model.Values[0][model.Values[0].Count - 1];
+                double sma = this.sma_.GetEndValue
                 (
                     model.Values[0].List
                     , day

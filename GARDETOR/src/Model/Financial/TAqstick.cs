@@ -56,8 +56,8 @@ namespace GARDETOR.Model.Financial
             }
             // Each SMA is over exactly numdays values, so the difference equals the average of
             // close minus open.
-            double upp = (double)sma_.GetEndValue(outp.Values[0].List, numdays)[0];
-            double upp_ = (double)sma_.GetEndValue(outp_.Values[0].List, numdays)[0];
+            double upp = sma_.GetEndValue(outp.Values[0].List, numdays)[0];
+            double upp_ = sma_.GetEndValue(outp_.Values[0].List, numdays)[0];
             // Example: average close 10.5, average open 10.2 gives Qstick 0.3.
             double val = Math.Round(upp_ - upp, TAFactory.Decimal);
             // A zero result is replaced with the previous value, so the line never shows an exact

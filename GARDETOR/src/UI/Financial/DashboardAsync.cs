@@ -294,8 +294,8 @@ namespace GARDETOR.UI.Financial
             {
                 if(isCondition1_(es, cinfo))
                 {
-                    CounterStatInfo cinfo2 = GetPercOff_WeekHiLo(cinfo, WeekHiLo);
-                    list.Add(cinfo2);
+                    CounterStatInfo _cinfo = GetPercOff_WeekHiLo(cinfo, WeekHiLo);
+                    list.Add(_cinfo);
                 }
             }
             return list;
@@ -391,8 +391,8 @@ namespace GARDETOR.UI.Financial
                     String counter = cinfo.Counter.ToLower();
                     if(counter == ticker.ToLower())
                     {
-                        CounterStatInfo cinfo2 = GetPercOff_WeekHiLo(cinfo, WeekHiLo);
-                        list.Add(cinfo2);
+                        CounterStatInfo _cinfo = GetPercOff_WeekHiLo(cinfo, WeekHiLo);
+                        list.Add(_cinfo);
                     }
                 }
             }
@@ -487,15 +487,15 @@ namespace GARDETOR.UI.Financial
 
             String Ticker = data[0].Counter;
             String Path0 = TickerFolder+Path.DirectorySeparatorChar+Ticker.ToLower()+".gid";
-            CounterBin cbin2 = new CounterBin();
+            CounterBin cbin = new CounterBin();
 
             try
             {
                 List<_HLOCInfo> list = new List<_HLOCInfo>();
                 if(File.Exists(Path0))
                 {
-                    cbin2 = (CounterBin)cbin2.Load(Path0);
-                    list = cbin2.Data;
+                    cbin = (CounterBin)cbin.Load(Path0);
+                    list = cbin.Data;
                 }
                 else
                 {
@@ -511,7 +511,7 @@ namespace GARDETOR.UI.Financial
                                     info.Date, info.Open, info.High, info.Low, info.Close,
                                     info.Volume, info.Openint, 0, 0));    
                     }
-                    cbin2.Data = list;
+                    cbin.Data = list;
                 }
                 else
                 {
@@ -553,15 +553,15 @@ namespace GARDETOR.UI.Financial
                         }
                     }
                     
-                    cbin2.Data = list;
+                    cbin.Data = list;
                 }
 
                 if(isSort)
-                    cbin2.Sort();
+                    cbin.Sort();
                 //存储最新数据
-                cbin2.Save(Path0);
+                cbin.Save(Path0);
 
-                List<_HLOCInfo> ll = cbin2.Data;
+                List<_HLOCInfo> ll = cbin.Data;
                 if(ll.Count > 0)
                 {
                     DataPool dp = new DataPool();
@@ -576,9 +576,9 @@ namespace GARDETOR.UI.Financial
                     // Change is the last close minus the previous close, rounded to 3 places, and
                     // it is 0 with a single bar. The percentage is taken against the previous close:
                     // closes of 10 and then 11 give a change of 1 and a percentage of 10.
-                    double val1 = ll[i-1].Close, val2 = i > 1 ? Math.Round(val1 - ll[i-2].Close, 3) : 0;
-                    cinfo.Change_val = val2;
-                    cinfo.Change_perc = val2 == 0 ? 0 : Math.Round(100*val2/ll[i-2].Close, 3);
+                    double lastClose = ll[i-1].Close, change = i > 1 ? Math.Round(lastClose - ll[i-2].Close, 3) : 0;
+                    cinfo.Change_val = change;
+                    cinfo.Change_perc = change == 0 ? 0 : Math.Round(100*change/ll[i-2].Close, 3);
                 }
             }
             catch(Exception ex)
@@ -589,7 +589,7 @@ namespace GARDETOR.UI.Financial
             finally
             {
                 // The bin is disposed on every path, including after a failed load.
-                cbin2.Dispose();
+                cbin.Dispose();
             }
             
             return loadok;

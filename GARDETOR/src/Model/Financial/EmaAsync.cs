@@ -11,9 +11,9 @@ namespace GARDETOR.Model.Financial {
         /// </summary>
         public TAmodelInfo Get(TAfield field, List<_HLOCInfo> list, int day, bool generate, DateTime Dateend, int Period_range, DataPeriod dp, bool isZoom) {
             DateTime startdate;
-            // With a zero DataPeriod the zoom window is the Period_range days ending at Dateend;
+            // With a daily DataPeriod the zoom window is the Period_range days ending at Dateend;
             // otherwise its start comes from the list itself.
-            if ((dp == 0)) {
+            if ((dp == DataPeriod.dpDaily)) {
                 startdate = Dateend.AddDays(((double)(-Period_range)));
             }
             else {
@@ -68,32 +68,32 @@ namespace GARDETOR.Model.Financial {
             // = 3 give 11.
             double ema = (sum / day);
             if (generate) {
-                DateTime time2 = list[(day - 1)].Date;
-                if (((isZoom == false) || ((time2 >= startdate) && (time2 <= Dateend)))) {
+                DateTime date = list[(day - 1)].Date;
+                if (((isZoom == false) || ((date >= startdate) && (date <= Dateend)))) {
                     modelinfo.Values[0].Add(Math.Round(ema, TAFactory.Decimal));
                 }
             }
             for (j = day; (j < list.Count); j = (j + 1)) {
-                _HLOCInfo hinfo2 = list[j];
+                _HLOCInfo hinfo = list[j];
                 double value = 0;
                 switch (field) {
                     case TAfield.tfOpen:
-                        value = hinfo2.Open;
+                        value = hinfo.Open;
                         break;
                     case TAfield.tfHigh:
-                        value = hinfo2.High;
+                        value = hinfo.High;
                         break;
                     case TAfield.tfLow:
-                        value = hinfo2.Low;
+                        value = hinfo.Low;
                         break;
                     case TAfield.tfClose:
-                        value = hinfo2.Close;
+                        value = hinfo.Close;
                         break;
                     case TAfield.tfHiLoAvg:
-                        value = Math.Round(((hinfo2.High + hinfo2.Low) / 2), TAFactory.Decimal);
+                        value = Math.Round(((hinfo.High + hinfo.Low) / 2), TAFactory.Decimal);
                         break;
                     default:
-                        value = hinfo2.Volume;
+                        value = hinfo.Volume;
                         break;
                 }
                 // Each step rounds to TAFactory.Decimal before it feeds the next step, so rounding
@@ -103,8 +103,8 @@ namespace GARDETOR.Model.Financial {
                 // ask for only the final value.
                 modelinfo.EndValue[0] = next;
                 if (generate) {
-                    DateTime time3 = list[j].Date;
-                    if (((isZoom == false) || ((time3 >= startdate) && (time3 <= Dateend)))) {
+                    DateTime date = list[j].Date;
+                    if (((isZoom == false) || ((date >= startdate) && (date <= Dateend)))) {
                         modelinfo.Values[0].Add(next);
                     }
                 }

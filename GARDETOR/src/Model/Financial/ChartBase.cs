@@ -107,16 +107,16 @@ namespace GARDETOR.Model.Financial
                 ((Priceconnect)c).ChartType = ct;
             }
 
-            PriceMemInfo[] result2 = c.Get(data, indicator);
+            PriceMemInfo[] appended = c.Get(data, indicator);
             int d = result.Length;
             // Starts copying at the old length d. For example, 2 existing series plus 3 new ones
             // fill positions 2, 3 and 4.
-            result = (PriceMemInfo[])ArrayUtil.Resize(result, result.Length + result2.Length);
-            int ind2 = 0;
+            result = (PriceMemInfo[])ArrayUtil.Resize(result, result.Length + appended.Length);
+            int j = 0;
 
             for (int i = d; i < result.Length; i++)
             {
-                result[i] = result2[ind2++];
+                result[i] = appended[j++];
             }
 
             return result;
@@ -446,7 +446,7 @@ namespace GARDETOR.Model.Financial
 
             if (isZoom)
             {
-                List<double> ss1 = new List<double>();
+                List<double> windowValues = new List<double>();
 
                 bool found = false;
                 for (int i = 0; i < datelist.Count; i++)
@@ -459,7 +459,7 @@ namespace GARDETOR.Model.Financial
                         // first index instead.
                         for (int y = Math.Max(0, i - rd); y <= i; y++)
                         {
-                            ss1.Add(valuelist[y]);
+                            windowValues.Add(valuelist[y]);
                         }
 
                         found = true;
@@ -470,7 +470,7 @@ namespace GARDETOR.Model.Financial
 
                 if (found)
                 {
-                    RealData = ss1;
+                    RealData = windowValues;
                 }
             }
 

@@ -39,10 +39,10 @@ namespace GARDETOR.Model.Financial {
                 double sma = Math.Round((sum / ((double)period)), TAFactory.Decimal);
                 sum = 0;
                 for (k = (i - period); (k < i); k = (k + 1)) {
-                    _HLOCInfo info2 = this.data_[k];
+                    _HLOCInfo info = this.data_[k];
                     // Each squared difference is rounded before summing, and dividing by period
                     // gives the population variance.
-                    sum = (sum + Math.Round(((info2.Close - sma) * (info2.Close - sma)), TAFactory.Decimal));
+                    sum = (sum + Math.Round(((info.Close - sma) * (info.Close - sma)), TAFactory.Decimal));
                 }
                 sum = (sum / ((double)period));
                 // For closes 1, 2, 3 with deviation 2 the average is 2, the variance 2/3 and the

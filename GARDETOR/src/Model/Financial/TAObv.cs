@@ -65,9 +65,9 @@ namespace GARDETOR.Model.Financial
             // Scales every stored value down in place, e.g. 250000 becomes 250.
             if(this.isdivide_)
             {
-                List<double> list4 = this.modelinfo_.Values[0].List;
-                for(int L = 0; L < list4.Count; L++)
-                   this.modelinfo_.Values[0][L] = list4[L]/1000;
+                List<double> values = this.modelinfo_.Values[0].List;
+                for(int L = 0; L < values.Count; L++)
+                   this.modelinfo_.Values[0][L] = values[L]/1000;
             }
         }
 

@@ -95,10 +95,10 @@ namespace GARDETOR.Model.Financial
             // A MeasureLevel of -1 means no line is drawn.
             for (int j = 0; j < this.template_.MeasureLines.Count; j++)
             {
-                MeasureTemplate template2 = this.template_.MeasureLines[j];
-                if (template2.MeasureLevel != -1)
+                MeasureTemplate measure = this.template_.MeasureLines[j];
+                if (measure.MeasureLevel != -1)
                 {
-                    this.AddHorizLine(template2.MeasureLevel, template2.Color);
+                    this.AddHorizLine(measure.MeasureLevel, measure.Color);
                 }
             }
             // Overlays and measure lines are added before Finalize so they are included in the

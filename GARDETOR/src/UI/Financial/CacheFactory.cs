@@ -34,7 +34,7 @@ namespace GARDETOR.UI.Financial
             // the literal "file".
             if (dirs.Count == 0)
                 cache = new GidCache(UserId, ut, -1, string.Empty);		 
-            else if (FolderId == -99)
+            else if (FolderId == CacheBase._OFFLINE_FILE_)
                 cache = new GidCache(UserId, ut, FolderId, "file");	 
             else if (!isMetaFormat(path + dirs[FolderId]))
                 cache = new GidCache(UserId, ut, FolderId, path + dirs[FolderId]);

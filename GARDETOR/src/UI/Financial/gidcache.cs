@@ -308,7 +308,7 @@ namespace GARDETOR.UI.Financial
 
 			// -99 selects the offline egalmeza. This branch sets ExchFolder but returns an empty
 			// string.
-			if(folderid == -99) // special ID for offline user
+			if(folderid == _OFFLINE_FILE_) // special ID for offline user
 			{
 				ExchFolder = _OFFLINE_EXCH_SN_;
 			}

@@ -380,14 +380,14 @@ namespace GARDETOR.UI.Financial
                         }
                         else if (columns[index].Name == PriceE.percoff_weekhilo.ToString())
                         {
-                            double val2= Convert.ToDouble(val);
+                            double percOff= Convert.ToDouble(val);
                             // -99 means no value: the cell is blanked and its text hidden.
-                            if (val2 == -99)
+                            if (percOff == -99)
                             {
                                 row.Cells[c].Value = string.Empty;
                                 row.Cells[c].Style.ForeColor = Color.Transparent;
                             }
-                            else if (val2 == 0)
+                            else if (percOff == 0)
                             {
                                 // A zero distance is shown as "At High" or "At Low" when the last
                                 // price equals the weekly high or low. A missing column gives 0
@@ -403,11 +403,11 @@ namespace GARDETOR.UI.Financial
                                 else if (last == lo && lo != 0)
                                     row.Cells[c].Value = "At Low";
                             }
-                            else if (val2 > 0)
+                            else if (percOff > 0)
                             {
                                 row.Cells[c].Style.ForeColor = Config.general.PricePosColor;
                             }
-                            else if (val2 < 0)
+                            else if (percOff < 0)
                             {
                                 row.Cells[c].Style.ForeColor = Config.general.PriceNegColor;
                             }

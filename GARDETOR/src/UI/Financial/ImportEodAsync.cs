@@ -127,11 +127,11 @@ namespace GARDETOR.UI.Financial
 
         private void importCallback( IAsyncResult ar )
         {
-            System.Runtime.Remoting.Messaging.AsyncResult ar2 = (System.Runtime.Remoting.Messaging.AsyncResult)ar;            
-            ImportDelegate ar3 = (ImportDelegate)ar2.AsyncDelegate;            
+            System.Runtime.Remoting.Messaging.AsyncResult asyncResult = (System.Runtime.Remoting.Messaging.AsyncResult)ar;            
+            ImportDelegate method = (ImportDelegate)asyncResult.AsyncDelegate;            
             // EndInvoke is called so the asynchronous call completes and its resources are
             // released.
-            importResult = ar3.EndInvoke(ar);
+            importResult = method.EndInvoke(ar);
             DebugSystem.Log(GetType(), "EodUpdate End", string.Empty);
             processing = false;
         }

@@ -932,8 +932,9 @@ namespace GARDETOR.Financial.Reader
 
         private void invokeChartProp_(ProfileInfo info)
         {
-            // One properties dialog is reused while it is alive; the handler removes itself after
-            // each change, so it is attached again each time the dialog is shown.
+            // One properties dialog is reused while it is alive; the handler is detached before it
+            // is attached, so it runs once for each change (Apply or OK) however often the dialog
+            // is shown.
             if (chartProp == null || chartProp.IsDisposed)
             {
                 chartProp = new ProfileDialog();
@@ -992,7 +993,6 @@ namespace GARDETOR.Financial.Reader
             {
                 // The draw mode is applied again whether or not the update above threw.
                 setDrawMode_(win, drawMode_);
-                chartProp.ChartPropertiesChanged -= chartProp_ChartPropertiesChanged;
             }
         }
 

@@ -93,8 +93,8 @@ namespace GARDETOR.UI.Component
 		private IAddonMenu GetMenu(AddonMenuType MenuType)
 		{
 			IAddonMenu result = null;
-			// Assumes Add has run at least once, since the array starts null.
-			for (int i = 0; i < addonmenu_.Length; i++)
+			// The array stays null until Add has run, and then no menu is found.
+			for (int i = 0; addonmenu_ != null && i < addonmenu_.Length; i++)
 			{
 				if (addonmenu_[i].MenuType == MenuType)
 				{

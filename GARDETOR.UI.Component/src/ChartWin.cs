@@ -1849,8 +1849,8 @@ namespace GARDETOR.UI.Component
             Panel panel = this.ChartPanel;
             int chtpanelheight= panel.Height; //let's get panel height
             int indindex = this.getIndicatorList_(profile_.IndicatorList, IndicatorDisplay.idIndicator).Count - 1;
-            // With no entries at all the heights are left unchanged; this also guards the division
-            // below.
+            // With no entries at all the heights are left unchanged. With the price pane alone
+            // (indindex 0) the indicator height is left as it is, as there is no pane to divide for.
             if ( indindex == -1) { return; }
             int indHeight = indindex * this.HeightIndicator; 
             int total = this.HeightPrice + indHeight;
@@ -1865,7 +1865,7 @@ namespace GARDETOR.UI.Component
                 {
                     height_ = this.HeightPrice + (chtpanelheight - total);
                 }
-                indicatorheight_ = (chtpanelheight - height_) / indindex;
+                if (indindex > 0) indicatorheight_ = (chtpanelheight - height_) / indindex;
                 panel.AutoScrollMinSize = new Size(0, 0);
                 panel.AutoScroll = false;
             }

@@ -26,17 +26,18 @@ namespace GARDETOR.UI.Component
 
         /// <summary>
         /// Picks a local cache by its index into NamedFolders. Returns null when the folder at that
-        /// index is in meta format. An index outside the list, other than -99, throws.
+        /// index is in meta format. An index outside the list, other than -99, gets the cache of
+        /// no named folder, as an empty list does.
         /// </summary>
         public static ICache Create(int UserId, GARDETOR.Data.Financial.UserType ut, int FolderId) 
         {
             ICache ret = null;
             string appdatafolder = new LocalConfig().folder.DataFolder + Path.DirectorySeparatorChar;
             List<string> NamedFolders = CacheFactory.NamedFolders;
-            if (NamedFolders.Count == 0)
+            if (NamedFolders.Count == 0 || FolderId >= NamedFolders.Count || (FolderId < 0 && FolderId != -99))
             {
-                // When there are no named folders, the folder id falls back to -1 with an empty
-                // path, whatever FolderId was passed.
+                // When there are no named folders, or the id names none of them, the folder id
+                // falls back to -1 with an empty path.
                 ret = new GidCache(UserId, ut, -1, string.Empty);
             }
             else if (FolderId == -99) // local file Id = -99

@@ -552,11 +552,10 @@ namespace GARDETOR.UI.Component
 
 			DataPool dpl = get_(Ticker, dp, false);
 			PriceLogarithm pl = dpl.GetLog(uniqueId);
-			// The log view is built from the pool's daily series, so it needs that series cached
-			// already.
+			// The log view is built from the daily series of the pool just read.
 			if (islogarithm_ && pl.PriceAction != PriceAction.None)
 			{
-				List<_HLOCInfo> l = getLogarithm_(pl, dp, datapool[uniqueId, DataPeriod.dpDaily]);
+				List<_HLOCInfo> l = getLogarithm_(pl, dp, dpl[uniqueId, DataPeriod.dpDaily]);
 				dpl[uniqueId, dp] = l;
 			}
 			return dpl;
@@ -936,11 +935,12 @@ namespace GARDETOR.UI.Component
 		{
 			List<_HLOCInfo> list = new List<_HLOCInfo>();
 			string uniqueId = GetKey_(Ticker);
-			// Only the cache-miss path stores the result under the requested period; hits return
-			// whatever is cached.
+			// A miss loads the ticker through GetData and, as a hit, returns the raw bars cached
+			// for the period, not GetData's log view.
 			if (!datapool.ContainsKey(uniqueId))
 			{
-				list = GetData(Ticker, dp);
+				GetData(Ticker, dp);
+				list = datapool[uniqueId, dp];
 				datapool[uniqueId, dp] = list;
 				return list;
 			}

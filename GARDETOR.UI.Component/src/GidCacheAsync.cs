@@ -138,7 +138,8 @@ namespace GARDETOR.UI.Component
         /// <summary>
         /// Merges the imported bars of one ticker (data[0].Counter) into TickerFolder/ticker.gid,
         /// in date order (a bar of a date already there replaces it), and returns the week
-        /// high/low and last change in cinfo. False only when data is empty.
+        /// high/low and last change in cinfo. False when data is empty or the file cannot be read or
+        /// merged.
         /// </summary>
         public bool Update(List<ImportInfo> data, string TickerFolder, int WeekHiLoUser, out CounterInfo cinfo)
         {
@@ -209,10 +210,12 @@ namespace GARDETOR.UI.Component
             catch (Exception ex)
             {
                 DebugSystem.Log(typeof(GidCacheAsync), "[ERR]", String.Format("Error updating {0}: {1}", filename, ex.Message));
+                return false;
             }
             finally
             {
-                cbin.Dispose();
+                // Load gives null for a file it cannot read, which then fails as above.
+                if (cbin != null) cbin.Dispose();
             }
             return true;
         }

@@ -30,9 +30,9 @@ namespace GARDETOR.UI.Financial
             string path = new LocalConfig().folder.DataFolder + string.Format("{0}", Path.DirectorySeparatorChar);
             List<string> dirs = NamedFolders;
 
-            // No named folders gives a cache with id -1 and no path; -99 is passed through with
-            // the literal "file".
-            if (dirs.Count == 0)
+            // No named folders, or an id that names none of them, gives a cache with id -1 and no
+            // path; -99 is passed through with the literal "file".
+            if (dirs.Count == 0 || FolderId >= dirs.Count || (FolderId < 0 && FolderId != CacheBase._OFFLINE_FILE_))
                 cache = new GidCache(UserId, ut, -1, string.Empty);		 
             else if (FolderId == CacheBase._OFFLINE_FILE_)
                 cache = new GidCache(UserId, ut, FolderId, "file");	 

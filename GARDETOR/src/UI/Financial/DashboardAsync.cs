@@ -470,8 +470,8 @@ namespace GARDETOR.UI.Financial
             /// <summary>
             /// Merges imported bars for one ticker, taken from data[0].Counter, into
             /// TickerFolder/&lt;ticker&gt;.gid. It then returns fresh high/low and change figures
-            /// in cinfo. It returns false only when data is empty, and failures are logged but
-            /// still return true.
+            /// in cinfo. It returns false when data is empty or the file cannot be read or merged;
+            /// such a failure is logged.
             /// </summary>
             public bool Update(List<ImportInfo> data, string TickerFolder, 
                          int WeekHiLoUser, out CounterStatInfo cinfo)
@@ -583,13 +583,14 @@ namespace GARDETOR.UI.Financial
             }
             catch(Exception ex)
             {
-                DebugSystem.Log(typeof(DashboardAsync), "[ERR]", String.Format("Error updating {0}",
-                                Path0));
+                DebugSystem.Log(typeof(DashboardAsync), "[ERR]", String.Format("Error updating {0}: {1}",
+                                Path0, ex.Message));
+                loadok = false;
             }
             finally
             {
-                // The bin is disposed on every path, including after a failed load.
-                cbin.Dispose();
+                // The bin is disposed on every path; a failed load has left no bin (null).
+                if (cbin != null) cbin.Dispose();
             }
             
             return loadok;

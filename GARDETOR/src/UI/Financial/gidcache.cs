@@ -562,10 +562,9 @@ namespace GARDETOR.UI.Financial
 
 			if(islogarithm_ && _log.PriceAction != PriceAction.None)
 			{
-				// The log series is built from the pool's Daily data for the key, not from the
-				// pool just loaded.
+				// The log series is built from the Daily data of the pool just loaded.
 				List<_HLOCInfo>
-					list = getLogarithm_(_log, dp, datapool[key, DataPeriod.dpDaily]);
+					list = getLogarithm_(_log, dp, dpool[key, DataPeriod.dpDaily]);
 	
 				// change to Log format
 				dpool[key, dp] = list;
@@ -1053,9 +1052,10 @@ namespace GARDETOR.UI.Financial
 			// not loaded yet
 			if( ! datapool.ContainsKey(key))
 			{
-				list = GetData(Ticker, dp);
-				// The loaded list is written into the pool for this period, so later scans reuse
-				// it.
+				// GetData loads the ticker into the pool; the raw bars of the period are taken
+				// from there, not GetData's log view, so later scans reuse them.
+				GetData(Ticker, dp);
+				list = datapool[key, dp];
 				datapool[key, dp] = list;
 				return list;
 			}

@@ -579,6 +579,7 @@ namespace GARDETOR.Financial.Reader
             this.scanTreeView1.AfterSelect += new TreeViewEventHandler(this.scanTreeView1_AfterSelect);
             this.indicatorDropdown1.ItemClicked += indicatorDropdown1_ItemClicked;
             this.indicatorDropdown1.IndicatorParentChanged += indicatorDropdown1_IndicatorParentChanged;
+            this.FormClosing += ScanAdvSettings_FormClosing;
             
             bool isOpenFile = false;
 
@@ -662,8 +663,9 @@ namespace GARDETOR.Financial.Reader
             }
 
             // Items must be added above before SelectedIndex is set, or the assignment throws.
-            // Indices 0 and 1 pass the trial guard without a reset.
-            PeriodComboBox.SelectedIndex = settings.Period == DataPeriod.dpDaily ? 0 : 1;
+            // The index is the period's (Day 0, Week 1, Month 2); the trial guard resets a month
+            // to Day.
+            PeriodComboBox.SelectedIndex = (int)settings.Period;
             
             MinDataSizeTextBox.Text = settings.MinDataSize.ToString();
             BpriceTextBox.Text = settings.BeginPrice.ToString();
@@ -711,7 +713,8 @@ namespace GARDETOR.Financial.Reader
             info.BeginPrice = Convert.ToDouble(GetValue_th_(BpriceTextBox));
             info.EndPrice = Convert.ToDouble(GetValue_th_(EpriceTextBox));
             // Convert.ToInt16 throws FormatException on non-numeric text and OverflowException
-            // above 32767, which the 10-character limit allows.
+            // above 32767, which the 10-character limit allows; OK does not close the dialog on
+            // such text (ScanAdvSettings_FormClosing).
             info.AvgVolPeriod = Convert.ToInt16(GetValue_th_(VolPeriodTextBox));
             info.AvgVolume = Convert.ToInt32(GetValue_th_(VolTextBox));
             info.MinDataSize = Convert.ToInt16(GetValue_th_(MinDataSizeTextBox));
@@ -771,6 +774,23 @@ namespace GARDETOR.Financial.Reader
         private void ExpandAllLinkLabel_Click(object sender, EventArgs e)
         {
             scanTreeView1.ExpandAll();
+        }
+
+        /// <summary>
+        /// OK keeps the dialog open while a price, volume or period box holds no number of the
+        /// type getSettings_ converts it to.
+        /// </summary>
+        private void ScanAdvSettings_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            double price;
+            short period;
+            int volume;
+            if (DialogResult == DialogResult.OK && !(double.TryParse(BpriceTextBox.Text, out price) && double.TryParse(EpriceTextBox.Text, out price)
+                && short.TryParse(VolPeriodTextBox.Text, out period) && int.TryParse(VolTextBox.Text, out volume) && short.TryParse(MinDataSizeTextBox.Text, out period)))
+            {
+                e.Cancel = true;
+                verbose_("Price, volume and period must be numeric figures.");
+            }
         }
 
         private void AddLinkLabel_Click(object sender, EventArgs e)
@@ -861,6 +881,23 @@ namespace GARDETOR.Financial.Reader
 
                 ScanIndParam info = scanTreeView1.SelectedScanIndParam;
                 IndicatorInfo current = indicatorDropdown1.SelectedIndicator;
+
+                // The same checks as Add, before any field of the selected parameter is written.
+                if (!StringEx.IsNumber(IndValueTextBox.Text))
+                {
+                    IndValueTextBox.Text = "0.00";
+
+                    verbose_("Compare value must be numeric figure.");
+                    return;
+                }
+
+                if (!StringEx.IsNumber(PercValueTextBox.Text) && current.isOverlay)
+                {
+                    PercValueTextBox.Text = "0";
+
+                    verbose_("Percent must be numeric figure.");
+                    return;
+                }
 
                 info.Indicator = current;
 

@@ -360,6 +360,14 @@ namespace GARDETOR.Financial.Reader
 			}
 		}
 
+		/// <summary>
+		/// Ends the scan before its next ticker; Execute then returns false.
+		/// </summary>
+		public void Stop()
+		{
+			isStop_ = true;
+		}
+
 		public bool Execute(PluginManager pmanager, ICache cache, ThreadUIres res, ScanAdvInfo param)
 		{
 			bool success = true;

@@ -35,6 +35,7 @@ namespace GARDETOR.Financial.Reader
 		private PluginManager pmanager_ = null ;
 		private IndicatorEx indicatorEx_ = null ;
 		private Thread scanthread = null ;
+		private ScanAsync scanasync_ = null ;
 
 		private ScanAdvInfo settings_ = new ScanAdvInfo() ;
 		private AScanSettings stockscan = new AScanSettings() ;
@@ -498,7 +499,7 @@ namespace GARDETOR.Financial.Reader
 				res.ScanButton = ScanButton;
 				res.ResultGridView = ResultGridView;
 				res.Status = StatusLabel;
-				ScanAsync scan = new ScanAsync();
+				ScanAsync scan = this.scanasync_ = new ScanAsync();
 				ScanExecuteDelegate execute = new ScanExecuteDelegate(scan.Execute);
 				IAsyncResult ar = execute.BeginInvoke(this.pmanager_, this.cache_, res, param, null, null);
 				// This thread blocks until the delegate finishes, so scanthread stays alive for
@@ -558,8 +559,10 @@ namespace GARDETOR.Financial.Reader
 				{
 					if (this.scanthread.IsAlive)
 					{
-						// Abort targets only scanthread. The field is cleared whether or not the
+						// Abort ends the thread that waits for the scan; the scan itself, on a
+						// pool thread, is told to stop. The field is cleared whether or not the
 						// thread was alive.
+						if (this.scanasync_ != null) this.scanasync_.Stop();
 						this.scanthread.Abort();
 					}
 

@@ -263,9 +263,9 @@ namespace GARDETOR.Data.Financial
         /// <returns></returns>
         public static int SortWeekLow(QuoteInfo p1, QuoteInfo p2)
         {
-            // A positive WeekLo on the second argument returns -1; otherwise ordering is
-            // descending by WeekLo.
-            if (p2.WeekLo > 0) return -1;
+            // A negative WeekLo on the second argument always compares as smaller, as a negative
+            // WeekHi does in SortWeekHigh; otherwise ordering is descending by WeekLo.
+            if (p2.WeekLo < 0) return -1;
             if (p1.WeekHi == -99 || p2.WeekHi == -99) return -1;
             return ((p2.WeekLo).CompareTo(p1.WeekLo));
         }

@@ -450,6 +450,9 @@ namespace GARDETOR.Financial.Reader
                         try
                         {
                             updfile = server.DownloadFredFile( userid_, counterfiles[i] );
+                            // Written before the server marks the file fetched, so a failed write
+                            // leaves it offered for the next try.
+                            FileEx.Write( counterfiles[i], updfile );
                             updated = server.UpdateLastfred( userid_, counterfiles[i] );
                         }
                         finally
@@ -457,12 +460,9 @@ namespace GARDETOR.Financial.Reader
                             server.Dispose();
                         }
 
-                        // A false from UpdateLastfred aborts the sync even though the bytes were
-                        // received, and nothing is written for this file.
+                        // A false from UpdateLastfred aborts the sync, though the file is written.
                         if ( !updated )
                             throw new Exception( "Download file " + counterfiles[i] + " failed" );
-                        
-                        FileEx.Write( counterfiles[i], updfile );
 
                         addMessageLog_( "Daily file " + counterfiles[i] + " downloaded from server" );
 

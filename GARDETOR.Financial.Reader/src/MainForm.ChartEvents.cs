@@ -346,7 +346,7 @@ namespace GARDETOR.Financial.Reader
                     PortfolioMenuItem.Visible = Config.general.isPortfolio;
                     DrawToolStrip.Visible = Config.chart.ToolBarDraw;
                     ChartToolStrip.Visible = Config.chart.ToolBarChart;
-                    ChartSplitContainer.Panel2Collapsed = !Config.chart.NotesIsMinimize;
+                    ChartSplitContainer.Panel2Collapsed = Config.chart.NotesIsMinimize;
                     EditNotesMenuItem.Enabled = Config.chart.NotesIsSupport;
                     NotesTPanel.Visible = Config.chart.NotesIsSupport;
                     MultiChartMenuItem.Checked = Config.chart.isMulti;

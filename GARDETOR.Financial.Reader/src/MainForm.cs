@@ -234,7 +234,7 @@ namespace GARDETOR.Financial.Reader
                 LeftPanel.Width = Config.prop.LeftWindowWidth;
                 createEmptyPage();
                 createNotesView(Config.chart.NotesHeight);
-                ChartSplitContainer.Panel2Collapsed = !Config.chart.NotesIsMinimize;
+                ChartSplitContainer.Panel2Collapsed = Config.chart.NotesIsMinimize;
                 EditNotesMenuItem.Enabled = Config.chart.NotesIsSupport;
                 NotesTPanel.Visible = Config.chart.NotesIsSupport;
 

@@ -479,7 +479,7 @@ namespace GARDETOR.Proxy.Metabase
             }
             public bool NotesIsMinimize
             {
-                get { return read_("NotesIsMinimize", "N", ref isminnotes_) == "N"; }
+                get { return read_("NotesIsMinimize", "N", ref isminnotes_) == "Y"; }
                 set { write_("NotesIsMinimize", gBool_(value), ref isminnotes_); }
             }
             public int NotesHeight

@@ -613,6 +613,16 @@ namespace GlacialComponents.Controls
         #region Sorting
 
         /// <summary>
+        /// Sorts the rows by a column, descending or not, as a header click on it does.
+        /// </summary>
+        public void SortColumn(int column, bool descending)
+        {
+            sortcolumn_ = column;
+            sortdescending_ = !descending;
+            sortColumn_(column);
+        }
+
+        /// <summary>
         /// Sorts the rows by a column's cell values (as numbers when the column says so), stable;
         /// sorting the same column again reverses the order.
         /// </summary>

@@ -597,7 +597,7 @@ namespace GARDETOR.UI.Financial
             if (col == null)
                 return;
 
-            Sort(col.Name, direction);
+            SortColumn(Columns.IndexOf(col), direction == ListSortDirection.Descending);
         }
 
 

@@ -109,6 +109,7 @@ namespace GARDETOR.Tests
 
             config = new LocalConfig();
             Assert.Equal("40;30;900;650", config.prop.AppPosition);
+            Assert.True(config.chart.NotesIsMinimize);
             Assert.Equal("0.abc", config.general.HistoryVwValue);
             using (MainForm again = start_())
             {

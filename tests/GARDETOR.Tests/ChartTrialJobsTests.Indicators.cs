@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using GARDETOR.Chart;
 using GARDETOR.Chart.Windows;
+using GARDETOR.Data.Financial;
 using GARDETOR.Financial.Reader;
 using GARDETOR.UI.Component;
 using Xunit;
@@ -65,6 +66,34 @@ namespace GARDETOR.Tests
             Assert.Equal(new[] { "1:", "20:", "6:5", "4:10", "257:5,35" }, chart.ProfileInfo.IndicatorList);
             FiLinePlot sma = chart.PriceChart.Drawables.OfType<FiLinePlot>().Single(p => p.ID == "4:10");
             Assert.Equal(200, ((System.Collections.IList)sma.OrdinateData).Count);
+        }
+
+        [Fact]
+        public void Indicators_ClosedFromThePopUpDownToThePrice_LeaveThePricePaneAlone()
+        {
+            open_("abc");
+            paneItem_("itRSI", "Close RSI");
+            paneItem_("itVolume", "Close Vol");
+
+            Assert.Empty(said_);
+            Assert.Equal(new[] { "itPrice" }, panes_(chart_()));
+        }
+
+        [Fact]
+        public void Properties_EachApplyOfTheOpenDialog_ChangesTheChart()
+        {
+            open_("abc");
+            field_<ToolStripMenuItem>("PropertyMenuItem").PerformClick();
+            Form properties = Application.OpenForms.OfType<ProfileDialog>().Single();
+            ComboBox period = (ComboBox)properties.Controls.Find("ComboxBoxPeriod", true).Single();
+            Button apply = (Button)properties.Controls.Find("ButtonApply", true).Single();
+            period.SelectedIndex = 1;
+            apply.PerformClick();
+            Assert.Equal(DataPeriod.dpWeekly, chart_().ProfileInfo.Period);
+            period.SelectedIndex = 0;
+            apply.PerformClick();
+            Assert.Equal(DataPeriod.dpDaily, chart_().ProfileInfo.Period);
+            properties.Close();
         }
 
         [Fact]

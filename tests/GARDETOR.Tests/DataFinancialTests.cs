@@ -158,6 +158,16 @@ namespace GARDETOR.Tests
             list.Sort(CounterInfo.SortWeekHigh);
             Assert.Equal(new[] { 1.0, 2.0, 3.0, 0.0, 0.0 }, list.ConvertAll(c => c.PercOff_WeekHiLo));
         }
+
+        [Fact]
+        public void QuoteInfo_SortWeekLow_OrdersPositiveWeekLowsFromTheHighestDown()
+        {
+            var list = new List<QuoteInfo>();
+            foreach (double weeklo in new[] { 2.0, 5.0, 1.0, 4.0, 3.0 })
+                list.Add(new QuoteInfo("T" + list.Count, DateTime.Today, 9, weeklo, 0, 6, 6, 6, 6, 100, 0, 0));
+            list.Sort(QuoteInfo.SortWeekLow);
+            Assert.Equal(new[] { 5.0, 4.0, 3.0, 2.0, 1.0 }, list.ConvertAll(q => q.WeekLo));
+        }
     }
 
     public class AppInfoProbe : MarshalByRefObject

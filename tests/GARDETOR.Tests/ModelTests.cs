@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using GARDETOR.Data.Financial;
 using GARDETOR.Model.Financial;
 using GARDETOR.UI.Financial;
+using GlacialComponents.Controls;
 using Xunit;
 
 namespace GARDETOR.Tests
@@ -109,6 +112,23 @@ namespace GARDETOR.Tests
             Assert.Equal(new double[] { 1, 4, 0, 3, 300 }, new double[] { monthly[0].Open, monthly[0].High, monthly[0].Low, monthly[0].Close, monthly[0].Volume });
             Assert.Equal(new DateTime(2024, 2, 29), monthly[1].Date);
             Assert.Equal(new double[] { 4, 11, 3, 10, 700 }, new double[] { monthly[1].Open, monthly[1].High, monthly[1].Low, monthly[1].Close, monthly[1].Volume });
+        }
+
+        [Fact]
+        public void GlacialListEx_sorts_its_rows_by_a_column_named_in_any_case_the_way_asked()
+        {
+            using (GlacialListEx list = new GlacialListEx())
+            {
+                list.AddColumn("Ticker", "Ticker", typeof(string));
+                foreach (string ticker in new[] { "b", "c", "a" })
+                {
+                    GLItem item = new GLItem(list);
+                    item.SubItems.Add(new GLSubItem(ticker));
+                    list.Items.Add(item);
+                }
+                list.Sort("TICKER", ListSortDirection.Descending);
+                Assert.Equal(new[] { "c", "b", "a" }, list.Items.Cast<GLItem>().Select(i => i.SubItems[0].Text));
+            }
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using GARDETOR.Data.Financial;
 using GARDETOR.Data.Metabase;
 using GARDETOR.Financial.Reader;
+using GARDETOR.Model.Financial;
 using GARDETOR.Proxy.Metabase;
 using GARDETOR.UI.Component;
 using Xunit;
@@ -134,6 +135,59 @@ namespace GARDETOR.Tests
 
                 call_(scan, "SaveResultMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("abc", new AScanSettings().GetData("test", "ScanData"));
+            }
+            finally
+            {
+                scan.Close();
+            }
+        }
+
+        [Fact]
+        public void AdvancedScanSettings_ShowAMonthlyPeriod_AndTellOfTextThatIsNoNumberOnModifyAndOk()
+        {
+            click_("AdvScanMenuItem");
+            StockScanAdv scan = get_<StockScanAdv>(form_, "scanadv_");
+            try
+            {
+                ScanAdvInfo settings = new ScanAdvInfo { Period = DataPeriod.dpMonthly, EndPrice = 20 };
+                List<string> said = new List<string>();
+                int stage = 0, shown = -1;
+                // the dialog is worked by the step, its message boxes (opened while the step runs,
+                // too) are read and closed by a timer of their own
+                fx_.Watch(f =>
+                {
+                    if (f is ScanAdvSettings) return;
+                    said.Add(JobFixture.Said(f));
+                    f.Close();
+                });
+                step_ = f =>
+                {
+                    if (!(f is ScanAdvSettings))
+                        return true;
+                    if (stage++ == 0)
+                    {
+                        shown = find_<ComboBox>(f, "PeriodComboBox").SelectedIndex;
+                        // a parameter added, selected, and modified with a compare value that is no number
+                        call_(f, "AddLinkLabel_Click", null, EventArgs.Empty);
+                        ScanTreeView tree = find_<ScanTreeView>(f, "scanTreeView1");
+                        tree.SelectedNode = tree.Nodes[0];
+                        Assert.NotNull(tree.SelectedScanIndParam);
+                        find_<TextBox>(f, "IndValueTextBox").Text = "abc";
+                        call_(f, "ModifyLinkLabel_Click", null, EventArgs.Empty);
+                        find_<TextBox>(f, "BpriceTextBox").Text = "x";
+                    }
+                    else
+                        find_<TextBox>(f, "BpriceTextBox").Text = "1";
+                    find_<Button>(f, "OKButton").PerformClick();
+                    return true;
+                };
+                // a paying user's dialog
+                Assert.True(new ScanAdvSettings().Execute(UserType.utFRstandard, get_<IndicatorEx>(scan, "indicatorEx_"), ref settings));
+                Assert.Empty(errors_);
+                Assert.Equal(2, shown);
+                Assert.Equal(DataPeriod.dpMonthly, settings.Period);
+                Assert.Equal(1, settings.BeginPrice);
+                Assert.Equal(new[] { "Compare value must be numeric figure.", "Price, volume and period must be numeric figures." }, said);
             }
             finally
             {

@@ -51,6 +51,47 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
+        public void GidCache_direct_and_scan_reads_of_a_ticker_not_yet_cached_adjust_its_split_once()
+        {
+            string exch = importAbc_();
+
+            // both caches: the direct read of the pool, then a read after a scan
+            GidCache direct = new GidCache(1, exch) { isLogarithm = true };
+            Assert.Equal(10, direct.GetDataDirect("ABC", DataPeriod.dpDaily)[0, DataPeriod.dpDaily][0].Close);
+            GidCache scanned = new GidCache(1, exch) { isLogarithm = true };
+            scanned.GetScan("ABC", DataPeriod.dpDaily);
+            Assert.Equal(10, scanned.GetData("ABC", DataPeriod.dpDaily)[0].Close);
+
+            GARDETOR.UI.Financial.GidCache twin = new GARDETOR.UI.Financial.GidCache(0, exch) { isLogarithm = true };
+            Assert.Equal(10, twin.GetDataDirect("ABC", DataPeriod.dpDaily)[0, DataPeriod.dpDaily][0].Close);
+            twin = new GARDETOR.UI.Financial.GidCache(0, exch) { isLogarithm = true };
+            twin.GetScan("ABC", DataPeriod.dpDaily);
+            Assert.Equal(10, twin.GetData("ABC", DataPeriod.dpDaily)[0].Close);
+        }
+
+        [Fact]
+        public void GidCache_import_into_a_ticker_file_it_cannot_read_fails()
+        {
+            string exch = importAbc_();
+            File.WriteAllText(Path.Combine(exch, "tickers", "abc.gid"), "no ticker file");
+            List<ImportInfo> data = new List<ImportInfo> { new ImportInfo("ABC", new DateTime(2024, 1, 22), 10, 10, 10, 10, 1000, 0) };
+            GidCache cache = new GidCache(1, exch);
+            cache.InitImport();
+            Assert.False(cache.Import(data, 52));
+            Assert.False(new GARDETOR.UI.Financial.GidCache(0, exch).UpdateEod(new List<GARDETOR.UI.Financial.ImportInfo> {
+                new GARDETOR.UI.Financial.ImportInfo("ABC", new DateTime(2024, 1, 22), 10, 10, 10, 10, 1000, 0) }, 52, true));
+        }
+
+        [Fact]
+        public void CacheFactory_a_folder_id_that_names_no_folder_gives_the_cache_of_no_folder()
+        {
+            // TEST is the one named folder: -1 and 1 name none
+            importAbc_();
+            Assert.Equal(-1, CacheFactory.Create(1, UserType.utEDFree, -1).FolderId);
+            Assert.Equal(-1, GARDETOR.UI.Financial.CacheFactory.Create(1, UserType.utEDFree, 1).FolderId);
+        }
+
+        [Fact]
         public void Profiler_saves_a_new_profile_and_reads_it_back()
         {
             Profiler pf = new Profiler();

@@ -1039,7 +1039,7 @@ namespace GARDETOR.UI.Component
                         printToastImages_(charts[i], graphics, rect); 
                     }
                     topMargin += charts[i].Height;
-                    chartindex = i;
+                    chartindex = i + 1;
                 }
             }
         }
@@ -1593,7 +1593,8 @@ namespace GARDETOR.UI.Component
             this.BackColor = Color.FromArgb(this.config.chart.ColorBg);
             this.isGrid = config.chart.isGrid;
             this.isDrawFixedLabel = config.chart.DrawFixedLabel;
-            if (this.ProfileInfo.ChartType != ChartType.ctCompare)
+            // A chart first opened on a ticker with no bars has no price pane yet.
+            if (this.ProfileInfo.ChartType != ChartType.ctCompare && this.PriceChart != null)
             {
                 this.PriceChart.ClearCompare();
             }
@@ -2050,6 +2051,8 @@ namespace GARDETOR.UI.Component
                     plot.isDrawFixedLabel = isDrawFixedLabel;
                     plot.PlotBgColor = this.BackColor;
                     charts.Add(plot);
+                    // Without a full clear the new pane goes in at once, as a new indicator pane does.
+                    if (isClear == false) panel.Controls.Add(plot);
                     // PriceChart must be set before Compare runs, because Compare works on
                     // PriceChart.
                     this.PriceChart = plot;

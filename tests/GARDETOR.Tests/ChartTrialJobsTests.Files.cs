@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using GARDETOR.Chart;
+using GARDETOR.Financial.Reader;
 using GARDETOR.UI.Component;
 using Xunit;
 
@@ -42,6 +43,19 @@ namespace GARDETOR.Tests
                 typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field_<PrintDocument>("PrintDocument"), new object[] { ev });
                 Assert.False(ev.HasMorePages);
                 Assert.True(Enumerable.Range(0, 425).Sum(x => Enumerable.Range(30, 230).Count(y => page.GetPixel(2 * x, 2 * y).GetBrightness() < 0.8f)) > 2000);
+
+                // a page too short for the price pane and the next: the second page starts at the volume pane (it
+                // started at the last pane printed, so the price pane came on every page and the pages never ended)
+                foreach (string counter in new[] { "printpage_", "printindex_" })
+                    typeof(MainForm).GetField(counter, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form_, 0);
+                int pages = 0;
+                int height = 35 + 35 + chart_().PriceChart.Height;
+                do
+                {
+                    ev = new PrintPageEventArgs(g, new Rectangle(35, 35, 780, height), new Rectangle(0, 0, 850, height + 70), new PageSettings());
+                    typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field_<PrintDocument>("PrintDocument"), new object[] { ev });
+                } while (++pages < 10 && ev.HasMorePages);
+                Assert.Equal(2, pages);
             }
 
             // the print dialog is answered only where there is no printer to print on (else the

@@ -121,5 +121,24 @@ namespace GARDETOR.Tests
             Assert.Equal(double.Parse(price["0"][150].Split(',')[3]), double.Parse(rows["Price"].Substring("C: ".Length)));
             Assert.Empty(said_);
         }
+
+        [Fact]
+        public void OpenChart_AfterAChartOfATickerWithNoBars_InTheSameTab_ShowsAllItsPanes()
+        {
+            // xyz saved with no bars (as the data viewer leaves it with every row deleted); abc
+            // given 30 more days: 230 bars, past the count where panes are reused, not rebuilt
+            new CounterBin { Data = new List<_HLOCInfo>() }.Save(Path.Combine(new LocalConfig().folder.DataFolder, "test", "tickers", "xyz.gid"));
+            viewEod_(string.Join("\n", Enumerable.Range(1, 30).Select(d => string.Format("abc,202411{0:00},10,12,9,11,1000", d))));
+            open_("xyz");
+            indicatorItem_("MACD");
+            Assert.Empty(panes_(chart_()));
+            Assert.Equal(Enumerable.Repeat("No data available for selected period", 2), said_);
+
+            ChartWin chart = open_("abc");
+            Assert.Equal("abc.test", field_<TabControl>("MainTabControl").SelectedTab.Text.Trim());
+            Assert.Equal(new[] { "itPrice", "itVolume", "itRSI", "itMACD" }, panes_(chart));
+            Assert.Equal(230, chart.PriceChart.AbscissaData.Count);
+            Assert.Equal(2, said_.Count);
+        }
     }
 }

@@ -390,7 +390,8 @@ namespace GARDETOR.UI.Component
 			{
 				if (fundlist_ == null)
 				{
-					fundlist_ = new Dictionary<string, CounterFundInfo>();
+					// Codes match in any case, so the lower-case ticker file names find them.
+					fundlist_ = new Dictionary<string, CounterFundInfo>(StringComparer.OrdinalIgnoreCase);
 
 					string basedir = StringEx.Add(Config.folder.DataFolder, Path.DirectorySeparatorChar, AppInfo.Fund_DataFolder);
 

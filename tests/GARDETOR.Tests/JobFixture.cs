@@ -63,7 +63,8 @@ namespace GARDETOR.Tests
         /// <summary>The caches keep the settings of the first working folder of the process in a static.</summary>
         public static void ResetCaches()
         {
-            typeof(CacheBase).GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
+            foreach (Type cache in new[] { typeof(CacheBase), typeof(GARDETOR.UI.Financial.CacheBase) })
+                cache.GetField("config_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new LocalConfig());
         }
 
         /// <summary>

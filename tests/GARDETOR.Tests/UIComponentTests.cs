@@ -83,6 +83,20 @@ namespace GARDETOR.Tests
         }
 
         [Fact]
+        public void GidCache_lists_each_ticker_with_the_fund_of_its_code_in_any_case()
+        {
+            string exch = importAbc_();
+            CounterFundList funds = new CounterFundList(string.Empty);
+            funds.List.Add(new CounterFundInfo { Cntr_code = "ABC", Cntr_desc = "Abc Berhad", Market_cat = "Main" });
+            Directory.CreateDirectory(Path.Combine("data", AppInfo.Fund_DataFolder));
+            File.WriteAllText(Path.Combine("data", AppInfo.Fund_DataFolder, "test.xml"), funds.Value);
+            JobFixture.ResetCaches();
+
+            foreach (System.Data.DataTable table in new[] { new GidCache(1, exch).TickersByTable, new GARDETOR.UI.Financial.GidCache(0, exch).TickersTable })
+                Assert.Equal(new object[] { "abc", "Abc Berhad", "Main" }, table.Rows[0].ItemArray);
+        }
+
+        [Fact]
         public void CacheFactory_a_folder_id_that_names_no_folder_gives_the_cache_of_no_folder()
         {
             // TEST is the one named folder: -1 and 1 name none

@@ -109,7 +109,8 @@ namespace GARDETOR.UI.Financial
 				{
 					// The dictionary is created before the file checks, so a missing or invalid
 					// file leaves an empty list that stays cached until FundList is set to null.
-					fundlist_ = new Dictionary<string, CounterFundInfo>();
+					// Codes match in any case, so the lower-case ticker file names find them.
+					fundlist_ = new Dictionary<string, CounterFundInfo>(StringComparer.OrdinalIgnoreCase);
 
 					string 
 						fpath = Config.folder.DataFolder + Path.DirectorySeparatorChar + AppInfo.Fund_DataFolder,
@@ -469,9 +470,7 @@ namespace GARDETOR.UI.Financial
                             desc = "(unavailable)",
                             marketcategory = "(unavailable)";
 
-                        // Fund keys come from the fund file as they stand, while file names are
-                        // lower case, so a fund code with capitals does not match and the row
-                        // shows "(unavailable)".
+                        // File names are lower case; the fund list matches codes in any case.
                         if (FundList.ContainsKey(ticker))
                         {
                             desc = FundList[ticker].Cntr_desc;
